@@ -1,0 +1,10 @@
+namespace GachaLogRequestTypes
+{
+
+	/// <summary>
+	/// GetLatest用引数
+	/// </summary>
+	public class GetLatest
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace ItemTradeRequestTypes
+{
+
+	/// <summary>
+	/// Getrecipe用引数
+	/// </summary>
+	public class Getrecipe
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace MasterOrbRequestTypes
+{
+
+	/// <summary>
+	/// Getall用引数
+	/// </summary>
+	public class Getall
+	{
+	}
+}

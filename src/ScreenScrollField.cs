@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour; Start and Update are empty.
+/// </summary>
+public class ScreenScrollField : MonoBehaviour{
+	
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class EquipWeaponManagedPartyController : EquipWeaponPartyController
+	{
+		public EquipWeaponManagedPartyController(eCharacterDataControllerType memberType) : base (memberType)
+		{
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Star.UI
+{
+	using UnityEngine;
+	/// <summary>
+	/// 無限スクロールアイテムデータ.
+	/// </summary>
+	public class InfiniteScrollItemData
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace Star.UI
+{
+	/// <summary>
+	/// Overlay画面に渡す引数の基底
+	/// </summary>
+	public class OverlayUIArgBase
+	{
+	}
+}
