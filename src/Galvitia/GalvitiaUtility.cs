@@ -7,7 +7,7 @@ namespace Galvitia
 /// Static helpers that turn XML node text into values. Only some of them check for a null node; the
 /// vector, rect, AABB and int-array readers dereference it directly.
 /// </summary>
-public static class GalvitiaUtility
+public static partial class GalvitiaUtility
 {
 	//
 	// Node変換系

@@ -20,6 +20,7 @@ namespace Star
 		/// <summary>
 		/// Num equals 6, the count of real elements, and is not an element itself.
 		/// </summary>
-		Num
+		Num,
+		MAX = Num
 	}
 }

@@ -17,12 +17,14 @@ namespace Star
 		/// The up and down groups each follow eElementType order, Fire through Sun.
 		/// </summary>
 		ElementResist_FireUp,
+		ElementResistUp_BegIdx = ElementResist_FireUp,
 		ElementResist_WaterUp,
 		ElementResist_EarthUp,
 		ElementResist_WindUp,
 		ElementResist_MoonUp,
 		ElementResist_SunUp,
 		ElementResist_FireDown,
+		ElementResistDown_BegIdx = ElementResist_FireDown,
 		ElementResist_WaterDown,
 		ElementResist_EarthDown,
 		ElementResist_WindDown,

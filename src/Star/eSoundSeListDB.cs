@@ -22,6 +22,7 @@ namespace Star
 		SYS_WINDOW_OPEN = 10011,            // ウィンドウオープン
 		SYS_CHAPTER_OPEN = 10012,           // チャプター解放
 		SYS_LOGINBONUS_STAMP = 10013,       // ログインボーナススタンプ
+		UI_CRM_BTN_1 = 10014,
 
 		/// <summary>
 		/// バトル SE List.
@@ -98,6 +99,9 @@ namespace Star
 		BTL_STUN_2 = 20059,					// スタン大
 		BTL_BOSS_DEAD = 20060,				// ラスボス爆発
 		BTL_ENEMY_DEAD = 20061,				// 通常敵撃破音
+		BTL_KIRARAJUMP_APPEAR_1 = 20062,
+		BTL_KIRARAJUMP_APPEAR_2 = 20063,
+		BTL_KIRARAJUMP_APPEAR_3 = 20064,
 
 		/// <summary>
 		/// タウン SE List.

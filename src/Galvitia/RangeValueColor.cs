@@ -1,0 +1,7 @@
+namespace Galvitia
+{
+	[System.Serializable]
+	public class RangeValueColor : RangeValue<RGBA>
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace Galvitia
+{
+	[System.Serializable]
+	public class RangeValueFloat : RangeValue<f32>
+	{
+	}
+}

@@ -1,0 +1,42 @@
+namespace Galvitia
+{
+	// エフェクトのアニメーション対象の値の型
+	public enum eEffectAnimTypeCode
+	{
+		Invalid = -1,
+		Bool,
+		Byte,
+		Ubyte,
+		Short,
+		Ushort,
+		Int,
+		Uint,
+		Long,
+		Ulong,
+		Float,
+		Double,
+		Vector2,
+		Vector3,
+		Vector4,
+		Color,
+		S32,
+		F32,
+		Float2,
+		Float3,
+		Float4,
+		RGBA,
+		RangePareFloat,
+		RangePareInt,
+		RangePareVector2,
+		RangePareVector3,
+		RangePareVector4,
+		RangePareColor,
+		RangeValueInt,
+		RangeValueFloat,
+		RangeValueVector2,
+		RangeValueVector3,
+		RangeValueVector4,
+		RangeValueColor,
+		Enum,
+	}
+}

@@ -1,0 +1,9 @@
+namespace ItemResponseTypes
+{
+	/// <summary>
+	/// アイテム取得
+	/// </summary>
+	public class Get : CommonResponseTypes.CommonResponse
+	{
+	}
+}

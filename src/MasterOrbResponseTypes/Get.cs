@@ -1,0 +1,9 @@
+namespace MasterOrbResponseTypes
+{
+	/// <summary>
+	/// マスターオーブ取得
+	/// </summary>
+	public class Get : CommonResponseTypes.CommonResponse
+	{
+	}
+}

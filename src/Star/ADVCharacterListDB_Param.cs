@@ -1,0 +1,12 @@
+using System;
+
+namespace Star
+{
+	[Serializable]
+	public struct ADVCharacterListDB_Param
+	{
+		public string m_ADVCharaID;
+		public string m_ResourceBaseName;
+		public ADVCharacterListDB_Data[] m_Datas;
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Star
+{
+	[Serializable]
+	public struct ADVEmotionListDB_Param
+	{
+		public string m_EmotionID;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class ADVListDB : ScriptableObject
+	{
+		public ADVListDB_Param[] m_Params;
+	}
+}

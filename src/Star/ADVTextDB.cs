@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class ADVTextDB : ScriptableObject
+	{
+		public ADVTextDB_Param[] m_Params;
+	}
+}

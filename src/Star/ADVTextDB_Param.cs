@@ -1,0 +1,11 @@
+using System;
+
+namespace Star
+{
+	[Serializable]
+	public struct ADVTextDB_Param
+	{
+		public string m_text;
+		public string m_voiceLabel;
+	}
+}

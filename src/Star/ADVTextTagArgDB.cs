@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class ADVTextTagArgDB : ScriptableObject
+	{
+		public ADVTextTagArgDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Star
+{
+	[Serializable]
+	public struct ADVTextTagArgDB_Param
+	{
+		public string m_ReferenceName;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class BattleDefineDB : ScriptableObject
+	{
+		public BattleDefineDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Star
+{
+	[Serializable]
+	public struct BattleDefineDB_Param
+	{
+		public float m_Value;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class CRIFileVersionDB : ScriptableObject
+	{
+		public CRIFileVersionDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class CharacterFacialDB : ScriptableObject
+	{
+		public CharacterFacialDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class CharacterFlavorTextDB : ScriptableObject
+	{
+		public CharacterFlavorTextDB_Param[] m_Params;
+	}
+}

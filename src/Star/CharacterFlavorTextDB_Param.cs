@@ -1,0 +1,11 @@
+using System;
+
+namespace Star
+{
+	[Serializable]
+	public struct CharacterFlavorTextDB_Param
+	{
+		public int m_CharaID;
+		public string m_FlavorText;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class CharacterListDB : ScriptableObject
+	{
+		public CharacterListDB_Param[] m_Params;
+	}
+}

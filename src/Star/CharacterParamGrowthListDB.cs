@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class CharacterParamGrowthListDB : ScriptableObject
+	{
+		public CharacterParamGrowthListDB_Param[] m_Params;
+	}
+}

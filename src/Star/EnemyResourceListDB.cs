@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class EnemyResourceListDB : ScriptableObject
+	{
+		public EnemyResourceListDB_Param[] m_Params;
+	}
+}

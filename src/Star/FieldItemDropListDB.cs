@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class FieldItemDropListDB : ScriptableObject
+	{
+		public FieldItemDropListDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class LeaderSkillListDB : ScriptableObject
+	{
+		public LeaderSkillListDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class MasterOrbExpDB : ScriptableObject
+	{
+		public MasterOrbExpDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class MasterOrbListDB : ScriptableObject
+	{
+		public MasterOrbListDB_Param[] m_Params;
+	}
+}

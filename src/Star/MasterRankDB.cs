@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class MasterRankDB : ScriptableObject
+	{
+		public MasterRankDB_Param[] m_Params;
+	}
+}

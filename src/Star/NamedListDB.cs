@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class NamedListDB : ScriptableObject
+	{
+		public NamedListDB_Param[] m_Params;
+	}
+}

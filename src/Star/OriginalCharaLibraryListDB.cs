@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class OriginalCharaLibraryListDB : ScriptableObject
+	{
+		public OriginalCharaLibraryListDB_Param[] m_Params;
+	}
+}

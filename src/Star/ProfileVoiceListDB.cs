@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class ProfileVoiceListDB : ScriptableObject
+	{
+		public ProfileVoiceListDB_Param[] m_Params;
+	}
+}

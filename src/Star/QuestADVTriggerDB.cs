@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class QuestADVTriggerDB : ScriptableObject
+	{
+		public QuestADVTriggerDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class QuestEnemyListDB : ScriptableObject
+	{
+		public QuestEnemyListDB_Param[] m_Params;
+	}
+}

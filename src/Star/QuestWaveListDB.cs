@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class QuestWaveListDB : ScriptableObject
+	{
+		public QuestWaveListDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Star
+{
+	[Serializable]
+	public struct SceneInfoListDB_Param
+	{
+		public string m_ResourceName;
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class SimpleTableDB : ScriptableObject
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class SkillContentAndEffectCombiDB : ScriptableObject
+	{
+		public SkillContentAndEffectCombiDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class SkillContentListDB : ScriptableObject
+	{
+		public SkillContentListDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Star
+{
+	[Serializable]
+	public struct SkillExpDB_Param
+	{
+		public int m_ID;
+		public int m_NextExp;
+	}
+}

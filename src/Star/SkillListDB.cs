@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class SkillListDB : ScriptableObject
+	{
+		public SkillListDB_Param[] m_Params;
+	}
+}

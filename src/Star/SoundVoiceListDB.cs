@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class SoundVoiceListDB : ScriptableObject
+	{
+		public SoundVoiceListDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class StarDefineDB : ScriptableObject
+	{
+		public StarDefineDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Star
+{
+	[Serializable]
+	public struct TextDB_Param
+	{
+		public int m_ID;
+		public string m_Text;
+	}
+}

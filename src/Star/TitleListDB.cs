@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class TitleListDB : ScriptableObject
+	{
+		public TitleListDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class TownObjectBuffDB : ScriptableObject
+	{
+		public TownObjectBuffDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class TownObjectListDB : ScriptableObject
+	{
+		public TownObjectListDB_Param[] m_Params;
+	}
+}

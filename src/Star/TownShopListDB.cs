@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class TownShopListDB : ScriptableObject
+	{
+		public TownShopListDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class TweetListDB : ScriptableObject
+	{
+		public TweetListDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,9 @@
+namespace Star.UI
+{
+	public enum eAxis
+	{
+		Error,
+		Vertical,
+		Horizontal,
+	}
+}

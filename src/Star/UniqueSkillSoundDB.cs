@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class UniqueSkillSoundDB : ScriptableObject
+	{
+		public UniqueSkillSoundDB_Param[] m_Params;
+	}
+}

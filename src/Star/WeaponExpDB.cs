@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class WeaponExpDB : ScriptableObject
+	{
+		public WeaponExpDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Star
+{
+	public class WordLibraryListDB : ScriptableObject
+	{
+		public WordLibraryListDB_Param[] m_Params;
+	}
+}

@@ -1,0 +1,10 @@
+namespace Star
+{
+	public enum eADVCategory
+	{
+		Story = 0,
+		Event,
+		Chara,
+		Cross,
+	}
+}

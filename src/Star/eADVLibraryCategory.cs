@@ -1,0 +1,8 @@
+namespace Star
+{
+	public enum eADVLibraryCategory
+	{
+		Story = 0,
+		Event,
+	}
+}

@@ -1,0 +1,9 @@
+namespace Star
+{
+	public enum eAgeType
+	{
+		None = 0,
+		Age15,
+		Age16_19,
+	}
+}

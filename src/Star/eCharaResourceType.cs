@@ -1,0 +1,9 @@
+namespace Star
+{
+	public enum eCharaResourceType
+	{
+		None = -1,
+		Player,
+		Enemy,
+	}
+}

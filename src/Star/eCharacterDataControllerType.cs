@@ -1,0 +1,13 @@
+namespace Star
+{
+	public enum eCharacterDataControllerType
+	{
+		Empty,
+		UnmanagedUserCharacterData,
+		ManagedBattleParty,
+		ManagedSupportParty,
+		UnmanagedSupportParty,
+		UnmanagedCharacterDataWrapper,
+		AfterLimitBreakParam,
+	}
+}

@@ -1,0 +1,11 @@
+namespace Star
+{
+	public enum eCharacterDataType
+	{
+		Empty = 0,
+		UserCharacterData,
+		UserSupportData,
+		GachaDetailMessage,
+		Lock,
+	}
+}

@@ -1,0 +1,7 @@
+namespace Star
+{
+	public enum eDefCheckUpType
+	{
+		Non = 0,
+	}
+}

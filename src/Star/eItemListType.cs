@@ -1,0 +1,7 @@
+namespace Star
+{
+	public enum eItemListType
+	{
+		MAGIC_STONE = 2,
+	}
+}

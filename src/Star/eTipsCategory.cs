@@ -1,0 +1,7 @@
+namespace Star
+{
+	public enum eTipsCategory
+	{
+		None = -1,
+	}
+}

@@ -1,0 +1,10 @@
+namespace Star
+{
+	public enum eTownObjectBuffTargetConditionType
+	{
+		None = 0,
+		ClassType,
+		ElementType,
+		TitleType,
+	}
+}

@@ -1,0 +1,15 @@
+namespace Star
+{
+	public enum eTutorialMessageListDB
+	{
+		BTL_ENEMY_TAP,
+		BTL_ATTACK,
+		BTL_ATTACK_AFTER_ENEMY_TAP,
+		BTL_CMD_SWIPE,
+		BTL_SKILL_ICON,
+		BTL_ILLUST_SLIDE,
+		BTL_STUN,
+		BTL_UNIQUESKILL,
+		ROOM_OPENSHOP,
+	}
+}

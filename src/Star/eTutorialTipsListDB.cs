@@ -1,0 +1,26 @@
+namespace Star
+{
+	public enum eTutorialTipsListDB
+	{
+		INVALID = -1,
+		FIRST_QUEST,
+		BTL_BATTLE,
+		BTL_COMMAND,
+		BTL_ELEMENT,
+		BTL_CHARGE,
+		BTL_UNIQUESKILL,
+		BTL_MASTER,
+		FIRST_PARTY_EDIT,
+		FIRST_SUPPORT_EDIT,
+		FIRST_CHARA_UPGRADE,
+		FIRST_WPN_CREATE,
+		FIRST_WPN_UPGRADE,
+		Town_001,
+		Town_002,
+		Town_003,
+		Town_004,
+		Room_001,
+		Room_002,
+		Room_003,
+	}
+}

@@ -1,0 +1,9 @@
+namespace Star
+{
+	public enum eXlsDropCalcType
+	{
+		normal = 0,
+		build,
+		chara,
+	}
+}

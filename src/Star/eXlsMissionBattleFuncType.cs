@@ -1,0 +1,9 @@
+namespace Star
+{
+	public enum eXlsMissionBattleFuncType
+	{
+		QuestPlay = 0,
+		QuestClear,
+		EventQuestClear,
+	}
+}

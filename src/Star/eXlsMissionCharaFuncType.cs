@@ -1,0 +1,7 @@
+namespace Star
+{
+	public enum eXlsMissionCharaFuncType
+	{
+		Fridness = 0,
+	}
+}

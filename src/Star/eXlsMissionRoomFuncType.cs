@@ -1,0 +1,9 @@
+namespace Star
+{
+	public enum eXlsMissionRoomFuncType
+	{
+		ObjectSet = 0,
+		ObjectRemove,
+		CharaTouch,
+	}
+}

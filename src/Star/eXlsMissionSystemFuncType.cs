@@ -1,0 +1,10 @@
+namespace Star
+{
+	public enum eXlsMissionSystemFuncType
+	{
+		Login = 0,
+		ContinutiyLogin,
+		UserRank,
+		MissionAllComplete,
+	}
+}

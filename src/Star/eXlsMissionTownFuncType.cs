@@ -1,0 +1,12 @@
+namespace Star
+{
+	public enum eXlsMissionTownFuncType
+	{
+		Building = 0,
+		BufBuild,
+		ContentBuild,
+		Move,
+		Remove,
+		CharaTouchItem,
+	}
+}

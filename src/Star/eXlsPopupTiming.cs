@@ -1,0 +1,12 @@
+namespace Star
+{
+	public enum eXlsPopupTiming
+	{
+		PopNon = 0,
+		PopTown,
+		PopBattle,
+		PopChara,
+		PopEdit,
+		PopPlayer,
+	}
+}

@@ -1,0 +1,11 @@
+namespace Star
+{
+	public enum eXlsScheduleMakePoint
+	{
+		Room = 0,
+		Buf,
+		Content,
+		Menu,
+		Sleep,
+	}
+}

@@ -1,0 +1,10 @@
+namespace Star
+{
+	public enum eXlsScheduleMakeTag
+	{
+		S = 0,
+		A,
+		B,
+		C,
+	}
+}

@@ -1,0 +1,9 @@
+namespace Star
+{
+	public enum eXlsScheduleMakeType
+	{
+		Fix = 0,
+		Free,
+		Derive,
+	}
+}

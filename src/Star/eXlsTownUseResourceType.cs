@@ -1,0 +1,7 @@
+namespace Star
+{
+	public enum eXlsTownUseResourceType
+	{
+		RoomAdd = 1,
+	}
+}

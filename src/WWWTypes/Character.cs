@@ -1,0 +1,10 @@
+namespace WWWTypes
+{
+	/// <summary>
+	/// キャラクター
+	/// </summary>
+	public class Character
+	{
+		public int id;
+	}
+}

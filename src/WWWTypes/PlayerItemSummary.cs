@@ -1,0 +1,11 @@
+namespace WWWTypes
+{
+	/// <summary>
+	/// 所持アイテム
+	/// </summary>
+	public class PlayerItemSummary
+	{
+		public int id;
+		public int amount;
+	}
+}

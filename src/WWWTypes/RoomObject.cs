@@ -1,0 +1,10 @@
+namespace WWWTypes
+{
+	/// <summary>
+	/// ルームオブジェクト
+	/// </summary>
+	public class RoomObject
+	{
+		public int id;
+	}
+}

@@ -1,0 +1,1002 @@
+// The stand-in server's web API: one small handler per path that the client's *Request classes send.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public class Api
+	{
+		private delegate JObject Handler(PlayerState s, JObject p);
+
+		private readonly World m_World;
+		private readonly Dictionary<string, Handler> m_Handlers;
+		private readonly Random m_Random = new Random(1);
+
+		// ログイン前・マスターデータの API はセッションなしで答える
+		private static readonly HashSet<string> NoSession = new HashSet<string>
+		{
+			"player/signup", "player/login", "player/reset", "player/move/set", "player/move/link/set", "information/get_all",
+			"item/get_all", "item/get", "master_orb/get_all", "master_orb/get", "quest_chapter/get", "quest_chapter/get_all",
+			"room_object/get_all", "weapon/get_all", "weapon/get", "weapon_recipe/get_all", "weapon_recipe/get",
+		};
+
+		public Api(World world)
+		{
+			m_World = world;
+			m_Handlers = new Dictionary<string, Handler>
+			{
+				["player/signup"] = Signup, ["player/login"] = Login, ["player/reset"] = Reset,
+				["player/move/get"] = MoveGet, ["player/move/set"] = MoveSet, ["player/move/link/set"] = LinkMoveSet,
+				["player/push_token/set"] = (s, p) => { s.PushToken = S(p, "pushToken"); return null; },
+				["player/get_all"] = GetAll, ["player/badge/get"] = Badge, ["player/resume/get"] = Resume, ["player/set"] = PlayerSet,
+				["player/push_notification/set"] = (s, p) => { s.FlagPush = I(p, "flag1"); s.FlagStamina = I(p, "flag2"); s.FlagUi = I(p, "flag3"); return null; },
+				["player/age/set"] = (s, p) => { s.Player["age"] = I(p, "age"); return null; },
+				["player/login_bonus/get"] = LoginBonus,
+				["player/item/get_summary"] = (s, p) => new JObject { ["itemSummary"] = s.ItemSummary() },
+				["player/item/sale"] = ItemSale,
+				["player/weapon/get_all"] = (s, p) => new JObject { ["managedWeapons"] = Arr(s.Weapons) },
+				["player/weapon/make"] = WeaponMake, ["player/weapon/upgrade"] = WeaponUpgrade, ["player/weapon/sale"] = WeaponSale,
+				["player/weapon/limit/add"] = (s, p) => LimitAdd(s, p, "weaponLimit", "weaponLimitCount"),
+				["player/character/get_all"] = (s, p) => new JObject { ["managedCharacters"] = Arr(s.Characters) },
+				["player/character/set_shown"] = (s, p) => { Chara(s, p)["shown"] = I(p, "shown"); return null; },
+				["player/character/limitBreak"] = CharaLimitBreak, ["player/character/upgrade"] = CharaUpgrade, ["player/character/evolution"] = CharaEvolution,
+				["player/battle_party/set_name"] = (s, p) => { PlayerState.Find(s.BattleParties, "managedBattlePartyId", L(p, "managedBattlePartyId"))["name"] = S(p, "name"); return null; },
+				["player/battle_party/set_all"] = BattlePartySetAll,
+				["player/battle_party/get_all"] = (s, p) => new JObject { ["managedBattleParties"] = Arr(s.BattleParties) },
+				["player/master_orb/get_all"] = (s, p) => new JObject { ["managedMasterOrbs"] = Arr(s.MasterOrbs) },
+				["player/master_orb/set"] = MasterOrbSet,
+				["player/quest/get_all"] = QuestGetAll, ["player/quest_log/add"] = QuestLogAdd, ["player/quest_log/retry"] = QuestLogRetry,
+				["player/quest_log/set"] = QuestLogSet, ["player/quest_log/get_all"] = QuestLogGetAll,
+				["player/quest_log/save"] = (s, p) => { s.QuestData = S(p, "questData"); return null; },
+				["player/quest_log/load"] = (s, p) => new JObject { ["orderReceiveId"] = s.OrderReceiveId, ["questData"] = s.QuestData },
+				["player/quest_log/reset"] = (s, p) => { s.OrderReceiveId = 0; s.QuestData = string.Empty; return null; },
+				["player/present/get_all"] = (s, p) => new JObject { ["presents"] = Arr(s.Presents), ["received"] = Arr(s.Received) },
+				["player/present/get_received"] = (s, p) => new JObject { ["received"] = Arr(s.Received) },
+				["player/present/get"] = PresentGet, ["player/stamina/add"] = StaminaAdd,
+				["player/field_party/member/add"] = (s, p) => new JObject { ["managedPartyMemberId"] = AddMember(s, (JObject)p["fieldPartyMember"]) },
+				["player/field_party/member/add_all"] = (s, p) => new JObject { ["managedPartyMemberIds"] = new JArray(A(p, "fieldPartyMembers").Select(m => AddMember(s, (JObject)m))) },
+				["player/field_party/member/get"] = (s, p) => new JObject { ["fieldPartyMember"] = Member(s, L(p, "managedPartyMemberId")) },
+				["player/field_party/member/get_all"] = (s, p) => new JObject { ["fieldPartyMembers"] = Arr(Other(s, p).FieldParty) },
+				["player/field_party/member/set"] = (s, p) => { SetMember(s, (JObject)p["fieldPartyMember"]); return null; },
+				["player/field_party/member/set_all"] = (s, p) => { foreach (JObject m in A(p, "fieldPartyMembers")) SetMember(s, m); return null; },
+				["player/field_party/member/remove"] = (s, p) => { s.FieldParty.Remove(Member(s, L(p, "managedPartyMemberId"))); return null; },
+				["player/field_party/member/remove_all"] = (s, p) => { foreach (long id in Ids(p, "managedPartyMemberIds")) s.FieldParty.Remove(Member(s, id)); return null; },
+				["player/field_party/member/change_schedule"] = (s, p) => { SetMember(s, p); return null; },
+				["player/field_party/member/change_schedule_all"] = (s, p) => { foreach (JObject m in A(p, "changeScheduleMembers")) SetMember(s, m); return null; },
+				["player/field_party/member/item_up"] = MemberItemUp,
+				["player/friend/propose"] = FriendPropose, ["player/friend/accept"] = FriendAccept,
+				["player/friend/refuse"] = FriendRemove, ["player/friend/cancel"] = FriendRemove, ["player/friend/terminate"] = FriendRemove,
+				["player/friend/search"] = FriendSearch, ["player/friend/get_all"] = FriendGetAll,
+				["player/gacha_log/get_latest"] = (s, p) => new JObject { ["gachaResults"] = s.LastGacha },
+				["player/gacha/get_all"] = GachaGetAll, ["player/gacha/draw"] = GachaDraw, ["player/gacha/step/draw"] = GachaDraw,
+				["player/gacha/box/get"] = GachaBox,
+				["information/get_all"] = Empty, ["item/get_all"] = Empty, ["item/get"] = Empty, ["master_orb/get_all"] = Empty, ["master_orb/get"] = Empty,
+				["player/item/trade/recipe/get_all"] = TradeRecipes, ["player/item/trade/trade"] = Trade,
+				["player/mission/get_all"] = (s, p) => new JObject { ["missionLogs"] = Arr(s.MissionLogs) },
+				["player/mission/set"] = MissionSet, ["player/mission/complete"] = MissionComplete, ["player/mission/refresh"] = Empty,
+				["quest_chapter/get"] = (s, p) => new JObject { ["chapters"] = Chapters(I(p, "chapterId")) },
+				["quest_chapter/get_all"] = (s, p) => new JObject { ["chapters"] = Chapters(-1) },
+				["player/room_object/add"] = (s, p) => new JObject { ["managedRoomObjectIds"] = AddRoomObjects(s, p) },
+				["player/room_object/buy"] = RoomObjectBuy,
+				["player/room_object/get_all"] = (s, p) => new JObject { ["managedRoomObjects"] = Arr(s.RoomObjects) },
+				["player/room_object/remove"] = (s, p) => { s.RoomObjects.Remove(PlayerState.Find(s.RoomObjects, "managedRoomObjectId", L(p, "managedRoomObjectId"))); return null; },
+				["player/room_object/sale"] = RoomObjectSale,
+				["room_object/get_all"] = (s, p) => new JObject { ["roomObjects"] = new JArray(Master.RoomObjects.Select(id => new JObject { ["id"] = id })) },
+				["player/room_object/limit/add"] = (s, p) => LimitAdd(s, p, "roomObjectLimit", "roomObjectLimitCount"),
+				["player/room/set"] = RoomSet,
+				["player/room/get_all"] = (s, p) => new JObject { ["managedRooms"] = Arr(Other(s, p).Rooms) },
+				["player/room/remove"] = (s, p) => { s.Rooms.Remove(PlayerState.Find(s.Rooms, "managedRoomId", L(p, "managedRoomId"))); return null; },
+				["player/room/active/set"] = (s, p) => { s.ActiveRoomId = PlayerState.Find(s.Rooms, "managedRoomId", L(p, "managedRoomId")).Value<long>("managedRoomId"); return null; },
+				["player/room/active/get"] = (s, p) => new JObject { ["managedRoomId"] = s.ActiveRoomId },
+				["player/store/get_all"] = (s, p) => new JObject { ["products"] = Products(), ["monthlyAmount"] = 0L, ["availableBalance"] = 0L },
+				["player/store/google_play/payload"] = StorePayload, ["player/store/app_store/payload"] = StorePayload,
+				["player/store/google_play/purchase"] = (s, p) => throw new ApiError(Codes.GOOGLE_PLAY_INVALID_STATUS),
+				["player/store/app_store/purchase"] = (s, p) => throw new ApiError(Codes.APP_STORE_INVALID_RECEIPT),
+				["player/store/purchase/get_all"] = (s, p) => new JObject { ["purchases"] = Arr(s.Purchases) },
+				["player/character/support/set_all"] = SupportSetAll,
+				["player/character/support/set_name"] = (s, p) => { PlayerState.Find(s.Supports, "managedSupportId", L(p, "managedSupportId"))["name"] = S(p, "name"); return null; },
+				["player/character/support/get_all"] = (s, p) => new JObject { ["supportCharacters"] = Arr(s.Supports) },
+				["player/tutorial/tip/add"] = (s, p) => { s.TipIds.Add(I(p, "tipId")); return null; },
+				["player/tutorial/step/add"] = (s, p) => { s.Player["stepCode"] = I(p, "stepCode"); return null; },
+				["player/tutorial/party/set"] = (s, p) => { s.Player["stepCode"] = I(p, "stepCode"); return new JObject { ["managedBattleParties"] = Arr(s.BattleParties), ["managedFieldPartyMembers"] = Arr(s.FieldParty) }; },
+				["player/town_facility/add"] = (s, p) => new JObject { ["managedTownFacilityIds"] = AddFacilities(s, I(p, "facilityId"), I(p, "amount")) },
+				["player/town_facility/buy_all"] = FacilityBuyAll,
+				["player/town_facility/build_point/set"] = (s, p) => { SetFacility(s, p); return PlayerOnly(s); },
+				["player/town_facility/build_point/set_all"] = (s, p) => { foreach (JObject f in A(p, "townFacilitySetStates")) SetFacility(s, f); return PlayerOnly(s); },
+				["player/town_facility/build_point/remove"] = (s, p) => { var f = Facility(s, p); f["buildPointIndex"] = -1; f["openState"] = I(p, "openState"); return null; },
+				["player/town_facility/prepare_level_up"] = FacilityPrepareLevelUp,
+				["player/town_facility/level_up"] = (s, p) => { FacilityLevel(s, p); return null; },
+				["player/town_facility/gem_level_up"] = FacilityGemLevelUp,
+				["player/town_facility/item_up"] = FacilityItemUp,
+				["player/town_facility/get_all"] = (s, p) => new JObject { ["managedTownFacilities"] = Arr(s.TownFacilities) },
+				["player/town_facility/state/set"] = (s, p) => { Facility(s, p)["openState"] = I(p, "openState"); return null; },
+				["player/town_facility/sale"] = FacilitySale,
+				["player/town_facility/limit/add"] = (s, p) => LimitAdd(s, p, "facilityLimit", "facilityLimitCount"),
+				["player/town_facility/remove"] = (s, p) => { s.TownFacilities.Remove(Facility(s, p)); return null; },
+				["player/town/set"] = TownSet,
+				["player/town/get_all"] = (s, p) => new JObject { ["managedTowns"] = Arr(Other(s, p).Towns) },
+				["player/town/remove"] = (s, p) => { s.Towns.Remove(PlayerState.Find(s.Towns, "managedTownId", L(p, "managedTownId"))); return null; },
+				["weapon_recipe/get_all"] = (s, p) => new JObject { ["weaponRecipes"] = WeaponRecipes(-1) },
+				["weapon_recipe/get"] = (s, p) => new JObject { ["weaponRecipes"] = WeaponRecipes(I(p, "weaponId")) },
+				["weapon/get_all"] = (s, p) => new JObject { ["weapons"] = new JArray(Master.WeaponRecipes.Select(r => new JObject { ["id"] = r.weaponId })) },
+				["weapon/get"] = (s, p) => new JObject { ["weapons"] = new JArray(new JObject { ["id"] = I(p, "weaponId") }) },
+			};
+		}
+
+		// 返答: 共通フィールド + 各APIのフィールド。パスが無ければ null
+		public JObject Handle(string path, JObject p, string sessionId)
+		{
+			if (!m_Handlers.TryGetValue(path, out Handler h))
+			{
+				return null;
+			}
+			int code = Codes.SUCCESS;
+			JObject body = null;
+			try
+			{
+				PlayerState s = null;
+				if (!NoSession.Contains(path))
+				{
+					s = m_World.BySession(sessionId) ?? throw new ApiError(Codes.PLAYER_SESSION_EXPIRED);
+					s.UpdateStamina();
+				}
+				body = h(s, p);
+			}
+			catch (ApiError e)
+			{
+				code = e.Code;
+			}
+			catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException || e is NullReferenceException)
+			{
+				code = Codes.INVALID_PARAMETERS;
+			}
+			var reply = new JObject { ["resultCode"] = code, ["serverTime"] = DateTime.Now, ["serverVersion"] = 1, ["message"] = "" };
+			if (code == Codes.SUCCESS && body != null)
+			{
+				reply.Merge(body);
+			}
+			return reply;
+		}
+
+		// ---- 引数 ----
+		private static string S(JObject p, string k) => p[k]?.Type == JTokenType.Null ? null : (string)p[k];
+		private static long L(JObject p, string k) => p[k] == null || p[k].Type == JTokenType.Null ? 0 : Convert.ToInt64((string)p[k]);
+		private static int I(JObject p, string k) => (int)L(p, k);
+		private static JArray A(JObject p, string k) => p[k] is JArray a ? a : p[k] == null || p[k].Type == JTokenType.Null ? new JArray() : JArray.Parse((string)p[k]);
+		private static long[] Ids(JObject p, string k) => p[k] is JArray a ? a.Select(t => (long)t).ToArray()
+			: (S(p, k) ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToArray();
+		private static JArray Arr(IEnumerable<JObject> list) => new JArray(list.Select(o => o.DeepClone()));
+		private static JObject Empty(PlayerState s, JObject p) => null;
+		private static JObject PlayerOnly(PlayerState s) => new JObject { ["player"] = s.Player.DeepClone() };
+		private static JObject PlayerItems(PlayerState s) => new JObject { ["player"] = s.Player.DeepClone(), ["itemSummary"] = s.ItemSummary() };
+
+		private PlayerState Other(PlayerState s, JObject p)
+		{
+			long id = L(p, "playerId");
+			return id == 0 || id == s.Id ? s : m_World.Players.TryGetValue(id, out var o) ? o : throw new ApiError(Codes.PLAYER_NOT_FOUND);
+		}
+
+		// ---- プレイヤー ----
+		private JObject Signup(PlayerState _, JObject p)
+		{
+			if (m_World.ByUuid(S(p, "uuid")) != null)
+			{
+				throw new ApiError(Codes.PLAYER_ALREADY_EXISTS);
+			}
+			PlayerState s = m_World.Create(S(p, "uuid"), I(p, "platform"), S(p, "name"));
+			s.Player["stepCode"] = I(p, "stepCode");
+			return new JObject { ["playerId"] = s.Id, ["accessToken"] = s.AccessToken };
+		}
+
+		private JObject Login(PlayerState _, JObject p)
+		{
+			PlayerState s = m_World.ByUuid(S(p, "uuid")) ?? throw new ApiError(Codes.UUID_NOT_FOUND);
+			if (s.AccessToken != S(p, "accessToken"))
+			{
+				throw new ApiError(Codes.PLAYER_NOT_FOUND);
+			}
+			s.SessionId = Guid.NewGuid().ToString("N");
+			DateTime last = (DateTime)s.Player["lastLoginAt"];
+			s.Player["loginCount"] = (int)s.Player["loginCount"] + 1;
+			if ((int)s.Player["loginDays"] == 0 || last.Date != DateTime.Today)
+			{
+				s.Player["loginDays"] = (int)s.Player["loginDays"] + 1;
+				s.Player["continuousDays"] = last.Date == DateTime.Today.AddDays(-1) ? (int)s.Player["continuousDays"] + 1 : 1;
+			}
+			s.Player["lastLoginAt"] = DateTime.Now;
+			return new JObject { ["sessionId"] = s.SessionId };
+		}
+
+		private JObject Reset(PlayerState _, JObject p)
+		{
+			PlayerState s = m_World.ByUuid(S(p, "uuid"));
+			if (s == null || s.AccessToken != S(p, "accessToken"))
+			{
+				throw new ApiError(Codes.PLAYER_NOT_FOUND);
+			}
+			m_World.Players.Remove(s.Id);
+			return null;
+		}
+
+		private JObject MoveGet(PlayerState s, JObject p)
+		{
+			s.MoveCode = s.Player["myCode"] + s.Id.ToString("D4");
+			s.MovePassword = S(p, "password");
+			return new JObject { ["moveCode"] = s.MoveCode, ["moveDeadline"] = DateTime.Now.AddDays(30) };
+		}
+
+		private JObject MoveSet(PlayerState _, JObject p)
+		{
+			PlayerState s = m_World.Players.Values.FirstOrDefault(o => o.MoveCode != null && o.MoveCode == S(p, "moveCode") && o.MovePassword == S(p, "movePassword"))
+				?? throw new ApiError(Codes.PLAYER_NOT_FOUND);
+			return Move(s, p);
+		}
+
+		private JObject LinkMoveSet(PlayerState _, JObject p)
+		{
+			string link = S(p, "linkId");
+			PlayerState s = m_World.Players.Values.FirstOrDefault(o => !string.IsNullOrEmpty(o.LinkId) && o.LinkId == link) ?? throw new ApiError(Codes.PLAYER_NOT_FOUND);
+			return Move(s, p);
+		}
+
+		// 引継ぎ: 新しい端末の uuid と新しいトークンに付け替える
+		private static JObject Move(PlayerState s, JObject p)
+		{
+			s.Uuid = S(p, "uuid");
+			s.AccessToken = Guid.NewGuid().ToString("N");
+			s.SessionId = null;
+			s.MoveCode = null;
+			return new JObject { ["playerId"] = s.Id, ["accessToken"] = s.AccessToken };
+		}
+
+		private JObject GetAll(PlayerState s, JObject p)
+		{
+			JObject r = Badge(s, p);
+			r["player"] = s.Player.DeepClone();
+			r["managedCharacters"] = Arr(s.Characters);
+			r["managedNamedTypes"] = Arr(s.NamedTypes);
+			r["itemSummary"] = s.ItemSummary();
+			r["managedWeapons"] = Arr(s.Weapons);
+			r["managedMasterOrbs"] = Arr(s.MasterOrbs);
+			r["managedBattleParties"] = Arr(s.BattleParties);
+			r["managedFieldPartyMembers"] = Arr(s.FieldParty);
+			r["managedTowns"] = Arr(s.Towns);
+			r["managedTownFacilities"] = Arr(s.TownFacilities);
+			r["managedRooms"] = Arr(s.Rooms);
+			r["managedRoomObjects"] = Arr(s.RoomObjects);
+			r["supportCharacters"] = Arr(s.Supports);
+			r["advIds"] = new JArray(s.AdvIds);
+			r["tipIds"] = new JArray(s.TipIds);
+			r["stepCode"] = s.Player["stepCode"];
+			r["orderReceiveId"] = s.OrderReceiveId;
+			r["questData"] = s.QuestData;
+			r["flagPush"] = s.FlagPush;
+			r["flagStamina"] = s.FlagStamina;
+			r["flagUi"] = s.FlagUi;
+			return r;
+		}
+
+		private JObject Badge(PlayerState s, JObject p)
+		{
+			return new JObject
+			{
+				["missionClearCount"] = s.MissionLogs.Count(m => (int)m["state"] == 1),
+				["friendProposedCount"] = m_World.Friends.Count(f => f.to == s.Id && f.state == 0),
+				["presentCount"] = s.Presents.Count,
+			};
+		}
+
+		private JObject Resume(PlayerState s, JObject p)
+		{
+			PlayerState o = Other(s, p);
+			o.UpdateStamina();
+			long left = Master.StaminaRecastSec - (long)(DateTime.Now - (DateTime)o.Player["staminaUpdatedAt"]).TotalSeconds % Master.StaminaRecastSec;
+			return new JObject { ["stamina"] = o.Player["stamina"], ["staminaMax"] = o.Player["staminaMax"], ["recastTime"] = left, ["recastTimeMax"] = Master.StaminaRecastSec };
+		}
+
+		private JObject PlayerSet(PlayerState s, JObject p)
+		{
+			s.Player["name"] = S(p, "name");
+			s.Player["comment"] = S(p, "comment");
+			s.LinkId = S(p, "linkId");
+			return null;
+		}
+
+		// 1日1回、日ごとの品をプレゼントに入れる
+		private JObject LoginBonus(PlayerState s, JObject p)
+		{
+			if (s.LastBonusDay == DateTime.Today)
+			{
+				return new JObject { ["bonuses"] = new JArray() };
+			}
+			s.LastBonusDay = DateTime.Today;
+			int day = ((int)s.Player["loginDays"] - 1) % Master.LoginBonusDays.Length;
+			var item = Master.LoginBonusDays[day];
+			s.AddPresent(item.type, item.objId, item.amount, "ログインボーナス", (day + 1) + "日目のログインボーナスです。");
+			var days = new JArray(Master.LoginBonusDays.Select((d, i) => new JObject
+			{
+				["iconId"] = i, ["bonusItems"] = new JArray(new JObject { ["type"] = d.type, ["objId"] = d.objId, ["amount"] = d.amount }),
+			}));
+			return new JObject { ["bonuses"] = new JArray(new JObject { ["type"] = 0, ["bonusId"] = 1, ["dayIndex"] = day, ["bonusDays"] = days }) };
+		}
+
+		private JObject ItemSale(PlayerState s, JObject p)
+		{
+			s.AddItem(I(p, "itemId"), -I(p, "amount"));
+			s.Gold += Master.ItemSalePrice * I(p, "amount");
+			return PlayerItems(s);
+		}
+
+		private static JObject LimitAdd(PlayerState s, JObject p, string limit, string count)
+		{
+			int num = Math.Max(1, I(p, "num"));
+			s.SpendGem(Master.LimitAddGem * num);
+			s.Player[limit] = (int)s.Player[limit] + Master.LimitAddNum * num;
+			s.Player[count] = (int)s.Player[count] + num;
+			return PlayerOnly(s);
+		}
+
+		// ---- 武器・キャラクター ----
+		private JObject WeaponMake(PlayerState s, JObject p)
+		{
+			var recipe = Master.WeaponRecipes.FirstOrDefault(r => r.recipeId == I(p, "recipeId"));
+			if (recipe.recipeId == 0)
+			{
+				throw new ApiError(Codes.INVALID_PARAMETERS);
+			}
+			s.SpendGold(recipe.gold);
+			s.AddWeapon(recipe.weaponId);
+			JObject r = PlayerItems(s);
+			r["managedWeapons"] = Arr(s.Weapons);
+			return r;
+		}
+
+		// 素材アイテムで経験値を足す。返り値はかかったゴールド
+		private static long Grow(PlayerState s, JObject target, JObject p, int maxLevel)
+		{
+			int amount = I(p, "amount");
+			s.AddItem(I(p, "itemId"), -amount);
+			long gold = Master.GoldPerItem * amount;
+			s.SpendGold(gold);
+			target["exp"] = (long)target["exp"] + Master.ExpPerItem * amount;
+			target["level"] = (int)Math.Min(maxLevel, 1 + (long)target["exp"] / Master.ExpPerLevel);
+			return gold;
+		}
+
+		private JObject WeaponUpgrade(PlayerState s, JObject p)
+		{
+			JObject w = PlayerState.Find(s.Weapons, "managedWeaponId", L(p, "managedWeaponId"));
+			Grow(s, w, p, Master.WeaponMaxLevel);
+			return new JObject { ["itemSummary"] = s.ItemSummary(), ["managedWeapon"] = w.DeepClone(), ["gold"] = s.Gold, ["successType"] = 0 };
+		}
+
+		private JObject WeaponSale(PlayerState s, JObject p)
+		{
+			foreach (long id in Ids(p, "managedWeaponId"))
+			{
+				s.Weapons.Remove(PlayerState.Find(s.Weapons, "managedWeaponId", id));
+				s.Gold += Master.WeaponSalePrice;
+			}
+			return new JObject { ["player"] = s.Player.DeepClone(), ["managedWeapons"] = Arr(s.Weapons) };
+		}
+
+		private static JObject Chara(PlayerState s, JObject p)
+		{
+			return PlayerState.Find(s.Characters, "managedCharacterId", L(p, "managedCharacterId"));
+		}
+
+		private static JObject CharaReply(PlayerState s, JObject c)
+		{
+			return new JObject { ["itemSummary"] = s.ItemSummary(), ["managedCharacter"] = c.DeepClone(), ["gold"] = s.Gold };
+		}
+
+		private JObject CharaUpgrade(PlayerState s, JObject p)
+		{
+			JObject c = Chara(s, p);
+			Grow(s, c, p, Math.Min(Master.CharaMaxLevel, (int)c["levelLimit"]));
+			JObject r = CharaReply(s, c);
+			r["successType"] = 0;
+			return r;
+		}
+
+		private JObject CharaLimitBreak(PlayerState s, JObject p)
+		{
+			JObject c = Chara(s, p);
+			s.SpendGold(Master.GoldPerItem * 10);
+			c["levelBreak"] = (int)c["levelBreak"] + 1;
+			c["levelLimit"] = (int)c["levelLimit"] + 5;
+			return CharaReply(s, c);
+		}
+
+		private JObject CharaEvolution(PlayerState s, JObject p)
+		{
+			JObject c = Chara(s, p);
+			s.SpendGold(Master.GoldPerItem * 50);
+			c["levelLimit"] = Master.CharaMaxLevel;
+			return CharaReply(s, c);
+		}
+
+		private JObject BattlePartySetAll(PlayerState s, JObject p)
+		{
+			foreach (JObject m in A(p, "battlePartyMembers"))
+			{
+				JObject party = PlayerState.Find(s.BattleParties, "managedBattlePartyId", (long)m["managedBattlePartyId"]);
+				party["managedCharacterIds"] = m["managedCharacterIds"];
+				party["managedWeaponIds"] = m["managedWeaponIds"];
+			}
+			return null;
+		}
+
+		private JObject MasterOrbSet(PlayerState s, JObject p)
+		{
+			JObject orb = PlayerState.Find(s.MasterOrbs, "managedMasterOrbId", L(p, "managedMasterOrbId"));
+			foreach (JObject o in s.MasterOrbs)
+			{
+				o["equipment"] = o == orb ? 1 : 0;
+			}
+			return null;
+		}
+
+		private JObject SupportSetAll(PlayerState s, JObject p)
+		{
+			foreach (JObject m in A(p, "supportCharacters"))
+			{
+				JObject sup = PlayerState.Find(s.Supports, "managedSupportId", (long)m["managedSupportId"]);
+				foreach (string k in new[] { "name", "active", "managedCharacterIds", "managedWeaponIds" })
+				{
+					sup[k] = m[k];
+				}
+			}
+			return null;
+		}
+
+		// ---- クエスト ----
+		private static JObject Quest((int id, int chapter, int stamina, long gold, long userExp, long charaExp) q)
+		{
+			return new JObject
+			{
+				["id"] = q.id, ["name"] = "クエスト" + q.id, ["stamina"] = q.stamina, ["rewardMoney"] = q.gold, ["rewardUserExp"] = q.userExp,
+				["rewardCharacterExp"] = q.charaExp, ["rewardMasterOrbExp"] = q.charaExp, ["rewardFriendshipExp"] = 1,
+				["waveId1"] = q.id, ["waveId2"] = -1, ["waveId3"] = -1, ["waveId4"] = -1, ["waveId5"] = -1,
+				["advId1"] = -1, ["advId2"] = -1, ["advId3"] = -1, ["cpuId"] = -1, ["cpuWeaponId"] = -1, ["itemDropCharacters"] = new JArray(),
+			};
+		}
+
+		// type があるのはクエスト一覧 (QuestRequest)、無いのはプレイヤーのクエスト (PlayerRequest)
+		private JObject QuestGetAll(PlayerState s, JObject p)
+		{
+			if (p["type"] != null)
+			{
+				return new JObject { ["quests"] = new JArray(Master.Quests.Select(Quest)), ["eventQuests"] = new JArray() };
+			}
+			var quests = Master.Quests.Select(q => new JObject { ["quest"] = Quest(q), ["clearRank"] = s.QuestClearRanks.TryGetValue(q.id, out int r) ? r : 0 });
+			return new JObject { ["quests"] = new JArray(quests), ["eventQuests"] = new JArray() };
+		}
+
+		private static JArray Chapters(int chapterId)
+		{
+			return new JArray(Master.Chapters.Where(c => chapterId < 0 || c.id == chapterId).Select(c => new JObject
+			{
+				["id"] = c.id, ["difficulty"] = 0, ["name"] = c.name,
+				["questIds"] = new JArray(Master.Quests.Where(q => q.chapter == c.id).Select(q => q.id)),
+			}));
+		}
+
+		private JObject QuestLogAdd(PlayerState s, JObject p)
+		{
+			var q = Master.Quests.FirstOrDefault(e => e.id == I(p, "questId"));
+			if (q.id == 0)
+			{
+				throw new ApiError(Codes.INVALID_PARAMETERS);
+			}
+			if ((long)s.Player["stamina"] < q.stamina)
+			{
+				throw new ApiError(Codes.STAMINA_IS_SHORT);
+			}
+			s.Player["stamina"] = (long)s.Player["stamina"] - q.stamina;
+			s.OrderReceiveId = s.NewId();
+			s.OrderQuestId = q.id;
+			s.QuestData = S(p, "questData") ?? string.Empty;
+			s.QuestLogs.Add(new JObject { ["orderReceiveId"] = s.OrderReceiveId, ["questId"] = q.id, ["state"] = 0, ["clearRank"] = 0, ["managedBattlePartyId"] = L(p, "managedBattlePartyId") });
+			JObject r = PlayerItems(s);
+			r["orderReceiveId"] = s.OrderReceiveId;
+			return r;
+		}
+
+		private JObject QuestLogRetry(PlayerState s, JObject p)
+		{
+			QuestLog(s, p);
+			s.QuestData = S(p, "questData") ?? string.Empty;
+			return new JObject { ["orderReceiveId"] = s.OrderReceiveId, ["player"] = s.Player.DeepClone() };
+		}
+
+		private static JObject QuestLog(PlayerState s, JObject p)
+		{
+			return PlayerState.Find(s.QuestLogs, "orderReceiveId", L(p, "orderReceiveId"));
+		}
+
+		// state 2 = クリア: ゴールド・経験値・ドロップを渡す
+		private JObject QuestLogSet(PlayerState s, JObject p)
+		{
+			JObject log = QuestLog(s, p);
+			int state = I(p, "state"), rank = I(p, "clearRank");
+			log["state"] = state;
+			log["clearRank"] = rank;
+			JObject r = PlayerItems(s);
+			if (state == 2)
+			{
+				var q = Master.Quests.First(e => e.id == (int)log["questId"]);
+				bool first = !s.QuestClearRanks.ContainsKey(q.id);
+				s.QuestClearRanks[q.id] = Math.Max(rank, first ? 0 : s.QuestClearRanks[q.id]);
+				s.Gold += q.gold;
+				s.Player["exp"] = (long)s.Player["exp"] + q.userExp;
+				s.Player["level"] = (int)(1 + (long)s.Player["exp"] / Master.ExpPerLevel);
+				foreach (string drop in (S(p, "dropItems") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+				{
+					string[] kv = drop.Split(':');
+					s.AddItem(int.Parse(kv[0]), int.Parse(kv[1]));
+				}
+				JObject party = s.BattleParties.FirstOrDefault(b => (long)b["managedBattlePartyId"] == (long)log["managedBattlePartyId"]);
+				var members = party == null ? new List<long>() : party["managedCharacterIds"].Select(t => (long)t).ToList();
+				var charas = s.Characters.Where(c => members.Contains((long)c["managedCharacterId"])).ToList();
+				foreach (JObject c in charas)
+				{
+					c["exp"] = (long)c["exp"] + q.charaExp;
+					c["level"] = (int)Math.Min((int)c["levelLimit"], 1 + (long)c["exp"] / Master.ExpPerLevel);
+				}
+				if (first)
+				{
+					s.Player["unlimitedGem"] = (long)s.Player["unlimitedGem"] + 10;
+					r["rewardFirst"] = new JObject { ["gold"] = 0L, ["gem"] = 10L, ["itemId1"] = -1, ["itemId2"] = -1, ["itemId3"] = -1 };
+				}
+				r = Merge(r, PlayerItems(s));
+				r["managedCharacters"] = Arr(charas);
+				r["managedNamedTypes"] = Arr(s.NamedTypes);
+				JObject orb = s.MasterOrbs.FirstOrDefault(o => (int)o["equipment"] == 1);
+				if (orb != null)
+				{
+					orb["exp"] = (long)orb["exp"] + q.charaExp;
+					r["managedMasterOrb"] = orb.DeepClone();
+				}
+			}
+			s.OrderReceiveId = 0;
+			s.QuestData = string.Empty;
+			return r;
+		}
+
+		private static JObject Merge(JObject a, JObject b)
+		{
+			a.Merge(b);
+			return a;
+		}
+
+		private JObject QuestLogGetAll(PlayerState s, JObject p)
+		{
+			int state = I(p, "state");
+			return new JObject { ["playerQuestLogs"] = Arr(s.QuestLogs.Where(l => p["state"] == null || (int)l["state"] == state)) };
+		}
+
+		// ---- プレゼント・スタミナ ----
+		private JObject PresentGet(PlayerState s, JObject p)
+		{
+			foreach (long id in Ids(p, "managedPresentId"))
+			{
+				JObject pr = PlayerState.Find(s.Presents, "managedPresentId", id);
+				s.Give((int)pr["type"], (int)pr["objectId"], (int)pr["amount"]);
+				s.Presents.Remove(pr);
+				pr["receivedAt"] = DateTime.Now;
+				s.Received.Add(pr);
+			}
+			JObject r = GetAll(s, p);
+			var keep = new[] { "player", "managedCharacters", "managedNamedTypes", "itemSummary", "managedWeapons", "managedMasterOrbs", "managedTownFacilities", "managedRoomObjects" };
+			foreach (var prop in r.Properties().ToList())
+			{
+				if (!keep.Contains(prop.Name))
+				{
+					prop.Remove();
+				}
+			}
+			r["received"] = Arr(s.Received);
+			return r;
+		}
+
+		// type 1 = ジェム、2 = アイテム
+		private JObject StaminaAdd(PlayerState s, JObject p)
+		{
+			int num = Math.Max(1, I(p, "num"));
+			if (I(p, "type") == 1)
+			{
+				s.SpendGem(Master.LimitAddGem * num);
+			}
+			else
+			{
+				s.AddItem(I(p, "itemId"), -num);
+			}
+			s.Player["stamina"] = (long)s.Player["stamina"] + (long)s.Player["staminaMax"] * num;
+			return PlayerItems(s);
+		}
+
+		// ---- フィールドパーティ ----
+		private static JObject Member(PlayerState s, long id)
+		{
+			return PlayerState.Find(s.FieldParty, "managedPartyMemberId", id);
+		}
+
+		private static long AddMember(PlayerState s, JObject m)
+		{
+			var c = (JObject)m.DeepClone();
+			c["managedPartyMemberId"] = s.NewId();
+			s.FieldParty.Add(c);
+			return (long)c["managedPartyMemberId"];
+		}
+
+		// 送られたフィールドだけを書き換える
+		private static void SetMember(PlayerState s, JObject m)
+		{
+			JObject cur = Member(s, (long)m["managedPartyMemberId"]);
+			foreach (var prop in m.Properties())
+			{
+				cur[prop.Name] = prop.Value.DeepClone();
+			}
+		}
+
+		private JObject MemberItemUp(PlayerState s, JObject p)
+		{
+			JObject m = Member(s, L(p, "managedPartyMemberId"));
+			s.AddItem(I(p, "touchItemResultNo"), I(p, "amount"));
+			m["flag"] = I(p, "flag");
+			JObject r = PlayerItems(s);
+			r["managedNamedTypes"] = Arr(s.NamedTypes);
+			return r;
+		}
+
+		// ---- フレンド ----
+		private JObject FriendEntry(PlayerState me, PlayerState o, long managedFriendId, int state)
+		{
+			JObject sup = o.Supports.FirstOrDefault(x => (int)x["active"] == 1) ?? o.Supports.FirstOrDefault();
+			var ids = sup == null ? new List<long>() : sup["managedCharacterIds"].Select(t => (long)t).ToList();
+			var charas = o.Characters.Where(c => ids.Contains((long)c["managedCharacterId"])).Select(c => new JObject
+			{
+				["managedCharacterId"] = c["managedCharacterId"], ["characterId"] = c["characterId"], ["level"] = c["level"], ["levelBreak"] = c["levelBreak"],
+				["exp"] = c["exp"], ["skillLevel1"] = c["skillLevel1"], ["skillLevel2"] = c["skillLevel2"], ["skillLevel3"] = c["skillLevel3"],
+				["namedLevel"] = o.Named(Master.CharaNamedType.GetValueOrDefault((int)c["characterId"]))?["level"] ?? 1, ["weaponId"] = -1, ["weaponLevel"] = 0, ["weaponSkillLevel"] = 0,
+			});
+			bool proposedByMe = m_World.Friends.Any(f => f.id == managedFriendId && f.from == me.Id);
+			return new JObject
+			{
+				["managedFriendId"] = managedFriendId, ["state"] = state, ["direction"] = proposedByMe ? 1 : 2, ["playerId"] = o.Id,
+				["name"] = o.Player["name"], ["comment"] = o.Player["comment"], ["myCode"] = o.Player["myCode"], ["level"] = o.Player["level"],
+				["lastLoginAt"] = o.Player["lastLoginAt"], ["supportLimit"] = o.Player["supportLimit"], ["supportName"] = sup?["name"],
+				["supportCharacters"] = new JArray(charas),
+			};
+		}
+
+		private JObject FriendPropose(PlayerState s, JObject p)
+		{
+			long target = L(p, "targetPlayerId");
+			if (target == s.Id || !m_World.Players.ContainsKey(target))
+			{
+				throw new ApiError(Codes.PLAYER_NOT_FOUND);
+			}
+			var link = (m_World.NewFriendId(), s.Id, target, 0);
+			m_World.Friends.Add(link);
+			return new JObject { ["managedFriendId"] = link.Item1 };
+		}
+
+		private int FriendIndex(PlayerState s, JObject p)
+		{
+			long id = L(p, "managedFriendId");
+			int i = m_World.Friends.FindIndex(f => f.id == id && (f.from == s.Id || f.to == s.Id));
+			return i >= 0 ? i : throw new ApiError(Codes.INVALID_PARAMETERS);
+		}
+
+		private JObject FriendAccept(PlayerState s, JObject p)
+		{
+			int i = FriendIndex(s, p);
+			var f = m_World.Friends[i];
+			m_World.Friends[i] = (f.id, f.from, f.to, 1);
+			return null;
+		}
+
+		private JObject FriendRemove(PlayerState s, JObject p)
+		{
+			m_World.Friends.RemoveAt(FriendIndex(s, p));
+			return null;
+		}
+
+		private JObject FriendSearch(PlayerState s, JObject p)
+		{
+			PlayerState o = m_World.ByCode(S(p, "myCode")) ?? throw new ApiError(Codes.PLAYER_NOT_FOUND);
+			var link = m_World.Friends.FirstOrDefault(f => (f.from == s.Id && f.to == o.Id) || (f.to == s.Id && f.from == o.Id));
+			return new JObject { ["friend"] = FriendEntry(s, o, link.id, link.id == 0 ? -1 : link.state) };
+		}
+
+		// friends: 自分に関わるリンク、guests: フレンドでない他のプレイヤー (サポート選択用)
+		private JObject FriendGetAll(PlayerState s, JObject p)
+		{
+			var mine = m_World.Friends.Where(f => f.from == s.Id || f.to == s.Id).ToList();
+			var friends = mine.Select(f => FriendEntry(s, m_World.Players[f.from == s.Id ? f.to : f.from], f.id, f.state));
+			var others = m_World.Players.Values.Where(o => o != s && !mine.Any(f => f.from == o.Id || f.to == o.Id)).Take(10);
+			return new JObject { ["friends"] = new JArray(friends), ["guests"] = new JArray(others.Select(o => FriendEntry(s, o, 0, -1))) };
+		}
+
+		// ---- ガチャ ----
+		private JObject GachaGetAll(PlayerState s, JObject p)
+		{
+			var want = Ids(p, "gachaIds");
+			var list = Master.Gachas.Where(g => want.Length == 0 || want.Contains(g.id)).Select(g => new JObject
+			{
+				["gacha"] = new JObject
+				{
+					["id"] = g.id, ["name"] = g.name, ["type"] = 0, ["bannerId"] = g.id.ToString(), ["webViewUrl"] = "", ["startAt"] = DateTime.Today.AddYears(-1),
+					["endAt"] = DateTime.Today.AddYears(1), ["gem1"] = g.gem1, ["gem10"] = g.gem10, ["first10"] = g.gem10, ["unlimitedGem"] = Master.GachaUnlimitedGem,
+					["itemId"] = Master.GachaItemId, ["itemAmount"] = Master.GachaItemAmount, ["box2Type"] = 0, ["box2Limit"] = 0,
+				},
+				["gem1Total"] = s.GachaDraws.GetValueOrDefault(g.id), ["gem1Daily"] = 0, ["gem10Total"] = 0, ["gem10Daily"] = 0,
+				["uGem1Total"] = 0, ["uGem1Daily"] = 0, ["itemTotal"] = 0, ["itemDaily"] = 0,
+			});
+			return new JObject { ["gachas"] = new JArray(list), ["gachaSteps"] = new JArray() };
+		}
+
+		private JObject GachaDraw(PlayerState s, JObject p)
+		{
+			var g = Master.Gachas.FirstOrDefault(e => e.id == I(p, "gachaId"));
+			if (g.id == 0)
+			{
+				throw new ApiError(Codes.INVALID_PARAMETERS);
+			}
+			int type = p["drawType"] == null ? Master.DrawGem1 : I(p, "drawType");
+			int count = type == Master.DrawGem10 ? 10 : 1;
+			switch (type)
+			{
+				case Master.DrawGem1: s.SpendGem(g.gem1); break;
+				case Master.DrawGem10: s.SpendGem(g.gem10); break;
+				case Master.DrawUnlimited:
+					if ((long)s.Player["unlimitedGem"] < Master.GachaUnlimitedGem) throw new ApiError(Codes.UNLIMITED_GEM_IS_SHORT);
+					s.Player["unlimitedGem"] = (long)s.Player["unlimitedGem"] - Master.GachaUnlimitedGem;
+					break;
+				case Master.DrawItem: s.AddItem(Master.GachaItemId, -Master.GachaItemAmount); break;
+			}
+			s.GachaDraws[g.id] = s.GachaDraws.GetValueOrDefault(g.id) + count;
+			var added = new List<JObject>();
+			s.LastGacha = new JArray();
+			for (int i = 0; i < count; i++)
+			{
+				int chara = g.pool[m_Random.Next(g.pool.Length)];
+				added.Add(s.AddCharacter(chara));
+				s.LastGacha.Add(new JObject { ["characterId"] = chara, ["itemId"] = -1, ["itemAmount"] = 0 });
+			}
+			JObject r = PlayerItems(s);
+			r["gachaResults"] = s.LastGacha.DeepClone();
+			r["managedCharacters"] = Arr(added);
+			r["managedNamedTypes"] = Arr(s.NamedTypes);
+			return r;
+		}
+
+		private JObject GachaBox(PlayerState s, JObject p)
+		{
+			var g = Master.Gachas.FirstOrDefault(e => e.id == I(p, "gachaId"));
+			int[] pool = g.pool ?? new int[0];
+			return new JObject { ["characters"] = new JArray(pool), ["pickups"] = new JArray(pool.Take(1)) };
+		}
+
+		// ---- アイテム交換・ミッション ----
+		private JObject TradeRecipes(PlayerState s, JObject p)
+		{
+			return new JObject
+			{
+				["itemTradeRecipes"] = new JArray(Master.TradeRecipes.Select(t => new JObject
+				{
+					["id"] = t.id, ["limitedFlag"] = 0, ["dstType"] = t.dstType, ["dstId"] = t.dstId, ["dstAmount"] = t.dstAmount,
+					["altType"] = 0, ["altId"] = -1, ["altAmount"] = 0, ["srcType1"] = Master.PresentItem, ["srcId1"] = t.srcItem, ["srcAmount1"] = t.srcAmount,
+					["srcType2"] = 0, ["srcId2"] = -1, ["srcAmount2"] = 0, ["startAt"] = DateTime.Today.AddYears(-1), ["endAt"] = DateTime.Today.AddYears(1),
+					["limitCount"] = 0, ["resetFlag"] = 0, ["totalTradeCount"] = s.TradeCounts.GetValueOrDefault(t.id), ["monthlyTradeCount"] = s.TradeCounts.GetValueOrDefault(t.id),
+				})),
+			};
+		}
+
+		private JObject Trade(PlayerState s, JObject p)
+		{
+			var t = Master.TradeRecipes.FirstOrDefault(e => e.id == I(p, "recipeId"));
+			if (t.id == 0)
+			{
+				throw new ApiError(Codes.INVALID_PARAMETERS);
+			}
+			s.AddItem(t.srcItem, -t.srcAmount);
+			s.Give(t.dstType, t.dstId, t.dstAmount);
+			s.TradeCounts[t.id] = s.TradeCounts.GetValueOrDefault(t.id) + 1;
+			JObject r = PlayerItems(s);
+			r["managedWeapons"] = Arr(s.Weapons);
+			r["managedCharacters"] = Arr(s.Characters);
+			r["managedNamedTypes"] = Arr(s.NamedTypes);
+			r["totalTradeCount"] = s.TradeCounts[t.id];
+			r["monthlyTradeCount"] = s.TradeCounts[t.id];
+			return r;
+		}
+
+		private JObject MissionSet(PlayerState s, JObject p)
+		{
+			foreach (JToken m in A(p, "missionLogs"))
+			{
+				if (m.Type != JTokenType.Object)
+				{
+					continue;
+				}
+				JObject log = PlayerState.Find(s.MissionLogs, "managedMissionId", (long)m["managedMissionId"]);
+				log["rate"] = m["rate"];
+				log["state"] = m["state"];
+			}
+			return null;
+		}
+
+		// 達成したミッションの報酬はプレゼントに入る
+		private JObject MissionComplete(PlayerState s, JObject p)
+		{
+			JObject log = PlayerState.Find(s.MissionLogs, "managedMissionId", L(p, "managedMissionId"));
+			log["state"] = 3;
+			foreach (JObject rw in log["reward"])
+			{
+				s.AddPresent((int)rw["RewardType"], (int)rw["RewardNo"], (int)rw["RewardNum"], "ミッション報酬", "ミッション達成の報酬です。");
+			}
+			return new JObject { ["player"] = s.Player.DeepClone(), ["presents"] = Arr(s.Presents) };
+		}
+
+		// ---- ルーム ----
+		private static string AddRoomObjects(PlayerState s, JObject p)
+		{
+			var ids = Enumerable.Range(0, Math.Max(1, I(p, "amount"))).Select(_ => s.AddRoomObject(I(p, "roomObjectId"))["managedRoomObjectId"]);
+			return string.Join(",", ids);
+		}
+
+		private JObject RoomObjectBuy(PlayerState s, JObject p)
+		{
+			s.SpendGold(Master.RoomObjectPrice * Math.Max(1, I(p, "amount")));
+			return new JObject { ["managedRoomObjectIds"] = AddRoomObjects(s, p), ["managedRoomObjects"] = Arr(s.RoomObjects), ["player"] = s.Player.DeepClone() };
+		}
+
+		private JObject RoomObjectSale(PlayerState s, JObject p)
+		{
+			foreach (long id in Ids(p, "managedRoomObjectId"))
+			{
+				s.RoomObjects.Remove(PlayerState.Find(s.RoomObjects, "managedRoomObjectId", id));
+				s.Gold += Master.RoomObjectPrice / 2;
+			}
+			return new JObject { ["managedRoomObjects"] = Arr(s.RoomObjects), ["player"] = s.Player.DeepClone() };
+		}
+
+		// managedRoomId が 0 以下なら新しい部屋
+		private JObject RoomSet(PlayerState s, JObject p)
+		{
+			long id = L(p, "managedRoomId");
+			JObject room = id > 0 ? PlayerState.Find(s.Rooms, "managedRoomId", id) : null;
+			if (room == null)
+			{
+				room = new JObject { ["managedRoomId"] = s.NewId(), ["active"] = 0 };
+				s.Rooms.Add(room);
+			}
+			room["floorId"] = I(p, "floorId");
+			room["groupId"] = I(p, "groupId");
+			room["arrangeData"] = A(p, "arrangeData");
+			if (s.ActiveRoomId == 0)
+			{
+				s.ActiveRoomId = (long)room["managedRoomId"];
+			}
+			return new JObject { ["managedRoomId"] = room["managedRoomId"] };
+		}
+
+		// ---- ストア (購入は常に未払い) ----
+		private static JArray Products()
+		{
+			return new JArray(Master.Products.Select(x => new JObject
+			{
+				["id"] = x.id, ["sku"] = x.sku, ["name"] = x.name, ["description"] = x.name, ["price"] = x.price, ["amount1"] = 0L, ["amount2"] = x.gem,
+				["limitNum"] = 0, ["linkId"] = 0, ["uiPriority"] = 0, ["uiType"] = 0, ["purchasedAt"] = DateTime.MinValue,
+			}));
+		}
+
+		private JObject StorePayload(PlayerState s, JObject p)
+		{
+			if (!Master.Products.Any(x => x.id == I(p, "id")))
+			{
+				throw new ApiError(Codes.STORE_ITEM_NOT_FOUND);
+			}
+			return new JObject { ["payload"] = s.Id + ":" + I(p, "id") + ":" + Guid.NewGuid().ToString("N"), ["monthlyAmount"] = 0L, ["availableBalance"] = 0L };
+		}
+
+		// ---- タウン ----
+		private static JObject Facility(PlayerState s, JObject p)
+		{
+			return PlayerState.Find(s.TownFacilities, "managedTownFacilityId", L(p, "managedTownFacilityId"));
+		}
+
+		private static string AddFacilities(PlayerState s, int facilityId, int amount)
+		{
+			return string.Join(",", Enumerable.Range(0, Math.Max(1, amount)).Select(_ => s.AddTownFacility(facilityId)["managedTownFacilityId"]));
+		}
+
+		private JObject FacilityBuyAll(PlayerState s, JObject p)
+		{
+			var ids = new List<string>();
+			foreach (JObject b in A(p, "townFacilityBuyStates"))
+			{
+				JObject f = s.AddTownFacility((int)b["facilityId"]);
+				f["buildPointIndex"] = b["buildPointIndex"];
+				f["level"] = b["nextLevel"];
+				f["openState"] = b["openState"];
+				f["buildTime"] = b["buildTime"];
+				f["actionTime"] = b["actionTime"];
+				ids.Add(f["managedTownFacilityId"].ToString());
+			}
+			return new JObject { ["managedTownFacilityIds"] = string.Join(",", ids), ["player"] = s.Player.DeepClone() };
+		}
+
+		private static void SetFacility(PlayerState s, JObject src)
+		{
+			JObject f = Facility(s, src);
+			f["buildPointIndex"] = I(src, "buildPointIndex");
+			f["openState"] = I(src, "openState");
+			f["buildTime"] = L(src, "buildTime");
+		}
+
+		private static void FacilityLevel(PlayerState s, JObject p)
+		{
+			JObject f = Facility(s, p);
+			f["level"] = I(p, "nextLevel");
+			f["openState"] = I(p, "openState");
+			f["actionTime"] = L(p, "actionTime");
+		}
+
+		private JObject FacilityPrepareLevelUp(PlayerState s, JObject p)
+		{
+			JObject f = Facility(s, p);
+			s.SpendGold(Master.FacilitySalePrice * I(p, "nextLevel"));
+			f["openState"] = I(p, "openState");
+			f["buildTime"] = L(p, "buildTime");
+			return PlayerOnly(s);
+		}
+
+		private JObject FacilityGemLevelUp(PlayerState s, JObject p)
+		{
+			s.SpendGem(Math.Max(1, L(p, "remainingTime") / 60000 + 1));
+			FacilityLevel(s, p);
+			return PlayerOnly(s);
+		}
+
+		private JObject FacilityItemUp(PlayerState s, JObject p)
+		{
+			Facility(s, p)["actionTime"] = L(p, "actionTime");
+			s.AddItem(I(p, "itemNo"), I(p, "amount"));
+			return PlayerItems(s);
+		}
+
+		private JObject FacilitySale(PlayerState s, JObject p)
+		{
+			foreach (long id in Ids(p, "managedTownFacilityId"))
+			{
+				s.TownFacilities.Remove(PlayerState.Find(s.TownFacilities, "managedTownFacilityId", id));
+				s.Gold += Master.FacilitySalePrice;
+			}
+			return new JObject { ["managedTownFacilities"] = Arr(s.TownFacilities), ["player"] = s.Player.DeepClone() };
+		}
+
+		private JObject TownSet(PlayerState s, JObject p)
+		{
+			long id = L(p, "managedTownId");
+			JObject town = id > 0 ? PlayerState.Find(s.Towns, "managedTownId", id) : null;
+			if (town == null)
+			{
+				town = new JObject { ["managedTownId"] = s.NewId() };
+				s.Towns.Add(town);
+			}
+			town["gridData"] = S(p, "gridData");
+			return new JObject { ["managedTownId"] = town["managedTownId"] };
+		}
+
+		private static JArray WeaponRecipes(int weaponId)
+		{
+			return new JArray(Master.WeaponRecipes.Where(r => weaponId < 0 || r.weaponId == weaponId).Select(r => new JObject { ["id"] = r.recipeId, ["weaponId"] = r.weaponId }));
+		}
+	}
+}

@@ -1,0 +1,231 @@
+// The start, standing in for the engine's player: registers the build's scenes, loads the first,
+// runs frames and reads typed commands in place of touches.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Program
+{
+	// The build's scenes in build order, each with the main components of its root objects. A scene
+	// named "A_B" that is not listed holds one root object "B" with the component B.
+	private static readonly string[][] SCENES =
+	{
+		new[] { "InitApplication", "InitApplication" },
+		new[] { "Title", "GameSystem", "SceneLoader", "TitleMain" },
+		new[] { "Download", "DownloadMain" },
+		new[] { "Signup", "SignupMain" },
+		new[] { "Town", "TownMain" },
+		new[] { "Room", "RoomMain" },
+		new[] { "Quest", "QuestMain" },
+		new[] { "Edit", "EditMain" },
+		new[] { "Battle", "BattleSystem" },
+		new[] { "ADV", "ADVPlayer" },
+		new[] { "Training", "TrainingMain" },
+		new[] { "Gacha", "GachaMain" },
+		new[] { "GachaPlay", "GachaPlayMain" },
+		new[] { "Shop", "ShopMain" },
+		new[] { "Menu", "MenuMain" },
+		new[] { "Present", "PresentMain" },
+		new[] { "MoviePlay", "MoviePlayMain" },
+		new[] { "BattleDebug", "GameSystem", "SceneLoader", "BattleDebugMain" },
+		new[] { "CharaViewer", "GameSystem", "CharaViewerMain" },
+		new[] { "CompareCharaViewer", "GameSystem", "CompareCharaViewerMain" },
+		new[] { "EffectViewer", "GameSystem", "EffectViewerMain" },
+		new[] { "CompareEffectViewer", "GameSystem", "CompareEffectViewerMain" },
+		new[] { "PrefabEffectViewer", "GameSystem", "PrefabEffectViewerMain" },
+		new[] { "EnemyViewer", "GameSystem", "EnemyViewerMain" },
+		new[] { "SoundDebug", "GameSystem", "SoundDebugMain" },
+		new[] { "MovieDebug", "GameSystem", "MovieDebugMain" },
+		new[] { "LocalNotificationDebug", "LocalNotificationDebugMain" },
+		new[] { "PushNotificationDebug", "PushNotificationDebugMain" },
+		new[] { "TouchEffectDebug", "TouchEffectDebugMain" },
+		new[] { "WebViewDebug", "WebViewDebugMain" },
+		new[] { "GardevioDebug", "GameSystem", "GardevioDebugMain" },
+	};
+
+	public static int Main(string[] args)
+	{
+		string scene = null;
+		string server = "http://127.0.0.1:8780/";
+		string dataFolder = Path.Combine(Path.GetTempPath(), "star-player");
+		string assetFolder = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../assets"));
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
+			switch (args[i])
+			{
+				case "--scene": scene = args[i + 1]; break;
+				case "--server": server = args[i + 1].TrimEnd('/') + "/"; break;
+				case "--data": dataFolder = args[i + 1]; break;
+				case "--assets": assetFolder = args[i + 1]; break;
+				default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
+			}
+		}
+		Directory.CreateDirectory(dataFolder);
+		Galvitia.ProjDepend.SERVER_URL = server;
+		EngineLoop.DataFolder = dataFolder;
+		EngineLoop.AssetFolder = assetFolder;
+		RegisterScenes();
+		EngineLoop.LoadFirstScene(scene);
+		EngineLoop.Step();
+		Console.WriteLine("ready: ls | tap PATH | type PATH TEXT | run N | quit");
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+			{
+				continue;
+			}
+			try
+			{
+				switch (words[0])
+				{
+					case "ls": List(); break;
+					case "tap": Tap(words.Length > 1 ? words[1] : ""); break;
+					case "type": Type(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : ""); break;
+					case "run": EngineLoop.Step(words.Length > 1 ? int.Parse(words[1]) : 1); Console.WriteLine("frame " + EngineLoop.Frame); break;
+					case "quit": return 0;
+					default: Console.WriteLine("unknown command " + words[0]); break;
+				}
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("error: " + e.Message);
+			}
+		}
+		return 0;
+	}
+
+	private static void RegisterScenes()
+	{
+		var names = new List<string>(SCENES.Select(s => s[0]));
+		foreach (string[] s in SCENES)
+		{
+			string[] mains = s.Skip(1).ToArray();
+			EngineLoop.RegisterScene(s[0], () => Build(mains));
+		}
+		foreach (var info in Star.SceneDefine.CHILD_SCENE_INFOS.Values)
+		{
+			string name = info.m_SceneName;
+			if (!names.Contains(name))
+			{
+				string main = name.Substring(name.IndexOf('_') + 1);
+				EngineLoop.RegisterScene(name, () => Build(new[] { main }));
+				names.Add(name);
+			}
+		}
+	}
+
+	private static void Build(string[] mains)
+	{
+		foreach (string main in mains)
+		{
+			System.Type type = FindType(main);
+			if (type == null)
+			{
+				Console.Error.WriteLine("scene builder: no class " + main + " in the build");
+				continue;
+			}
+			new GameObject(main).AddComponent(type);
+		}
+	}
+
+	private static System.Type FindType(string name)
+	{
+		return typeof(Star.SceneDefine).Assembly.GetTypes()
+			.Where(t => t.Name == name && typeof(Component).IsAssignableFrom(t))
+			.OrderBy(t => t.Namespace == "Star" ? 0 : 1).FirstOrDefault();
+	}
+
+	private static IEnumerable<GameObject> Walk(GameObject go)
+	{
+		yield return go;
+		foreach (Transform child in go.transform)
+		{
+			foreach (GameObject g in Walk(child.gameObject))
+			{
+				yield return g;
+			}
+		}
+	}
+
+	private static string PathOf(GameObject go)
+	{
+		string path = go.name;
+		for (Transform t = go.transform.parent; t != null; t = t.parent)
+		{
+			path = t.name + "/" + path;
+		}
+		return path;
+	}
+
+	private static void List()
+	{
+		foreach (GameObject root in EngineLoop.RootObjects())
+		{
+			foreach (GameObject go in Walk(root).Where(g => g.activeInHierarchy))
+			{
+				var sb = new StringBuilder(PathOf(go));
+				Text text = go.GetComponent<Text>();
+				if (text != null && !string.IsNullOrEmpty(text.text))
+				{
+					sb.Append("  \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+				}
+				Selectable sel = go.GetComponent<Selectable>();
+				if (sel != null)
+				{
+					sb.Append(sel.IsInteractable() ? "  [" : "  (").Append(sel.GetType().Name).Append(sel.IsInteractable() ? "]" : ")");
+				}
+				else if (go.GetComponent<IPointerClickHandler>() != null)
+				{
+					sb.Append("  [tap]");
+				}
+				InputField input = go.GetComponent<InputField>();
+				if (input != null)
+				{
+					sb.Append("  input=\"").Append(input.text).Append('"');
+				}
+				Console.WriteLine(sb.ToString());
+			}
+		}
+	}
+
+	private static GameObject Find(string path)
+	{
+		GameObject go = EngineLoop.RootObjects().SelectMany(Walk).FirstOrDefault(g => g.activeInHierarchy && PathOf(g) == path);
+		if (go == null)
+		{
+			throw new ArgumentException("nothing active at " + path);
+		}
+		return go;
+	}
+
+	private static void Tap(string path)
+	{
+		GameObject go = Find(path);
+		var data = new PointerEventData(EventSystem.current);
+		ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
+		ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
+		ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
+		EngineLoop.Step();
+		Console.WriteLine("tapped " + path);
+	}
+
+	private static void Type(string path, string text)
+	{
+		InputField input = Find(path).GetComponent<InputField>();
+		if (input == null)
+		{
+			throw new ArgumentException("no input field at " + path);
+		}
+		input.text = text;
+		input.onEndEdit.Invoke(text);
+		EngineLoop.Step();
+		Console.WriteLine("typed into " + path);
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for UnityEngine.WrapMode (engine enum), written from the callers.
+namespace UnityEngine
+{
+	public enum WrapMode
+	{
+		Once = 1,
+		Loop = 2,
+		PingPong = 4,
+		Default = 0,
+		ClampForever = 8,
+		Clamp = 1
+	}
+}

@@ -1,0 +1,9 @@
+// Stand-in for UnityEngine.AnimationCullingType.
+namespace UnityEngine
+{
+	public enum AnimationCullingType
+	{
+		AlwaysAnimate,
+		BasedOnRenderers
+	}
+}

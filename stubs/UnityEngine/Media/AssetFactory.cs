@@ -1,0 +1,109 @@
+// Stand-in for Unity's asset import: makes assets from the plain files and bundle entries used here.
+using System;
+using System.IO;
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace UnityEngine
+{
+	internal static class AssetFactory
+	{
+		// One entry of a bundle's "assets": {"type": "TextAsset", "text": "..." | "bytes": "<base64>"},
+		// {"type": "GameObject" | "Sprite" | "Texture2D" | "Material" | "AnimationClip", "length": s},
+		// or {"type": "<full C# type of a ScriptableObject>", "data": {...}}.
+		internal static Object FromEntry(string name, JObject entry)
+		{
+			string type = (string)entry["type"];
+			Object asset;
+			switch (type)
+			{
+				case "TextAsset":
+					string b64 = (string)entry["bytes"];
+					asset = new TextAsset(b64 != null ? Convert.FromBase64String(b64) : Encoding.UTF8.GetBytes((string)entry["text"] ?? ""));
+					break;
+				case "GameObject":
+					asset = new GameObject(name, true);
+					break;
+				case "Sprite":
+					asset = new Sprite();
+					break;
+				case "Texture2D":
+					asset = new Texture2D(64, 64);
+					break;
+				case "Material":
+					asset = new Material();
+					break;
+				case "AnimationClip":
+					asset = new AnimationClip { length = (float?)entry["length"] ?? 0f };
+					break;
+				default:
+					asset = FromData(type, entry["data"] as JObject);
+					break;
+			}
+			asset.name = name;
+			return asset;
+		}
+
+		// A file under Resources: ".prefab" is a blank GameObject, ".asset" holds one entry as above,
+		// a picture is a blank Sprite or Texture2D, and any other file is a TextAsset.
+		internal static Object FromFile(string path, Type type)
+		{
+			string name = Path.GetFileNameWithoutExtension(path);
+			string ext = Path.GetExtension(path).ToLowerInvariant();
+			Object asset;
+			if (ext == ".prefab")
+			{
+				asset = new GameObject(name, true);
+			}
+			else if (ext == ".asset")
+			{
+				asset = FromEntry(name, JObject.Parse(File.ReadAllText(path)));
+			}
+			else if (ext == ".png" || ext == ".jpg" || ext == ".tga")
+			{
+				asset = type == typeof(Texture2D) || type == typeof(Texture) ? (Object)new Texture2D(64, 64) : new Sprite();
+			}
+			else
+			{
+				asset = new TextAsset(File.ReadAllBytes(path));
+			}
+			asset.name = name;
+			return type.IsInstanceOfType(asset) ? asset : null;
+		}
+
+		private static Object FromData(string typeName, JObject data)
+		{
+			Type type = FindType(typeName);
+			if (type == null || !typeof(ScriptableObject).IsAssignableFrom(type))
+			{
+				throw new InvalidDataException("unknown asset type: " + typeName);
+			}
+			ScriptableObject so = ScriptableObject.CreateInstance(type);
+			if (data != null)
+			{
+				JsonConvert.PopulateObject(data.ToString(), so, UnityJsonContract.Settings);
+			}
+			ISerializationCallbackReceiver receiver = so as ISerializationCallbackReceiver;
+			if (receiver != null)
+			{
+				receiver.OnAfterDeserialize();
+			}
+			return so;
+		}
+
+		// A type by its full name, searched across the loaded assemblies.
+		private static Type FindType(string fullName)
+		{
+			foreach (System.Reflection.Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type t = asm.GetType(fullName);
+				if (t != null)
+				{
+					return t;
+				}
+			}
+			return null;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.Light: nothing is lit here.
+namespace UnityEngine
+{
+	public class Light : Behaviour
+	{
+	}
+}

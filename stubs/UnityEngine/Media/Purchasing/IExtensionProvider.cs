@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.Purchasing.IExtensionProvider.
+namespace UnityEngine.Purchasing
+{
+	public interface IExtensionProvider
+	{
+	}
+}

@@ -1,0 +1,8 @@
+// Stand-in for Unity's UnityEngine.EventSystems.IDragHandler.
+namespace UnityEngine.EventSystems
+{
+	public interface IDragHandler : IEventSystemHandler
+	{
+		void OnDrag(PointerEventData eventData);
+	}
+}

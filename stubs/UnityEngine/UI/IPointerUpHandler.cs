@@ -1,0 +1,8 @@
+// Stand-in for Unity's UnityEngine.EventSystems.IPointerUpHandler.
+namespace UnityEngine.EventSystems
+{
+	public interface IPointerUpHandler : IEventSystemHandler
+	{
+		void OnPointerUp(PointerEventData eventData);
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for Unity's UnityEngine.RenderMode.
+namespace UnityEngine
+{
+	public enum RenderMode
+	{
+		ScreenSpaceOverlay,
+		ScreenSpaceCamera,
+		WorldSpace
+	}
+}
