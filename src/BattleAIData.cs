@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Star;
 
 /// <summary>
 /// Enemy battle behaviour asset: patterns plus the conditions that switch between them.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Star;
 
 [System.Serializable]
 public class BattleAIPatternChangeData

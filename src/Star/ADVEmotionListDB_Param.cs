@@ -6,5 +6,6 @@ namespace Star
 	public struct ADVEmotionListDB_Param
 	{
 		public string m_EmotionID;
+		public string m_EffectID;
 	}
 }

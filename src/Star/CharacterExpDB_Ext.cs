@@ -2,23 +2,10 @@ namespace Star
 {
 	public static class CharacterExpDB_Ext
 	{
-		/// <summary>行は表(m_ID)ごとにレベル1から順に並び, m_NextExp は次のレベルまでの経験値.</summary>
+		/// <summary>行はレベル1から順に並び, m_NextExp は次のレベルまでの経験値. 表を越えるレベルは最後の行.</summary>
 		private static int Row(CharacterExpDB db, int lv)
 		{
-			int n = 0;
-			int last = -1;
-			for (int i = 0; i < db.m_Params.Length; i++)
-			{
-				if (true)
-				{
-					last = i;
-					if (++n == lv)
-					{
-						break;
-					}
-				}
-			}
-			return last;
+			return (lv < db.m_Params.Length ? lv : db.m_Params.Length) - 1;
 		}
 
 		public static int GetNextExp(this CharacterExpDB db, int lv)

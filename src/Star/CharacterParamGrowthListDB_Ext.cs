@@ -2,23 +2,18 @@ namespace Star
 {
 	public static class CharacterParamGrowthListDB_Ext
 	{
-		/// <summary>成長テーブルの行は表ごとにレベル1から順に並ぶ.</summary>
+		/// <summary>成長テーブル(m_ID)の中で m_Lv が lv 以下の最後の行. 行はレベル順に並ぶ.</summary>
 		private static CharacterParamGrowthListDB_Param GetRow(CharacterParamGrowthListDB db, int lv, int growthTableID)
 		{
-			int n = 0;
-			CharacterParamGrowthListDB_Param last = default(CharacterParamGrowthListDB_Param);
+			CharacterParamGrowthListDB_Param row = default(CharacterParamGrowthListDB_Param);
 			for (int i = 0; i < db.m_Params.Length; i++)
 			{
-				if (db.m_Params[i].m_ID == growthTableID)
+				if (db.m_Params[i].m_ID == growthTableID && db.m_Params[i].m_Lv <= lv)
 				{
-					last = db.m_Params[i];
-					if (++n == lv)
-					{
-						break;
-					}
+					row = db.m_Params[i];
 				}
 			}
-			return last;
+			return row;
 		}
 
 		public static int CalcHp(this CharacterParamGrowthListDB db, int initValue, int lv, int growthTableID)

@@ -575,7 +575,7 @@ namespace Star
         //-------------------
         // シングルタッチした
         //-----------------------
-        public bool DetectTriggerOfSingleTouch(out Vector2 pos, int idx)
+        public bool DetectTriggerOfSingleTouch(out Vector2 pos, int idx = 0)
         {
             if (IsAvailable(idx))
             {

@@ -14,6 +14,7 @@ namespace Star
 		/// Player values come first. Enemy hit types follow from value 2 upward.
 		/// </summary>
 		PL_Single = 0,      // 単体攻撃.
+		NORMAL = PL_Single,	// 通常(単体).
 		PL_All,             // 全体攻撃.
 
 		EN_Slash,           // 斬撃.

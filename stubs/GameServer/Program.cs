@@ -75,14 +75,29 @@ namespace GameServer
 		private static void ServeFile(HttpListenerContext ctx, string root, string rel)
 		{
 			string file = Path.GetFullPath(Path.Combine(root, rel));
-			if (!file.StartsWith(root) || !File.Exists(file))
+			bool versionList = Path.GetFileName(file) == "v.b" && Directory.Exists(Path.GetDirectoryName(file));
+			if (!file.StartsWith(root) || (!File.Exists(file) && !versionList))
 			{
 				ctx.Response.StatusCode = 404;
 				return;
 			}
-			byte[] data = File.ReadAllBytes(file);
+			byte[] data = versionList ? VersionList(Path.GetDirectoryName(file)) : File.ReadAllBytes(file);
 			ctx.Response.ContentType = "application/octet-stream";
 			ctx.Response.OutputStream.Write(data, 0, data.Length);
+		}
+
+		// v.b: the platform folder's version list, a bundle holding the MD5 of every bundle file under it
+		private static byte[] VersionList(string folder)
+		{
+			var list = new JArray();
+			foreach (string f in Directory.GetFiles(folder, "*.muast", SearchOption.AllDirectories))
+			{
+				string hash = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(File.ReadAllBytes(f))).ToLowerInvariant();
+				list.Add(new JObject { ["name"] = Path.GetRelativePath(folder, f).Replace('\\', '/'), ["version"] = hash });
+			}
+			var text = new JObject { ["list"] = list }.ToString(Newtonsoft.Json.Formatting.None);
+			var bundle = new JObject { ["assets"] = new JObject { ["v"] = new JObject { ["type"] = "TextAsset", ["text"] = text } }, ["scenes"] = new JArray() };
+			return Encoding.UTF8.GetBytes("UnityFS" + bundle.ToString(Newtonsoft.Json.Formatting.None));
 		}
 
 		// POST は JSON の本文、GET はクエリ文字列

@@ -107,7 +107,11 @@ public static class Program
 		foreach (string[] s in SCENES)
 		{
 			string[] mains = s.Skip(1).ToArray();
-			EngineLoop.RegisterScene(s[0], () => Build(mains));
+			EngineLoop.RegisterScene(s[0], () =>
+			{
+				Build(mains);
+				new GameObject("EventSystem").AddComponent<EventSystem>();
+			});
 		}
 		foreach (var info in Star.SceneDefine.CHILD_SCENE_INFOS.Values)
 		{
@@ -137,8 +141,16 @@ public static class Program
 
 	private static System.Type FindType(string name)
 	{
-		return typeof(Star.SceneDefine).Assembly.GetTypes()
-			.Where(t => t.Name == name && typeof(Component).IsAssignableFrom(t))
+		System.Type[] types;
+		try
+		{
+			types = typeof(Star.SceneDefine).Assembly.GetTypes();
+		}
+		catch (System.Reflection.ReflectionTypeLoadException e)
+		{
+			types = e.Types;
+		}
+		return types.Where(t => t != null && t.Name == name && typeof(Component).IsAssignableFrom(t))
 			.OrderBy(t => t.Namespace == "Star" ? 0 : 1).FirstOrDefault();
 	}
 

@@ -57,7 +57,6 @@ namespace PreviewLabs
 
 		public static void Flush()
 		{
-			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
 			File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
 		}
 	}

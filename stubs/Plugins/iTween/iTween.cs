@@ -200,6 +200,10 @@ public class iTween : MonoBehaviour
 		{
 			m_To = amount;
 		}
+		if (m_Args.ContainsKey("speed"))
+		{
+			m_Time = (m_To - m_From).magnitude / GetFloat(m_Args, "speed", 1.0f);
+		}
 	}
 
 	private void Apply(float percentage)

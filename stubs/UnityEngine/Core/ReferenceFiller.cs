@@ -40,6 +40,12 @@ namespace UnityEngine
 			{
 				return Activator.CreateInstance(type);
 			}
+			if (!typeof(Object).IsAssignableFrom(type) && type.IsClass && !type.IsAbstract && type != typeof(string)
+				&& (type.IsSerializable || typeof(Events.UnityEventBase).IsAssignableFrom(type)) && type.GetConstructor(Type.EmptyTypes) != null)
+			{
+				// the serializer creates the serializable plain classes it holds, such as UnityEvents
+				return Activator.CreateInstance(type);
+			}
 			if (!typeof(Object).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters)
 			{
 				return null;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Star.BattleDefine;
+using static Star.BattleDefine;
 using Star.BattleInfo;
 
 namespace Star.UI.Battle

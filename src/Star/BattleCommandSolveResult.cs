@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Star
+{
+	// コマンド解決結果.
+	public class BattleCommandSolveResult
+	{
+	}
+}

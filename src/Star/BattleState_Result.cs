@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Star
+{
+	// バトル結果ステート.
+	public class BattleState_Result
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Star
+{
+	// バトル中のキャラパラメータ.
+	public class CharacterBattleParam
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Galvitia;
+
+namespace Star
+{
+	public class CharacterManager
+	{
+	}
+}

@@ -1,0 +1,80 @@
+namespace Star
+{
+	/// <summary>
+	/// 共通の終了ステート : オーナーを破棄してNextTransitSceneIDのシーンへ遷移する
+	/// </summary>
+	public class CommonState_Final : GameStateBase
+	{
+		private enum eStep
+		{
+			None = -1,
+			Destroy = 0,
+			DestroyWait,
+			Transit,
+		}
+
+		private GameStateMain m_Owner;
+
+		private eStep m_Step = eStep.None;
+
+		public CommonState_Final(GameStateMain owner)
+		{
+			m_Owner = owner;
+		}
+
+		public override int GetStateID()
+		{
+			return (int)eCommonState.Final;
+		}
+
+		public override void OnStateEnter()
+		{
+			m_Step = eStep.Destroy;
+		}
+
+		public override void OnStateExit()
+		{
+		}
+
+		public override void OnDispose()
+		{
+			m_Owner = null;
+		}
+
+		public override int OnStateUpdate()
+		{
+			switch (m_Step)
+			{
+				case eStep.Destroy:
+					m_Owner.Destroy();
+					m_Step = eStep.DestroyWait;
+					break;
+
+				case eStep.DestroyWait:
+					if (m_Owner.IsCompleteDestroy())
+					{
+						m_Step = eStep.Transit;
+					}
+					break;
+
+				case eStep.Transit:
+					{
+						// 遷移先の指定が無ければホームへ
+						SceneDefine.eSceneID sceneID = m_Owner.NextTransitSceneID;
+						if (sceneID == SceneDefine.eSceneID.None)
+						{
+							sceneID = SceneDefine.eSceneID.Town;
+						}
+						SceneLoader.Inst.TransitSceneAsync(sceneID);
+						m_Step = eStep.None;
+					}
+					break;
+			}
+			return -1;
+		}
+
+		protected override void OnClickBackButton(bool isCallFromShortCut)
+		{
+		}
+	}
+}

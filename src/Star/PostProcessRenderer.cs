@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Star
+{
+	// ポストエフェクト.
+	public class PostProcessRenderer : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Star
+{
+	[Serializable]
+	public class ScriptData_Param
+	{
+		public int ScriptID;
+		public ScriptData_FuncParam[] FuncParam;
+	}
+}

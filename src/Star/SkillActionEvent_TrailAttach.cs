@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace Star
+{
+	// スキルアクションイベント(TrailAttach). m_Frame は30fps換算の発火フレーム.
+	[System.Serializable]
+	public class SkillActionEvent_TrailAttach
+	{
+		public int m_Frame;
+		public short m_UniqueID;
+		public string m_EffectID;
+		public eSkillActionTrailAttachTo m_AttachTo;
+		public eSkillActionLocatorType m_AttachToLocatorType;
+		public Vector3 m_PosOffset;
+	}
+}

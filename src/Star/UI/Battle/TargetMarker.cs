@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Star.UI.Battle
+{
+	// ターゲットマーカー.
+	public class TargetMarker : MonoBehaviour
+	{
+	}
+}

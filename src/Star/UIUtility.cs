@@ -1,0 +1,6 @@
+namespace Star
+{
+	public class UIUtility
+	{
+	}
+}

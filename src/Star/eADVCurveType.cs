@@ -1,0 +1,10 @@
+namespace Star
+{
+	public enum eADVCurveType
+	{
+		Linear,
+		EaseIn,
+		EaseOut,
+		EaseInOut,
+	}
+}

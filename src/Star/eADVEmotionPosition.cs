@@ -1,0 +1,10 @@
+namespace Star
+{
+	public enum eADVEmotionPosition
+	{
+		CharaFace,
+		CharaFaceRight,
+		CharaFaceLeft,
+		CharaBottom,
+	}
+}

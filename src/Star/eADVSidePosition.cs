@@ -1,0 +1,8 @@
+namespace Star
+{
+	public enum eADVSidePosition
+	{
+		Left,
+		Right,
+	}
+}

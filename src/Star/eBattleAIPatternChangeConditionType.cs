@@ -1,0 +1,8 @@
+namespace Star
+{
+	// AIパターン遷移条件.
+	public enum eBattleAIPatternChangeConditionType
+	{
+		None = 0,
+	}
+}

@@ -1,0 +1,10 @@
+namespace Star
+{
+	public enum eBuildPointCategory
+	{
+		Menu,
+		Area,
+		Contents,
+		Buf,
+	}
+}

@@ -1,0 +1,9 @@
+namespace Star
+{
+	public enum eCharaBuildUp
+	{
+		Add,
+		Del,
+		ChangeRoom,
+	}
+}

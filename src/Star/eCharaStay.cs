@@ -1,0 +1,11 @@
+namespace Star
+{
+	public enum eCharaStay
+	{
+		Room,
+		Sleep,
+		Content,
+		Buf,
+		Menu,
+	}
+}

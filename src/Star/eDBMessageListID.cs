@@ -1,0 +1,11 @@
+namespace Star
+{
+	public enum eDBMessageListID
+	{
+		GET_FIELD_MASSAGE,
+		GET_FIELD_GOLD,
+		GET_FIELD_STAMINA,
+		GET_FIELD_POINT,
+		GET_FIELD_FRINDSHIP,
+	}
+}

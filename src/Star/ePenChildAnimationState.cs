@@ -1,0 +1,12 @@
+namespace Star
+{
+	public enum ePenChildAnimationState
+	{
+		Start,
+		IdleUp,
+		IdleDown,
+		Decided,
+		DecideDown,
+		DecideUp,
+	}
+}

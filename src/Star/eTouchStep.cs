@@ -1,0 +1,11 @@
+namespace Star
+{
+	public enum eTouchStep
+	{
+		Begin,
+		Drag,
+		End,
+		Cancel,
+		RayCheck,
+	}
+}

@@ -1,0 +1,7 @@
+namespace Star
+{
+	public enum eTownAction
+	{
+		PrioGetItem,
+	}
+}

@@ -1,0 +1,13 @@
+namespace Star
+{
+	public enum eTownMenuType
+	{
+		Non,
+		Shop,
+		Gacha,
+		Quest,
+		Edit,
+		Traning,
+		Mission,
+	}
+}

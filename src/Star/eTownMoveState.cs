@@ -1,0 +1,11 @@
+namespace Star
+{
+	public enum eTownMoveState
+	{
+		None,
+		SetUp,
+		NonPointMove,
+		TargetMove,
+		NearmissMove,
+	}
+}

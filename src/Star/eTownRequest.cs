@@ -1,0 +1,8 @@
+namespace Star
+{
+	public enum eTownRequest
+	{
+		BuildUp,
+		BackCharaBind,
+	}
+}
