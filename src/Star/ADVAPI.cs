@@ -30,7 +30,6 @@ namespace Star
 			{
 				return;
 			}
-			GameSystem.Inst.ConnectingIcon.Close();
 			if (response.GetResult() == WWWTypes.ResultCode.SUCCESS)
 			{
 				GameSystem.Inst.UserDataMng.UserAdvData.AddOccurredAdvID(m_AdvID);

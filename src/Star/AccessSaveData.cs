@@ -168,7 +168,7 @@ namespace Star
 			{
 				using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
 				{
-					using (BinaryReader br = new BinaryReader(fs))
+					using (System.IO.BinaryReader br = new System.IO.BinaryReader(fs))
 					{
 						int value = br.ReadInt32();
 

@@ -17,7 +17,7 @@ namespace Star{
 		{
 			// Finishes once the player reaches OUT_STANDBY.
 			if( this.GetState() == eActionAggregationState.Play
-				&& this.m_Action.State == AnimUIPlayer.eState.OUT_STANDBY )
+				&& this.m_Action.State == AnimUIPlayer.STATE_WAIT )
 			{
 				this.SetState( eActionAggregationState.Finish );
 			}

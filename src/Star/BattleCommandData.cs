@@ -381,7 +381,7 @@ namespace Star
                     for( int i=0; i<m_SkillContentSets.Count; i++ )
                     {
                         eSkillContentType type = (eSkillContentType)m_SkillContentSets[ i ].m_Data.m_Type;
-                        if( type == eSkillContentType.NormalAttack || type == eSkillContentType.Card )
+                        if( type == eSkillContentType.Attack || type == eSkillContentType.Card )
                         {
                             float[] args = m_SkillContentSets[ i ].m_Data.m_Args;
                             if(type == eSkillContentType.Card)
@@ -395,7 +395,7 @@ namespace Star
                                     SkillContentListDB_Param cardParam = SkillContentListDB_Ext.GetParam(SingletonMonoBehaviour<GameSystem>.Inst.DbMng.SkillContentListDB_CARD,cardSkillId);
                                     for(int j = 0;j < cardParam.m_Datas.Length;j++)
                                     {
-                                        if(cardParam.m_Datas[j].m_Type == (int)eSkillContentType.NormalAttack)
+                                        if(cardParam.m_Datas[j].m_Type == (int)eSkillContentType.Attack)
                                         {
                                             args = cardParam.m_Datas[j].m_Args;
                                             break;

@@ -22,7 +22,9 @@ namespace Star
 			public DateTime m_LastLoginAt;
 			public FriendDefine.eType m_Type;
 			public UserSupportData m_LeaderCharaData;
-			public List<UserSupportData> m_SupportDatas = new List<UserSupportData>();
+			public List<UserSupportData> m_UserSupportData = new List<UserSupportData>();
+			public string m_SupportPartyName;
+			public int m_SupportLimit;
 		}
 
 		private List<FriendData> m_FriendList = new List<FriendData>();
@@ -62,7 +64,7 @@ namespace Star
 				{
 					continue;
 				}
-				foreach (UserSupportData support in friend.m_SupportDatas)
+				foreach (UserSupportData support in friend.m_UserSupportData)
 				{
 					if (title == eTitleType.None || namedListDB.GetTitleType((eCharaNamedType)CharacterListDB_Ext.GetParam(GameSystem.Inst.DbMng.CharaListDB, support.CharaID).m_NamedType) == title)
 					{
@@ -82,13 +84,13 @@ namespace Star
 		{
 			foreach (FriendData friend in m_FriendList)
 			{
-				if (friend.m_SupportDatas.Count > 1)
+				if (friend.m_UserSupportData.Count > 1)
 				{
-					UserSupportData first = friend.m_SupportDatas[0];
-					friend.m_SupportDatas.RemoveAt(0);
-					friend.m_SupportDatas.Add(first);
+					UserSupportData first = friend.m_UserSupportData[0];
+					friend.m_UserSupportData.RemoveAt(0);
+					friend.m_UserSupportData.Add(first);
 				}
-				friend.m_LeaderCharaData = (friend.m_SupportDatas.Count > 0) ? friend.m_SupportDatas[0] : null;
+				friend.m_LeaderCharaData = (friend.m_UserSupportData.Count > 0) ? friend.m_UserSupportData[0] : null;
 			}
 		}
 
@@ -103,6 +105,8 @@ namespace Star
 			data.m_Lv = src.level;
 			data.m_LastLoginAt = src.lastLoginAt;
 			data.m_Type = type;
+			data.m_SupportPartyName = src.supportName;
+			data.m_SupportLimit = src.supportLimit;
 			if (src.supportCharacters != null)
 			{
 				foreach (SupportCharacter sc in src.supportCharacters)
@@ -120,10 +124,10 @@ namespace Star
 					support.WeaponID = sc.weaponId;
 					support.WeaponLv = sc.weaponLevel;
 					support.WeaponSkillLv = sc.weaponSkillLevel;
-					data.m_SupportDatas.Add(support);
+					data.m_UserSupportData.Add(support);
 				}
 			}
-			data.m_LeaderCharaData = (data.m_SupportDatas.Count > 0) ? data.m_SupportDatas[0] : null;
+			data.m_LeaderCharaData = (data.m_UserSupportData.Count > 0) ? data.m_UserSupportData[0] : null;
 			return data;
 		}
 

@@ -560,7 +560,7 @@ namespace Star
             {
                 using (var fs = new FileStream(path, FileMode.Open, FileAccess.Read))
                 {
-                    using (var reader = new BinaryReader(fs))
+                    using (var reader = new System.IO.BinaryReader(fs))
                     {
                         //バージョン解読 デコードバージョンの値と違うときはシーン読込時セーブデータ初期化
 						int version = reader.ReadInt32();

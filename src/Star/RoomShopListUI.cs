@@ -133,7 +133,7 @@ namespace Star
 							// array moves to Idle on the first frame.
 							for( int arrayIdx=0; arrayIdx<m_AnimUIPlayerArray.Length; arrayIdx++ )
 							{
-								if( m_AnimUIPlayerArray[arrayIdx].State == AnimUIPlayer.eState.In )
+								if( m_AnimUIPlayerArray[arrayIdx].State == AnimUIPlayer.STATE_IN )
 								{
 									isPlayEnd = false;
 									break;
@@ -270,7 +270,7 @@ namespace Star
 							// アニメーション再生の終了待ち.
 							for( int arrayIdx=0; arrayIdx<m_AnimUIPlayerArray.Length; arrayIdx++ )
 							{
-								if( m_AnimUIPlayerArray[arrayIdx].State == AnimUIPlayer.eState.Out )
+								if( m_AnimUIPlayerArray[arrayIdx].State == AnimUIPlayer.STATE_OUT )
 								{
 									isPlayEnd = false;
 									break;

@@ -598,7 +598,7 @@ namespace Star
 
                             for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
                             {
-                                if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.eState.In)
+                                if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
                                 {
                                     animFinished = false;
                                     break;
@@ -622,7 +622,7 @@ namespace Star
 
                             for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
                             {
-                                if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.eState.Out)
+                                if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
                                 {
                                     animFinished = false;
                                     break;

@@ -101,7 +101,7 @@ namespace Star
 							{
 								// The In step waits until no animation player is still in its In
 								// state and the main group has finished playing in.
-								if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.eState.In)
+								if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
 								{
 									isEnd = false;
 									break;
@@ -126,7 +126,7 @@ namespace Star
 							bool isEnd = true;
 							for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
 							{
-								if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.eState.Out)
+								if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
 								{
 									isEnd = false;
 									break;

@@ -68,13 +68,20 @@ namespace Star
 			return (eTownMenuType)(fpoint & 0xfffffff);
 		}
 
-		/// <summary>エリア施設はその中身(コンテンツ)のIDに置き換える</summary>
+		/// <summary>エリア施設は同じ作品(タイトル)のコンテンツ施設のIDに置き換える</summary>
 		public static int CalcAreaToContentID(int fobjid)
 		{
-			TownObjectListDB_Param param = TownObjectListDB_Ext.GetParam(GameSystem.Inst.DbMng.TownObjListDB, fobjid);
-			if (param.m_Category == (int)eTownObjectCategory.Area && param.m_Arg > 0)
+			TownObjectListDB db = GameSystem.Inst.DbMng.TownObjListDB;
+			TownObjectListDB_Param param = TownObjectListDB_Ext.GetParam(db, fobjid);
+			if (param.m_Category == (int)eTownObjectCategory.Area)
 			{
-				return param.m_Arg;
+				for (int i = 0; i < db.m_Params.Length; i++)
+				{
+					if (db.m_Params[i].m_Category == (int)eTownObjectCategory.Contents && db.m_Params[i].m_TitleType == param.m_TitleType)
+					{
+						return db.m_Params[i].m_ID;
+					}
+				}
 			}
 			return fobjid;
 		}

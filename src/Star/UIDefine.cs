@@ -1,5 +1,10 @@
 using UnityEngine;
 
+// PartyEditPartyCharaPanelCharacterInformation.cs が using で名指す.
+namespace UIDefines
+{
+}
+
 namespace Star
 {
 	public static class UIDefine

@@ -4,8 +4,9 @@ namespace Star
 {
 	/// <summary>
 	/// サーバから受け取ったプレイヤーの所持データ. APIUtility.wwwToUserData が書き、各画面が読む.
+	/// 部屋の内装とフィールドのキャラクターは UserDataManager.2.cs.
 	/// </summary>
-	public class UserDataManager
+	public partial class UserDataManager
 	{
 		public UserData UserData { get; private set; }
 		public List<UserCharacterData> UserCharaDatas { get; private set; }
@@ -15,10 +16,8 @@ namespace Star
 		public List<UserMasterOrbData> UserMasterOrbDatas { get; private set; }
 		public List<UserBattlePartyData> UserBattlePartyDatas { get; private set; }
 		public List<UserSupportPartyData> UserSupportPartyDatas { get; private set; }
-		public UserFieldCharaData UserFieldChara { get; private set; }
 		public UserTownData UserTownData { get; private set; }
 		public List<UserTownObjectData> UserTownObjDatas { get; private set; }
-		public List<UserRoomObjectData> UserRoomObjDatas { get; private set; }
 		public UserRoomListData UserRoomListData { get; private set; }
 		public UserAdvData UserAdvData { get; private set; }
 
@@ -36,10 +35,8 @@ namespace Star
 			UserMasterOrbDatas = new List<UserMasterOrbData>();
 			UserBattlePartyDatas = new List<UserBattlePartyData>();
 			UserSupportPartyDatas = new List<UserSupportPartyData>();
-			UserFieldChara = new UserFieldCharaData();
 			UserTownData = new UserTownData();
 			UserTownObjDatas = new List<UserTownObjectData>();
-			UserRoomObjDatas = new List<UserRoomObjectData>();
 			UserRoomListData = new UserRoomListData();
 			UserAdvData = new UserAdvData();
 		}
@@ -49,10 +46,10 @@ namespace Star
 			UserData.Stamina.Update();
 		}
 
-		// ログインでプレイヤーを受け取るまでは使えない.
+		// 読み込むものは無いので作った時から使える (サインアップ前でも GameSystem を待たせない).
 		public bool IsAvailable()
 		{
-			return UserData.ID > 0;
+			return true;
 		}
 
 		public UserCharacterData GetUserCharaData(long mngID)
@@ -157,48 +154,6 @@ namespace Star
 		{
 			UserMasterOrbData data = GetEquipUserMasterOrbData();
 			return data != null ? data.MngID : -1;
-		}
-
-		public UserRoomObjectData GetUserRoomObjData(eRoomObjectCategory category, int objID)
-		{
-			for (int i = 0; i < UserRoomObjDatas.Count; i++)
-			{
-				if (UserRoomObjDatas[i].ObjCategory == category && UserRoomObjDatas[i].ObjID == objID)
-				{
-					return UserRoomObjDatas[i];
-				}
-			}
-			return null;
-		}
-
-		public int GetUserRoomObjHaveNum()
-		{
-			int num = 0;
-			for (int i = 0; i < UserRoomObjDatas.Count; i++)
-			{
-				num += UserRoomObjDatas[i].HaveNum;
-			}
-			return num;
-		}
-
-		public int GetUserRoomObjPlacementNum()
-		{
-			int num = 0;
-			for (int i = 0; i < UserRoomObjDatas.Count; i++)
-			{
-				num += UserRoomObjDatas[i].PlacementNum;
-			}
-			return num;
-		}
-
-		public int GetUserRoomObjRemainNum()
-		{
-			int num = 0;
-			for (int i = 0; i < UserRoomObjDatas.Count; i++)
-			{
-				num += UserRoomObjDatas[i].RemainNum;
-			}
-			return num;
 		}
 
 		// 有効なサポート編成の番号. 無ければ0.

@@ -134,6 +134,7 @@ namespace Star.ADV
 					}
 					else if (m_IsDonePrepare)
 					{
+						GameSystem.Inst.LoadingUI.Close();
 						m_BackLog.RemoveText();
 						m_ScriptPlayer.Play();
 						m_Step = eStep.Play;

@@ -107,7 +107,6 @@ namespace Star.ADV
 			ADVStandPic pic = m_Player.StandPicManager.GetStandPic(advCharaID);
 			if (pic != null)
 			{
-				m_Player.StandPicManager.ForceLoadPic(advCharaID, poseName);
 				pic.ApplyPose(poseName);
 			}
 		}

@@ -387,7 +387,7 @@ namespace Star.ADV
 				case eADVCurveType.EaseOut:
 					return t * (2f - t);
 				case eADVCurveType.EaseInOut:
-					return Mathf.SmoothStep(0f, 1f, t);
+					return t * t * (3f - 2f * t);
 				default:
 					return t;
 			}
@@ -414,7 +414,7 @@ namespace Star.ADV
 			{
 				m_MoveTime += Time.deltaTime;
 				float t = m_MoveSec > 0f ? Mathf.Clamp01(m_MoveTime / m_MoveSec) : 1f;
-				m_RectTransform.anchoredPosition = Vector2.Lerp(m_MoveFrom, m_MoveTo, Ease(m_MoveCurve, t));
+				m_RectTransform.anchoredPosition = m_MoveFrom + (m_MoveTo - m_MoveFrom) * Ease(m_MoveCurve, t);
 				if (t >= 1f)
 				{
 					m_MoveTime = -1f;

@@ -807,7 +807,7 @@ namespace Star.ADV
 		///</summary>
 		///<param name="standPos">立ち絵配置位置.</param>
 		///<param name="xOffset">X軸オフセット.</param>
-		public void SetChara(string advCharaID, eADVStandPosition standPos, float xOffset, float sec, eADVCurveType curveType)
+		public void SetChara(string advCharaID, eADVStandPosition standPos, float xOffset, float sec = 0f, eADVCurveType curveType = eADVCurveType.Linear)
 		{
 			ADVStandPic pic = GetStandPic(advCharaID);
 			if (pic == null)

@@ -238,7 +238,7 @@ namespace Star.UI
 
 			this.SetCharaInfoTitle(userCharaData.Param.CharaID);
 
-			Edit.EditUtility.OutputCharaParam charaParam = Edit.EditUtility.CalcCharaParam(userCharaData, namedData, weaponData);
+			EditUtility.OutputCharaParam charaParam = EditUtility.CalcCharaParam(userCharaData, namedData, weaponData);
 
 			//限界突破の設定を行います.
 			this.SetBeforeLimitBreakIconValue(userCharaData.Param.LimitBreak);
@@ -251,7 +251,7 @@ namespace Star.UI
 
 			// The user data is wrapped in an unmanaged controller only because SetExpData needs a
 			// CharacterDataController. A new wrapper is built on every call.
-			this.SetExpData(new Edit.EquipWeaponUnmanagedUserCharacterDataController().Setup(userCharaData), charaParam);
+			this.SetExpData(new EquipWeaponUnmanagedUserCharacterDataController().Setup(userCharaData), charaParam);
 
 			this.ApplyState(charaParam);
 
@@ -271,7 +271,7 @@ namespace Star.UI
 
 			// The support member's stats come from the controller's own ApplyState overload
 			// instead of a precomputed OutputCharaParam.
-			Edit.EquipWeaponUnmanagedSupportPartyMemberController mcdc = new Edit.EquipWeaponUnmanagedSupportPartyMemberController().Setup(supportData);
+			EquipWeaponUnmanagedSupportPartyMemberController mcdc = new EquipWeaponUnmanagedSupportPartyMemberController().Setup(supportData);
 
 			DatabaseManager dbMng = GameSystem.Inst.DbMng;
 			UserDataManager userDataMng = GameSystem.Inst.UserDataMng;
@@ -370,7 +370,7 @@ namespace Star.UI
 		/// 詳細情報の適用を行います.
 		/// </summary>
 		/// <param name="cdc">パーティメンバ.</param>
-		public void ApplyCharaDetail(Edit.EquipWeaponCharacterDataController cdc)
+		public void ApplyCharaDetail(EquipWeaponCharacterDataController cdc)
 		{
 			// cdc must be non-null. Its named type is cast back to eCharaNamedType for the master
 			// lookup that supplies the profile and voice-actor text.
@@ -427,7 +427,7 @@ namespace Star.UI
 		/// ステータス情報のみ個別に上書き.
 		/// </summary>
 		/// <param name="partyMember"></param>
-		public virtual void ApplyCharaDetailStateDetail(Edit.EquipWeaponCharacterDataController partyMember)
+		public virtual void ApplyCharaDetailStateDetail(EquipWeaponCharacterDataController partyMember)
 		{
 			// The plain stats are applied first, then the before/after comparison is drawn over
 			// them. Reversing the calls could let the plain values overwrite the comparison.
@@ -439,7 +439,7 @@ namespace Star.UI
 		/// キャラクター情報のセットを行います
 		/// </summary>
 		/// <param name="cdc">キャラクター情報コントローラ</param>
-		public virtual void SetUserCharacterData(Edit.EquipWeaponCharacterDataController cdc)
+		public virtual void SetUserCharacterData(EquipWeaponCharacterDataController cdc)
 		{
 			DatabaseManager dbMng = GameSystem.Inst.DbMng;
 
@@ -449,7 +449,7 @@ namespace Star.UI
 
 			// The three flags request friendship, the middle option and weapon bonuses in the
 			// computed stats.
-			Edit.EditUtility.OutputCharaParam charaParam = Edit.EditUtility.CalcCharaParam(cdc, true, true, true);
+			EditUtility.OutputCharaParam charaParam = EditUtility.CalcCharaParam(cdc, true, true, true);
 
 			//限界突破の設定を行います.
 			this.SetBeforeLimitBreakIconValue(cdc.GetCharaLimitBreak());
@@ -492,7 +492,7 @@ namespace Star.UI
 
 			this.SetCharaInfoTitle(userCharaData.Param.CharaID);
 
-			Edit.EditUtility.OutputCharaParam charaParam = Edit.EditUtility.CalcCharaParam(userCharaData, namedData, weaponData);
+			EditUtility.OutputCharaParam charaParam = EditUtility.CalcCharaParam(userCharaData, namedData, weaponData);
 
 			//限界突破の設定を行います.
 			this.SetBeforeLimitBreakIconValue(userCharaData.Param.LimitBreak);
@@ -503,7 +503,7 @@ namespace Star.UI
 
 			this.SetAfterLevel(userCharaData.Param.Lv, userCharaData.Param.MaxLv);
 
-			this.SetExpData(new Edit.EquipWeaponUnmanagedUserCharacterDataController().Setup(userCharaData), charaParam);
+			this.SetExpData(new EquipWeaponUnmanagedUserCharacterDataController().Setup(userCharaData), charaParam);
 
 			this.ApplyState(charaParam);
 
@@ -521,7 +521,7 @@ namespace Star.UI
 		{
 			// Same as ApplyAll(UserSupportData), except the stats come from
 			// CalcCharaParam(supportData) rather than the controller.
-			Edit.EquipWeaponUnmanagedSupportPartyMemberController mcdc = new Edit.EquipWeaponUnmanagedSupportPartyMemberController().Setup(supportData);
+			EquipWeaponUnmanagedSupportPartyMemberController mcdc = new EquipWeaponUnmanagedSupportPartyMemberController().Setup(supportData);
 
 			DatabaseManager dbMng = GameSystem.Inst.DbMng;
 			UserDataManager userDataMng = GameSystem.Inst.UserDataMng;
@@ -532,7 +532,7 @@ namespace Star.UI
 
 			this.SetCharaInfoTitleForCharacterListDBParam(charaParam);
 
-			Edit.EditUtility.OutputCharaParam beforeParam = Edit.EditUtility.CalcCharaParam(supportData);
+			EditUtility.OutputCharaParam beforeParam = EditUtility.CalcCharaParam(supportData);
 
 
 			//限界突破の設定を行います.
@@ -613,12 +613,12 @@ namespace Star.UI
 			}
 		}
 
-		public void SetCharaInfoTitleCost(Edit.EquipWeaponCharacterDataController cdc)
+		public void SetCharaInfoTitleCost(EquipWeaponCharacterDataController cdc)
 		{
 			int weaponCost = 0;
 			// A default, bare-handed weapon adds no cost, so it is excluded from the displayed
 			// total.
-			if (Edit.EditUtility.CheckDefaultWeaponNaked(cdc.GetWeaponId()) == false)
+			if (EditUtility.CheckDefaultWeaponNaked(cdc.GetWeaponId()) == false)
 			{
 				weaponCost = cdc.GetWeaponCost();
 			}
@@ -659,7 +659,7 @@ namespace Star.UI
 		/// <summary>
 		/// キャラクター表示をセットアップします.
 		/// </summary>
-		public void RequestLoadCharacterViewModelOnly(Edit.EquipWeaponCharacterDataController partyMember, bool automaticDisplay = true)
+		public void RequestLoadCharacterViewModelOnly(EquipWeaponCharacterDataController partyMember, bool automaticDisplay = true)
 		{
 			if (this.m_CharaViewController != null)
 			{
@@ -704,7 +704,7 @@ namespace Star.UI
 		/// <summary>
 		/// キャラクターの立ち絵表示をセットアップします.
 		/// </summary>
-		public void RequestLoadCharacterViewCharacterIllustOnly(Edit.EquipWeaponCharacterDataController partyMember, bool automaticDisplay = true)
+		public void RequestLoadCharacterViewCharacterIllustOnly(EquipWeaponCharacterDataController partyMember, bool automaticDisplay = true)
 		{
 			if (this.m_CharaViewController != null)
 			{
@@ -738,7 +738,7 @@ namespace Star.UI
 		/// <summary>
 		/// キャラクター情報のバストイメージをセットアップします.
 		/// </summary>
-		public void RequestLoadCharacterViewCharacterBustImageOnly(Edit.EquipWeaponCharacterDataController partyMember, bool automaticDisplay = true)
+		public void RequestLoadCharacterViewCharacterBustImageOnly(EquipWeaponCharacterDataController partyMember, bool automaticDisplay = true)
 		{
 			if (this.m_CharaViewController != null)
 			{
@@ -774,7 +774,7 @@ namespace Star.UI
 		/// <summary>
 		/// キャラクター情報のアイコンイメージをセットアップします.
 		/// </summary>
-		public void RequestLoadCharacterViewCharacterIconOnly(Edit.EquipWeaponCharacterDataController partyMember, bool automaticDisplay = true)
+		public void RequestLoadCharacterViewCharacterIconOnly(EquipWeaponCharacterDataController partyMember, bool automaticDisplay = true)
 		{
 			if (this.m_CharaViewController != null)
 			{
@@ -809,7 +809,7 @@ namespace Star.UI
 		/// The Force variants hand off to the controller's ForceRequestLoadView instead of
 		/// RequestLoadView.
 		/// </summary>
-		public void ForceRequestLoadCharacterView(Edit.SelectedCharaInfoCharacterViewController.eViewType viewType, Edit.EquipWeaponCharacterDataController ewcdc)
+		public void ForceRequestLoadCharacterView(Edit.SelectedCharaInfoCharacterViewController.eViewType viewType, EquipWeaponCharacterDataController ewcdc)
 		{
 			if (this.m_CharaViewController != null)
 			{
@@ -880,7 +880,7 @@ namespace Star.UI
 		/// Characterの状態を返します
 		/// </summary>
 		/// <returns></returns>
-		public Edit.SelectedCharaInfoCharacterViewBase.eState GetCharacterViewState()
+		public SelectedCharaInfoCharacterViewBase.eState GetCharacterViewState()
 		{
 			if (this.m_CharaViewController != null)
 			{
@@ -889,7 +889,7 @@ namespace Star.UI
 
 			// With no view controller, Invalid is returned so callers can tell "no view" apart
 			// from a real state.
-			return Edit.SelectedCharaInfoCharacterViewBase.eState.Invalid;
+			return SelectedCharaInfoCharacterViewBase.eState.Invalid;
 		}
 
 		public void SetBeforeLevel(int nowLevel, int maxLevel, Edit.SelectedCharaInfoLevelInfo.EmphasisExpressionInfo info = null)
@@ -970,7 +970,7 @@ namespace Star.UI
 		/// 経験値ゲージの現在の状態をセットアップします.
 		/// </summary>
 		/// <param name="partyMember"></param>
-		public void SetExpData(Edit.EquipWeaponCharacterDataController partyMember, bool appliedFriendship = true, bool appliedWeapon = true)
+		public void SetExpData(EquipWeaponCharacterDataController partyMember, bool appliedFriendship = true, bool appliedWeapon = true)
 		{
 			// A null member logs the error and returns, leaving the gauge unchanged. The log text
 			// mentions CharaMngID even though no ID is involved here.
@@ -981,7 +981,7 @@ namespace Star.UI
 			}
 
 			// Friendship and weapon follow the caller's flags. The middle option is always true.
-			Edit.EditUtility.OutputCharaParam param = Edit.EditUtility.CalcCharaParam(partyMember, appliedFriendship, true, appliedWeapon);
+			EditUtility.OutputCharaParam param = EditUtility.CalcCharaParam(partyMember, appliedFriendship, true, appliedWeapon);
 
 			this.SetExpData(partyMember, param);
 		}
@@ -1028,12 +1028,12 @@ namespace Star.UI
 				return;
 			}
 
-			Edit.EditUtility.OutputCharaParam param = Edit.EditUtility.CalcCharaParam(userCharaData, userNamedData, userWeaponData);
+			EditUtility.OutputCharaParam param = EditUtility.CalcCharaParam(userCharaData, userNamedData, userWeaponData);
 
-			this.SetExpData(new Edit.EquipWeaponUnmanagedUserCharacterDataController().Setup(userCharaData), param);
+			this.SetExpData(new EquipWeaponUnmanagedUserCharacterDataController().Setup(userCharaData), param);
 		}
 
-		public void SetExpData(CharacterDataController partyMember, Edit.EditUtility.OutputCharaParam param)
+		public void SetExpData(CharacterDataController partyMember, EditUtility.OutputCharaParam param)
 		{
 			if (m_InfoState != null)
 			{
@@ -1041,7 +1041,7 @@ namespace Star.UI
 			}
 		}
 
-		public void SetExpData(int maxLevel, Edit.EditUtility.OutputCharaParam? param)
+		public void SetExpData(int maxLevel, EditUtility.OutputCharaParam? param)
 		{
 			if (m_InfoState != null)
 			{
@@ -1130,7 +1130,7 @@ namespace Star.UI
 		/// 各パラメータをセットします.
 		/// </summary>
 		/// <param name="managedBattlePartyMember"></param>
-		public void ApplyState(Edit.EquipWeaponCharacterDataController managedBattlePartyMember, bool appliedFriendship = true, bool appliedWeapon = true)
+		public void ApplyState(EquipWeaponCharacterDataController managedBattlePartyMember, bool appliedFriendship = true, bool appliedWeapon = true)
 		{
 			if (m_InfoState != null)
 			{
@@ -1143,7 +1143,7 @@ namespace Star.UI
 		/// 各パラメータをセットします.
 		/// </summary>
 		/// <param name="managedSupportPartyMember"></param>
-		public void ApplyState(Edit.EquipWeaponManagedSupportPartyMemberController managedSupportPartyMember)
+		public void ApplyState(EquipWeaponManagedSupportPartyMemberController managedSupportPartyMember)
 		{
 			if (m_InfoState != null)
 			{
@@ -1206,7 +1206,7 @@ namespace Star.UI
 		/// キャラクターのパラメーターの適用を行います.
 		/// </summary>
 		/// <param name="beforeParam">限界突破等によって前のパラメーターとなった物.</param>
-		public void ApplyState(Edit.EditUtility.OutputCharaParam beforeParam)
+		public void ApplyState(EditUtility.OutputCharaParam beforeParam)
 		{
 			if (m_InfoState != null)
 			{
@@ -1219,7 +1219,7 @@ namespace Star.UI
 		/// </summary>
 		/// <param name="cdc">限界突破等によって前のパラメーターとなった物.</param>
 		/// <param name="after">限界突破等によって後のパラメーターとなった物.</param>
-		public void ApplyState(Edit.EquipWeaponCharacterDataController cdc, Edit.EquipWeaponCharacterDataController after)
+		public void ApplyState(EquipWeaponCharacterDataController cdc, EquipWeaponCharacterDataController after)
 		{
 			if (m_InfoState != null)
 			{
@@ -1240,7 +1240,7 @@ namespace Star.UI
 		/// </summary>
 		/// <param name="cdc">限界突破等によって前のパラメーターとなった物.</param>
 		/// <param name="afterParam">限界突破等によって後のパラメーターとなった物.</param>
-		public void ApplyState(Edit.EquipWeaponCharacterDataController cdc, Edit.EditUtility.OutputCharaParam? afterParam)
+		public void ApplyState(EquipWeaponCharacterDataController cdc, EditUtility.OutputCharaParam? afterParam)
 		{
 			if (m_InfoState != null)
 			{
@@ -1253,7 +1253,7 @@ namespace Star.UI
 		/// </summary>
 		/// <param name="beforeParam">限界突破等によって前のパラメーターとなった物.</param>
 		/// <param name="afterParam">限界突破等によって後のパラメーターとなった物.</param>
-		public void ApplyState(Edit.EditUtility.OutputCharaParam? beforeParam , Edit.EditUtility.OutputCharaParam? afterParam)
+		public void ApplyState(EditUtility.OutputCharaParam? beforeParam , EditUtility.OutputCharaParam? afterParam)
 		{
 			if (m_InfoState != null)
 			{
@@ -1279,7 +1279,7 @@ namespace Star.UI
 		/// <summary>
 		/// ステータスの比較を適用します.
 		/// </summary>
-		public void ApplyStateBeforeAfterFromPartyMember(Edit.EquipWeaponCharacterDataController partyMember)
+		public void ApplyStateBeforeAfterFromPartyMember(EquipWeaponCharacterDataController partyMember)
 		{
 			if (m_InfoState != null)
 			{
@@ -1290,7 +1290,7 @@ namespace Star.UI
 		/// <summary>
 		/// ステータスを適用します.
 		/// </summary>
-		public void ApplyState(Edit.EquipWeaponCharacterDataController partyMember)
+		public void ApplyState(EquipWeaponCharacterDataController partyMember)
 		{
 			if (m_InfoState != null)
 			{
@@ -1326,7 +1326,7 @@ namespace Star.UI
 		/// 武器アイコン表示を適用します.
 		/// </summary>
 		/// <param name="partyMember">パーティメンバー</param>
-		public void SetStateWeaponIcon(Edit.EquipWeaponCharacterDataController partyMember)
+		public void SetStateWeaponIcon(EquipWeaponCharacterDataController partyMember)
 		{
 			if (m_InfoState != null)
 			{
@@ -1379,7 +1379,7 @@ namespace Star.UI
 		/// スキル一括更新.
 		/// </summary>
 		/// <param name="partyMember">パーティメンバー.</param>
-		public void ApplySkillDataAll(Edit.EquipWeaponCharacterDataController partyMember)
+		public void ApplySkillDataAll(EquipWeaponCharacterDataController partyMember)
 		{
 			// Fills the unique skill, every class skill, weapon slot 0 and drop slot 0, in that
 			// order.
@@ -1415,7 +1415,7 @@ namespace Star.UI
 			// Only NeedExp is used from the limit-break simulation. It ends up as the unique
 			// skill's second LevelInformation value, where class skills pass their max level
 			// instead.
-			Edit.EditUtility.SimulateLimitBreak(userCharaData.MngID, out NowLv, out MaxLevel, out NeedExp, out NeedCoin, out NeedExpArray, out NeedCoinArray);
+			EditUtility.SimulateLimitBreak(userCharaData.MngID, out NowLv, out MaxLevel, out NeedExp, out NeedCoin, out NeedExpArray, out NeedCoinArray);
 
 			//固有スキル.
 			this.ApplySkill(Edit.SelectedCharaInfoDetailInfoGroupBase.eSkillInfoGroupType.UniquieSkill, 0, new Edit.SelectedCharaInfoSkillInfo.ApplyArgument(SkillIcon.eSkillDBType.Player, userCharaData.Param.UniqueSkillLearnData.SkillID, userCharaData.Param.ElementType, new Edit.LevelInformation(userCharaData.Param.UniqueSkillLearnData.SkillLv, NeedExp), 

@@ -88,7 +88,7 @@ namespace Star.UI {
 					bool isAnimEnd = true;
 					for(int iAnimUI = 0; iAnimUI < this.m_AnimUIPlayerArray.Length; iAnimUI++) {
 						// While any player is still in its in state, the screen stays in In.
-						if(this.m_AnimUIPlayerArray[iAnimUI].State == AnimUIPlayer.eState_In) {
+						if(this.m_AnimUIPlayerArray[iAnimUI].State == AnimUIPlayer.STATE_IN) {
 							isAnimEnd = false;
 							break;
 						}
@@ -113,7 +113,7 @@ namespace Star.UI {
 					for(int iAnimUI = 0; iAnimUI < this.m_AnimUIPlayerArray.Length; iAnimUI++) {
 						// Leaving for End requires every player to be out of its out state and the
 						// main group to report closed.
-						if(this.m_AnimUIPlayerArray[iAnimUI].State == AnimUIPlayer.eState_Out) {
+						if(this.m_AnimUIPlayerArray[iAnimUI].State == AnimUIPlayer.STATE_OUT) {
 							isAnimOutEnd = false;
 							break;
 						}

@@ -260,7 +260,7 @@ namespace Star.UI
 						for (int i = 0; i < m_AnimList.Length; i++)
 						{
 							// 全てのアニメが動き終わっているか
-							if (m_AnimList[i].State == AnimUIPlayer.PlayAnimType.In)
+							if (m_AnimList[i].State == AnimUIPlayer.STATE_IN)
 							{
 								is_complete = false;
 								break;
@@ -347,7 +347,7 @@ namespace Star.UI
 						bool is_complete = true;
 						for (int i = 0; i < m_AnimList.Length; i++)
 						{
-							if (m_AnimList[i].State == AnimUIPlayer.PlayAnimType.Out)
+							if (m_AnimList[i].State == AnimUIPlayer.STATE_OUT)
 							{
 								is_complete = false;
 								break;

@@ -51,7 +51,7 @@ namespace Star.UI
 		{
 			// The label's state alone drives both steps; the arrow is assumed to run in sync.
 			if(m_Step == eStep.PlayIn
-				&& m_Label.State == AnimUIPlayer.eState.Idle)
+				&& m_Label.State == AnimUIPlayer.STATE_WAIT)
 			{
 				// 再生してから時間経過
 				m_Arrow.PlayOut();
@@ -60,7 +60,7 @@ namespace Star.UI
 			}
 
 			if(m_Step == eStep.PlayOut 
-				&& m_Label.State == AnimUIPlayer.eState.Hide)
+				&& m_Label.State == AnimUIPlayer.STATE_HIDE)
 			{
 				// 再生完了
 				m_Step = eStep.None;

@@ -49,7 +49,7 @@ namespace Star.UI
 			{
 				// 表示中.
 				case eState.In:
-					if (m_Player.State == AnimUIPlayer.PlayAnimType.Show)
+					if (m_Player.State == AnimUIPlayer.STATE_WAIT)
 					{
 						SetState(eState.Idle);
 					}
@@ -59,7 +59,7 @@ namespace Star.UI
 				case eState.Idle:
 				case eState.Out:
 				case eState.OutAndIn:
-					if (m_Player.State == AnimUIPlayer.PlayAnimType.Hide)
+					if (m_Player.State == AnimUIPlayer.STATE_HIDE)
 					{
 						SetState(eState.Hide);
 					}

@@ -74,12 +74,12 @@ namespace Star.UI
                         {
                             // Starts the in-animation only from a resting state. Calling PlayIn
                             // again while it is entering would restart it.
-                            if (m_MasterAnim.State == AnimUIPlayer.eStat.ENTERED || m_MasterAnim.State == AnimUIPlayer.eStat.EXITED)
+                            if (m_MasterAnim.State == AnimUIPlayer.STATE_HIDE || m_MasterAnim.State == AnimUIPlayer.STATE_OUT)
                             {
                                 m_MasterAnim.PlayIn();
                             }
 
-                            if (m_MasterAnim.State == AnimUIPlayer.eStat.IN)
+                            if (m_MasterAnim.State == AnimUIPlayer.STATE_WAIT)
                             {
                                 // The callback runs once, because the step leaves In straight
                                 // after.
@@ -102,14 +102,14 @@ namespace Star.UI
                         {
                             // This also interrupts an in-animation that is still entering, so
                             // PlayOut works mid-way through PlayIn.
-                            if (m_MasterAnim.State == AnimUIPlayer.eStat.IN || m_MasterAnim.State == AnimUIPlayer.eStat.ENTERING)
+                            if (m_MasterAnim.State == AnimUIPlayer.STATE_WAIT || m_MasterAnim.State == AnimUIPlayer.STATE_IN)
                             {
                                 m_MasterAnim.PlayOut();
                             }
 
                             // ENTERED after PlayOut marks the out-animation's end. The
                             // illustration is destroyed before the step reports End.
-                            if (m_MasterAnim.State == AnimUIPlayer.eStat.ENTERED)
+                            if (m_MasterAnim.State == AnimUIPlayer.STATE_HIDE)
                             {
                                 m_MasterIllust.Destroy();
                                 this.ChangeStep(eStep.End);

@@ -104,7 +104,7 @@ namespace Star.UI {
 						//立ち絵のプレイヤー
 						AnimUIPlayer l_IllustPlayer = m_NPCIllust.GetComponent<AnimUIPlayer>();
 						//立ち絵のプレイヤーのステートがHideかOutなら演出開始
-						if( l_IllustPlayer.State == AnimUIPlayer.eState.Hide ||  l_IllustPlayer.State == AnimUIPlayer.eState.Out){
+						if( l_IllustPlayer.State == AnimUIPlayer.STATE_HIDE ||  l_IllustPlayer.State == AnimUIPlayer.STATE_OUT){
 							// Update runs every frame, so this fires only while the portrait
 							// player is in Hide or Out. That starts the portrait and the reserved
 							// voice once per In step, in the same frame.
@@ -128,7 +128,7 @@ namespace Star.UI {
 
 						// Wait means the portrait's in-animation has finished. The step leaves In
 						// right after, so the callback runs once per PlayIn.
-						if( l_IllustPlayer.State == AnimUIPlayer.eState.Wait ){
+						if( l_IllustPlayer.State == AnimUIPlayer.STATE_WAIT ){
 							m_OnCompletePlayIn.Call();
 							
 							// 遷移する
@@ -150,7 +150,7 @@ namespace Star.UI {
 					// ends at once. The portrait's own player is not checked here unless it is in
 					// this array.
 					for( int i = 0; i < m_AnimUIPlayerArray.Length; ++ i) {
-						if(m_AnimUIPlayerArray[i].State == AnimUIPlayer.eState.Out) {
+						if(m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT) {
 							l_isEnd = false;
 							break;
 						}

@@ -165,7 +165,7 @@ namespace Star.UI
 					bool isPlayingAnim = true;
 					for(int animUIPlayerIdx=0; animUIPlayerIdx<m_AnimUIPlayerArray.Length; animUIPlayerIdx++)
 					{
-						if(m_AnimUIPlayerArray[animUIPlayerIdx].State == AnimUIPlayer.eState.In)
+						if(m_AnimUIPlayerArray[animUIPlayerIdx].State == AnimUIPlayer.STATE_IN)
 						{
 							isPlayingAnim = false;
 							break;
@@ -193,7 +193,7 @@ namespace Star.UI
 					bool isPlayingAnim = true;
 					for(int animUIPlayerIdx=0; animUIPlayerIdx<m_AnimUIPlayerArray.Length; animUIPlayerIdx++)
 					{
-						if(m_AnimUIPlayerArray[animUIPlayerIdx].State == AnimUIPlayer.eState.Out)
+						if(m_AnimUIPlayerArray[animUIPlayerIdx].State == AnimUIPlayer.STATE_OUT)
 						{
 							isPlayingAnim = false;
 							break;

@@ -25,7 +25,7 @@ namespace Star.UI
 		/// 空なら自分と子のうち, 間に他のUIGroupを挟まないAnimUIPlayerを使う.
 		/// </summary>
 		[SerializeField]
-		protected AnimUIPlayer[] m_AnimList;
+		private AnimUIPlayer[] m_AnimList;
 
 		/// <summary>開く時に自分の子として生成するウインドウ(CustomWindowを持つプレハブ).</summary>
 		[SerializeField]

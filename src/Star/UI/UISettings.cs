@@ -126,7 +126,7 @@ namespace Star.UI
 			switch (category)
 			{
 				case eFilterCategory.Class: return (int)eClassType.MAX;
-				case eFilterCategory.Rare: return (int)eCharaRareType.MAX;
+				case eFilterCategory.Rare: return (int)eRare.Num;
 				case eFilterCategory.Element: return (int)eElementType.MAX;
 				case eFilterCategory.Title: return new eTitleTypeConverter().Setup().HowManyTitles();
 				case eFilterCategory.TitleSelect: return new eTitleTypeConverter().Setup().HowManyTitles() + 1;

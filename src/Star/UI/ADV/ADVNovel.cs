@@ -66,7 +66,7 @@ namespace Star.UI.ADV
 		{
 			// Opens only from a hidden or closing state, so a repeated call never restarts the
 			// opening animation.
-			if (m_Anim.State == eAnimUIPlayerState.INVISIBLE || m_Anim.State == eAnimUIPlayerState.CLOSE_ANIM)
+			if (m_Anim.State == AnimUIPlayer.STATE_HIDE || m_Anim.State == AnimUIPlayer.STATE_OUT)
 			{
 				base.Open();
 			}
@@ -77,7 +77,7 @@ namespace Star.UI.ADV
 		/// </summary>
 		public override void Close()
 		{
-			if (m_Anim.State == eAnimUIPlayerState.VISIBLED || m_Anim.State == eAnimUIPlayerState.OPEN_ANIM)
+			if (m_Anim.State == AnimUIPlayer.STATE_WAIT || m_Anim.State == AnimUIPlayer.STATE_IN)
 			{
 				base.Close();
 			}

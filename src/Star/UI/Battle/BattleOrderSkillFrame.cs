@@ -76,7 +76,7 @@ namespace Star.UI.Battle {
         public bool IsPopup() {
             // The frame counts as popping while either the card animation or its effect is still
             // in the IN state.
-            return m_PopAnim.State == AnimUIPlayer.eState.IN || m_PopEffectAnim.State == AnimUIPlayer.eState.IN;
+            return m_PopAnim.State == AnimUIPlayer.STATE_IN || m_PopEffectAnim.State == AnimUIPlayer.STATE_IN;
         }
         
         /// <summary>

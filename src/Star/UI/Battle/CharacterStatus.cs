@@ -233,8 +233,8 @@ namespace Star.UI.Battle
 
 				// Types from DefDown to FrozenDamaged go to the ailment icon; any other type goes
 				// to the buff icon.
-				if(icon >= eStateIconType.DefDown &&
-				   icon <= eStateIconType.FrozenDamaged)
+				if(icon >= eStateIconType.Confusion &&
+				   icon <= eStateIconType.Isolation)
 				{
 					m_AbnormalIcon.SetIcon(icon, isActive);
 				}

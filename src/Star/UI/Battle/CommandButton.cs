@@ -172,7 +172,7 @@ namespace Star.UI.Battle
         private void Update()
         {
             //画面遷移からの復帰時に一部再度無効化されてしまうためガード処理を追加
-            if (m_Button.IsEnableInput == false && m_IsRecast == false && m_IsEnableInput == true && m_Anim.State == AnimUIPlayer.ePlayState.IDLE) {
+            if (m_Button.IsEnableInput == false && m_IsRecast == false && m_IsEnableInput == true && m_Anim.State == AnimUIPlayer.STATE_WAIT) {
                 m_Button.IsEnableInput = true;
             }
 
@@ -202,8 +202,8 @@ namespace Star.UI.Battle
                 // IsReadyApplyReserve treats an inactive one as ready at once.
                 if (this.gameObject.activeInHierarchy) {
                     //画面が見えている状態なら
-                    if (m_Anim.State == AnimUIPlayer.ePlayState.IDLE
-                        || m_Anim.State == AnimUIPlayer.ePlayState.IN) {
+                    if (m_Anim.State == AnimUIPlayer.STATE_WAIT
+                        || m_Anim.State == AnimUIPlayer.STATE_IN) {
                         //アウトアニメ
                         m_Anim.PlayOut();
                     }
@@ -222,7 +222,7 @@ namespace Star.UI.Battle
             if (m_ReserveStatus != null) {
                 // Ready only once the button is hidden or inactive; CommandSet waits until every
                 // button is ready so all four swap together.
-                if (!this.gameObject.activeInHierarchy || m_Anim.State == AnimUIPlayer.ePlayState.HIDE) {
+                if (!this.gameObject.activeInHierarchy || m_Anim.State == AnimUIPlayer.STATE_HIDE) {
                     return true;
                 }
                 return false;
@@ -238,7 +238,7 @@ namespace Star.UI.Battle
         {
             //更新するものがあるなら
             if (m_ReserveStatus != null) {
-                if (!this.gameObject.activeInHierarchy || m_Anim.State == AnimUIPlayer.ePlayState.HIDE) {
+                if (!this.gameObject.activeInHierarchy || m_Anim.State == AnimUIPlayer.STATE_HIDE) {
                     //非表示状態なら
                     //見た目の値を更新してから
                     m_IsInteractable = !m_ReserveStatus.m_IsSilence && m_ReserveStatus.m_RecastValue <= 0;
@@ -429,8 +429,8 @@ namespace Star.UI.Battle
         {
             // Does nothing while already hidden or playing out, so a pending reserve is not
             // dropped twice and the out animation does not restart.
-            if (m_Anim.State == AnimUIPlayer.ePlayState.HIDE ||
-                m_Anim.State == AnimUIPlayer.ePlayState.OUT) {
+            if (m_Anim.State == AnimUIPlayer.STATE_HIDE ||
+                m_Anim.State == AnimUIPlayer.STATE_OUT) {
                 return;
             }
             m_IsNone = true;
@@ -453,7 +453,7 @@ namespace Star.UI.Battle
                 return; //タッチ操作扱いとして、ポインタ操作を抑制する
             }
 
-            if (m_Anim.State != AnimUIPlayer.ePlayState.IDLE) {
+            if (m_Anim.State != AnimUIPlayer.STATE_WAIT) {
                 return;
             }
             if (m_IsEnableInput == false) {
@@ -484,7 +484,7 @@ namespace Star.UI.Battle
 
         public void OnPointerClickCallBack()
         {
-            if (m_Anim.State != AnimUIPlayer.ePlayState.IDLE) {
+            if (m_Anim.State != AnimUIPlayer.STATE_WAIT) {
                 return;
             }
 
@@ -513,7 +513,7 @@ namespace Star.UI.Battle
                 return; //タッチ操作扱いとして、ポインタ操作を抑制する
             }
 
-            if (m_Anim.State != AnimUIPlayer.ePlayState.IDLE) {
+            if (m_Anim.State != AnimUIPlayer.STATE_WAIT) {
                 return;
             }
             if (this.IsEnableInput == false) {

@@ -300,7 +300,7 @@ namespace Star.UI.Battle
             {
                 // None and End both count as idle, so an animator that never played doesn't block
                 // the cut-in from finishing.
-                if (m_Anim[i].State != AnimUIPlayer.eAnimState.None && m_Anim[i].State != AnimUIPlayer.eAnimState.End)
+                if (m_Anim[i].State != AnimUIPlayer.STATE_HIDE && m_Anim[i].State != AnimUIPlayer.STATE_WAIT)
                 {
                     return true;
                 }
@@ -324,7 +324,7 @@ namespace Star.UI.Battle
                         bool isEnd = true;
                         for (int i = 0; i < m_Anim.Length; ++i)
                         {
-                            if (m_Anim[i].State == AnimUIPlayer.eAnimState.Playing)
+                            if (m_Anim[i].State == AnimUIPlayer.STATE_IN)
                             {
                                 isEnd = false;
                                 break;
@@ -383,7 +383,7 @@ namespace Star.UI.Battle
                         bool isEnd = true;
                         for (int i = 0; i < m_Anim.Length; ++i)
                         {
-                            if (m_Anim[i].State == AnimUIPlayer.eAnimState.PlayingOut)
+                            if (m_Anim[i].State == AnimUIPlayer.STATE_OUT)
                             {
                                 isEnd = false;
                                 break;

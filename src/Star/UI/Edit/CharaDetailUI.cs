@@ -319,7 +319,7 @@ namespace Star.UI.Edit
 					// group has completed its open.
 					for(int i = 0; i < m_AnimUIPlayerArray.Length; i++)
 					{
-						if(m_AnimUIPlayerArray[i].State == AnimUIPlayer.ePlayerState.PlayIn)
+						if(m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
 						{
 							is_end = false;
 							break;
@@ -350,7 +350,7 @@ namespace Star.UI.Edit
 					bool is_end = true;
 					for(int i = 0; i < m_AnimUIPlayerArray.Length; i++)
 					{
-						if(m_AnimUIPlayerArray[i].State == AnimUIPlayer.ePlayerState.PlayOut)
+						if(m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
 						{
 							is_end = false;
 							break;

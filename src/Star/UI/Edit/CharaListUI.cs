@@ -167,7 +167,7 @@ namespace Star.UI.Edit
 					// and Out; the list window's open state is not waited on.
 					for(int i = 0; i < m_AnimUIPlayerArray.Length; i++)
 					{
-						if(m_AnimUIPlayerArray[i].State == AnimUIPlayer.ePlayerState.PlayIn)
+						if(m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
 						{
 							is_end = false;
 							break;
@@ -191,7 +191,7 @@ namespace Star.UI.Edit
 					bool is_end = true;
 					for(int i = 0; i < m_AnimUIPlayerArray.Length; i++)
 					{
-						if(m_AnimUIPlayerArray[i].State == AnimUIPlayer.ePlayerState.PlayOut)
+						if(m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
 						{
 							is_end = false;
 							break;

@@ -88,7 +88,7 @@ namespace Star.UI.Edit
                     // voice and gauges start.
                     for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
                     {
-                        if (m_AnimUIPlayerArray[i].State == (int)AnimUIPlayer.eState.In)
+                        if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
                         {
                             // 再生が終了してない.
                             isEndAll = false;
@@ -156,7 +156,7 @@ namespace Star.UI.Edit
                     bool isEndAll = true;
                     for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
                     {
-                        if (m_AnimUIPlayerArray[i].State == (int)AnimUIPlayer.eState.Out)
+                        if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
                         {
                             // 再生が終了してない.
                             isEndAll = false;

@@ -369,7 +369,7 @@ namespace Star.UI.GachaSelect
 		public void OnScrollCallBack()
 		{
 			// アニメーション再生中ならクローズ
-			if (m_GachaDataAnim.State == AnimUIPlayer.PlayState.IN_PLAYING || m_GachaDataAnim.State == AnimUIPlayer.PlayState.IN_END)
+			if (m_GachaDataAnim.State == AnimUIPlayer.STATE_IN || m_GachaDataAnim.State == AnimUIPlayer.STATE_WAIT)
 			{
 				m_GachaDataAnim.PlayOut();
 			}
@@ -488,7 +488,7 @@ namespace Star.UI.GachaSelect
 					}
 
 					// UIのアニメーションが再生されていなければ、タイマーを寝かせていく
-					if (m_GachaDataAnim.State == AnimUIPlayer.PlayState.STOP)
+					if (m_GachaDataAnim.State == AnimUIPlayer.STATE_HIDE)
 					{
 						m_ButtonAppearWait -= Time.deltaTime;
 					}

@@ -103,7 +103,7 @@ namespace Star.UI.LoginBonus
 		/// </summary>
 		public bool IsPlayingAnim()
 		{
-			return m_GetIcon.State == AnimUIPlayer.PlayAnimType.In || m_GetIcon.State == AnimUIPlayer.PlayAnimType.Out;
+			return m_GetIcon.State == AnimUIPlayer.STATE_IN || m_GetIcon.State == AnimUIPlayer.STATE_OUT;
 		}
 	}
 

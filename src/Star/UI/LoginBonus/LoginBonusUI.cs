@@ -206,7 +206,7 @@ namespace Star.UI.LoginBonus
                         bool isEnd = true;
                         for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
                         {
-                            if (m_AnimUIPlayerArray[i].State == eAnimUIPlayerState.In)
+                            if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
                             {
                                 isEnd = false;
                                 break;
@@ -261,7 +261,7 @@ namespace Star.UI.LoginBonus
                         bool isEnd = true;
                         for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
                         {
-                            if (m_AnimUIPlayerArray[i].State == eAnimUIPlayerState.Out)
+                            if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
                             {
                                 isEnd = false;
                                 break;

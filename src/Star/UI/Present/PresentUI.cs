@@ -87,7 +87,7 @@ namespace Star.UI.Present
 						// アニメーション終了判定
 						for (int i = 0; i < m_AnimUIPlayerArray.Length; ++i)
 						{
-							if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.ePlayState.IN)
+							if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
 							{
 								isEnd = false;
 								break;
@@ -121,7 +121,7 @@ namespace Star.UI.Present
 						{
 							// Out ends when no player is in the OUT state and the window has
 							// finished playing out; End then lets IsMenuEnd return true.
-							if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.ePlayState.OUT)
+							if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
 							{
 								isEnd = false;
 								break;

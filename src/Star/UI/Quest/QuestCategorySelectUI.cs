@@ -96,7 +96,7 @@ public class QuestCategorySelectUI : MenuUIBase
 
                     for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
                     {
-                        if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.eAnimState.IDLE_IN)
+                        if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
                         {
                             isWait = false;
                             break;
@@ -125,7 +125,7 @@ public class QuestCategorySelectUI : MenuUIBase
                     bool isWait = false;
                     for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
                     {
-                        if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.eAnimState.IDLE_OUT)
+                        if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
                         {
                             isWait = true;
                             break;

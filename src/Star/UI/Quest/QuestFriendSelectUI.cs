@@ -179,7 +179,7 @@ namespace Star.UI.Quest
 
                         for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
                         {
-                            if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.eState.In_Start)
+                            if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
                             {
                                 isPlayInEnd = false;
                                 break;
@@ -210,7 +210,7 @@ namespace Star.UI.Quest
 
                         for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
                         {
-                            if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.eState.Out_Start)
+                            if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
                             {
                                 isPlayOutEnd = false;
                                 break;

@@ -91,7 +91,7 @@ namespace Star.UI.Quest
                         {
                             // Only In_Start counts as still playing, so a player that never
                             // started its in animation does not hold the step back.
-                            if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.eState.In_Start)
+                            if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
                             {
                                 isPlayInEnd = false;
                                 break;
@@ -124,7 +124,7 @@ namespace Star.UI.Quest
                         {
                             // Only Out_Start blocks the finish here, in the same way as the in
                             // check.
-                            if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.eState.Out_Start)
+                            if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
                             {
                                 isPlayOutEnd = false;
                                 break;

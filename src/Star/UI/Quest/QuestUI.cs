@@ -58,7 +58,7 @@ namespace Star.UI.Quest
 					for(int animUIPlayerIdx=0; animUIPlayerIdx<m_AnimUIPlayerArray.Length; animUIPlayerIdx++)
 					{
 						// Any player still playing In keeps the step waiting.
-						if(m_AnimUIPlayerArray[animUIPlayerIdx].State == AnimUIPlayer.eState.In)
+						if(m_AnimUIPlayerArray[animUIPlayerIdx].State == AnimUIPlayer.STATE_IN)
 						{
 							isWaitIn = false;
 							break;
@@ -82,7 +82,7 @@ namespace Star.UI.Quest
 					bool isWaitOut = true;
 					for(int animUIPlayerIdx=0; animUIPlayerIdx<m_AnimUIPlayerArray.Length; animUIPlayerIdx++)
 					{
-						if(m_AnimUIPlayerArray[animUIPlayerIdx].State == AnimUIPlayer.eState.Out)
+						if(m_AnimUIPlayerArray[animUIPlayerIdx].State == AnimUIPlayer.STATE_OUT)
 						{
 							isWaitOut = false;
 							break;

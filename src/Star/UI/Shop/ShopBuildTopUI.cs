@@ -109,7 +109,7 @@ namespace Star.UI.Shop
 					// 各UI部品のアニメーションが終わったか
 					for (int i = 0;i < m_AnimUIPlayerArray.Length;i++)
 					{
-						if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.eState.In)
+						if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
 						{
 							isStepEnd = false;
 							break;
@@ -139,7 +139,7 @@ namespace Star.UI.Shop
 					// 各UI部品のアニメーションが終わったか
 					for (int i = 0;i < m_AnimUIPlayerArray.Length;i++)
 					{
-						if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.eState.Out)
+						if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
 						{
 							isStepEnd = false;
 							break;

@@ -105,7 +105,7 @@ namespace Star.UI.Shop
 					{
 						// Idle is reached only when no part is animating in, the background has
 						// finished loading, and the main group has opened.
-						if( m_AnimUIPlayerArray[ i ].State == AnimUIPlayer.eState.In )
+						if( m_AnimUIPlayerArray[ i ].State == AnimUIPlayer.STATE_IN )
 						{
 							isStepEnd = false;
 							break;
@@ -139,7 +139,7 @@ namespace Star.UI.Shop
 					{
 						// End is reached only after all parts and the main group have finished
 						// playing out.
-						if( m_AnimUIPlayerArray[ i ].State == AnimUIPlayer.eState.Out )
+						if( m_AnimUIPlayerArray[ i ].State == AnimUIPlayer.STATE_OUT )
 						{
 							isStepEnd = false;
 							break;

@@ -139,7 +139,7 @@ namespace Star.UI.Shop
 						}
 						for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
 						{
-							if (m_AnimUIPlayerArray[i].State == eAnimUIPlayerState.In)
+							if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
 							{
 								isPlayEnd = false;
 								break;
@@ -168,7 +168,7 @@ namespace Star.UI.Shop
 						bool isPlayEnd = true;
 						for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
 						{
-							if (m_AnimUIPlayerArray[i].State == eAnimUIPlayerState.Out)
+							if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
 							{
 								isPlayEnd = false;
 								break;

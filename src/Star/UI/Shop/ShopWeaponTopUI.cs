@@ -89,7 +89,7 @@ namespace Star.UI.Shop
                         bool IsEnd = true;
                         for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
                         {
-                            if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.eState.IN)
+                            if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
                             {
                                 IsEnd = false;
                                 break;
@@ -116,7 +116,7 @@ namespace Star.UI.Shop
                         bool IsEnd = true;
                         for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
                         {
-                            if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.eState.OUT)
+                            if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
                             {
                                 IsEnd = false;
                                 break;

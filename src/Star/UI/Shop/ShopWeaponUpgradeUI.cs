@@ -83,7 +83,7 @@ namespace Star.UI.Shop
 
                         for (int i = 0; i < this.m_AnimUIPlayerArray.Length; i++)
                         {
-                            if (this.m_AnimUIPlayerArray[i].State == AnimUIPlayer.ePlayState.PlayIn)
+                            if (this.m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
                             {
                                 isAnimEnd = false;
                                 break;
@@ -108,7 +108,7 @@ namespace Star.UI.Shop
                         bool isAnimEnd = true;
                         for (int i = 0; i < this.m_AnimUIPlayerArray.Length; i++)
                         {
-                            if (this.m_AnimUIPlayerArray[i].State == AnimUIPlayer.ePlayState.PlayOut)
+                            if (this.m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
                             {
                                 isAnimEnd = false;
                                 break;

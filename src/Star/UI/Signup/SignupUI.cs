@@ -69,7 +69,7 @@ namespace Star.UI.Signup
                     bool isAnimEnd = true;
                     for(int i = 0;i < m_AnimUIPlayerArray.Length;i++)
                     {
-                        if(m_AnimUIPlayerArray[i].State == AnimUIPlayer.ePlayState.PlayIn)
+                        if(m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
                         {
                             isAnimEnd = false;
                             break;
@@ -100,7 +100,7 @@ namespace Star.UI.Signup
                     bool isAnimEnd = true;
                     for(int i = 0;i < m_AnimUIPlayerArray.Length;i++)
                     {
-                        if(m_AnimUIPlayerArray[i].State == AnimUIPlayer.ePlayState.PlayOut)
+                        if(m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
                         {
                             isAnimEnd = false;
                             break;

@@ -58,12 +58,12 @@ namespace Star.UI.Town
 				if(this.IsDonePlayIn)
 				{
 					// 立ち絵のロードが終わったら吹き出しと立ち絵をアニメーション
-					if(m_BustAnim.State == AnimUIPlayer.PlayState.INIT && m_BustImage.IsDoneLoad())
+					if(m_BustAnim.State == AnimUIPlayer.STATE_HIDE && m_BustImage.IsDoneLoad())
 					{
 						m_BustAnim.PlayIn();
 						m_TweetWindowAnim.PlayIn();
 					}
-					if(m_BGAnim.State == AnimUIPlayer.PlayState.INIT)
+					if(m_BGAnim.State == AnimUIPlayer.STATE_HIDE)
 					{
 						m_BGAnim.PlayIn();
 					}
@@ -154,9 +154,9 @@ namespace Star.UI.Town
 		{
 			bool ret = base.CheckOutEnd();
 			// Closed only once all three animators are back at INIT after their Out.
-			ret = ret && m_BustAnim.State == AnimUIPlayer.PlayState.INIT;
-			ret = ret && m_TweetWindowAnim.State == AnimUIPlayer.PlayState.INIT;
-			ret = ret && m_BGAnim.State == AnimUIPlayer.PlayState.INIT;
+			ret = ret && m_BustAnim.State == AnimUIPlayer.STATE_HIDE;
+			ret = ret && m_TweetWindowAnim.State == AnimUIPlayer.STATE_HIDE;
+			ret = ret && m_BGAnim.State == AnimUIPlayer.STATE_HIDE;
 			return ret;
 		}
 

@@ -223,11 +223,11 @@ namespace Star.UI.Town
 			UpdateKRRPoint();
 
 			// NPC
-			if(m_IsShowNpc && m_NpcAnim.State == AnimUIPlayer.PlayState.INIT && m_Npc.IsDoneLoad())
+			if(m_IsShowNpc && m_NpcAnim.State == AnimUIPlayer.STATE_HIDE && m_Npc.IsDoneLoad())
 			{
 				m_NpcAnim.PlayIn();
 			}
-			else if(!m_IsShowNpc && m_NpcAnim.State == AnimUIPlayer.PlayState.IN)
+			else if(!m_IsShowNpc && m_NpcAnim.State == AnimUIPlayer.STATE_WAIT)
 			{
 				m_NpcAnim.PlayOut();
 			}
@@ -249,7 +249,7 @@ namespace Star.UI.Town
 					{
 						for (int i = 0; i < m_AnimUIPlayerArray.Length; ++i)
 						{
-							if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.PlayState.OUT)
+							if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
 							{
 								isCloseAll = false;
 								break;

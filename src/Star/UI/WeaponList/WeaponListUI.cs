@@ -290,7 +290,7 @@ namespace Star.UI.WeaponList
 					bool isContinue = true;
 					for (int i = 0; i < m_AnimUIPlayerArray.Length; ++i)
 					{
-						if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.eState.PLAY_IN)
+						if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
 						{
 							isContinue = false;
 							break;
@@ -314,7 +314,7 @@ namespace Star.UI.WeaponList
 					bool isContinue = true;
 					for (int i = 0; i < m_AnimUIPlayerArray.Length; ++i)
 					{
-						if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.eState.PLAY_OUT)
+						if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
 						{
 							isContinue = false;
 							break;

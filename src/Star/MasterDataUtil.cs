@@ -1,6 +1,0 @@
-namespace Star
-{
-	public class MasterDataUtil
-	{
-	}
-}
