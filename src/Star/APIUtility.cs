@@ -166,7 +166,7 @@ namespace Star
 			dest.RoomObjectLimitCount = src.roomObjectLimitCount;
 			dest.SupportLimit = src.supportLimit;
 			dest.PartyCost = src.partyCost;
-			dest.Age = src.age;
+			dest.Age = (eAgeType)src.age;
 			dest.LoginDays = src.loginDays;
 			dest.ContinuousDays = src.continuousDays;
 		}

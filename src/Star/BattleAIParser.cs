@@ -1010,7 +1010,7 @@ namespace Star
             {
 				// The tie-break order comes from the AI data: FrontFromJoin1 favours lower Join
 				// values, otherwise higher ones.
-				if (eSingleTargetPriorityWhenHateSame.FrontFromJoin1 == singleTargetPriorityWhenHateSame)
+				if (eSingleTargetPriorityWhenHateSame.ABC == singleTargetPriorityWhenHateSame)
 				{
 					hateResults.Sort(CompareHateResult_JoinABC);
 				}

@@ -111,7 +111,7 @@ namespace Star
             {
                 for (int i = 0; i < m_GalvitiaAnimCtrls.Count; i++)
                 {
-                    if (m_GalvitiaAnimCtrls[i] != null && m_GalvitiaAnimCtrls[i].GetPlayState() == GalvitiaAnimCtrl.ePlayState.Play)
+                    if (m_GalvitiaAnimCtrls[i] != null && m_GalvitiaAnimCtrls[i].GetPlayState() == GalvitiaAnimCtrl.ePlayState.ePlayState_Play)
                     {
                         return true;
                     }

@@ -163,7 +163,7 @@ namespace Star
         /// <param name="totalUseNum"> 技使用回数		</param>
         /// <param name="expTableID"> 技経験値テーブルID	</param>
         /// <param name="canUseOnConfusion">混乱時が技を使用可能かどうか</param>
-        public void Setup( eCommandType type, int commandIndex, CharacterHandler owner, int skillID, int skillLv, int skillMaxLv, long totalUseNum, sbyte expTableID, bool canUseOnConfusion )
+        public void Setup( eCommandType type, int commandIndex, CharacterHandler owner, int skillID, int skillLv, int skillMaxLv, long totalUseNum, sbyte expTableID, bool canUseOnConfusion = true )
         {
             m_CommandType = type;
             m_CommandIndex = commandIndex;

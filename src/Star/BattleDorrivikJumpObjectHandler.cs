@@ -196,7 +196,7 @@ namespace Star
 					break;
 				default:
 					//それ以外はPlayStateで再生しているかどうかで判定
-					if (m_GalvitiaAnimCtrl.GetPlayState() == GalvitiaAnimState.Playing)
+					if (m_GalvitiaAnimCtrl.GetPlayState() == GalvitiaAnimCtrl.ePlayState.ePlayState_Play)
 					{
 						//終了していない場合
 						return true;// 終了していない

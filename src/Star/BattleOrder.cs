@@ -206,12 +206,12 @@ namespace Star
         }
 
         //フレームを作る.
-        public void AddFrameData( eFrameType frameType, CharacterHandler owner, float orderValue, CardArguments cardArgs ) {
+        public void AddFrameData( eFrameType frameType, CharacterHandler owner, float orderValue, CardArguments cardArgs = null ) {
             m_Frames.Add( new FrameData( frameType, owner, orderValue, cardArgs ) );
         }
 
         //フレームをインサートする.
-        public void InsertFrameData( int index, eFrameType frameType, CharacterHandler owner, float orderValue, CardArguments cardArgs ) {
+        public void InsertFrameData( int index, eFrameType frameType, CharacterHandler owner, float orderValue, CardArguments cardArgs = null ) {
             m_Frames.Insert( index, new FrameData( frameType, owner, orderValue, cardArgs ) );
         }
 

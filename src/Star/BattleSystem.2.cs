@@ -137,7 +137,7 @@ namespace Star
 			{
 				CharacterHandler ownerChara = ownerFrame.m_Owner;
 				// 残像
-				if (ownerChara.CharaResource.ResourceType == CharacterDefine.eModelType.CardGraph)
+				if (ownerChara.CharaResource.ResourceType == eCharaResourceType.Player)
 				{
 					m_BattleUI.SetOwnerImage(ownerChara.CharaParam.CharaID, true);
 				}
@@ -361,7 +361,7 @@ namespace Star
 				m_CharaHndlForGameOver = PlayerParty.GetMember(m_DeadPlayerDatas[randomIndex].m_Join);
 			}
 
-			UpdateAllCharacterStatus(CharacterDefine.eTrigger.ToDamage, true);
+			UpdateAllCharacterStatus((int)CharacterDefine.eTrigger.ToDamage, true);
 			m_BattleUI.PlayInReward();
 		}
 		private bool IsCompletePostAfterExecCommand()
@@ -450,7 +450,7 @@ namespace Star
 			BattleTutorial.eSeq seq = m_Tutorial.GetSeq();
 			// The gauge does not fill during tutorial steps before BattleStart; None means no
 			// tutorial is running.
-			if (seq != BattleTutorial.eSeq.None && seq < BattleTutorial.eSeq.BattleStart)
+			if (seq != BattleTutorial.eSeq.None && seq < BattleTutorial.eSeq._11_WAVE_IDX_1_TIPS_UNIQUE_SKILL)
 			{
 				value = 0f;
 			}

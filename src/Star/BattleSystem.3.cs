@@ -736,7 +736,7 @@ namespace Star
         /// </summary>
         private bool IsCompleteWaveInParty()
         {
-            for (int i = 0; i < (int)eParty.Num; i++)
+            for (int i = 0; i < (int)BattleDefine.ePartyType.Num; i++)
             {
                 for (int j = 0; j < 3; j++)
                 {
@@ -755,7 +755,7 @@ namespace Star
         /// </summary>
         private bool CheckTransitWaveOut()
         {
-            for (int i = 0; i < (int)eParty.Num; i++)
+            for (int i = 0; i < (int)BattleDefine.ePartyType.Num; i++)
             {
                 BattlePartyData party = this.m_Parties[i];
                 for (int j = 0; j < 3; j++)
@@ -805,7 +805,7 @@ namespace Star
         /// </summary>
         private bool IsCompleteWaveOutParty()
         {
-            for (int i = 0; i < (int)eParty.Num; i++)
+            for (int i = 0; i < (int)BattleDefine.ePartyType.Num; i++)
             {
                 for (int j = 0; j < 3; j++)
                 {

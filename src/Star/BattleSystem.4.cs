@@ -749,7 +749,7 @@ namespace Star
         /// コマンドボタンをセットアップします.
         /// </summary>
         /// <param name="isUnSelect"></param>
-        private void SetupCommandButton(bool isUnSelect, bool isUpdateSlideUIOnUnSelect = true)
+        private void SetupCommandButton(bool isUnSelect = false, bool isUpdateSlideUIOnUnSelect = true)
         {
             BattleOrder.FrameData topFrame = m_Order.GetFrameDataAt(0);
             // Buttons are set up only when the top frame is a player character. Any other top

@@ -146,7 +146,7 @@ namespace Star
 		/// メンバーチェンジメニューを閉じる.
 		/// </summary>
 		/// <param name="isReturnToInputCommand">コマンド入力画面に戻るか.</param>
-		private void CloseMasterMenu( bool isReturnToInputCommand )
+		private void CloseMasterMenu( bool isReturnToInputCommand = true )
 		{
 			this.m_BattleUI.CloseMemberChange();
 			if (isReturnToInputCommand)

@@ -435,7 +435,7 @@ namespace Star
 						m_BattleUI.GetFriendButton().SetEnableInput(!BSD.FrdUsed);
 						this.SetupCommandButton();
 						m_BattleUI.SetCommandButtonSelecting(selectCommandIdxResume);
-						this.SelectCommandButton(selectCommandIdxResume, bForceSetting: true);
+						this.SelectCommandButton(selectCommandIdxResume, true);
 						// キャラを表示する
 						this.UpdateAllCharacterStatus(2, true);
 						// ターン持ちマーカーを更新する

@@ -442,7 +442,7 @@ namespace Star
 			}
 			else
 			{
-				if (m_GalvitiaAnimCtrl.GetPlayState() == GalvitiaAnimCtrl.emPlayState.PLAY)
+				if (m_GalvitiaAnimCtrl.GetPlayState() == GalvitiaAnimCtrl.ePlayState.ePlayState_Play)
 				{
 					return true;
 				}

@@ -737,7 +737,7 @@ namespace Star
 					}
 					else
 					{
-						if (this.m_ModelSets[i].m_GalvitiaAnimCtrl.GetPlayState() == GalvitiaAnimCtrl.ePlayState.Loop)
+						if (this.m_ModelSets[i].m_GalvitiaAnimCtrl.GetPlayState() == GalvitiaAnimCtrl.ePlayState.ePlayState_Play)
 						{
 							// 再生中で終端未到達状態.
 							return true;

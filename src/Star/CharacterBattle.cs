@@ -1629,7 +1629,7 @@ namespace Star
 		//------------------------------------------------------
 		//! 移動させる(time指定)
 		//------------------------------------------------------
-		public void MoveToPositionTime( Vector3 startPos, Vector3 endPos, float time, float delay )
+		public void MoveToPositionTime( Vector3 startPos, Vector3 endPos, float time, float delay = 0.0f )
 		{
 			IsMoveTo = true;
 
@@ -2253,7 +2253,7 @@ namespace Star
 		//------------------------------------------------------
 		//! コマンド実行モードリクエスト
 		//------------------------------------------------------
-		public BattleCommandData RequestCommandMode( SkillActionPlayer skillActionPlayer, int commandIndex, bool isUseUniqueSkill, int togetherAttackChainCount )
+		public BattleCommandData RequestCommandMode( SkillActionPlayer skillActionPlayer, int commandIndex, bool isUseUniqueSkill, int togetherAttackChainCount = 0 )
 		{
 			m_Mode                 = eMode.Command;
 			if( !isUseUniqueSkill )

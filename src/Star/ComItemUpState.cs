@@ -159,7 +159,7 @@ namespace Star
 			int i, j, lmax;
 			long[] inchara;
 			UserNamedData pnamed;
-			UserCharaData pcharaparam;
+			UserCharacterData pcharaparam;
 			UserDataManager pdataman = SingletonMonoBehaviour<GameSystem>.Inst.UserDataMng;
 			
 			lmax = pcompdata.Length;

@@ -253,7 +253,7 @@ namespace Star
 				{
 					pseg = pschedule.GetTable(fpoint+1);
 
-					ScheduleNameUtil.ScheduleNameTag rsv = ScheduleNameUtil.GetScheduleNameTag(pseg.m_TagNameID);
+					ScheduleNameDB_Param rsv = ScheduleNameUtil.GetScheduleNameTag(pseg.m_TagNameID);
 					if(rsv.m_LiinkNo == oldtag)
 					{
 						pseg.m_TagNameID = 1;			//ルーム向け。
@@ -399,7 +399,7 @@ namespace Star
 				{
 					pseg = pschedule.GetTable(fpoint+1);
 
-					ScheduleNameUtil.ScheduleNameTag rsv = ScheduleNameUtil.GetScheduleNameTag(pseg.m_TagNameID);
+					ScheduleNameDB_Param rsv = ScheduleNameUtil.GetScheduleNameTag(pseg.m_TagNameID);
 					if(rsv.m_LiinkNo == oldtag)
 					{
 						pseg.m_TagNameID = 1;			//ルーム向け。

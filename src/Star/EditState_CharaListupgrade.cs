@@ -74,7 +74,7 @@ namespace Star {
                         }
                         else {
                             switch (this.m_Owner.CharaListUI.SelectButton) {
-                                case Star.UI.Edit.CharaListUI.eButton.Upgrade: {
+                                case Star.UI.Edit.CharaListUI.eButton.Chara: {
                                     SingletonMonoBehaviour<GameSystem>.Inst.GlobalParam.SelectedCharaMngID = this.m_Owner.CharaListUI.SelectCharaMngID;
                                     this.m_NextState = (int)EditMain.eState.CharaListPiece;
                                 }

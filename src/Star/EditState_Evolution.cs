@@ -77,7 +77,7 @@ namespace Star {
                         }
                         else {
                             switch (this.m_UI.SelectButton) {
-                                case Star.UI.Edit.CharaEditSceneUIBase.eButton.Confirm: {
+                                case Star.UI.Edit.CharaEditSceneUIBase.eButton.Decide: {
                                     this.m_NextState = (int)EditMain.eState.EvolutionResult;
                                 }
                                     break;
@@ -146,7 +146,7 @@ namespace Star {
         private void OnClickButton()
         {
             switch (this.m_UI.SelectButton) {
-                case Star.UI.Edit.CharaEditSceneUIBase.eButton.Confirm: {
+                case Star.UI.Edit.CharaEditSceneUIBase.eButton.Decide: {
                     this.Request_Evolution(SingletonMonoBehaviour<GameSystem>.Inst.GlobalParam.SelectedCharaMngID, this.m_UI.SelectButtonIdx, this.OnResponse_Evolution);
                 }
                     break;

@@ -117,7 +117,7 @@ namespace Star
                                     // SelectButton alone decides Success here; it is set before
                                     // the request, and the menu only ends once the response calls
                                     // GoToMenuEnd.
-                                    case CharaEditSceneUIBase.eButton.Success:
+                                    case CharaEditSceneUIBase.eButton.Decide:
                                         {
                                             m_NextState = (int)EditMain.eStep.Edit_UpgradeResult;
                                         }
@@ -188,7 +188,7 @@ namespace Star
             switch (m_UI.SelectButton)
             {
                 //↓ ManagedCharacter/upgrade
-                case CharaEditSceneUIBase.eButton.Success:
+                case CharaEditSceneUIBase.eButton.Decide:
                     {
                         Request_Upgrade(SingletonMonoBehaviour<GameSystem>.Inst.GlobalParam.SelectedCharaMngID, m_UI.GetSelectItemInfos(), OnResponse_Upgrade);
                     }

@@ -384,7 +384,7 @@ namespace Star
 
                     // For looping clips only the play state can tell, because normalized time
                     // keeps cycling.
-                    if (this.m_GalvitiaAnimCtrl.GetPlayState() == GalvitiaAnimCtrl.ePlayState.Playing)
+                    if (this.m_GalvitiaAnimCtrl.GetPlayState() == GalvitiaAnimCtrl.ePlayState.ePlayState_Play)
                     {
                         return true;
                     }

@@ -21,5 +21,18 @@ namespace Star
 		{
 			self.gameObject.RemoveComponent<T>();
 		}
+	
+		/// <summary>レイヤーを設定する. includeChildren で子孫にも設定する</summary>
+		public static void SetLayer(this GameObject self, int layer, bool includeChildren = true)
+		{
+			self.layer = layer;
+			if (includeChildren)
+			{
+				foreach (Transform child in self.transform)
+				{
+					child.gameObject.SetLayer(layer, true);
+				}
+			}
+		}
 	}
 }

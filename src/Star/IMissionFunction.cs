@@ -1,7 +1,16 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 namespace Star
 {
+    /// <summary>
+    /// ミッション種別ごとの達成判定. trueで達成.
+    /// </summary>
+    public interface IMissionFunction
+    {
+        bool CheckUnlock(IMissionPakage pparam, List<IMissionPakage> plist);
+    }
+
     /// <summary>
     /// One mission entry with its progress: m_Rate counts toward m_RateBase, and handlers set
     /// m_State.

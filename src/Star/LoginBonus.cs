@@ -6,6 +6,16 @@ namespace Star
     /// </summary>
     public class LoginBonus
     {
+        /// <summary>
+        /// サーバのボーナス種別 (type)
+        /// </summary>
+        public enum eType
+        {
+            eMaster,
+            eEvent,
+            eTotal,
+        }
+
         public int m_ID;
         public int m_DayIndex;
 

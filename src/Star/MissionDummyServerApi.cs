@@ -166,7 +166,7 @@ namespace Star
 					// checked, so a mission is queued at most once here.
 					if( m_List[i].m_ActionCategory == fcategory &&
 						m_List[i].m_ExtensionScriptID == factionno &&
-						m_List[i].m_State == eMissionState.View )
+						m_List[i].m_State == eMissionState.Non )
 					{
 						// これ以上リストアップしない条件を満たしているかのチェック
 						if( func.CheckUnlock( m_List[i], m_List ) == true )

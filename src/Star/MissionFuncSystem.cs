@@ -38,7 +38,7 @@ namespace Star
                                 // Relies on eMissionState ordering: any state at or after ListUp
                                 // counts as done.
                                 if (plist[i].m_State >=
-                                    eMissionState.ListUp)
+                                    eMissionState.PreComp)
                                 {
                                     count++;
                                 }

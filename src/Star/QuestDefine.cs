@@ -20,12 +20,6 @@ namespace Star
 			C = Star1,
 		}
 
-		public enum eFriendType
-		{
-			Player,
-			Guest,
-		}
-
 		// QuestLogAdd の応答. OK と SEEN_ADV_REGLET は成功の別名.
 		public enum eReturnLogAdd
 		{

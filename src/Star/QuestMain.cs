@@ -394,7 +394,7 @@ namespace Star
             {
                 // Chapter IDs count from 1, so chapter 1 maps to QuestChapter00 and chapter N to
                 // QuestChapter00 + N - 1; any negative ID opens the plain quest background.
-                SingletonMonoBehaviour<GameSystem>.Inst.BackGroundManager.Open(Star.UI.BackGround.UIBackGroundManager.eBackGroundOrderID.Low, (Star.UI.BackGround.UIBackGroundManager.eBackGroundID)((int)Star.UI.BackGround.UIBackGroundManager.eBackGroundID.QuestChapter00 + chapterId - 1), fade);
+                SingletonMonoBehaviour<GameSystem>.Inst.BackGroundManager.Open(Star.UI.BackGround.UIBackGroundManager.eBackGroundOrderID.Low, (Star.UI.BackGround.UIBackGroundManager.eBackGroundID)((int)Star.UI.BackGround.UIBackGroundManager.eBackGroundID.QuestStory_0 + chapterId - 1), fade);
             }else{
                 SingletonMonoBehaviour<GameSystem>.Inst.BackGroundManager.Open(Star.UI.BackGround.UIBackGroundManager.eBackGroundOrderID.Low, Star.UI.BackGround.UIBackGroundManager.eBackGroundID.Quest, fade);
             }

@@ -1151,7 +1151,7 @@ namespace Star
 			if (globalParam.QuestFriendData != null && globalParam.QuestUserSupportData != null)
 			{
 				// 0 = player friend, any other friend type = 1.
-				workBsd.FrdType = ((globalParam.QuestFriendData.m_Type == QuestDefine.eFriendType.Player) ? 0 : 1);
+				workBsd.FrdType = ((globalParam.QuestFriendData.m_Type == FriendDefine.eType.Friend) ? 0 : 1);
 				workBsd.FrdCharaID = globalParam.QuestUserSupportData.CharaID;
 				workBsd.FrdCharaLv = globalParam.QuestUserSupportData.Lv;
 				workBsd.FrdLB = globalParam.QuestUserSupportData.LimitBreak;

@@ -222,7 +222,7 @@ namespace Star
 			// A shortcut to the common button only clears the shortcut flag and keeps this screen
 			// open.
 			if( isCallFromShortCut
-			 && SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.SelectedShortCutButton == Star.UI.Global.GlobalSceneInfoWindow.eSceneInfoButton.Common )
+			 && SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.SelectedShortCutButton == Star.UI.Global.GlobalUI.eShortCutButton.Common )
 			{
 				// 共通ボタンの場合はショートカットが押された状態を解除する.
 				SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.ResetSelectedShortCut();

@@ -16,7 +16,7 @@ namespace Star
 		private bool m_IsTransitADV = false;
 
 		public QuestState_QuestChapterSelect(QuestMain owner) : base(owner) {}
-		public override int GetStateID() { return (int)QuestMain.eStateID.QuestChapterSelect; }
+		public override int GetStateID() { return QuestMain.STATE_QUEST_CHAPTER_SELECT; }
 
 		private static readonly SceneDefine.eChildSceneID CHILD_SCENE_ID = SceneDefine.eChildSceneID.QuestChapterSelectUI;
 
@@ -105,7 +105,7 @@ namespace Star
 						{
 							if(SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.IsSelectedShortCut)
 							{
-								m_NextState = (int)eStateID.AppEnd;
+								m_NextState = QuestMain.STATE_END;
 							}
 							else
 							{
@@ -119,13 +119,13 @@ namespace Star
 										// throw here.
 										SingletonMonoBehaviour<GameSystem>.Inst.QuestMng.GetSelectQuest().SetupChapter( chapterData.m_ChapterID, QuestDefine.eDifficulty.Normal, chapterData.m_QuestIDs[ chapterData.m_QuestIDs.Length - 1 ] );
 									
-										m_NextState = (int)eStateID.QuestSelect;
+										m_NextState = QuestMain.STATE_QUEST_SELECT;
 									}
 									break;
 
 									default:
 									{
-										m_NextState = (int)eStateID.QuestSelect;
+										m_NextState = QuestMain.STATE_QUEST_SELECT;
 									}
 									break;
 								}
@@ -165,7 +165,7 @@ namespace Star
 		private void OnConfirmADVUnlock()
 		{
 			this.GoToMenuEnd();
-			m_NextState = (int)eStateID.AppEnd;
+			m_NextState = QuestMain.STATE_END;
 			m_Owner.NextTransitSceneID = SceneDefine.eSceneID.ADV;
 			
 			GameGlobalParameter param = SingletonMonoBehaviour<GameSystem>.Inst.GlobalParam;

@@ -17,7 +17,7 @@ namespace Star
 		private bool m_IsOutOfPeriod;
 
 		public QuestState_QuestConfirm(QuestMain owner) : base(owner) {}
-		public override int GetStateID() { return (int)QuestMain.eStateID.QuestConfirm; }
+		public override int GetStateID() { return QuestMain.STATE_QUEST_CONFIRM; }
 
 		private static readonly SceneDefine.eChildSceneID CHILD_SCENE_ID = SceneDefine.eChildSceneID.PartyEditUI;
 
@@ -101,7 +101,7 @@ namespace Star
 
 							if(SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.IsSelectedShortCut)
 							{
-								m_NextState = (int)eStateID.AppEnd;
+								m_NextState = QuestMain.STATE_END;
 							}
 							else
 							{
@@ -109,7 +109,7 @@ namespace Star
 								{
 									case PartyEditUIBase.eButton.Chara:
 									{
-										m_NextState = (int)eStateID.CharaList;
+										m_NextState = QuestMain.STATE_QUEST_CHARALIST_PARTY_EDIT;
 									}
 									break;
 
@@ -120,7 +120,7 @@ namespace Star
 											// After an out-of-period or order-limit reply the
 											// quest selection was reset, so the flow restarts from
 											// Init instead of the battle.
-											m_NextState = (int)eStateID.Init;
+											m_NextState = QuestMain.STATE_INIT;
 										}
 
 										// クエストの挑戦へ.
@@ -129,12 +129,12 @@ namespace Star
 											this.RequestQuestStartVoice();
 											
 											m_Owner.NextTransitSceneID = SceneDefine.eSceneID.Battle;
-											m_NextState = (int)eStateID.AppEnd;
+											m_NextState = QuestMain.STATE_END;
 										}
 
 										else
 										{
-											m_NextState = (int)eStateID.QuestFriendSelect;
+											m_NextState = QuestMain.STATE_QUEST_FRIEND_SELECT;
 										}
 									}
 									break;
@@ -145,11 +145,11 @@ namespace Star
 										// in edit mode it returns to the quest list.
 										if(m_Owner.IsQuestStartConfirm)
 										{
-											m_NextState = (int)eStateID.QuestFriendSelect;
+											m_NextState = QuestMain.STATE_QUEST_FRIEND_SELECT;
 										}
 										else
 										{
-											m_NextState = (int)eStateID.QuestSelect;
+											m_NextState = QuestMain.STATE_QUEST_SELECT;
 										}
 									}
 									break;

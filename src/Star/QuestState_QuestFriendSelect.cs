@@ -12,7 +12,7 @@ namespace Star
 		public QuestFriendSelectUI m_UI;
 		
 		public QuestState_QuestFriendSelect(QuestMain owner) : base(owner) {}
-		public override int GetStateID() { return (int)QuestMain.eStateID.QuestFriendSelect; }
+		public override int GetStateID() { return QuestMain.STATE_QUEST_FRIEND_SELECT; }
 
 		private static readonly SceneDefine.eChildSceneID CHILD_SCENE_ID = SceneDefine.eChildSceneID.QuestFriendSelectUI;
 		
@@ -112,7 +112,7 @@ namespace Star
 					{
 						if(SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.IsSelectedShortCut)
 						{
-							m_NextState = (int)eStateID.AppEnd;
+							m_NextState = QuestMain.STATE_END;
 						}
 						else
 						{
@@ -124,7 +124,7 @@ namespace Star
 									// mode; any other exit saves the party and reopens it in edit
 									// mode.
 									m_Owner.IsQuestStartConfirm = true;
-									m_NextState = (int)eStateID.QuestConfirm;
+									m_NextState = QuestMain.STATE_QUEST_CONFIRM;
 								}
 								break;
 								
@@ -132,7 +132,7 @@ namespace Star
 								{
 									m_Owner.SavePartyData();
 									m_Owner.IsQuestStartConfirm = false;
-									m_NextState = (int)eStateID.QuestConfirm;
+									m_NextState = QuestMain.STATE_QUEST_CONFIRM;
 								}
 								break;
 							}

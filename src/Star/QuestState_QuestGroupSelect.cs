@@ -40,7 +40,7 @@ namespace Star
 
 		public override int GetStateID()
 		{
-			return (int)STATE.QUEST_SELECT;
+			return QuestMain.STATE_QUEST_GROUP_SELECT;
 		}
 
 		public override void OnStateEnter()
@@ -106,14 +106,14 @@ namespace Star
 							{
 								// A global shortcut was chosen, so this screen does not pick the
 								// next state itself.
-								m_NextState = (int)STATE.IDLE;
+								m_NextState = QuestMain.STATE_END;
 
 							}
 							else
 							{
 								switch (m_UI.SelectButton)
 								{
-									case Star.UI.Quest.QuestGroupSelectUI.eButton.Quest : 
+									case Star.UI.Quest.QuestGroupSelectUI.eButton.Group : 
 										{
 											QuestManager.SelectQuest selectQuest = SingletonMonoBehaviour<GameSystem>.Inst.QuestMng.GetSelectQuest();
 
@@ -126,12 +126,12 @@ namespace Star
 
 											// Group chosen: continue to quest selection within
 											// that group.
-											m_NextState = (int)QuestState.STATE.QUEST_SELECT;
+											m_NextState = QuestMain.STATE_QUEST_SELECT;
 										}
 										break;
 
 									default:
-										m_NextState = (int)QuestState.STATE.BACK;
+										m_NextState = QuestMain.STATE_QUEST_CATEGORY_SELECT;
 										break;
 								}
 							}
@@ -170,7 +170,7 @@ namespace Star
 			GoToMenuEnd();
 
 			// Leaves the quest scene for ADV; Main sees m_IsTransitADV and keeps this EXIT.
-			m_NextState = (int)STATE.EXIT;
+			m_NextState = QuestMain.STATE_END;
 			m_Owner.NextTransitSceneID = SceneDefine.eSceneID.ADV;
 			SingletonMonoBehaviour<GameSystem>.Inst.GlobalParam.SetAdvParam(SingletonMonoBehaviour<GameSystem>.Inst.GlobalParam.AdvID, SceneDefine.eSceneID.Quest, false);
 			SingletonMonoBehaviour<GameSystem>.Inst.GlobalParam.QuestStartMode = GameGlobalParameter.eQuestStartMode.List;
@@ -209,7 +209,7 @@ namespace Star
 
 			// Scene info stays open when a quest group was selected, since the next quest screen
 			// uses it too.
-			if (m_UI.SelectButton == Star.UI.Quest.QuestGroupSelectUI.eButton.Quest)
+			if (m_UI.SelectButton == Star.UI.Quest.QuestGroupSelectUI.eButton.Group)
 			{
 			}
 			else

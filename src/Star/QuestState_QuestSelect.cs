@@ -38,7 +38,7 @@ namespace Star
 
 		public override int GetStateID()
 		{
-			return (int)STATE.QUEST_SELECT;
+			return QuestMain.STATE_QUEST_SELECT;
 		}
 
 		public override void OnStateEnter()
@@ -132,7 +132,7 @@ namespace Star
 
 			GoToMenuEnd();
 
-			m_NextState = (int)STATE.EXIT;
+			m_NextState = QuestMain.STATE_END;
 			m_Owner.NextTransitSceneID = SceneDefine.eSceneID.ADV;
 			SingletonMonoBehaviour<GameSystem>.Inst.GlobalParam.SetAdvParam(SingletonMonoBehaviour<GameSystem>.Inst.GlobalParam.AdvID, SceneDefine.eSceneID.Quest, false);
 			SingletonMonoBehaviour<GameSystem>.Inst.GlobalParam.QuestStartMode = GameGlobalParameter.eQuestStartMode.List;
@@ -192,7 +192,7 @@ namespace Star
 			// Shortcut takes priority over whichever button was pressed.
 			if (SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.IsSelectedShortCut == true)
 			{
-				m_NextState = (int)STATE.IDLE;
+				m_NextState = QuestMain.STATE_END;
 				SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.CloseSceneInfo();
 			}
 			else
@@ -202,7 +202,7 @@ namespace Star
 				{
 					case Star.UI.Quest.QuestSelectUI.eButton.Chapter:
 							m_Owner.MasterUI.PlayOut();
-							m_NextState = (int)STATE.CHAPTER_SELECT;
+							m_NextState = QuestMain.STATE_QUEST_CHAPTER_SELECT;
 						break;
 					case Star.UI.Quest.QuestSelectUI.eButton.Quest:
 						{
@@ -225,14 +225,14 @@ namespace Star
 							}
 							if (m_IsAdvOnly)
 							{
-								m_NextState = (int)STATE.EXIT;
+								m_NextState = QuestMain.STATE_END;
 							}
 							else
 							{
 								// Party data is saved before party select so it can be compared or
 								// restored on return.
 								m_Owner.SavePartyData();
-								m_NextState = (int)STATE.PARTY_SELECT;
+								m_NextState = QuestMain.STATE_QUEST_CONFIRM;
 							}
 						}
 						break;
@@ -242,14 +242,14 @@ namespace Star
 						QuestManager.SelectQuest questData =quest.GetSelectQuest();
 						if (questData.m_EventType == -1)
 						{
-							m_NextState = (int)STATE.BACK;
+							m_NextState = QuestMain.STATE_QUEST_CATEGORY_SELECT;
 							SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.CloseSceneInfo();
 
 						}
 						else
 						{
 							// イベント中はクエストグループ選択に戻る
-							m_NextState = (int)STATE.QUEST_EVENT_GROUP_SELECT;
+							m_NextState = QuestMain.STATE_QUEST_GROUP_SELECT;
 						}
 						break;
 				}

@@ -43,7 +43,7 @@ namespace Star
 		public string GetAnimeKey(RoomDefine.eAnim fanim , CharacterDefine.eDir fdir )
 		{
 			// An eAnim at or beyond Num falls back to entry 0.
-			if(fanim < RoomDefine.eAnim.Num )
+			if(fanim < RoomDefine.eAnim.Max )
 			{
 				// Index is the direction, so fdir must be 0 or 1.
 				return m_BodyMap[(int)fanim].m_KeyName[ (int)fdir ];
@@ -56,7 +56,7 @@ namespace Star
 		/// </summary>
 		public string GetAnimeStep(RoomDefine.eAnim fanim , int fstep, CharacterDefine.eDir fdir )
 		{
-			if(fanim < RoomDefine.eAnim.Num )
+			if(fanim < RoomDefine.eAnim.Max )
 			{
 				// Key names are stored two per step, left then right; step 1 facing 1 reads index
 				// 3.

@@ -76,7 +76,7 @@ namespace Star
 				//リストの各コールバック
 				private void OnActionResponse(MenuFriendListItem.eAction action)
 				{
-					if (action == MenuFriendListItem.eAction.ChangeRoom)
+					if (action == MenuFriendListItem.eAction.RoomIn)
 					{
 						// Returns early so a room change never rewrites the list.
 						Action_Ext.Call( OnRoomChange );

@@ -224,7 +224,7 @@ namespace Star
 							{
 								// Cancelling the quantity window goes back to Confirm, which
 								// reopens the confirm group. It does not return to the list.
-								if( m_BuyWindow.SelectButton == RoomObjBuyWindow.ButtonKind.DECIDE )
+								if( m_BuyWindow.SelectButton == RoomObjBuyWindow.eButton.Yes )
 								{
                                     // The buy is sent with the chosen quantity, and the menu then
                                     // waits until OnResponseBuy moves it to Idle.
@@ -245,7 +245,7 @@ namespace Star
 							// ボタン選択ステップ終了待ち.
 							if( m_BuyWindow.IsHideOrOut() )
 							{
-								if( m_BuyWindow.SelectButton == RoomObjBuyWindow.ButtonKind.DECIDE )
+								if( m_BuyWindow.SelectButton == RoomObjBuyWindow.eButton.Yes )
 								{
                                     // The sale is sent with the chosen quantity, and the menu
                                     // waits in SaleResponseWait until OnResponseSale runs.

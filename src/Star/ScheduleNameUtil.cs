@@ -125,7 +125,7 @@ namespace Star
 								tkeyno += UserCharaUtil.GetCharaIDToNameParam(fcharaid).m_DropItemKey;
 								pstate = UserTownUtil.GetFieldDropItems(tkeyno);
 								if(pstate != null){
-									if(pstate.m_Category == eTownObjectCategory.Money){
+									if(pstate.m_Category == UserScheduleData.eDropCategory.Money){
 										FieldObjDropItem.DropItemInfo	pinfo = new FieldObjDropItem.DropItemInfo();
 	
 										if(UserTownUtil.FindTownBuildToDropItemState(ref pinfo, eTownObjectCategory.Money)){

@@ -299,11 +299,11 @@ namespace Star
                     break;
 
                 //! 限定品で購入可能上限
-                case Star.WWWTypes.ResultCode.WEAPON_LIMIT:
+                case WWWTypes.ResultCode.WEAPON_LIMIT:
                     break;
 
                 //! 回数制限で購入不可
-                case Star.WWWTypes.ResultCode.BUY_OUT_OF_PERIOD:
+                case WWWTypes.ResultCode.BUY_OUT_OF_PERIOD:
                     break;
             }
 

@@ -88,7 +88,7 @@ namespace Star
 					{
                         // Only UpgradeLevel moves on to the upgrade screen, carrying the selected
                         // weapon through the owner; any other end goes back to the weapon top.
-                        if (m_UI.SelectButton == WeaponListUI.eButton.UpgradeLevel)
+                        if (m_UI.SelectButton == WeaponListUI.eButton.Weapon)
 						{
 							m_Owner.TargetWeaponMngID = m_UI.SelectedWeaponMngID;
 							this.m_NextState = (int)eState.Weapon_Upgrade;

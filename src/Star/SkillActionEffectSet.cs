@@ -333,7 +333,7 @@ namespace Star
 
 					// The icon type is AtkUp plus the array index, so ePopUpStateIconType must
 					// list the up icons in the same order as opt_values.
-					this.m_IconDatas.Add(new IconData((ePopUpStateIconType)((int)ePopUpStateIconType.AtkUp + i), grade));
+					this.m_IconDatas.Add(new IconData((ePopUpStateIconType)((int)ePopUpStateIconType.StatusAtkUp + i), grade));
 				}
 			}
 
@@ -453,7 +453,7 @@ namespace Star
 
 					// The icon type is AtkDown plus the array index, so the down icons must follow
 					// the opt_values order.
-					this.m_IconDatas.Add(new IconData((ePopUpStateIconType)((int)ePopUpStateIconType.AtkDown + i), grade));
+					this.m_IconDatas.Add(new IconData((ePopUpStateIconType)((int)ePopUpStateIconType.StatusAtkDown + i), grade));
 				}
 			}
 
@@ -474,7 +474,7 @@ namespace Star
 			this.m_IconDatas = new System.Collections.Generic.List<IconData>();
 			// The icon index is StateAbnormal_BegIdx plus the ailment value, so the ailment icons
 			// must follow the eStateAbnormal order.
-			this.m_IconDatas.Add(new IconData((ePopUpStateIconType)((int)ePopUpStateIconType.StateAbnormal_BegIdx + (int)opt_stateAbnormal)));
+			this.m_IconDatas.Add(new IconData((ePopUpStateIconType)((int)ePopUpStateIconType.Confusion + (int)opt_stateAbnormal)));
 			this.m_EffectDatas = this.CreateEffectDatas_Abnormal(opt_stateAbnormal);
 
 			return this;
@@ -545,7 +545,7 @@ namespace Star
 
 			this.m_OverlayNum = grade + 1;
 			this.m_IconDatas = new System.Collections.Generic.List<IconData>();
-			this.m_IconDatas.Add(new IconData((ePopUpStateIconType)((int)ePopUpStateIconType.ElementResistUp_BegIdx + (int)opt_elementType), grade));
+			this.m_IconDatas.Add(new IconData((ePopUpStateIconType)((int)ePopUpStateIconType.ElementFireUp + (int)opt_elementType), grade));
 			this.m_EffectDatas = this.CreateEffectDatas_ElementUp(this.m_OverlayNum, opt_elementType);
 
 			return this;
@@ -565,7 +565,7 @@ namespace Star
 
 			this.m_OverlayNum = grade + 1;
 			this.m_IconDatas = new System.Collections.Generic.List<IconData>();
-			this.m_IconDatas.Add(new IconData((ePopUpStateIconType)((int)ePopUpStateIconType.ElementResistDown_BegIdx + (int)opt_elementType), grade));
+			this.m_IconDatas.Add(new IconData((ePopUpStateIconType)((int)ePopUpStateIconType.ElementFireDown + (int)opt_elementType), grade));
 			this.m_EffectDatas = this.CreateEffectDatas_ElementDown(this.m_OverlayNum, opt_elementType);
 
 			return this;

@@ -1675,7 +1675,7 @@ namespace Star
                     {
                         // An empty cue name plays a voice for boss enemies only, chosen by the
                         // skill type. Other characters stay silent for that event.
-                        if (m_Owner.CharaResource.ResourceType == (byte)CharacterDefine.eResourceType.BossEnemy)
+                        if (m_Owner.CharaResource.IsBosssResource)
                         {
                             m_Owner.PlayVoice(BattleDefine.VOICE_SKILLS[m_Command.SkillParam.m_SkillType], 1.0f);
                         }

@@ -105,7 +105,7 @@ namespace Star {
 		/// <summary>
 		/// コンストラクタ.
 		/// </summary>
-		public SoundFrameController(SoundManager soundManager, string cueSheetName, string acbFile, string awbFile) {
+		public SoundFrameController(SoundManager soundManager, string cueSheetName, string acbFile, string awbFile = "") {
 			m_SoundManager = soundManager;
 			m_CueSheetName = cueSheetName;
 			m_AcbFile = acbFile;

@@ -169,7 +169,7 @@ namespace Star
 			{
 				case eStep.InitializeProducts_Wait:
 				{
-					if (IAP.InitializeResult != InAppPurchaser.eInitializeResult.NONE)
+					if (IAP.InitializeResult != InAppPurchaser.eInitializeResult.NOTYET)
 					{
 						LOGF("InitializeProducts_Wait >>> IAP.InitializeResult:{0}", IAP.InitializeResult);
 						switch (IAP.InitializeResult)

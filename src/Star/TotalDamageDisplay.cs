@@ -45,7 +45,7 @@ namespace Star
                 /// positive total hides the damage display. A recovery total of zero or less hides
                 /// the recovery display.
                 /// </summary>
-                public void Play( float time, int totalDamage, int totalRecover, int bonus )
+                public void Play( float time, int totalDamage, int totalRecover, int bonus = 0 )
                 {
                     GameObject.SetActive( true );
                     if (totalDamage <= 0)

@@ -110,7 +110,7 @@ namespace Star
 		public long Gold;
 		public long UnlimitedGem;
 		public long LimitedGem;
-		public int Age;
+		public eAgeType Age;
 		public int LoginDays;
 		public int ContinuousDays;
 		public int WeaponLimit;

@@ -9,5 +9,10 @@ namespace Star
 		PreComp,    // ミッション達成準備完了.
 		PreView,    // ミッション達成準備演出.
 		Comp,       // ミッション達成.
+
+		// 古い呼び名 (MissionDummyServerApi, MissionFuncSystem, MissionPopUpWindow が使う).
+		View = Non,         // 表示中で未達成.
+		Hide = Non,         // 一覧で達成準備の後に並べる未達成.
+		ListUp = PreComp,   // これ以降は達成済み扱い.
 	}
 }

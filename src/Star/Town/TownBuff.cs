@@ -158,7 +158,7 @@ namespace Star.Town
 						
 							// Only Point category drops add to the total. Other drops are skipped.
 							if( tmpdrop != null )
-							if (tmpdrop.m_Category == CategoryType.Point)
+							if (tmpdrop.m_Category == UserScheduleData.eDropCategory.KRRPoint)
 							{
 								// ちゃんとDropItemになっている必要がある
 								pret += tmpdrop.m_Num;

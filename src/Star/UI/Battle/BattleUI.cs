@@ -82,6 +82,7 @@ namespace Star.UI.Battle
 
         [SerializeField] private TotalDamageDisplay m_TotalDamageDisplay;
         [SerializeField] private TitlePlayer m_Warning;
+        [SerializeField] private CanvasScaler m_UICanvasScaler;
         private RectTransform m_RectTransform;
 
         private BattleSystem m_System;
@@ -916,7 +917,7 @@ namespace Star.UI.Battle
             BattleTutorial.eSeq seq = m_Tutorial.GetSeq();
             if (seq != BattleTutorial.eSeq.None)
             {
-                if (flg == true && seq < BattleTutorial.eSeq.Skill7)
+                if (flg == true && seq < BattleTutorial.eSeq._07_WAVE_IDX_1_TIPS_START)
                 {
                     flg = false;
                 }
@@ -1567,6 +1568,18 @@ namespace Star.UI.Battle
         public TitlePlayer GetWarningStart()
         {
             return m_Warning;
+        }
+
+        /// <summary>
+        /// ワールド座標からUIPosition取得(UIPositionToWorldの逆. カメラ位置を引く)
+        /// </summary>
+        public Vector2 WorldToUIPosition(Vector3 worldPoint)
+        {
+            float pll = m_UICanvasScaler.referenceResolution.y * 0.5f;
+            Vector3 cameraPos = m_MainCamera.transform.position;
+            return new Vector2(
+                (worldPoint.x - cameraPos.x) / m_MainCamera.orthographicSize * pll,
+                (worldPoint.y - cameraPos.y) / m_MainCamera.orthographicSize * pll);
         }
 
         /// <summary>

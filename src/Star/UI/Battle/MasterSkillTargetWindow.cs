@@ -77,6 +77,12 @@ namespace Star.UI.Battle
 			Enemy,
 		}
 
+		// 確認ウィンドウのフッターボタン.
+		public enum eFootButton
+		{
+			Back,
+		}
+
 		/// <summary>
 		/// ボタンの順番最適化.
 		/// </summary>

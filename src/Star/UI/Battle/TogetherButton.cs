@@ -110,7 +110,7 @@ namespace Star.UI.Battle {
 		/// Gauge is clamped to 0..3. Rises animate toward the goal in Update; a drop, or
 		/// isImmediate, snaps the display and stars at once.
 		/// </summary>
-		public void Apply( float gauge, bool isImmediate ) {
+		public void Apply( float gauge, bool isImmediate = false ) {
 			if( gauge < 0.0f ) {
 				gauge = 0.0f;
 			} else if( gauge > 3.0f ) {

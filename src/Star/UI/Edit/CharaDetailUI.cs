@@ -521,7 +521,7 @@ namespace Star.UI.Edit
 					{
 						// KIRA rarity characters get the full illustration; others get the
 						// character-only illustration.
-						if(CharacterListDB_Ext.GetParam(GameSystem.Inst.DbMng.CharaListDB, m_CharacterDataController.GetCharaId()).m_Rare == (int)eRare.KIRA)
+						if(CharacterListDB_Ext.GetParam(GameSystem.Inst.DbMng.CharaListDB, m_CharacterDataController.GetCharaId()).m_Rare == (int)eRare.Star5)
 						{
 							m_ViewIllust.Apply(m_CharacterDataController.GetCharaId(), CharaIllust.eCharaIllustType.Full);
 						}

@@ -17,6 +17,7 @@ namespace Star.UI.Global
 			Present,
 			Library,
 			Menu,
+			Common,
 		}
 
 		/// <summary>

@@ -119,7 +119,7 @@ namespace Star.UI.Menu
         {
             // m_Sort true means ascending, so a press while ascending switches to descending and a
             // press while descending switches to ascending.
-            SetSort(m_Sort ? eListSortOrderType.Dsc : eListSortOrderType.Asc);
+            SetSort(m_Sort ? eListSortOrderType.Desc : eListSortOrderType.Asc);
         }
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace Star.UI.Menu
         public void SetSort(eListSortOrderType order)
         {
             // Inv carries no order, so it leaves the current order and the list untouched.
-            if( order == eListSortOrderType.Inv ){ return; }
+            if( order == eListSortOrderType.Invalid ){ return; }
             // Redraws the selected tab at once, so the new order shows without a refetch.
             m_Sort = order == eListSortOrderType.Asc ? true : false;
             OnClickCategoryButtonCallBack();
@@ -498,7 +498,7 @@ namespace Star.UI.Menu
 
         private void OnAction(MenuFriendListItem.eAction action)
         {
-            if (action == MenuFriendListItem.eAction.FriendRoom) {
+            if (action == MenuFriendListItem.eAction.RoomIn) {
 
                 // フレンドボタンが押された
                 Action_Ext.Call(OnFriendRoom);

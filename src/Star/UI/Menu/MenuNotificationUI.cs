@@ -87,7 +87,7 @@ namespace Star.UI.Menu
                 m_DataList.Add(data);
             }
             // データの数だけスクロールのパラメータを作る
-            for (NotificationController.ePush push= NotificationController.ePush.InfoFromMng; push < NotificationController.ePush.PushNum; push++)
+            for (NotificationController.ePush push= NotificationController.ePush.InfoFromMng; push < NotificationController.ePush.Num; push++)
             {
                 bool flag = game.NotificationCtrl.GetPushFlag(push);
                 MenuNoticeItemData data = new MenuNoticeItemData(

@@ -135,7 +135,7 @@ namespace Star.UI.Mission
             //次に事前以外
             for (int i = 0; i < pUacore.GetListNum(); i++)
             {
-                if (pUacore.m_Table[i].m_State == eMissionState.Hide)
+                if (pUacore.m_Table[i].m_State == eMissionState.Non)
                 {
                     m_ListUp.Add(pUacore.m_Table[i]);
                 }

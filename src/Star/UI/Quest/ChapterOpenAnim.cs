@@ -211,7 +211,7 @@ namespace Star.UI.Quest
 				{
 					m_PixelCrashWrapper.Play(0.5f);
 				}
-				else if(m_PixelCrashWrapper.m_Param.m_RateMove == PixelCrashWrapper.eMove.Const)
+				else if(m_PixelCrashWrapper.m_Param.m_RateMove == PixelCrashWrapper.eMove.Standard)
 				{
 					m_PixelCrashWrapper.Play(0.6f);
 				}

@@ -844,7 +844,7 @@ namespace Star.UI.Town
 		/// </summary>
 		public void OnCloseContentAreaWindowCallBack()
 		{
-			if(m_ContentAreaWindow.SelectButton == ContentAreaListWindow.eButton.Yes)
+			if(m_ContentAreaWindow.SelectButton == ContentAreaListWindow.eButton.Build)
 			{
 				// The selection is stored before either confirm window opens, since the later
 				// Execute handlers read BuildReqData.
@@ -875,7 +875,7 @@ namespace Star.UI.Town
 		/// </summary>
 		public void OnCloseBuildSelectWindowCallBack()
 		{
-			if(m_BuildListWindow.SelectButton == BuildListWindow.eButton.Yes || m_BuildListWindow.SelectButton == BuildListWindow.eButton.Placement)
+			if(m_BuildListWindow.SelectButton == BuildListWindow.eButton.Build || m_BuildListWindow.SelectButton == BuildListWindow.eButton.Placement)
 			{
 				m_Owner.BuildReqData.m_ObjID = m_BuildListWindow.SelectObjID;
 				m_Owner.BuildReqData.m_MngID = m_BuildListWindow.SelectObjMngID;

@@ -1,0 +1,4 @@
+// 参照されるだけの名前空間 (using のみで型は使われない)
+namespace Master.Table
+{
+}
