@@ -74,7 +74,7 @@ public class INetComHandle
         }
 
         // On failure the callback is never invoked, so the caller must not wait on it.
-        if ( flg != null && flg.GetResult() == CommonResponseTypes.Result.SUCCESS )
+        if ( flg != null && flg.GetResult() == WWWTypes.ResultCode.SUCCESS )
         {
             string	responsejson = pparam.GetResponseJson ();
             ResponseObject = JsonConvert.DeserializeObject ( responsejson , ResponseType );

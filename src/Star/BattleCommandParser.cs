@@ -401,9 +401,6 @@ namespace Star
 					isSolved = true;
 				}
 			}
-			command.Owner.CharaBattle.Param.UseNextBuff(BattleDefine.eNextBuff.Attack);
-			command.Owner.CharaBattle.Param.UseNextBuff(BattleDefine.eNextBuff.Magic);
-			command.Owner.CharaBattle.Param.UseNextBuff(BattleDefine.eNextBuff.Critical);
 			return isSolved;
 		}
 
@@ -464,7 +461,7 @@ namespace Star
 						values[i] = Arg(args, i);
 						if (values[i] != 0f)
 						{
-							tgtParam.SetStatusBuff((BattleDefine.eStatus)i, values[i], (int)Arg(args, values.Length));
+							tgtParam.SetStatusBuff((BattleDefine.eStatus)i, values[i], Mathf.Max(1, (int)Arg(args, values.Length)));
 							isUp |= values[i] > 0f;
 						}
 					}
@@ -506,7 +503,7 @@ namespace Star
 				return null;
 
 			case eSkillContentType.AbnormalAdditionalProbability:
-				tgtParam.GetStateAbnormalAddProbabilityBuff().Set(Arg(args, 0), (int)Arg(args, 1));
+				tgtParam.GetStateAbnormalAddProbabilityBuff().Set(Arg(args, 0), Mathf.Max(1, (int)Arg(args, 1)));
 				return effectSet.SetupTo_AbnormalAdditionalProbability(Arg(args, 0) > 0f);
 
 			case eSkillContentType.ElementResist:
@@ -519,7 +516,7 @@ namespace Star
 						{
 							continue;
 						}
-						tgtParam.SetResistElement((eElementType)i, value, (int)Arg(args, (int)eElementType.Num));
+						tgtParam.SetResistElement((eElementType)i, value, Mathf.Max(1, (int)Arg(args, (int)eElementType.Num)));
 						if (ret == null)
 						{
 							ret = value > 0f ? effectSet.SetupTo_ElementResist_Up((eElementType)i, value) : effectSet.SetupTo_ElementResist_Down((eElementType)i, -value);
@@ -533,7 +530,7 @@ namespace Star
 				return effectSet.SetupTo_ElementChange(target.CharaParam.ElementType);
 
 			case eSkillContentType.WeakElementBonus:
-				tgtParam.GetWeakElementBonusBuff().Set(Arg(args, 0), (int)Arg(args, 1));
+				tgtParam.GetWeakElementBonusBuff().Set(Arg(args, 0), Mathf.Max(1, (int)Arg(args, 1)));
 				return effectSet.SetupTo_WeakElementBonus(Arg(args, 0));
 
 			case eSkillContentType.NextAttackUp:
@@ -576,7 +573,7 @@ namespace Star
 				}
 
 			case eSkillContentType.HateChange:
-				tgtParam.GetHateChange().Set(Arg(args, 0), (int)Arg(args, 1));
+				tgtParam.GetHateChange().Set(Arg(args, 0), Mathf.Max(1, (int)Arg(args, 1)));
 				return effectSet.SetupTo_HateChange(Arg(args, 0) > 0f, Arg(args, 0));
 
 			case eSkillContentType.ChargeChange:
@@ -670,6 +667,10 @@ namespace Star
 			damage *= 1f - tgtParam.GetBarrierCutRatio();
 			damage *= 1f + owner.CharaBattle.TogetherAttackChainCount * (CHAIN_COEF + owner.CharaBattle.MyParty.GetTogetherAttackChainCoefChange());
 			damage *= 1f + Random.Range(-DAMAGE_RANDOM_RANGE, DAMAGE_RANDOM_RANGE);
+
+			// 次の攻撃への補正は、攻撃したターンの終わりに消える.
+			ownParam.UseNextBuff(isMagic ? BattleDefine.eNextBuff.Magic : BattleDefine.eNextBuff.Attack);
+			ownParam.UseNextBuff(BattleDefine.eNextBuff.Critical);
 
 			int value = tgtParam.CalcHp(-Mathf.Max(1, Mathf.RoundToInt(damage)));
 			result.AddDamageHit(new BattleCommandSolveResult.HitData(value, isCritical, compatibility));

@@ -76,6 +76,7 @@ namespace Star
 					m_UI.SetOnClickAllSkipButtonCallback(OnClickSkip);
 					m_Results = SingletonMonoBehaviour<GameSystem>.Inst.Gacha.GetResults();
 					m_Index = 0;
+					SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.Close();
 					SingletonMonoBehaviour<GameSystem>.Inst.LoadingUI.Close();
 					m_Step = eStep.ShowLoad;
 					break;

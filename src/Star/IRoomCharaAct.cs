@@ -27,7 +27,7 @@ namespace Star
 
 			return ret;
 		}
-		public virtual bool	CancelMode(RoomObjectCtrlChara pbase, bool fover)
+		public virtual bool	CancelMode(RoomObjectCtrlChara pbase, bool fover = false)
 		{
 			return true;
 		}

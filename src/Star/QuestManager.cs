@@ -693,7 +693,7 @@ namespace Star
 		//============================================================
 		private BattleResult m_Result = null;
 
-		public BattleResult CreateResult(int questID, bool isAdvOnly, long partyMngID)
+		public BattleResult CreateResult(int questID, bool isAdvOnly, long partyMngID = -1)
 		{
 			// 前回の戦闘の情報はクリア.
 			this.m_Result = new BattleResult();

@@ -84,7 +84,7 @@ namespace Star
         /// Commands run strictly in the order they were queued, one at a time, each waiting for its
         /// own response before the next starts.
         /// </summary>
-        public void StackSendCmd( eCmd fcalc, long fkeycode, int foption, CallBack pcallback = null )
+        public void StackSendCmd( eCmd fcalc, long fkeycode = 0, int foption = 0, CallBack pcallback = null )
         {
             StackScriptCommand work = new StackScriptCommand();
 

@@ -450,7 +450,7 @@ namespace Star
 		/// checks its direct children. The first match in child order wins; returns null if nothing
 		/// matches.
 		/// </summary>
-		static public Transform FindTransform (Transform ptarget, string findname, int fchkcall)
+		static public Transform FindTransform (Transform ptarget, string findname, int fchkcall = 8)
 		{
 			if (ptarget.name == findname)
 			{
@@ -480,7 +480,7 @@ namespace Star
 		/// Same walk as FindTransform, but a node matches when its name occurs inside findname, not
 		/// the reverse.
 		/// </summary>
-		static public Transform FindStrTransform(Transform ptarget, string findname, int fchkcall)
+		static public Transform FindStrTransform(Transform ptarget, string findname, int fchkcall = 20)
 		{
 			if (findname.IndexOf (ptarget.name) >= 0)
 			{

@@ -1076,7 +1076,7 @@ namespace Star
                 // バイト値の設定
                 case eData.Byte:
                     ByteWriteData pbyte = (ByteWriteData)ptmp;
-                    System.Buffer.BlockCopy(System.BitConverter.GetBytes(pbyte.m_Data), 0, pdata, fsize, sizeof(byte));
+                    System.Buffer.BlockCopy(System.BitConverter.GetBytes((short)pbyte.m_Data), 0, pdata, fsize, sizeof(byte));
                     fsize += sizeof(byte);
                     break;
                 // ショート値の設定

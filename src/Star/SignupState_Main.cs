@@ -112,7 +112,7 @@ namespace Star
 						this.m_Owner.SignupUI.OnClickDecide += this.OnClickDecide;
 
 						// クエスト用背景.
-						GameSystem.Inst.BackGroundManager.Open(UIBackGroundManager.eBackGroundOrderID.Low, UIBackGroundManager.eBackGroundID.Quest);
+						GameSystem.Inst.BackGroundManager.Open(UIBackGroundManager.eBackGroundOrderID.Low, UIBackGroundManager.eBackGroundID.Quest, false);
 
 						this.m_Step = eStep.WaitLoadBG;
 					}

@@ -260,6 +260,13 @@ public class DebugWindowForm : MonoBehaviour
   //----------------------------------------------------------------
   //修正
   public virtual void SetActive(bool factive){}
+
+  //----------------------------------------------------------------
+  //子階層からComponentを探す
+  public static object FindHrcObject( Transform ptarget, string findname, System.Type pfindkey )
+  {
+    return DebugWindowBase.FindHrcObject( ptarget, findname, pfindkey );
+  }
 }
 
 }

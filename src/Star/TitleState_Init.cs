@@ -275,7 +275,7 @@ namespace Star
 				GalvitiaWWW.HttpHeaderCommon.Remove("X-STAR-AB");
 			}
 
-			var param = new Star.AppRequestTypes.Versionget();
+			var param = new AppRequestTypes.Versionget();
 			param.platform = Platform.Get();
 			// The version sent to the server and the one given to NetworkQueueManager must match.
 			param.version = "1.0.3";
@@ -288,7 +288,7 @@ namespace Star
 		
 		private void OnResponse_VersionGet(MeigewwwParam wwwParam)
 		{
-			var param = Star.AppResponse.Versionget(wwwParam, Star.ResponseCommon.DialogType.None, null);
+			var param = AppResponse.Versionget(wwwParam, ResponseCommon.DialogType.None, null);
 			if(param == null) return;
 			
 			switch(param.GetResult())

@@ -241,7 +241,7 @@ namespace Star
 		//==================================================
 
 		// チュートリアルの暗幕より前に出す.
-		public static void AttachCanvasForChangeRenderOrder(GameObject go, int sortingOrder, bool isRaycast = false)
+		public static void AttachCanvasForChangeRenderOrder(this GameObject go, int sortingOrder, bool isRaycast = false)
 		{
 			Canvas canvas = go.GetComponent<Canvas>();
 			if (canvas == null)
@@ -256,7 +256,7 @@ namespace Star
 			}
 		}
 
-		public static void DetachCanvasForChangeRenderOrder(GameObject go, bool isRaycast)
+		public static void DetachCanvasForChangeRenderOrder(this GameObject go, bool isRaycast)
 		{
 			if (isRaycast)
 			{

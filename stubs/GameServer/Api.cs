@@ -34,6 +34,7 @@ namespace GameServer
 				["player/push_notification/set"] = (s, p) => { s.FlagPush = I(p, "flag1"); s.FlagStamina = I(p, "flag2"); s.FlagUi = I(p, "flag3"); return null; },
 				["player/age/set"] = (s, p) => { s.Player["age"] = I(p, "age"); return null; },
 				["player/login_bonus/get"] = LoginBonus,
+				["player/adv/add"] = (s, p) => { if (!s.AdvIds.Contains(I(p, "advId"))) s.AdvIds.Add(I(p, "advId")); return null; },
 				["player/item/get_summary"] = (s, p) => new JObject { ["itemSummary"] = s.ItemSummary() },
 				["player/item/sale"] = ItemSale,
 				["player/weapon/get_all"] = (s, p) => new JObject { ["managedWeapons"] = Arr(s.Weapons) },

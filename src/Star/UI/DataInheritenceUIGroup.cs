@@ -131,7 +131,7 @@ namespace Star.UI
 			case eMode.AccountLinkWait:
 				// Polled each frame; any result other than NotFinished ends the wait and is
 				// handled in the end dialog.
-				if( AccountLinker.GetState() != AccountLinker.eResult.NotFinished )
+				if( AccountLinker.GetState() != AccountLinker.eResult.Access )
 				{
 					SetMode(eMode.AccountLinkEndDialog);
 				}

@@ -15,7 +15,7 @@ namespace Star.UI {
         private List<ElementIcon> m_Icons = null;
 
         public void ApplyNowSelectedQuest() {
-            QuestData questData = GameSystem.Inst.QuestMng.GetSelectQuest();
+            QuestManager.SelectQuest questData = GameSystem.Inst.QuestMng.GetSelectQuest();
             Apply( questData.m_QuestID );
         }
 

@@ -13,7 +13,7 @@ namespace Star.UI
 		/// <summary>
 		/// 施設IDにより情報を書き換える
 		/// </summary>
-		public void Apply(int townObjectID, int lv)
+		public void Apply(int townObjectID, int lv = 1)
 		{
 			// Both values are forwarded; the level defaults are decided by TownObjectIcon.
 			m_Icon.Apply(townObjectID, lv);

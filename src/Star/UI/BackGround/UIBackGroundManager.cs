@@ -193,7 +193,7 @@ namespace Star.UI.BackGround
             m_ActiveHandlers[(int)bgorderID] = handler;
         }
 
-        public void Change(eBackGroundOrderID bgOrderID, eBackGroundID bgID, bool fade)
+        public void Change(eBackGroundOrderID bgOrderID, eBackGroundID bgID, bool fade = false)
         {
             Change(bgOrderID, FileNames[(int)bgID], fade);
         }

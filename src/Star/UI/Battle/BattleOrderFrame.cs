@@ -15,9 +15,13 @@ namespace Star.UI.Battle
 		private GameObject m_TargetCursor = null;
 		[SerializeField]
 		private GameObject m_StunIcon = null;
-		// 状態異常アイコンの表示先.
+		// 状態異常アイコンを置く場所.
 		[SerializeField]
-		private BuffIcon m_AbnormalIcon = null;
+		private RectTransform m_AbnormalIconRoot = null;
+
+		private StateIconOwner m_StateIconOwner;
+		// 表示中の状態異常アイコン(StateIconOwner から借りる).
+		private StateIcon m_AbnormalIcon;
 
 		public CharacterHandler CharaHandler { get; set; }
 
@@ -26,8 +30,7 @@ namespace Star.UI.Battle
 		public void Setup(StateIconOwner stateIconOwner)
 		{
 			base.Setup();
-			m_AbnormalIcon.SetStateIconOwner(stateIconOwner);
-			m_AbnormalIcon.Setup();
+			m_StateIconOwner = stateIconOwner;
 			SetTargetCursor(false);
 			SetStunIcon(false);
 		}
@@ -66,13 +69,26 @@ namespace Star.UI.Battle
 			m_StunIcon.SetActive(flg);
 		}
 
-		// eStateAbnormal 順のフラグ.
+		// eStateAbnormal 順のフラグ. かかっている最初の状態異常を1つ表示する.
 		public void SetAbnormal(bool[] flags)
 		{
-			for (int i = 0; i < flags.Length; i++)
+			int index = System.Array.IndexOf(flags, true);
+			if (index < 0)
 			{
-				m_AbnormalIcon.SetIcon(eStateIconType.Confusion + i, flags[i]);
+				if (m_AbnormalIcon != null)
+				{
+					m_StateIconOwner.SinkEmptyIcon(m_AbnormalIcon);
+					m_AbnormalIcon = null;
+				}
+				return;
 			}
+			if (m_AbnormalIcon == null)
+			{
+				m_AbnormalIcon = m_StateIconOwner.ScoopEmptyIcon().GetComponent<StateIcon>();
+				m_AbnormalIcon.RectTransform.SetParent(m_AbnormalIconRoot, false);
+				m_AbnormalIcon.GameObject.SetActive(true);
+			}
+			m_AbnormalIcon.Apply(eStateIconType.Confusion + index);
 		}
 	}
 }

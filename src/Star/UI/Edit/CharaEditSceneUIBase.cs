@@ -28,6 +28,8 @@ namespace Star.UI.Edit
 			/// </summary>
 			None = -1,
 			Decide,
+			Success,
+			Confirm,
 		}
 	}
 }

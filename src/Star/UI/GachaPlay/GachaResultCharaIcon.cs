@@ -119,7 +119,7 @@ namespace Star.UI.GachaPlay
             SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.Open();
             SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.SetBackButtonIconType(Star.UI.Global.GlobalSceneInfoWindow.eBackButtonIconType.Back);
             SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.SetBackButtonOnly(true);
-            SingletonMonoBehaviour<CharaDetailPlayer>.Inst.Open(new EquipWeaponUnmanagedUserCharacterDataController().Setup(userCharaData), Edit.CharaDetailUI.eMode.GachaResult);
+            SingletonMonoBehaviour<CharaDetailPlayer>.Inst.Open(new EquipWeaponUnmanagedUserCharacterDataController().Setup(userCharaData), Edit.CharaDetailUI.eMode.GachaResult, 0);
             // Adds a handler on each tap, so repeated opens add handlers again.
             SingletonMonoBehaviour<CharaDetailPlayer>.Inst.OnClose += OnCloseCharaDetail;
         }

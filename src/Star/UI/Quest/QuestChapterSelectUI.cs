@@ -96,7 +96,7 @@ namespace Star.UI.Quest
 
             for (int i = 0; i < open_idx + 1; i++)
             {
-                QuestManager.ChapterData chapterData = questMng.GetChapterDataAt(i);
+                QuestManager.ChapterData chapterData = questMng.GetChapterDataAt(i, QuestDefine.eDifficulty.Normal);
                 if (chapterData == null) { break; }
 
                 ChapterPanel.ChapterData data = new ChapterPanel.ChapterData();

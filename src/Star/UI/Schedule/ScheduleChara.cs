@@ -42,7 +42,7 @@ namespace Star.UI.Schedule
                 m_EmptyBody.SetActive(false);
                 m_Body.SetActive(true);
 
-                UserCharaData charaData = GameSystem.Inst.UserDataMng.GetUserCharaData(charaMngID);
+                UserCharacterData charaData = GameSystem.Inst.UserDataMng.GetUserCharaData(charaMngID);
                 int charaID = charaData.Param.CharaID;
 
                 m_IconCloner.GetInst<CharaIconWithFrame>().ApplyCharaMngID(charaMngID);

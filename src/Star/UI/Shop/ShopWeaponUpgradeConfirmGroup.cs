@@ -118,7 +118,7 @@ namespace Star.UI.Shop
         {
             m_WeaponMngID = weaponMngID;
 
-            m_MaterialPanel.Setup(UpgradeMaterialPanel.eMode.Weapon);
+            m_MaterialPanel.Setup(UpgradeMaterialPanel.eMode.Weapon, -1);
             m_MaterialPanel.OnChangeItem += OnChangeItem;
             this.Refresh();
             this.Open();

@@ -1,0 +1,322 @@
+using UnityEngine;
+using Galvitia;
+using Star.UI.Town;
+
+namespace Star
+{
+	/// <summary>
+	/// 街シーンのメイン. ビルダーとタウンUIを立ち上げ、ビルダーからのコマンドとUIの決定をつなぐ
+	/// </summary>
+	public class TownMain : GameStateMain
+	{
+		public enum eMode
+		{
+			Town,
+			Num,
+		}
+
+		private enum eStep
+		{
+			Init,
+			LoadWait,
+			BuilderWait,
+			Idle,
+			PointSelect,
+			Transit,
+		}
+
+		/// <summary>UIで選んでいる建物(建築・配置・レベルアップなどの対象)</summary>
+		public class BuildRequestData
+		{
+			public long m_MngID = -1;
+			public int m_ObjID = -1;
+			public int m_BuildPoint = -1;
+
+			public void Clear()
+			{
+				m_MngID = -1;
+				m_ObjID = -1;
+				m_BuildPoint = -1;
+			}
+		}
+
+		private const SceneDefine.eChildSceneID UI_SCENE = SceneDefine.eChildSceneID.TownUI;
+
+		[SerializeField]
+		private TownBuilder m_Builder = null;
+		private TownUI m_UI = null;
+		private eStep m_Step = eStep.Init;
+		private BuildRequestData m_BuildReqData = new BuildRequestData();
+		private TownComManager m_ComEvent = new TownComManager(16);
+		private SceneDefine.eSceneID m_NextSceneID = SceneDefine.eSceneID.None;
+
+		public BuildRequestData BuildReqData
+		{
+			get { return m_BuildReqData; }
+		}
+
+		public TownUI TownUI
+		{
+			get { return m_UI; }
+		}
+
+		/// <summary>自宅UIはこの街では開かない</summary>
+		public TownUI HomeUI
+		{
+			get { return null; }
+		}
+
+		public bool IsIdleStep()
+		{
+			return m_Step == eStep.Idle;
+		}
+
+		public bool IsHomeStep()
+		{
+			return false;
+		}
+
+		private void Start()
+		{
+			m_Builder.SetOwner(this);
+		}
+
+		protected override void Update()
+		{
+			base.Update();
+			switch (m_Step)
+			{
+			case eStep.Init:
+				if (GameSystem.Inst != null && GameSystem.Inst.IsAvailable())
+				{
+					SingletonMonoBehaviour<SceneLoader>.Inst.AdditiveChildSceneAsync(UI_SCENE, true);
+					eSoundBgmListDB bgm = TownUtility.GetTownBgmID();
+					if (!GameSystem.Inst.SoundMng.IsPlayingBGM(bgm))
+					{
+						GameSystem.Inst.SoundMng.PlayBGM(bgm);
+					}
+					m_Builder.Initialize();
+					m_Builder.OnEventSend += OnComEvent;
+					m_Builder.Prepare();
+					m_Step = eStep.LoadWait;
+				}
+				break;
+			case eStep.LoadWait:
+				if (SingletonMonoBehaviour<SceneLoader>.Inst.IsCompleteAdditiveChildScene(UI_SCENE))
+				{
+					SingletonMonoBehaviour<SceneLoader>.Inst.ActivationChildScene(UI_SCENE);
+					m_UI = UIUtility.GetMenuComponent<TownUI>(SceneDefine.CHILD_SCENE_INFOS[UI_SCENE].m_SceneName);
+					if (m_UI != null)
+					{
+						SetupUI();
+						m_Step = eStep.BuilderWait;
+					}
+				}
+				break;
+			case eStep.BuilderWait:
+				if (!m_Builder.IsPreparing())
+				{
+					GameSystem.Inst.LoadingUI.Close();
+					GameSystem.Inst.GlobalUI.Open();
+					GameSystem.Inst.GlobalUI.SetSceneInfo(UI.Global.GlobalSceneInfoWindow.eBackButtonIconType.Home, eSceneInfo.Town);
+					m_UI.PlayIn();
+					m_Builder.SetMainMode(eMode.Town);
+					m_Step = eStep.Idle;
+				}
+				break;
+			case eStep.Idle:
+			case eStep.PointSelect:
+				FlushCommand();
+				break;
+			case eStep.Transit:
+				if (m_UI.IsMenuEnd())
+				{
+					NextTransitSceneID = m_NextSceneID;
+					SetNextState(GameStateMain.STATE_FINAL);
+					m_Step = eStep.Init;
+					enabled = false;
+				}
+				break;
+			}
+		}
+
+		public override GameStateBase ChangeState(int stateID)
+		{
+			if (m_NextStateID == GameStateMain.STATE_FINAL)
+			{
+				return new CommonState_Final(this);
+			}
+			return null;
+		}
+
+		public override void Destroy()
+		{
+			base.Destroy();
+			m_Builder.Destroy();
+			SingletonMonoBehaviour<SceneLoader>.Inst.UnloadChildSceneAsync(UI_SCENE);
+		}
+
+		private void SetupUI()
+		{
+			m_UI.Setup(this);
+			m_UI.OnRoomIn += () => Transit(SceneDefine.eSceneID.Room);
+			m_UI.OnExecuteBuild += OnExecuteBuild;
+			m_UI.OnExecuteLevelUp += OnExecuteLevelUp;
+			m_UI.OnExecuteQuick += () => FieldMapManager.ActiveBuildObject(m_BuildReqData.m_MngID, true);
+			m_UI.OnExecuteSell += OnExecuteSell;
+			m_UI.OnExecuteStore += () => FieldMapManager.RemoveTownBuildObject(m_BuildReqData.m_MngID, m_BuildReqData.m_BuildPoint, null);
+			m_UI.OnClickBuildPointCancelButton += EndPointSelect;
+			m_UI.OnClickMovePointCancelButton += EndPointSelect;
+			m_UI.OnDecideLiveCharas += ids => m_Builder.RefreshIcon(UserFieldCharaData.CreateSetUpData(ids));
+			m_UI.OnClosedTweetWindow += () => { };
+		}
+
+		public void OnComEvent(IMainComCommand pcmd)
+		{
+			m_ComEvent.PushComCommand(pcmd);
+		}
+
+		/// <summary>
+		/// ビルダーから来たコマンドを処理する(番号はIMainComCommand.GetHashCode)
+		/// </summary>
+		private void FlushCommand()
+		{
+			int num = m_ComEvent.GetComCommandNum();
+			for (int i = 0; i < num; i++)
+			{
+				IMainComCommand pcmd = m_ComEvent.GetComCommand(i);
+				switch (pcmd.GetHashCode())
+				{
+				case (int)MainCommandID.UI:
+					OpenComUI((TownComUI)pcmd);
+					break;
+				case (int)MainCommandID.Complete:
+					FieldMapManager.ActiveBuildObject(((TownComComplete)pcmd).m_ManageID);
+					break;
+				}
+			}
+			m_ComEvent.Flush();
+		}
+
+		private void OpenComUI(TownComUI pui)
+		{
+			switch (pui.m_OpenUI)
+			{
+			case eTownUICategory.FreeArea:
+			case eTownUICategory.FreeBuf:
+				if (m_Step == eStep.PointSelect)
+				{
+					m_BuildReqData.m_BuildPoint = pui.m_BuildPoint;
+					EndPointSelect();
+					if (m_BuildReqData.m_MngID != -1)
+					{
+						m_UI.OpenPlacementWindow(m_BuildReqData.m_MngID);
+					}
+					else
+					{
+						m_UI.OpenBuildWindow(m_BuildReqData.m_ObjID);
+					}
+				}
+				break;
+			case eTownUICategory.Area:
+			case eTownUICategory.Buf:
+			case eTownUICategory.Content:
+			case eTownUICategory.Room:
+				pui.GetBuildInfomation(out m_BuildReqData.m_BuildPoint, out m_BuildReqData.m_MngID, out m_BuildReqData.m_ObjID);
+				m_UI.OpenSelectWindow();
+				break;
+			case eTownUICategory.ShopView:
+				Transit(SceneDefine.eSceneID.Shop);
+				break;
+			case eTownUICategory.SummonView:
+				Transit(SceneDefine.eSceneID.Gacha);
+				break;
+			case eTownUICategory.QuestView:
+				Transit(SceneDefine.eSceneID.Quest);
+				break;
+			case eTownUICategory.EditView:
+				Transit(SceneDefine.eSceneID.Edit);
+				break;
+			case eTownUICategory.TraningView:
+			case eTownUICategory.CharaTraningView:
+				Transit(SceneDefine.eSceneID.Training);
+				break;
+			}
+		}
+
+		/// <summary>建てる場所を選ぶ(空きポイントを光らせ、タッチを待つ)</summary>
+		public void StartPointSelect()
+		{
+			m_Step = eStep.PointSelect;
+			TownObjectListDB_Param param = GameSystem.Inst.DbMng.TownObjListDB.GetParam(m_BuildReqData.m_ObjID);
+			TownBuilder.eSelectType select = param.m_Category == (int)eTownObjectCategory.Area ? TownBuilder.eSelectType.FreeArea : TownBuilder.eSelectType.FreeBufPoint;
+			m_Builder.SetBuildPointsEnable(select, m_BuildReqData.m_ObjID, m_BuildReqData.m_MngID);
+		}
+
+		private void EndPointSelect()
+		{
+			m_Builder.SetBuildPointsEnable(TownBuilder.eSelectType.Close, -1);
+			m_Step = eStep.Idle;
+			m_UI.OpenMainGroup();
+		}
+
+		private void OnExecuteBuild()
+		{
+			if (m_BuildReqData.m_BuildPoint == -1)
+			{
+				m_UI.OpenBuildPointGroup();
+				return;
+			}
+			FieldMapManager.AddTownBuildObject(m_BuildReqData.m_BuildPoint, m_BuildReqData.m_ObjID, m_BuildReqData.m_MngID);
+		}
+
+		private void OnExecuteLevelUp()
+		{
+			FieldMapManager.ChangeTownBuildLevelWait(m_BuildReqData.m_BuildPoint, m_BuildReqData.m_MngID, false);
+			m_Builder.SendHandleAction(ITownHandleAction.CreateAction(eTownEventAct.ReBuildMaker), m_BuildReqData.m_MngID);
+		}
+
+		private void OnExecuteSell()
+		{
+			GameSystem.Inst.ConnectingIcon.Open();
+			NetworkQueueManager.Request(TownFacilityRequest.Sale(m_BuildReqData.m_MngID.ToString(), OnResponseSell));
+		}
+
+		private void OnResponseSell(MeigewwwParam wwwParam)
+		{
+			GameSystem.Inst.ConnectingIcon.Close();
+			TownFacilityResponseTypes.Sale res = TownFacilityResponse.Sale(wwwParam);
+			if (res != null && res.GetResult() == WWWTypes.ResultCode.SUCCESS)
+			{
+				UserDataManager userDataMng = GameSystem.Inst.UserDataMng;
+				APIUtility.wwwToUserData(res.player, userDataMng.UserData);
+				APIUtility.wwwToUserData(res.managedTownFacilities, userDataMng.UserTownObjDatas);
+			}
+		}
+
+		public void RefreshTutorialStep()
+		{
+			GameSystem.Inst.TutorialMng.CalcTownTutorialStep();
+		}
+
+		public void OnClickTrainingIcon()
+		{
+			if (m_Step == eStep.Idle)
+			{
+				Transit(SceneDefine.eSceneID.Training);
+			}
+		}
+
+		private void Transit(SceneDefine.eSceneID sceneID)
+		{
+			if (m_Step == eStep.Transit)
+			{
+				return;
+			}
+			m_NextSceneID = sceneID;
+			m_Builder.SetUIMode(true);
+			m_UI.PlayOut();
+			m_Step = eStep.Transit;
+		}
+	}
+}

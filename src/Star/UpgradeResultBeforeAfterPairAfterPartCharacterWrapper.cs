@@ -1,0 +1,10 @@
+namespace Star
+{
+	/// <summary>
+	/// 結果画面の処理後のキャラ. 結果を反映したユーザーデータそのもの.
+	/// </summary>
+	public class UpgradeResultBeforeAfterPairAfterPartCharacterWrapper : UserCharacterDataWrapperBase
+	{
+		public UpgradeResultBeforeAfterPairAfterPartCharacterWrapper(EditMain.UpgradeResultData result) : base(eCharacterDataType.UserCharacterData, SingletonMonoBehaviour<GameSystem>.Inst.UserDataMng.GetUserCharaData(result.m_CharaMngID)) { }
+	}
+}
