@@ -79,10 +79,14 @@ namespace Star
 		}
 
 		/// <summary>
-		/// 建物からキャラを切り離す. 同期キーが立つとキャラは戻る(TownEventActBackCharaBind)
+		/// 建物からキャラを切り離す. 同期キーが立つとキャラは戻る(TownEventActBackCharaBind). 誰も居なければ待たない
 		/// </summary>
 		public int BackLinkCut(TownBuilder pbuilder, long fmanageid, int flayerid, int fsynckey = -1)
 		{
+			if (m_CharaList.Count == 0)
+			{
+				return fsynckey;
+			}
 			int synckey = pbuilder.CreateSyncKey(fsynckey);
 			TownEventActBackCharaBind pevent = new TownEventActBackCharaBind(fmanageid, synckey);
 			for (int i = 0; i < m_CharaList.Count; i++)

@@ -318,7 +318,7 @@ namespace Star
 
 					// ルートボーンを取得.
 					// 頭のみHead_rootを使用したほうかが、表情追従している場合訪問で正しいものが使える想定.
-					if(m_Owner.CharaResource.ResourceType == CharacterDefine.eResourceType.Char)
+					if(m_Owner.CharaResource.ResourceType == eCharaResourceType.Player)
 					{
 						// For Char resources part 0 uses Head_root as its root so head locators
 						// follow facial motion; other parts and resource types use root.
@@ -1432,7 +1432,7 @@ namespace Star
 		{
 			if (this.m_ModelSets != null)
 			{
-				if(this.m_Owner.CharaResource.ResourceType == CharacterDefine.eResourceType.Char)
+				if(this.m_Owner.CharaResource.ResourceType == eCharaResourceType.Player)
 				{
 					switch (locatorIndex)
 					{
@@ -1512,7 +1512,7 @@ namespace Star
 			out_locator = null;
 			out_offsetYfromLocator = 0.0f;
 
-			if(m_Owner.CharaResource.ResourceType == CharacterDefine.eResourceType.Char)
+			if(m_Owner.CharaResource.ResourceType == eCharaResourceType.Player)
 			{
 				// プレイヤーの元オフセット値を維持する.
 				switch (locatorIndex)

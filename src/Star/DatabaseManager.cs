@@ -71,6 +71,7 @@ namespace Star
 		public TownObjectLevelUpDB TownObjLvUpDB { get; private set; }
 		public TownObjectBuffDB TownObjBuffDB { get; private set; }
 		public TownShopListDB TownShopListDB { get; private set; }
+		public RoomObjectListDB RoomObjectListDB { get; private set; }
 		public GachaItemLabelListDB GachaItemLabelListDB { get; private set; }
 		public ADVListDB ADVListDB { get; private set; }
 		public ADVLibraryListDB ADVLibraryListDB { get; private set; }
@@ -176,6 +177,7 @@ namespace Star
 			TownObjLvUpDB = Find<TownObjectLevelUpDB>("TownObjLvUpDB");
 			TownObjBuffDB = Find<TownObjectBuffDB>("TownObjBuffDB");
 			TownShopListDB = Find<TownShopListDB>("TownShopListDB");
+			RoomObjectListDB = Find<RoomObjectListDB>("RoomObjectListDB");
 			GachaItemLabelListDB = Find<GachaItemLabelListDB>("GachaItemLabelListDB");
 			ADVListDB = Find<ADVListDB>("ADVListDB");
 			ADVLibraryListDB = Find<ADVLibraryListDB>("ADVLibraryListDB");

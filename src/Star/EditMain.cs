@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Galvitia;
+using WWWTypes;
 
 namespace Star
 {
@@ -18,6 +19,7 @@ namespace Star
 			EditTop,
 			PartyEdit,
 			PartyEditCharaList,
+			PartyEditWeaponList,
 			SupportPartyEdit,
 			SupportPartyEditCharaList,
 			EquipSwap,
@@ -78,8 +80,6 @@ namespace Star
 		{
 			public int m_BeforeLimitBreak;
 			public int m_BeforeMaxLv;
-			public int m_AfterLimitBreak;
-			public int m_AfterMaxLv;
 		}
 
 		public class EvolutionResultData : EditAdditiveSceneResultData
@@ -129,6 +129,7 @@ namespace Star
 				case eState.EditTop:					return new EditState_EditTop(this);
 				case eState.PartyEdit:					return new EditState_PartyEdit(this);
 				case eState.PartyEditCharaList:			return new EditState_CharaListPartyEdit(this);
+				case eState.PartyEditWeaponList:		return new EditState_WeaponListPartyEdit(this);
 				case eState.SupportPartyEdit:			return new EditState_SupportEdit(this);
 				case eState.SupportPartyEditCharaList:	return new EditState_CharaListSupportEdit(this);
 				case eState.EquipSwap:					return new EditState_EquipSwap(this);

@@ -1236,7 +1236,7 @@ namespace Star {
             if (bClassTypes.Length < (int)eClassType.MAX) return null;
             if (bRareTypes.Length < (int)eCharaRareType.MAX) return null;
             if (bElementTypes.Length < (int)eElementType.MAX) return null;
-            int titleLength = new Star.UI.Global.eTitleTypeConverter().Setup().HowManyTitles();
+            int titleLength = new eTitleTypeConverter().Setup().HowManyTitles();
             if (bTitles.Length < titleLength) return null;
 
             List<UserCharacterData> dataSource = GameSystem.Inst.UserDataMng.UserCharaDatas;

@@ -5,7 +5,7 @@ namespace Star
 	/// </summary>
 	public class ITownPartsAction
 	{
-		public uint m_UID;
+		public int m_UID;
 		public bool m_Active;
 
 		public virtual bool PartsUpdate()

@@ -20,5 +20,6 @@ namespace Star
 		public int[] m_DropResultNo;
 		public int[] m_DropWakeUp;
 		public float m_DropMakeWakeUp;
+		public int m_LiinkNo;
 	}
 }

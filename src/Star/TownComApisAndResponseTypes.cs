@@ -29,7 +29,7 @@ namespace Star
         {
             ApiName = "player/town/set";
             Request = true;
-            ResponseType = typeof(Star.TownResponseTypes.Set);
+            ResponseType = typeof(TownResponseTypes.Set);
         }
     }
 
@@ -45,7 +45,7 @@ namespace Star
         {
             ApiName = "player/town/set";
             Request = true;
-            ResponseType = typeof(Star.TownResponseTypes.Set);
+            ResponseType = typeof(TownResponseTypes.Set);
         }
     }
 
@@ -60,7 +60,7 @@ namespace Star
         {
             ApiName = "player/town/remove";
             Request = true;
-            ResponseType = typeof(Star.TownResponseTypes.Set);
+            ResponseType = typeof(TownResponseTypes.Set);
         }
     }
 }

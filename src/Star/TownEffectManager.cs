@@ -11,6 +11,13 @@ namespace Star {
 
 public class TownEffectManager : MonoBehaviour
 {
+  //起動エフェクト(エフェクトリストの番号)
+  public enum eBootEffect
+  {
+    KRR00,
+    UNION,
+  }
+
   //----------------------------------------------------------------
   //インスタンス
   static TownEffectManager ms_Inst;

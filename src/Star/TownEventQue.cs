@@ -11,6 +11,12 @@ namespace Star
 		public int					m_Max;
 		public ITownEventCommand[]	m_Table;
 
+		//命令テーブルの大きさ
+		public static class eMaxCommad
+		{
+			public const int Command_60 = 60;
+		}
+
 		public TownEventQue(int ftablenum)
 		{
 			m_Table = new ITownEventCommand[ftablenum];

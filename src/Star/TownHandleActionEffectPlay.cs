@@ -6,9 +6,9 @@ namespace Star
 	{
 		public int m_EffectNo;
 		public Vector3 m_OffsetPos;
-		public float m_Size;
+		public Vector3 m_Size;
 
-		public TownHandleActionEffectPlay(int feffectno, Vector3 foffset, float fsize)
+		public TownHandleActionEffectPlay(int feffectno, Vector3 foffset, Vector3 fsize)
 		{
 			m_Type = eTownEventAct.PlayEffect;
 			m_EffectNo = feffectno;

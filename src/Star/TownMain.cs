@@ -23,6 +23,7 @@ namespace Star
 			Idle,
 			PointSelect,
 			Transit,
+			End,
 		}
 
 		/// <summary>UIで選んでいる建物(建築・配置・レベルアップなどの対象)</summary>
@@ -119,6 +120,7 @@ namespace Star
 					GameSystem.Inst.LoadingUI.Close();
 					GameSystem.Inst.GlobalUI.Open();
 					GameSystem.Inst.GlobalUI.SetSceneInfo(UI.Global.GlobalSceneInfoWindow.eBackButtonIconType.Home, eSceneInfo.Town);
+					GameSystem.Inst.GlobalUI.SetBackButtonCallBack(isShortCut => m_UI.OnClickBackButtonCallBack());
 					m_UI.PlayIn();
 					m_Builder.SetMainMode(eMode.Town);
 					m_Step = eStep.Idle;
@@ -133,8 +135,7 @@ namespace Star
 				{
 					NextTransitSceneID = m_NextSceneID;
 					SetNextState(GameStateMain.STATE_FINAL);
-					m_Step = eStep.Init;
-					enabled = false;
+					m_Step = eStep.End;
 				}
 				break;
 			}
@@ -193,6 +194,17 @@ namespace Star
 				case (int)MainCommandID.Complete:
 					FieldMapManager.ActiveBuildObject(((TownComComplete)pcmd).m_ManageID);
 					break;
+				case (int)MainCommandID.TutorialComplete:
+					TownComAddBuildComEnd end = (TownComAddBuildComEnd)pcmd;
+					for (int j = 0; j < end.m_BuildUpParamList.Count; j++)
+					{
+						m_UI.OnAddBuildComEnd(end.m_BuildUpParamList[j].m_ManageID);
+					}
+					break;
+				case (int)MainCommandID.CharaPopup:
+					TownComCharaPopup pop = (TownComCharaPopup)pcmd;
+					m_UI.OpenCharaTweetSpecial(pop.m_ManageID, pop.m_MessageID, pop.m_PartsGetItemList);
+					break;
 				}
 			}
 			m_ComEvent.Flush();
@@ -200,22 +212,31 @@ namespace Star
 
 		private void OpenComUI(TownComUI pui)
 		{
+			if (!pui.m_IsOpen)
+			{
+				if (m_Step == eStep.Idle)
+				{
+					m_UI.OpenMainGroup();
+				}
+				return;
+			}
 			switch (pui.m_OpenUI)
 			{
 			case eTownUICategory.FreeArea:
 			case eTownUICategory.FreeBuf:
 				if (m_Step == eStep.PointSelect)
 				{
-					m_BuildReqData.m_BuildPoint = pui.m_BuildPoint;
-					EndPointSelect();
-					if (m_BuildReqData.m_MngID != -1)
+					// 置いてある建物なら移動、でなければ選んだ場所に建てる
+					if (m_BuildReqData.m_BuildPoint != -1)
 					{
-						m_UI.OpenPlacementWindow(m_BuildReqData.m_MngID);
+						FieldMapManager.BuildMovePoint(m_BuildReqData.m_BuildPoint, pui.m_BuildPoint);
 					}
 					else
 					{
-						m_UI.OpenBuildWindow(m_BuildReqData.m_ObjID);
+						FieldMapManager.AddTownBuildObject(pui.m_BuildPoint, m_BuildReqData.m_ObjID, m_BuildReqData.m_MngID);
 					}
+					m_BuildReqData.Clear();
+					EndPointSelect();
 				}
 				break;
 			case eTownUICategory.Area:
@@ -260,14 +281,11 @@ namespace Star
 			m_UI.OpenMainGroup();
 		}
 
+		/// <summary>建築・配置の確認のあと、建てる場所を選ばせる</summary>
 		private void OnExecuteBuild()
 		{
-			if (m_BuildReqData.m_BuildPoint == -1)
-			{
-				m_UI.OpenBuildPointGroup();
-				return;
-			}
-			FieldMapManager.AddTownBuildObject(m_BuildReqData.m_BuildPoint, m_BuildReqData.m_ObjID, m_BuildReqData.m_MngID);
+			m_BuildReqData.m_BuildPoint = -1;
+			m_UI.OpenBuildPointGroup();
 		}
 
 		private void OnExecuteLevelUp()

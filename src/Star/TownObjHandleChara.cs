@@ -29,6 +29,12 @@ namespace Star
 			End,
 		}
 
+		/// <summary>TownCharaModel.PlayMotion の番号. 2 が退場</summary>
+		public enum eAnimeCategory
+		{
+			EXIT = 2,
+		}
+
 		public int m_CharaID;
 
 		private TownCharaModel  m_CharaIcons;

@@ -22,7 +22,7 @@ public class TownPartsActionPakage
 	/// UID, since fuid is only applied to new entries. Once eight entries are held, a new type is
 	/// dropped silently.
 	/// </summary>
-	public void EntryAction( ITownPartsAction paction, uint fuid=0 )
+	public void EntryAction( ITownPartsAction paction, int fuid=0 )
 	{
 		bool	bflag;
 

@@ -130,7 +130,7 @@ namespace Star
 		}
 
 		/// <summary>レベルアップ表の値: Gold=費用 Dorrivik=ポイント費用 BuildTime=建築秒数</summary>
-		public static long GetTownObjectLevelUpConfirm(int fobjid, int flevel, TownDefine.eTownLevelUpConditionCategory fcategory)
+		public static int GetTownObjectLevelUpConfirm(int fobjid, int flevel, TownDefine.eTownLevelUpConditionCategory fcategory)
 		{
 			TownObjectListDB_Param param = TownObjectListDB_Ext.GetParam(GameSystem.Inst.DbMng.TownObjListDB, fobjid);
 			TownObjectLevelUpDB_Param lv = TownObjectLevelUpDB_Ext.GetParam(GameSystem.Inst.DbMng.TownObjLvUpDB, param.m_LevelUpListID, flevel);

@@ -6,6 +6,7 @@ namespace Star
 	public class TrainingMain : GameStateMain
 	{
 		/// <summary>Initで読み込むNPC表示. MainでトレーニングUIに渡す</summary>
+		[System.NonSerialized]
 		public Star.UI.NPCCharaDisplayUI m_NpcUI;
 
 		private void Start()

@@ -23,7 +23,7 @@ public static class Program
 		new[] { "Room", "RoomMain" },
 		new[] { "Quest", "QuestMain" },
 		new[] { "Edit", "EditMain" },
-		new[] { "Battle", "BattleSystem" },
+		new[] { "Battle", "BattleMain" },
 		new[] { "ADV", "ADVPlayer" },
 		new[] { "Training", "TrainingMain" },
 		new[] { "Gacha", "GachaMain" },

@@ -9,6 +9,15 @@ namespace Star.UI
 	public class SelectedCharaInfoCharacterViewBase : MonoBehaviour
 	{
 		/// <summary>
+		/// 表示切り替えタブの並び.
+		/// </summary>
+		public enum eButtonType
+		{
+			CharacterIllust,
+			Model,
+		}
+
+		/// <summary>
 		/// 表示状態種別.
 		/// </summary>
 		public enum eState

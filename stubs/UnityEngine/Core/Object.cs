@@ -139,6 +139,11 @@ namespace UnityEngine
 			}
 		}
 
+		public static void DestroyObject(Object obj)
+		{
+			Destroy(obj, 0f);
+		}
+
 		public static void DestroyImmediate(Object obj)
 		{
 			if (IsAlive(obj))

@@ -77,7 +77,7 @@ namespace Star.UI.Edit
                 QuestManager.QuestData data = SingletonMonoBehaviour<GameSystem>.Inst.QuestMng.GetQuestData(select.m_QuestID);
 
                 //クリア済みなら選択可能.
-                if (data.m_ClearRank != eClearRank.None)
+                if (data.m_ClearRank != QuestDefine.eClearRank.None)
                 {
                     m_ADVSkipButton.Interactable = true;
                     m_ADVSkipButton.IsDecided = LocalSaveData.Inst.ADVSkipOnBattle;

@@ -44,7 +44,7 @@ namespace Star.UI.Town
 
 		public void SetupBuild(int objID, bool isTutorial)
 		{
-			long cost = isTutorial ? 0 : TownUtility.GetTownObjectLevelUpConfirm(objID, 1, TownDefine.eTownLevelUpConditionCategory.Gold);
+			int cost = isTutorial ? 0 : TownUtility.GetTownObjectLevelUpConfirm(objID, 1, TownDefine.eTownLevelUpConditionCategory.Gold);
 			Setup(eMode.Build, objID, 1, eText_CommonDB.TownConfirmBuildTitle, eText_CommonDB.TownConfirmBuildText, cost);
 		}
 
