@@ -119,9 +119,9 @@ namespace Star
 				
 				case eStep.AccountLinkWait:
 				{
-					// AccountLinker reports None while the link is still in progress. Any other
+					// AccountLinker reports Access while the link is still in progress. Any other
 					// result ends the wait.
-					if (AccountLinker.GetState() != AccountLinker.eResult.None)
+					if (AccountLinker.GetState() != AccountLinker.eResult.Access)
 					{
 						this.ChangeStep(eStep.AccountLinkEndDialog);
 					}

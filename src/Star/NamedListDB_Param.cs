@@ -13,5 +13,6 @@ namespace Star
 		public string m_ProfileText;
 		public sbyte m_FriendshipTableID;
 		public int m_DropItemKey;
+		public int m_BattleWinID;
 	}
 }

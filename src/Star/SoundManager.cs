@@ -138,6 +138,11 @@ namespace Star
 			UnloadCueSheet(m_CueSheetDB.GetParam(cueSheetID).m_CueSheet);
 		}
 
+		public SoundDefine.eLoadStatus GetCueSheetLoadStatus(eSoundCueSheetDB cueSheetID)
+		{
+			return GetCueSheetLoadStatus(m_CueSheetDB.GetParam(cueSheetID).m_CueSheet);
+		}
+
 		public SoundDefine.eLoadStatus GetCueSheetLoadStatus(string cueSheet)
 		{
 			SoundDefine.eLoadStatus status;

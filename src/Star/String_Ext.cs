@@ -5,12 +5,12 @@ namespace Star
 	/// </summary>
 	public static class String_Ext
 	{
-		public static string Green(string self)
+		public static string Green(this string self)
 		{
 			return "<color=green>" + self + "</color>";
 		}
 
-		public static string Cyan(string self)
+		public static string Cyan(this string self)
 		{
 			return "<color=cyan>" + self + "</color>";
 		}

@@ -44,5 +44,15 @@ namespace Star
 		/// スタミナドリンク.
 		/// </summary>
 		Stamina = 7,
+
+		/// <summary>
+		/// 交換の素材.
+		/// </summary>
+		MaterialDispatch = 8,
+
+		/// <summary>
+		/// トレーニング用.
+		/// </summary>
+		TrainingItem = 9,
 	}
 }

@@ -20,6 +20,8 @@ namespace Star
 		CharaFriendshipPopUpVoice,
 		CharacterLimitBreakCheckWindowMessage,
 		CharacterLimitBreakCheckWindowTitle,
+		CharacterEvolutionCheckWindowMessage,
+		CharacterEvolutionCheckWindowTitle,
 		CharacterUpgradeCheckWindowMessage,
 		CharacterUpgradeCheckWindowTitle,
 		DownloadErr,

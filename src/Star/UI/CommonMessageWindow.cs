@@ -82,6 +82,11 @@ namespace Star.UI
 			Open(type, dbMng.GetTextMessage(title), dbMng.GetTextMessage(message), null, onClickButton);
 		}
 
+		public void Open(eType type, eText_MessageDB message, Action<int> onClickButton)
+		{
+			Open(type, string.Empty, GameSystem.Inst.DbMng.GetTextMessage(message), null, onClickButton);
+		}
+
 		public void Open(eType type, string title, string message, string subMessage = null, Action<int> onClickButton = null)
 		{
 			DatabaseManager dbMng = GameSystem.Inst.DbMng;

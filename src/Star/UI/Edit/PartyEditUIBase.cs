@@ -132,12 +132,6 @@ namespace Star.UI.Edit
 			return m_Step == eStep.End;
 		}
 
-		public override void Destroy()
-		{
-			base.Destroy();
-			GetMainGroup().Destroy();
-		}
-
 		protected void ExecuteOnClickButton()
 		{
 			OnClickButton.Call();
