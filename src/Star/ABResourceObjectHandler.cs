@@ -13,6 +13,7 @@ namespace Star
 			Hndl = hndl;
 			Path = path;
 			Options = options;
+			RefCount = 1;
 		}
 
 		public GalvitiaResource.Handler Hndl { get; set; }

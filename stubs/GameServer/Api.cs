@@ -17,7 +17,7 @@ namespace GameServer
 		// ログイン前・マスターデータの API はセッションなしで答える
 		private static readonly HashSet<string> NoSession = new HashSet<string>
 		{
-			"player/signup", "player/login", "player/reset", "player/move/set", "player/move/link/set", "information/get_all",
+			"app/version/get", "player/signup", "player/login", "player/reset", "player/move/set", "player/move/link/set", "information/get_all",
 			"item/get_all", "item/get", "master_orb/get_all", "master_orb/get", "quest_chapter/get", "quest_chapter/get_all",
 			"room_object/get_all", "weapon/get_all", "weapon/get", "weapon_recipe/get_all", "weapon_recipe/get",
 		};
@@ -34,6 +34,7 @@ namespace GameServer
 				["player/push_notification/set"] = (s, p) => { s.FlagPush = I(p, "flag1"); s.FlagStamina = I(p, "flag2"); s.FlagUi = I(p, "flag3"); return null; },
 				["player/age/set"] = (s, p) => { s.Player["age"] = I(p, "age"); return null; },
 				["player/login_bonus/get"] = LoginBonus,
+				["app/version/get"] = (s, p) => new JObject { ["abVer"] = 1 },
 				["player/adv/add"] = (s, p) => { if (!s.AdvIds.Contains(I(p, "advId"))) s.AdvIds.Add(I(p, "advId")); return null; },
 				["player/item/get_summary"] = (s, p) => new JObject { ["itemSummary"] = s.ItemSummary() },
 				["player/item/sale"] = ItemSale,

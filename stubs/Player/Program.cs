@@ -16,7 +16,7 @@ public static class Program
 	private static readonly string[][] SCENES =
 	{
 		new[] { "InitApplication", "InitApplication" },
-		new[] { "Title", "GameSystem", "SceneLoader", "TitleMain" },
+		new[] { "Title", "GameSystem", "TitleMain" },
 		new[] { "Download", "DownloadMain" },
 		new[] { "Signup", "SignupMain" },
 		new[] { "Town", "TownMain" },
@@ -32,7 +32,7 @@ public static class Program
 		new[] { "Menu", "MenuMain" },
 		new[] { "Present", "PresentMain" },
 		new[] { "MoviePlay", "MoviePlayMain" },
-		new[] { "BattleDebug", "GameSystem", "SceneLoader", "BattleDebugMain" },
+		new[] { "BattleDebug", "GameSystem", "BattleDebugMain" },
 		new[] { "CharaViewer", "GameSystem", "CharaViewerMain" },
 		new[] { "CompareCharaViewer", "GameSystem", "CompareCharaViewerMain" },
 		new[] { "EffectViewer", "GameSystem", "EffectViewerMain" },
@@ -72,7 +72,7 @@ public static class Program
 		RegisterScenes();
 		EngineLoop.LoadFirstScene(scene);
 		EngineLoop.Step();
-		Console.WriteLine("ready: ls | tap PATH | type PATH TEXT | run N | quit");
+		Console.WriteLine("ready: ls | tap PATH | type PATH TEXT | call PATH METHOD [N] | run N | quit");
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
@@ -88,7 +88,8 @@ public static class Program
 					case "ls": List(); break;
 					case "tap": Tap(words.Length > 1 ? words[1] : ""); break;
 					case "type": Type(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : ""); break;
-					case "run": EngineLoop.Step(words.Length > 1 ? int.Parse(words[1]) : 1); Console.WriteLine("frame " + EngineLoop.Frame); break;
+					case "call": Call(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : ""); break;
+					case "run": Run(words.Length > 1 ? int.Parse(words[1]) : 1); Console.WriteLine("frame " + EngineLoop.Frame); break;
 					case "quit": return 0;
 					default: Console.WriteLine("unknown command " + words[0]); break;
 				}
@@ -99,6 +100,22 @@ public static class Program
 			}
 		}
 		return 0;
+	}
+
+	// Frames run at 30 a second of wall-clock time, as on a device, so that replies of the server
+	// arrive after as many frames as they would there.
+	private static void Run(int frames)
+	{
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		for (int i = 0; i < frames; i++)
+		{
+			EngineLoop.Step();
+			int wait = (int)((i + 1) * 1000 / 30 - clock.ElapsedMilliseconds);
+			if (wait > 0)
+			{
+				System.Threading.Thread.Sleep(wait);
+			}
+		}
 	}
 
 	private static void RegisterScenes()
@@ -226,6 +243,27 @@ public static class Program
 		ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
 		EngineLoop.Step();
 		Console.WriteLine("tapped " + path);
+	}
+
+	// A scene file wires many buttons to their callbacks; with no scene file, the callback is
+	// called by name, as the wired button would.
+	private static void Call(string path, string methodAndArg)
+	{
+		string[] parts = methodAndArg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+		string method = parts.Length > 0 ? parts[0] : "";
+		object[] args = parts.Length > 1 ? new object[] { int.Parse(parts[1]) } : null;
+		foreach (MonoBehaviour mb in Find(path).GetComponents<MonoBehaviour>())
+		{
+			System.Reflection.MethodInfo info = mb.GetType().GetMethod(method, args == null ? System.Type.EmptyTypes : new[] { typeof(int) });
+			if (info != null)
+			{
+				info.Invoke(mb, args);
+				EngineLoop.Step();
+				Console.WriteLine("called " + mb.GetType().Name + "." + method);
+				return;
+			}
+		}
+		throw new ArgumentException("no method " + method + " at " + path);
 	}
 
 	private static void Type(string path, string text)
