@@ -6,86 +6,21 @@ namespace Star
 	/// <summary>
 	/// マスターオーブの付け替え. 付け替えていたら抜けるときに送る.
 	/// </summary>
-	public class EditState_EquipSwap : EditState
+	public class EditState_EquipSwap : EditState_ChildSceneBase<Star.UI.Edit.MasterEquipUI>
 	{
-		private enum eStep
-		{
-			None = -1,
-			First,
-			LoadWait,
-			PlayIn,
-			Main,
-			UnloadChildSceneWait,
-		}
-		private eStep m_Step = eStep.None;
-
-		private Star.UI.Edit.MasterEquipUI m_UI;
-
-		private SceneDefine.eChildSceneID m_ChildSceneID = SceneDefine.eChildSceneID.MasterEquipUI;
-
-		public EditState_EquipSwap(EditMain owner) : base(owner) { }
+		public EditState_EquipSwap(EditMain owner) : base(owner, SceneDefine.eChildSceneID.MasterEquipUI) { }
 
 		public override int GetStateID() { return (int)EditMain.eState.EquipSwap; }
 
-		public override void OnStateEnter()
+		protected override void Setup()
 		{
-			m_Step = eStep.First;
+			m_UI.Setup();
+			SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.SetBackButtonCallBack(OnClickBackButton);
 		}
 
-		public override void OnDispose()
+		protected override int OnMenuEnd()
 		{
-			m_UI = null;
-		}
-
-		public override int OnStateUpdate()
-		{
-			switch (m_Step)
-			{
-				case eStep.First:
-					SingletonMonoBehaviour<SceneLoader>.Inst.AdditiveChildSceneAsync(m_ChildSceneID);
-					m_Step = eStep.LoadWait;
-					break;
-
-				case eStep.LoadWait:
-					if (SingletonMonoBehaviour<SceneLoader>.Inst.IsCompleteAdditiveChildScene(m_ChildSceneID))
-					{
-						SingletonMonoBehaviour<SceneLoader>.Inst.ActivationChildScene(m_ChildSceneID);
-						m_Step = eStep.PlayIn;
-					}
-					break;
-
-				case eStep.PlayIn:
-					m_UI = UIUtility.GetMenuComponent<Star.UI.Edit.MasterEquipUI>(SceneDefine.CHILD_SCENE_INFOS[m_ChildSceneID].m_SceneName);
-					if (m_UI == null)
-					{
-						break;
-					}
-
-					m_UI.Setup();
-					SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.SetBackButtonCallBack(OnClickBackButton);
-					m_UI.PlayIn();
-					m_Step = eStep.Main;
-					break;
-
-				case eStep.Main:
-					if (m_UI.IsMenuEnd())
-					{
-						m_NextState = SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.IsSelectedShortCut ? (int)eStateMain.ShortCut : (int)EditMain.eState.EditTop;
-						SingletonMonoBehaviour<SceneLoader>.Inst.UnloadChildSceneAsync(m_ChildSceneID);
-						m_Step = eStep.UnloadChildSceneWait;
-					}
-					break;
-
-				case eStep.UnloadChildSceneWait:
-					if (SingletonMonoBehaviour<SceneLoader>.Inst.IsCompleteUnloadChildScene(m_ChildSceneID))
-					{
-						m_Step = eStep.None;
-						return m_NextState;
-					}
-					break;
-			}
-
-			return -1;
+			return SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.IsSelectedShortCut ? (int)eStateMain.ShortCut : (int)EditMain.eState.EditTop;
 		}
 
 		protected override void OnClickBackButton(bool isCallFromShortCut)

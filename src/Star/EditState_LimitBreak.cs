@@ -6,100 +6,30 @@ namespace Star
 	/// <summary>
 	/// 限界突破. 選んだ素材で送り, 結果を残して結果ステートへ進む.
 	/// </summary>
-	public class EditState_LimitBreak : EditState
+	public class EditState_LimitBreak : EditState_ChildSceneBase<LimitBreakUI>
 	{
-		private enum eStep
-		{
-			None = -1,
-			First,
-			LoadWait,
-			PlayIn,
-			Main,
-			UnloadChildSceneWait,
-		}
-		private eStep m_Step = eStep.None;
-
-		private LimitBreakUI m_UI;
-
-		private SceneDefine.eChildSceneID m_ChildSceneID = SceneDefine.eChildSceneID.LimitBreakUI;
-
-		public EditState_LimitBreak(EditMain owner) : base(owner) { }
+		public EditState_LimitBreak(EditMain owner) : base(owner, SceneDefine.eChildSceneID.LimitBreakUI) { }
 
 		public override int GetStateID() { return (int)EditMain.eState.LimitBreak; }
 
-		public override void OnStateEnter()
+		protected override void Setup()
 		{
-			m_Step = eStep.First;
+			m_UI.Setup(SingletonMonoBehaviour<GameSystem>.Inst.GlobalParam.SelectedCharaMngID);
+			m_UI.OnClickButton += OnClickButton;
+			SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.SetBackButtonCallBack(OnClickBackButton);
 		}
 
-		public override void OnDispose()
+		protected override int OnMenuEnd()
 		{
-			m_UI = null;
-		}
-
-		public override int OnStateUpdate()
-		{
-			switch (m_Step)
+			if (SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.IsSelectedShortCut)
 			{
-				case eStep.First:
-					SingletonMonoBehaviour<SceneLoader>.Inst.AdditiveChildSceneAsync(m_ChildSceneID);
-					m_Step = eStep.LoadWait;
-					break;
-
-				case eStep.LoadWait:
-					if (SingletonMonoBehaviour<SceneLoader>.Inst.IsCompleteAdditiveChildScene(m_ChildSceneID))
-					{
-						SingletonMonoBehaviour<SceneLoader>.Inst.ActivationChildScene(m_ChildSceneID);
-						m_Step = eStep.PlayIn;
-					}
-					break;
-
-				case eStep.PlayIn:
-					m_UI = UIUtility.GetMenuComponent<LimitBreakUI>(SceneDefine.CHILD_SCENE_INFOS[m_ChildSceneID].m_SceneName);
-					if (m_UI == null)
-					{
-						break;
-					}
-
-					m_UI.Setup(SingletonMonoBehaviour<GameSystem>.Inst.GlobalParam.SelectedCharaMngID);
-					m_UI.OnClickButton += OnClickButton;
-					SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.SetBackButtonCallBack(OnClickBackButton);
-					m_UI.PlayIn();
-
-					m_Step = eStep.Main;
-					break;
-
-				case eStep.Main:
-					if (m_UI.IsMenuEnd())
-					{
-						if (SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.IsSelectedShortCut)
-						{
-							m_NextState = (int)eStateMain.ShortCut;
-						}
-						else if (m_UI.SelectButton == CharaEditSceneUIBase.eButton.Success)
-						{
-							m_NextState = (int)EditMain.eState.LimitBreakResult;
-						}
-						else
-						{
-							m_NextState = (int)EditMain.eState.CharaListLimit;
-						}
-
-						SingletonMonoBehaviour<SceneLoader>.Inst.UnloadChildSceneAsync(m_ChildSceneID);
-						m_Step = eStep.UnloadChildSceneWait;
-					}
-					break;
-
-				case eStep.UnloadChildSceneWait:
-					if (SingletonMonoBehaviour<SceneLoader>.Inst.IsCompleteUnloadChildScene(m_ChildSceneID))
-					{
-						m_Step = eStep.None;
-						return m_NextState;
-					}
-					break;
+				return (int)eStateMain.ShortCut;
 			}
-
-			return -1;
+			if (m_UI.SelectButton == CharaEditSceneUIBase.eButton.Success)
+			{
+				return (int)EditMain.eState.LimitBreakResult;
+			}
+			return (int)EditMain.eState.CharaListLimit;
 		}
 
 		protected override void OnClickBackButton(bool isCallFromShortCut)

@@ -2,23 +2,9 @@ namespace Star
 {
 	public static class WeaponExpDB_Ext
 	{
-		/// <summary>行は表(m_ID)ごとにレベル1から順に並び, m_NextExp は次のレベルまでの経験値.</summary>
 		private static int Row(WeaponExpDB db, int lv, int expTableID)
 		{
-			int n = 0;
-			int last = -1;
-			for (int i = 0; i < db.m_Params.Length; i++)
-			{
-				if (db.m_Params[i].m_ID == expTableID)
-				{
-					last = i;
-					if (++n == lv)
-					{
-						break;
-					}
-				}
-			}
-			return last;
+			return ExpTableUtility.Row(db.m_Params, p => p.m_ID, lv, expTableID);
 		}
 
 		public static int GetNextExp(this WeaponExpDB db, int lv, int expTableID)
@@ -29,12 +15,7 @@ namespace Star
 
 		public static long[] GetNextMaxExps(this WeaponExpDB db, int fromLv, int toLv, int expTableID)
 		{
-			long[] exps = new long[toLv - fromLv + 1];
-			for (int i = 0; i < exps.Length; i++)
-			{
-				exps[i] = db.GetNextExp(fromLv + i, expTableID);
-			}
-			return exps;
+			return ExpTableUtility.GetNextMaxExps(lv => db.GetNextExp(lv, expTableID), fromLv, toLv);
 		}
 
 		public static int GetUpgradeAmount(this WeaponExpDB db, int lv, int expTableID)

@@ -103,7 +103,7 @@ namespace GameServer
 				["player/tutorial/tip/add"] = (s, p) => { s.TipIds.Add(I(p, "tipId")); return null; },
 				["player/tutorial/step/add"] = (s, p) => { s.Player["stepCode"] = I(p, "stepCode"); return null; },
 				["player/tutorial/party/set"] = (s, p) => { s.Player["stepCode"] = I(p, "stepCode"); return new JObject { ["managedBattleParties"] = Arr(s.BattleParties), ["managedFieldPartyMembers"] = Arr(s.FieldParty) }; },
-				["player/town_facility/add"] = (s, p) => new JObject { ["managedTownFacilityIds"] = AddFacilities(s, I(p, "facilityId"), I(p, "amount")) },
+				["player/town_facility/add"] = (s, p) => new JObject { ["managedTownFacilityIds"] = AddFacilities(s, p) },
 				["player/town_facility/buy_all"] = FacilityBuyAll,
 				["player/town_facility/build_point/set"] = (s, p) => { SetFacility(s, p); return PlayerOnly(s); },
 				["player/town_facility/build_point/set_all"] = (s, p) => { foreach (JObject f in A(p, "townFacilitySetStates")) SetFacility(s, f); return PlayerOnly(s); },
@@ -327,7 +327,7 @@ namespace GameServer
 		private JObject ItemSale(PlayerState s, JObject p)
 		{
 			s.AddItem(I(p, "itemId"), -I(p, "amount"));
-			s.Gold += Master.ItemSalePrice * I(p, "amount");
+			s.Gold += Master.ItemSalePrice.GetValueOrDefault(I(p, "itemId")) * I(p, "amount");
 			return PlayerItems(s);
 		}
 
@@ -348,6 +348,7 @@ namespace GameServer
 			{
 				throw new ApiError(Codes.INVALID_PARAMETERS);
 			}
+			s.AddItem(recipe.itemId, -recipe.itemNum);
 			s.SpendGold(recipe.gold);
 			s.AddWeapon(recipe.weaponId);
 			JObject r = PlayerItems(s);
@@ -378,8 +379,9 @@ namespace GameServer
 		{
 			foreach (long id in Ids(p, "managedWeaponId"))
 			{
-				s.Weapons.Remove(PlayerState.Find(s.Weapons, "managedWeaponId", id));
-				s.Gold += Master.WeaponSalePrice;
+				JObject w = PlayerState.Find(s.Weapons, "managedWeaponId", id);
+				s.Weapons.Remove(w);
+				s.Gold += Master.WeaponSalePrice.GetValueOrDefault((int)w["weaponId"], Master.WeaponDefaultSalePrice);
 			}
 			return new JObject { ["player"] = s.Player.DeepClone(), ["managedWeapons"] = Arr(s.Weapons) };
 		}
@@ -406,16 +408,29 @@ namespace GameServer
 		private JObject CharaLimitBreak(PlayerState s, JObject p)
 		{
 			JObject c = Chara(s, p);
-			s.SpendGold(Master.GoldPerItem * 10);
-			c["levelBreak"] = (int)c["levelBreak"] + 1;
-			c["levelLimit"] = (int)c["levelLimit"] + 5;
+			int lb = (int)c["levelBreak"];
+			if (lb >= Master.LimitBreakGold.Length)
+			{
+				throw new ApiError(Codes.INVALID_PARAMETERS);
+			}
+			s.AddItem(Master.LimitBreakItem, -(lb + 1));
+			s.SpendGold(Master.LimitBreakGold[lb]);
+			c["levelBreak"] = lb + 1;
+			c["levelLimit"] = (int)c["levelLimit"] + Master.LimitBreakLevelUp;
 			return CharaReply(s, c);
 		}
 
 		private JObject CharaEvolution(PlayerState s, JObject p)
 		{
 			JObject c = Chara(s, p);
-			s.SpendGold(Master.GoldPerItem * 50);
+			var e = Master.Evolutions.FirstOrDefault(r => r.recipeId == I(p, "recipeId") && r.src == (int)c["characterId"]);
+			if (e.src == 0)
+			{
+				throw new ApiError(Codes.INVALID_PARAMETERS);
+			}
+			s.AddItem(e.itemId, -e.itemNum);
+			s.SpendGold(e.gold);
+			c["characterId"] = e.dest;
 			c["levelLimit"] = Master.CharaMaxLevel;
 			return CharaReply(s, c);
 		}
@@ -455,16 +470,18 @@ namespace GameServer
 		}
 
 		// ---- クエスト ----
-		private static JObject Quest((int id, int chapter, int stamina, long gold, long userExp, long charaExp) q)
+		private static JObject Quest((int id, int chapter, int stamina, long gold, long userExp, long charaExp, int[] waves) q)
 		{
 			return new JObject
 			{
 				["id"] = q.id, ["name"] = "クエスト" + q.id, ["stamina"] = q.stamina, ["rewardMoney"] = q.gold, ["rewardUserExp"] = q.userExp,
 				["rewardCharacterExp"] = q.charaExp, ["rewardMasterOrbExp"] = q.charaExp, ["rewardFriendshipExp"] = 1,
-				["waveId1"] = q.id, ["waveId2"] = -1, ["waveId3"] = -1, ["waveId4"] = -1, ["waveId5"] = -1,
+				["waveId1"] = Wave(q.waves, 0), ["waveId2"] = Wave(q.waves, 1), ["waveId3"] = Wave(q.waves, 2), ["waveId4"] = Wave(q.waves, 3), ["waveId5"] = Wave(q.waves, 4),
 				["advId1"] = -1, ["advId2"] = -1, ["advId3"] = -1, ["cpuId"] = -1, ["cpuWeaponId"] = -1, ["itemDropCharacters"] = new JArray(),
 			};
 		}
+
+		private static int Wave(int[] waves, int i) => i < waves.Length ? waves[i] : -1;
 
 		// type があるのはクエスト一覧 (QuestRequest)、無いのはプレイヤーのクエスト (PlayerRequest)
 		private JObject QuestGetAll(PlayerState s, JObject p)
@@ -840,21 +857,31 @@ namespace GameServer
 			log["state"] = 3;
 			foreach (JObject rw in log["reward"])
 			{
-				s.AddPresent((int)rw["RewardType"], (int)rw["RewardNo"], (int)rw["RewardNum"], "ミッション報酬", "ミッション達成の報酬です。");
+				int type = Master.MissionRewardPresent[(int)rw["RewardType"]];
+				if (type != 0)
+				{
+					s.AddPresent(type, (int)rw["RewardNo"], (int)rw["RewardNum"], "ミッション報酬", "ミッション達成の報酬です。");
+				}
 			}
 			return new JObject { ["player"] = s.Player.DeepClone(), ["presents"] = Arr(s.Presents) };
 		}
 
 		// ---- ルーム ----
+		// "1,3001" と "1,2" のように ID と個数を並べて送られる。返すのは1個ごとの管理ID
+		private static IEnumerable<int> Expand(JObject p, string idKey)
+		{
+			long[] ids = Ids(p, idKey), amounts = Ids(p, "amount");
+			return ids.SelectMany((id, i) => Enumerable.Repeat((int)id, i < amounts.Length ? (int)Math.Max(1, amounts[i]) : 1)).ToList();
+		}
+
 		private static string AddRoomObjects(PlayerState s, JObject p)
 		{
-			var ids = Enumerable.Range(0, Math.Max(1, I(p, "amount"))).Select(_ => s.AddRoomObject(I(p, "roomObjectId"))["managedRoomObjectId"]);
-			return string.Join(",", ids);
+			return string.Join(",", Expand(p, "roomObjectId").Select(id => s.AddRoomObject(id)["managedRoomObjectId"]));
 		}
 
 		private JObject RoomObjectBuy(PlayerState s, JObject p)
 		{
-			s.SpendGold(Master.RoomObjectPrice * Math.Max(1, I(p, "amount")));
+			s.SpendGold(Master.RoomObjectPrice * Expand(p, "roomObjectId").Count());
 			return new JObject { ["managedRoomObjectIds"] = AddRoomObjects(s, p), ["managedRoomObjects"] = Arr(s.RoomObjects), ["player"] = s.Player.DeepClone() };
 		}
 
@@ -913,9 +940,9 @@ namespace GameServer
 			return PlayerState.Find(s.TownFacilities, "managedTownFacilityId", L(p, "managedTownFacilityId"));
 		}
 
-		private static string AddFacilities(PlayerState s, int facilityId, int amount)
+		private static string AddFacilities(PlayerState s, JObject p)
 		{
-			return string.Join(",", Enumerable.Range(0, Math.Max(1, amount)).Select(_ => s.AddTownFacility(facilityId)["managedTownFacilityId"]));
+			return string.Join(",", Expand(p, "facilityId").Select(id => s.AddTownFacility(id)["managedTownFacilityId"]));
 		}
 
 		private JObject FacilityBuyAll(PlayerState s, JObject p)

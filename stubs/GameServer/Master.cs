@@ -16,15 +16,26 @@ namespace GameServer
 		public const int StaminaRecastSec = 300;
 		public const int WeaponLimit = 50, FacilityLimit = 50, RoomObjectLimit = 50, SupportLimit = 3, PartyCost = 100;
 		public const int BattlePartyNum = 3, PartySlotNum = 5;
-		public static readonly int[] StartCharacters = { 1001, 1002, 1003 };
+		// 初期キャラクターとそのクラスの初期武器 (ClassListDB)
+		public static readonly (int chara, int weapon)[] StartCharacters = { (1000000, 1000), (1001000, 1001), (1002000, 1002) };
 		public static readonly int StartMasterOrb = 1;
 		public static readonly (int id, int amount)[] StartItems = { (1, 10), (2, 5) };
 
 		// キャラクターID -> 名前付きタイプ
 		public static readonly Dictionary<int, int> CharaNamedType = new Dictionary<int, int>
 		{
-			{ 1001, 1 }, { 1002, 2 }, { 1003, 3 }, { 1004, 4 }, { 1005, 5 }, { 1006, 6 },
+			{ 1000000, 0 }, { 1000001, 0 }, { 1001000, 1 }, { 1002000, 2 }, { 1003000, 3 }, { 1004000, 4 },
 		};
+
+		// 進化: レシピID, 元キャラ, 進化先, ゴールド, アイテム, 個数 (CharaEvolutionListDB)
+		public static readonly (int recipeId, int src, int dest, long gold, int itemId, int itemNum)[] Evolutions =
+		{
+			(0, 1000000, 1000001, 5000, 4, 5), (1, 1000000, 1000001, 5000, 4, 3),
+		};
+
+		// 限界突破: 回数ごとのゴールドとアイテム4の個数 (CharaLimitBreakListDB)
+		public static readonly long[] LimitBreakGold = { 1000, 2000, 3000, 4000 };
+		public const int LimitBreakItem = 4, LimitBreakLevelUp = 5;
 
 		// キャラ強化: アイテム1個あたりの経験値, 1レベルの経験値, 1個あたりのゴールド
 		public const long ExpPerItem = 100, ExpPerLevel = 100, GoldPerItem = 100;
@@ -33,13 +44,13 @@ namespace GameServer
 		// ガチャ: id, 名前, 1回(ジェム), 10回(ジェム), 排出キャラ
 		public static readonly (int id, string name, int gem1, int gem10, int[] pool)[] Gachas =
 		{
-			(1, "ガチャ", 25, 250, new[] { 1001, 1002, 1003, 1004, 1005, 1006 }),
+			(1, "ガチャ", 25, 250, new[] { 1000000, 1001000, 1002000, 1003000, 1004000 }),
 		};
 
-		// 武器レシピ: レシピID, 武器ID, ゴールド
-		public static readonly (int recipeId, int weaponId, long gold)[] WeaponRecipes =
+		// 武器レシピ: レシピID, 武器ID, ゴールド, 素材アイテム, 個数 (WeaponRecipeListDB)
+		public static readonly (int recipeId, int weaponId, long gold, int itemId, int itemNum)[] WeaponRecipes =
 		{
-			(1, 1, 100), (2, 2, 300),
+			(1, 1100, 1000, 2, 3), (2, 1001, 300, 2, 1),
 		};
 
 		// アイテム交換: id, 交換元アイテム, 個数, 交換先の種類, ID, 個数
@@ -48,18 +59,20 @@ namespace GameServer
 			(1, 1, 5, PresentGold, 0, 1000),
 		};
 
-		// クエスト: id, チャプター, スタミナ, ゴールド, プレイヤー経験値, キャラ経験値
-		public static readonly (int id, int chapter, int stamina, long gold, long userExp, long charaExp)[] Quests =
+		// クエスト: id, チャプター, スタミナ, ゴールド, プレイヤー経験値, キャラ経験値, ウェーブ (QuestWaveListDB)。1100010 はチュートリアル
+		public static readonly (int id, int chapter, int stamina, long gold, long userExp, long charaExp, int[] waves)[] Quests =
 		{
-			(1, 1, 5, 100, 10, 50), (2, 1, 5, 150, 15, 60), (3, 2, 8, 200, 20, 80),
+			(1100010, 1, 0, 100, 10, 50, new[] { 1 }), (1100020, 1, 5, 150, 15, 60, new[] { 1, 2 }), (1200010, 2, 8, 200, 20, 80, new[] { 2, 3 }),
 		};
 		public static readonly (int id, string name)[] Chapters = { (1, "第1章"), (2, "第2章") };
 
-		// ミッション: id, 目標値, 報酬の種類, 報酬ID, 個数
+		// ミッション: id, 目標値, 報酬の種類 (eXlsMissionRewardType), 報酬ID, 個数 (MissionData)
 		public static readonly (int id, int rateMax, int rewardType, int rewardNo, int rewardNum)[] Missions =
 		{
-			(1, 1, PresentGold, 0, 500), (2, 3, PresentItem, 1, 3),
+			(1, 1, 1, 0, 1000), (2, 1, 2, 1, 3),
 		};
+		// eXlsMissionRewardType (None, Money, Item, LimitedGem, Stamina, Friendship, KRRPoint) -> ePresentType、0 は無し
+		public static readonly int[] MissionRewardPresent = { 0, PresentGold, PresentItem, PresentLimitedGem, 0, 0, PresentKRRPoint };
 
 		// ログインボーナス: id, 日ごとの品 (種類, ID, 個数)
 		public static readonly (int type, int objId, int amount)[] LoginBonusDays =
@@ -75,13 +88,15 @@ namespace GameServer
 
 		// ガチャの引き方 (GachaDefine.ePlayType の値)
 		public const int DrawUnlimited = 0, DrawGem1 = 1, DrawGem10 = 2, DrawItem = 3;
-		public const int GachaUnlimitedGem = 5, GachaItemId = 2, GachaItemAmount = 1;
+		public const int GachaUnlimitedGem = 5, GachaItemId = 4, GachaItemAmount = 1;
 
-		// ルームオブジェクトと施設のID
-		public static readonly int[] RoomObjects = { 1, 2, 3 };
+		// ルームオブジェクトのアクセスキー (カテゴリ*1000+ID、RoomObjectListDB)
+		public static readonly int[] RoomObjects = { 1, 2, 3, 3001, 10001, 11001, 12001 };
 
-		// 売却価格 (ゴールド)
-		public const long ItemSalePrice = 10, WeaponSalePrice = 50, RoomObjectPrice = 100, FacilitySalePrice = 100;
+		// 売却価格 (ゴールド): アイテム (ItemListDB)、武器 (WeaponListDB)、それ以外
+		public static readonly Dictionary<int, long> ItemSalePrice = new Dictionary<int, long> { { 1, 10 }, { 2, 20 }, { 3, 0 }, { 4, 50 } };
+		public static readonly Dictionary<int, long> WeaponSalePrice = new Dictionary<int, long> { { 1100, 500 } };
+		public const long WeaponDefaultSalePrice = 100, RoomObjectPrice = 100, FacilitySalePrice = 100;
 		public const long LimitAddGem = 50;
 		public const int LimitAddNum = 5;
 	}

@@ -49,9 +49,10 @@ namespace GameServer
 				["partyCost"] = Master.PartyCost, ["age"] = 0, ["loginCount"] = 0, ["loginDays"] = 0, ["continuousDays"] = 0,
 				["lastLoginAt"] = DateTime.Now, ["stepCode"] = 0,
 			};
-			foreach (int c in Master.StartCharacters)
+			foreach (var (chara, weapon) in Master.StartCharacters)
 			{
-				s.AddCharacter(c);
+				s.AddCharacter(chara);
+				s.AddWeapon(weapon);
 			}
 			foreach (var (item, amount) in Master.StartItems)
 			{
@@ -59,13 +60,15 @@ namespace GameServer
 			}
 			s.AddMasterOrb(Master.StartMasterOrb);
 			var chars = s.Characters.Select(c => (long)c["managedCharacterId"]).ToList();
+			var weapons = s.Weapons.Select(w => (long)w["managedWeaponId"]).ToList();
 			for (int i = 0; i < Master.BattlePartyNum; i++)
 			{
 				long[] members = Enumerable.Range(0, Master.PartySlotNum).Select(k => i == 0 && k < chars.Count ? chars[k] : -1L).ToArray();
+				long[] equips = Enumerable.Range(0, Master.PartySlotNum).Select(k => i == 0 && k < weapons.Count ? weapons[k] : -1L).ToArray();
 				s.BattleParties.Add(new JObject
 				{
 					["managedBattlePartyId"] = s.NewId(), ["name"] = "パーティ" + (i + 1),
-					["managedCharacterIds"] = new JArray(members), ["managedWeaponIds"] = new JArray(members.Select(_ => -1L)),
+					["managedCharacterIds"] = new JArray(members), ["managedWeaponIds"] = new JArray(equips),
 				});
 			}
 			for (int i = 0; i < Master.SupportLimit; i++)

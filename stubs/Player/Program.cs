@@ -48,6 +48,19 @@ public static class Program
 		new[] { "GardevioDebug", "GameSystem", "GardevioDebugMain" },
 	};
 
+	// What a scene file holds beyond the references that the engine fills, per scene. "PATH A .f .g=P .h>P.M"
+	// adds the component A to the object at PATH, sets its still empty field f to a new child as the
+	// engine fills nearer references, points field g at the object at path P instead of the engine's
+	// stand-in child, and wires the event h to the public method M of the object at P.
+	private static readonly Dictionary<string, string[]> SCENE_DATA = new Dictionary<string, string[]>
+	{
+		["Download"] = new[] { "DownloadMain/m_UI/m_Scroll ScrollRectEx", "DownloadMain/m_UI/m_Scroll/m_ItemPrefab RectTransform",
+			"DownloadMain/m_UI/m_Scroll/m_Signal .m_Signal" },
+		["Signup"] = new[] { "SignupMain/m_UI/m_TextInput/m_InputField .m_TextComponent",
+			"SignupMain/m_UI/m_TextInput .m_DecideButton=SignupMain/m_UI/m_DecideButton",
+			"SignupMain/m_UI/m_DecideButton .m_OnClick>SignupMain/m_UI.OnClickDecideButtonCallBack" },
+	};
+
 	public static int Main(string[] args)
 	{
 		string scene = null;
@@ -124,9 +137,12 @@ public static class Program
 		foreach (string[] s in SCENES)
 		{
 			string[] mains = s.Skip(1).ToArray();
+			string[] data;
+			SCENE_DATA.TryGetValue(s[0], out data);
 			EngineLoop.RegisterScene(s[0], () =>
 			{
 				Build(mains);
+				EngineLoop.AfterFill = () => AddSceneData(data);
 				new GameObject("EventSystem").AddComponent<EventSystem>();
 			});
 		}
@@ -156,6 +172,61 @@ public static class Program
 		}
 	}
 
+	private static void AddSceneData(string[] data)
+	{
+		foreach (string line in data ?? new string[0])
+		{
+			string[] words = line.Split(' ');
+			GameObject go = FindAny(words[0]);
+			foreach (string word in words.Skip(1))
+			{
+				if (!word.StartsWith("."))
+				{
+					go.AddComponent(FindType(word));
+					continue;
+				}
+				string[] parts = word.Substring(1).Split('=', '>');
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+				var found = go.GetComponents<MonoBehaviour>().Select(mb => (mb, f: mb.GetType().GetField(parts[0], flags))).First(p => p.f != null);
+				System.Type type = found.f.FieldType;
+				if (word.Contains('>'))
+				{
+					int dot = parts[1].LastIndexOf('.');
+					GameObject target = FindAny(parts[1].Substring(0, dot));
+					string method = parts[1].Substring(dot + 1);
+					MonoBehaviour mb = target.GetComponents<MonoBehaviour>().First(m => m.GetType().GetMethod(method, System.Type.EmptyTypes) != null);
+					((UnityEngine.Events.UnityEvent)found.f.GetValue(found.mb)).AddListener(() => mb.GetType().GetMethod(method, System.Type.EmptyTypes).Invoke(mb, null));
+					continue;
+				}
+				GameObject child;
+				if (word.Contains('='))
+				{
+					UnityEngine.Object old = found.f.GetValue(found.mb) as UnityEngine.Object;
+					if (old != null)
+					{
+						UnityEngine.Object.DestroyImmediate(old is Component ? ((Component)old).gameObject : old);
+					}
+					child = FindAny(parts[1]);
+				}
+				else
+				{
+					child = new GameObject(parts[0]);
+					child.transform.SetParent(go.transform, false);
+					if (go.transform is RectTransform)
+					{
+						child.AddComponent<RectTransform>();
+					}
+				}
+				found.f.SetValue(found.mb, type == typeof(GameObject) ? child : (object)(child.GetComponent(type) ?? child.AddComponent(type)));
+			}
+		}
+	}
+
+	private static GameObject FindAny(string path)
+	{
+		return EngineLoop.RootObjects().SelectMany(Walk).First(g => PathOf(g) == path);
+	}
+
 	private static System.Type FindType(string name)
 	{
 		System.Type[] types;
@@ -167,7 +238,7 @@ public static class Program
 		{
 			types = e.Types;
 		}
-		return types.Where(t => t != null && t.Name == name && typeof(Component).IsAssignableFrom(t))
+		return types.Concat(typeof(Component).Assembly.GetTypes()).Where(t => t != null && t.Name == name && typeof(Component).IsAssignableFrom(t))
 			.OrderBy(t => t.Namespace == "Star" ? 0 : 1).FirstOrDefault();
 	}
 

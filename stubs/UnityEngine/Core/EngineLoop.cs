@@ -69,6 +69,10 @@ namespace UnityEngine
 		// The local folder that Resources.Load reads from.
 		public static string AssetFolder { get; set; } = "assets";
 
+		// Set by a scene builder to add what the scene file holds beyond the filled references; runs
+		// once, after the references are filled and before the new behaviours wake.
+		public static Action AfterFill;
+
 		public static int Frame
 		{
 			get { return Time.s_FrameCount; }
@@ -428,17 +432,28 @@ namespace UnityEngine
 				return;
 			}
 			s_Deferring++;
-			for (int i = 0; i < s_Pending.Count; i++)
+			int filled = 0;
+			do
 			{
-				MonoBehaviour mb = s_Pending[i];
-				int depth = s_PendingDepth[mb];
-				if (depth < MaxFillDepth && !mb.m_Destroyed)
+				for (; filled < s_Pending.Count; filled++)
 				{
-					s_FillDepth = depth + 1;
-					ReferenceFiller.Fill(mb);
-					s_FillDepth = 0;
+					MonoBehaviour mb = s_Pending[filled];
+					int depth = s_PendingDepth[mb];
+					if (depth < MaxFillDepth && !mb.m_Destroyed)
+					{
+						s_FillDepth = depth + 1;
+						ReferenceFiller.Fill(mb);
+						s_FillDepth = 0;
+					}
+				}
+				Action after = AfterFill;
+				AfterFill = null;
+				if (after != null)
+				{
+					after();
 				}
 			}
+			while (filled < s_Pending.Count);
 			s_Deferring--;
 			List<MonoBehaviour> pending = new List<MonoBehaviour>(s_Pending);
 			s_Pending.Clear();
