@@ -62,7 +62,8 @@ namespace Star
 		{
 			if (Hndl != null)
 			{
-				GalvitiaResourceManager.UnloadHandler(Hndl);
+				// what callers took from the handler stays theirs (MissionServerApi keeps its DB, MissionManager its prefab)
+				GalvitiaResourceManager.UnloadHandler(Hndl, false);
 				Hndl = null;
 			}
 		}

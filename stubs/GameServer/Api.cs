@@ -169,6 +169,13 @@ namespace GameServer
 		private static JArray A(JObject p, string k) => p[k] is JArray a ? a : p[k] == null || p[k].Type == JTokenType.Null ? new JArray() : JArray.Parse((string)p[k]);
 		private static long[] Ids(JObject p, string k) => p[k] is JArray a ? a.Select(t => (long)t).ToArray()
 			: (S(p, k) ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToArray();
+		// "1,3001" と "1,2" のように ID と個数 (amount) を並べて送られる。個数が無ければ 1
+		private static List<(int id, int amount)> Pairs(JObject p, string idKey)
+		{
+			long[] ids = Ids(p, idKey), amounts = Ids(p, "amount");
+			return ids.Select((id, i) => ((int)id, i < amounts.Length ? (int)amounts[i] : 1)).ToList();
+		}
+
 		private static JArray Arr(IEnumerable<JObject> list) => new JArray(list.Select(o => o.DeepClone()));
 		private static JObject Empty(PlayerState s, JObject p) => null;
 		private static JObject PlayerOnly(PlayerState s) => new JObject { ["player"] = s.Player.DeepClone() };
@@ -326,8 +333,11 @@ namespace GameServer
 
 		private JObject ItemSale(PlayerState s, JObject p)
 		{
-			s.AddItem(I(p, "itemId"), -I(p, "amount"));
-			s.Gold += Master.ItemSalePrice.GetValueOrDefault(I(p, "itemId")) * I(p, "amount");
+			foreach (var (id, amount) in Pairs(p, "itemId"))
+			{
+				s.AddItem(id, -amount);
+				s.Gold += Master.ItemSalePrice.GetValueOrDefault(id) * amount;
+			}
 			return PlayerItems(s);
 		}
 
@@ -359,8 +369,12 @@ namespace GameServer
 		// 素材アイテムで経験値を足す。返り値はかかったゴールド
 		private static long Grow(PlayerState s, JObject target, JObject p, int maxLevel)
 		{
-			int amount = I(p, "amount");
-			s.AddItem(I(p, "itemId"), -amount);
+			int amount = 0;
+			foreach (var (id, n) in Pairs(p, "itemId"))
+			{
+				s.AddItem(id, -n);
+				amount += n;
+			}
 			long gold = Master.GoldPerItem * amount;
 			s.SpendGold(gold);
 			target["exp"] = (long)target["exp"] + Master.ExpPerItem * amount;
@@ -585,9 +599,10 @@ namespace GameServer
 			return r;
 		}
 
+		// 配列は足さずに置き換える (itemSummary が二重にならないように)
 		private static JObject Merge(JObject a, JObject b)
 		{
-			a.Merge(b);
+			a.Merge(b, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
 			return a;
 		}
 
@@ -867,11 +882,10 @@ namespace GameServer
 		}
 
 		// ---- ルーム ----
-		// "1,3001" と "1,2" のように ID と個数を並べて送られる。返すのは1個ごとの管理ID
+		// 1個ずつに展開する。返すのは1個ごとの管理ID
 		private static IEnumerable<int> Expand(JObject p, string idKey)
 		{
-			long[] ids = Ids(p, idKey), amounts = Ids(p, "amount");
-			return ids.SelectMany((id, i) => Enumerable.Repeat((int)id, i < amounts.Length ? (int)Math.Max(1, amounts[i]) : 1)).ToList();
+			return Pairs(p, idKey).SelectMany(e => Enumerable.Repeat(e.id, Math.Max(1, e.amount))).ToList();
 		}
 
 		private static string AddRoomObjects(PlayerState s, JObject p)

@@ -39,7 +39,7 @@ namespace GameServer
 
 		// キャラ強化: アイテム1個あたりの経験値, 1レベルの経験値, 1個あたりのゴールド
 		public const long ExpPerItem = 100, ExpPerLevel = 100, GoldPerItem = 100;
-		public const int CharaMaxLevel = 40, WeaponMaxLevel = 20;
+		public const int CharaInitLimitLevel = 30, CharaMaxLevel = 40, WeaponMaxLevel = 20;
 
 		// ガチャ: id, 名前, 1回(ジェム), 10回(ジェム), 排出キャラ
 		public static readonly (int id, string name, int gem1, int gem10, int[] pool)[] Gachas =

@@ -48,17 +48,25 @@ public static class Program
 		new[] { "GardevioDebug", "GameSystem", "GardevioDebugMain" },
 	};
 
-	// What a scene file holds beyond the references that the engine fills, per scene. "PATH A .f .g=P .h>P.M"
-	// adds the component A to the object at PATH, sets its still empty field f to a new child as the
-	// engine fills nearer references, points field g at the object at path P instead of the engine's
-	// stand-in child, and wires the event h to the public method M of the object at P.
+	// What the scene files hold beyond the references that the engine fills. A root whose main class
+	// is a UI class is a canvas. Each object with the first component of a COMPANIONS pair has the
+	// second too. Per scene, "PATH A .f .g=P .h>P.M" adds the component A to the object at PATH, sets
+	// its still empty field f (or a field of a field, "f.x") to a new child as the engine fills nearer
+	// references, points field g at the object at path P instead of the engine's stand-in child, and
+	// wires the event h to the public method M of the object at P.
+	private static readonly string[][] COMPANIONS =
+	{
+		new[] { "InfiniteScroll", "ScrollRectEx" },
+		new[] { "ASyncImage", "Image" },
+	};
+
 	private static readonly Dictionary<string, string[]> SCENE_DATA = new Dictionary<string, string[]>
 	{
-		["Download"] = new[] { "DownloadMain/m_UI/m_Scroll ScrollRectEx", "DownloadMain/m_UI/m_Scroll/m_ItemPrefab RectTransform",
-			"DownloadMain/m_UI/m_Scroll/m_Signal .m_Signal" },
+		["Download"] = new[] { "DownloadMain/m_UI/m_Scroll/m_ItemPrefab RectTransform", "DownloadMain/m_UI/m_Scroll/m_Signal .m_Signal" },
 		["Signup"] = new[] { "SignupMain/m_UI/m_TextInput/m_InputField .m_TextComponent",
 			"SignupMain/m_UI/m_TextInput .m_DecideButton=SignupMain/m_UI/m_DecideButton",
 			"SignupMain/m_UI/m_DecideButton .m_OnClick>SignupMain/m_UI.OnClickDecideButtonCallBack" },
+		["Town"] = new[] { "TownMain/m_Builder .m_MarkerCache.m_Prefab" },
 	};
 
 	public static int Main(string[] args)
@@ -137,12 +145,9 @@ public static class Program
 		foreach (string[] s in SCENES)
 		{
 			string[] mains = s.Skip(1).ToArray();
-			string[] data;
-			SCENE_DATA.TryGetValue(s[0], out data);
 			EngineLoop.RegisterScene(s[0], () =>
 			{
-				Build(mains);
-				EngineLoop.AfterFill = () => AddSceneData(data);
+				Build(s[0], mains);
 				new GameObject("EventSystem").AddComponent<EventSystem>();
 			});
 		}
@@ -152,14 +157,15 @@ public static class Program
 			if (!names.Contains(name))
 			{
 				string main = name.Substring(name.IndexOf('_') + 1);
-				EngineLoop.RegisterScene(name, () => Build(new[] { main }));
+				EngineLoop.RegisterScene(name, () => Build(name, new[] { main }));
 				names.Add(name);
 			}
 		}
 	}
 
-	private static void Build(string[] mains)
+	private static void Build(string scene, string[] mains)
 	{
+		EngineLoop.AfterFill = () => AddSceneData(scene);
 		foreach (string main in mains)
 		{
 			System.Type type = FindType(main);
@@ -168,12 +174,27 @@ public static class Program
 				Console.Error.WriteLine("scene builder: no class " + main + " in the build");
 				continue;
 			}
-			new GameObject(main).AddComponent(type);
+			GameObject go = new GameObject(main);
+			if (type.Namespace != null && type.Namespace.StartsWith("Star.UI"))
+			{
+				go.AddComponent<RectTransform>();
+			}
+			go.AddComponent(type);
 		}
 	}
 
-	private static void AddSceneData(string[] data)
+	private static void AddSceneData(string scene)
 	{
+		foreach (string[] pair in COMPANIONS)
+		{
+			System.Type first = FindType(pair[0]), second = FindType(pair[1]);
+			foreach (GameObject go in EngineLoop.RootObjects().SelectMany(Walk).Where(g => g.GetComponent(first) != null && g.GetComponent(second) == null))
+			{
+				go.AddComponent(second);
+			}
+		}
+		string[] data;
+		SCENE_DATA.TryGetValue(scene, out data);
 		foreach (string line in data ?? new string[0])
 		{
 			string[] words = line.Split(' ');
@@ -186,8 +207,13 @@ public static class Program
 					continue;
 				}
 				string[] parts = word.Substring(1).Split('=', '>');
-				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
-				var found = go.GetComponents<MonoBehaviour>().Select(mb => (mb, f: mb.GetType().GetField(parts[0], flags))).First(p => p.f != null);
+				string[] names = parts[0].Split('.');
+				object holder = go.GetComponents<MonoBehaviour>().First(mb => Field(mb, names[0]) != null);
+				for (int i = 0; i + 1 < names.Length; i++)
+				{
+					holder = Field(holder, names[i]).GetValue(holder);
+				}
+				var found = (mb: holder, f: Field(holder, names[names.Length - 1]));
 				System.Type type = found.f.FieldType;
 				if (word.Contains('>'))
 				{
@@ -210,7 +236,7 @@ public static class Program
 				}
 				else
 				{
-					child = new GameObject(parts[0]);
+					child = new GameObject(found.f.Name);
 					child.transform.SetParent(go.transform, false);
 					if (go.transform is RectTransform)
 					{
@@ -220,6 +246,17 @@ public static class Program
 				found.f.SetValue(found.mb, type == typeof(GameObject) ? child : (object)(child.GetComponent(type) ?? child.AddComponent(type)));
 			}
 		}
+	}
+
+	private static System.Reflection.FieldInfo Field(object holder, string name)
+	{
+		var flags = System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+		System.Reflection.FieldInfo f = null;
+		for (System.Type t = holder.GetType(); f == null && t != null; t = t.BaseType)
+		{
+			f = t.GetField(name, flags);
+		}
+		return f;
 	}
 
 	private static GameObject FindAny(string path)
