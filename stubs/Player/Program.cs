@@ -50,10 +50,10 @@ public static class Program
 
 	// What the scene files hold beyond the references that the engine fills. A root whose main class
 	// is a UI class is a canvas. Each object with the first component of a COMPANIONS pair has the
-	// second too. Per scene, "PATH A .f .g=P .h>P.M" adds the component A to the object at PATH, sets
+	// second too. Per scene, "PATH A .f .g=P .h>P.M" adds the component A to the object at PATH (made if missing), sets
 	// its still empty field f (or a field of a field, "f.x") to a new child as the engine fills nearer
-	// references, points field g at the object at path P instead of the engine's stand-in child, and
-	// wires the event h to the public method M of the object at P.
+	// references, points field g at the object at path P instead of the engine's stand-in child (or sets
+	// it to a value such as false), and wires the event h to the public method M of the object at P.
 	private static readonly string[][] COMPANIONS =
 	{
 		new[] { "InfiniteScroll", "ScrollRectEx" },
@@ -67,6 +67,7 @@ public static class Program
 			"SignupMain/m_UI/m_TextInput .m_DecideButton=SignupMain/m_UI/m_DecideButton",
 			"SignupMain/m_UI/m_DecideButton .m_OnClick>SignupMain/m_UI.OnClickDecideButtonCallBack" },
 		["Town"] = new[] { "TownMain/m_Builder .m_MarkerCache.m_Prefab" },
+		["Town_TownUI"] = new[] { "TownUI/m_ScheduleWindow .m_AutoDisableInHide=false", "TownUI/m_ScheduleWindow/m_SubRoomButton/Text Text" },
 	};
 
 	public static int Main(string[] args)
@@ -198,7 +199,13 @@ public static class Program
 		foreach (string line in data ?? new string[0])
 		{
 			string[] words = line.Split(' ');
-			GameObject go = FindAny(words[0]);
+			GameObject go = EngineLoop.RootObjects().SelectMany(Walk).FirstOrDefault(g => PathOf(g) == words[0]);
+			if (go == null)
+			{
+				int slash = words[0].LastIndexOf('/');
+				go = new GameObject(words[0].Substring(slash + 1));
+				go.transform.SetParent(FindAny(words[0].Substring(0, slash)).transform, false);
+			}
 			foreach (string word in words.Skip(1))
 			{
 				if (!word.StartsWith("."))
@@ -225,6 +232,11 @@ public static class Program
 					continue;
 				}
 				GameObject child;
+				if (word.Contains('=') && !typeof(UnityEngine.Object).IsAssignableFrom(type))
+				{
+					found.f.SetValue(found.mb, Convert.ChangeType(parts[1], type));
+					continue;
+				}
 				if (word.Contains('='))
 				{
 					UnityEngine.Object old = found.f.GetValue(found.mb) as UnityEngine.Object;

@@ -11,7 +11,9 @@ namespace UnityEngine
 	{
 		// One entry of a bundle's "assets": {"type": "TextAsset", "text": "..." | "bytes": "<base64>"},
 		// {"type": "GameObject" | "Sprite" | "Texture2D" | "Material" | "AnimationClip", "length": s},
-		// or {"type": "<full C# type of a ScriptableObject>", "data": {...}}.
+		// or {"type": "<full C# type of a ScriptableObject>", "data": {...}}. A GameObject (a prefab) may hold
+		// "components": ["<full C# type>", ...], "children": {"<name>": <GameObject entry>, ...},
+		// "active": false, and "text": "..." for its Text.
 		internal static Object FromEntry(string name, JObject entry)
 		{
 			string type = (string)entry["type"];
@@ -23,7 +25,7 @@ namespace UnityEngine
 					asset = new TextAsset(b64 != null ? Convert.FromBase64String(b64) : Encoding.UTF8.GetBytes((string)entry["text"] ?? ""));
 					break;
 				case "GameObject":
-					asset = new GameObject(name, true);
+					asset = MakePrefab(name, entry);
 					break;
 				case "Sprite":
 					asset = new Sprite();
@@ -70,6 +72,33 @@ namespace UnityEngine
 			}
 			asset.name = name;
 			return type.IsInstanceOfType(asset) ? asset : null;
+		}
+
+		// A prefab stays an asset: its scripts are added but never run until it is instantiated.
+		private static GameObject MakePrefab(string name, JObject entry)
+		{
+			GameObject go = new GameObject(name, true);
+			go.m_ActiveSelf = (bool?)entry["active"] ?? true;
+			foreach (JToken typeName in (entry["components"] as JArray) ?? new JArray())
+			{
+				Type type = FindType((string)typeName);
+				if (type == null || !typeof(Component).IsAssignableFrom(type))
+				{
+					throw new InvalidDataException("unknown component type: " + typeName);
+				}
+				go.AddComponent(type);
+			}
+			if (entry["text"] != null)
+			{
+				go.GetComponent<UI.Text>().text = (string)entry["text"];
+			}
+			foreach (JProperty child in (entry["children"] as JObject)?.Properties() ?? new JProperty[0])
+			{
+				Transform t = MakePrefab(child.Name, (JObject)child.Value).m_Transform;
+				t.m_Parent = go.m_Transform;
+				go.m_Transform.m_Children.Add(t);
+			}
+			return go;
 		}
 
 		private static Object FromData(string typeName, JObject data)
