@@ -296,7 +296,7 @@ namespace Star
 					{
 						using (CryptoStream cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Read))
 						{
-							cs.Read(dst, 0, dst.Length);
+							cs.ReadAtLeast(dst, dst.Length, false);
 						}
 					}
 				}

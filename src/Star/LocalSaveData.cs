@@ -769,7 +769,7 @@ namespace Star
                 using (MemoryStream msDecrypt = new MemoryStream(src))
                 using (CryptoStream csDecrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Read))
                 {
-                    csDecrypt.Read(dst, 0, dst.Length);
+                    csDecrypt.ReadAtLeast(dst, dst.Length, false);
                 }
             }
         }

@@ -16,7 +16,7 @@ public static class Program
 	private static readonly string[][] SCENES =
 	{
 		new[] { "InitApplication", "InitApplication" },
-		new[] { "Title", "GameSystem", "TitleMain" },
+		new[] { "Title", "GameSystem", "TitleMain", "InAppPurchaser" },
 		new[] { "Download", "DownloadMain" },
 		new[] { "Signup", "SignupMain" },
 		new[] { "Town", "TownMain" },
@@ -50,10 +50,11 @@ public static class Program
 
 	// What the scene files hold beyond the references that the engine fills. A root whose main class
 	// is a UI class is a canvas. Each object with the first component of a COMPANIONS pair has the
-	// second too. Per scene, "PATH A .f .g=P .h>P.M" adds the component A to the object at PATH (made if missing), sets
-	// its still empty field f (or a field of a field, "f.x") to a new child as the engine fills nearer
-	// references, points field g at the object at path P instead of the engine's stand-in child (or sets
-	// it to a value such as false), and wires the event h to the public method M of the object at P.
+	// second too. Per scene, "PATH A .f .g=P .h>P.M" adds the component A to the object at PATH (made
+	// if missing), sets its still empty field f (or a field of a field, "f.x") to a new child as the
+	// engine fills nearer references, points field g at the object at path P instead of the engine's
+	// stand-in child (or sets it to a value such as false), and wires the event h to the public method
+	// M of the object at P.
 	private static readonly string[][] COMPANIONS =
 	{
 		new[] { "InfiniteScroll", "ScrollRectEx" },
@@ -332,7 +333,7 @@ public static class Program
 				}
 				else if (go.GetComponent<IPointerClickHandler>() != null)
 				{
-					sb.Append("  [tap]");
+					sb.Append(go.GetComponent<Star.UI.CustomButton>()?.Interactable == false ? "  (tap)" : "  [tap]");
 				}
 				InputField input = go.GetComponent<InputField>();
 				if (input != null)
