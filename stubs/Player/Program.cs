@@ -69,6 +69,19 @@ public static class Program
 			"SignupMain/m_UI/m_DecideButton .m_OnClick>SignupMain/m_UI.OnClickDecideButtonCallBack" },
 		["Town"] = new[] { "TownMain/m_Builder .m_MarkerCache.m_Prefab" },
 		["Town_TownUI"] = new[] { "TownUI/m_ScheduleWindow .m_AutoDisableInHide=false", "TownUI/m_ScheduleWindow/m_SubRoomButton/Text Text" },
+		["Gacha_GachaSelectUI"] = new[] { "GachaSelectUI/m_SingleButton/m_CustomButton .m_OnClick>GachaSelectUI/m_SingleButton.OnClickButtonCallBack" },
+		["Gacha_GachaPlayUI"] = new[] { "GachaPlayUI/m_GachaResult/m_IconPrefab CanvasGroup",
+			"GachaPlayUI/m_GachaResult/m_IconPrefab/m_CharaIconWithFrameCloner .m_Prefab", "GachaPlayUI/m_GachaResult/m_IconPrefab/m_CharaIconWithFrameCloner/m_Prefab Image CharaIcon CharaIconWithFrame .m_CharaIconFrame",
+			"GachaPlayUI/m_GachaResult/m_IconPrefab/m_CharaIconWithFrameCloner/m_Prefab/m_CharaIconFrame .m_Prefab", "GachaPlayUI/m_GachaResult/m_IconPrefab/m_CharaIconWithFrameCloner/m_Prefab/m_CharaIconFrame/m_Prefab CharaIconFrame" },
+		["ADV"] = new[] { "ADVPlayer/m_TalkWindow/m_CustomWindowPrefab CustomWindow ADVTalkCustomWindow",
+			"ADVPlayer/m_BackLog/m_Scroll ScrollRect .m_Viewport", "ADVPlayer/m_BackLog/m_Scroll/m_ItemIconPrefab ADVBackLogItem",
+			"ADVPlayer/m_BackLog/m_Scroll .m_Player=ADVPlayer", "ADVPlayer/m_SystemPanel RectTransform .m_Player=ADVPlayer",
+			"ADVPlayer/m_BackGroundManager/m_Prefab RectTransform", "ADVPlayer/m_StandPicManager/m_StandPicPrefab RectTransform", "ADVPlayer/m_BackLog/m_Scroll/m_VerticalBar RectTransform",
+			"ADVPlayer/m_BackLog/m_Scroll/m_ItemIconPrefab RectTransform",
+			"ADVPlayer/m_TalkWindow/m_CustomWindowPrefab RectTransform FixSortOrder .m_BGDark .m_TalkWindowRectTransform .m_TalkerLabelRectTransform .m_PenParent", "ADVPlayer/m_TalkWindow/m_CustomWindowPrefab/m_BGDark RectTransform FixSortOrder",
+			"ADVPlayer/m_TalkWindow/m_CustomWindowPrefab/m_PenParent RectTransform .m_Pen .m_PenShadow", "ADVPlayer/m_TalkWindow/m_CustomWindowPrefab/m_PenParent/m_Pen RectTransform", "ADVPlayer/m_TalkWindow/m_CustomWindowPrefab/m_PenParent/m_PenShadow RectTransform",
+			"ADVPlayer/m_TalkWindow/m_CustomWindowPrefab/m_PenParent/m_Pen .m_iTweenWrapper", "ADVPlayer/m_TalkWindow/m_CustomWindowPrefab/m_PenParent/m_Pen/m_iTweenWrapper RectTransform",
+			"ADVPlayer/m_TalkWindow/m_CustomWindowPrefab/m_PenParent/m_PenShadow .m_iTweenWrapper", "ADVPlayer/m_TalkWindow/m_CustomWindowPrefab/m_PenParent/m_PenShadow/m_iTweenWrapper RectTransform" },
 	};
 
 	public static int Main(string[] args)
