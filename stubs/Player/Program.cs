@@ -50,7 +50,7 @@ public static class Program
 
 	// What the scene files hold beyond the references that the engine fills. A root whose main class
 	// is a UI class is a canvas. Each object with the first component of a COMPANIONS pair has the
-	// second too. Per scene, "PATH A .f .g=P .h>P.M" adds the component A to the object at PATH (made
+	// second too. Each line of SceneData/SCENE.txt, "PATH A .f .g=P .h>P.M", adds the component A to the object at PATH (made
 	// if missing), sets its still empty field f (or a field of a field, "f.x") to a new child as the
 	// engine fills nearer references, points field g at the object at path P instead of the engine's
 	// stand-in child (or sets it to a value such as false), and wires the event h to the public method
@@ -59,29 +59,6 @@ public static class Program
 	{
 		new[] { "InfiniteScroll", "ScrollRectEx" },
 		new[] { "ASyncImage", "Image" },
-	};
-
-	private static readonly Dictionary<string, string[]> SCENE_DATA = new Dictionary<string, string[]>
-	{
-		["Download"] = new[] { "DownloadMain/m_UI/m_Scroll/m_ItemPrefab RectTransform", "DownloadMain/m_UI/m_Scroll/m_Signal .m_Signal" },
-		["Signup"] = new[] { "SignupMain/m_UI/m_TextInput/m_InputField .m_TextComponent",
-			"SignupMain/m_UI/m_TextInput .m_DecideButton=SignupMain/m_UI/m_DecideButton",
-			"SignupMain/m_UI/m_DecideButton .m_OnClick>SignupMain/m_UI.OnClickDecideButtonCallBack" },
-		["Town"] = new[] { "TownMain/m_Builder .m_MarkerCache.m_Prefab" },
-		["Town_TownUI"] = new[] { "TownUI/m_ScheduleWindow .m_AutoDisableInHide=false", "TownUI/m_ScheduleWindow/m_SubRoomButton/Text Text" },
-		["Gacha_GachaSelectUI"] = new[] { "GachaSelectUI/m_SingleButton/m_CustomButton .m_OnClick>GachaSelectUI/m_SingleButton.OnClickButtonCallBack" },
-		["Gacha_GachaPlayUI"] = new[] { "GachaPlayUI/m_GachaResult/m_IconPrefab CanvasGroup",
-			"GachaPlayUI/m_GachaResult/m_IconPrefab/m_CharaIconWithFrameCloner .m_Prefab", "GachaPlayUI/m_GachaResult/m_IconPrefab/m_CharaIconWithFrameCloner/m_Prefab Image CharaIcon CharaIconWithFrame .m_CharaIconFrame",
-			"GachaPlayUI/m_GachaResult/m_IconPrefab/m_CharaIconWithFrameCloner/m_Prefab/m_CharaIconFrame .m_Prefab", "GachaPlayUI/m_GachaResult/m_IconPrefab/m_CharaIconWithFrameCloner/m_Prefab/m_CharaIconFrame/m_Prefab CharaIconFrame" },
-		["ADV"] = new[] { "ADVPlayer/m_TalkWindow/m_CustomWindowPrefab CustomWindow ADVTalkCustomWindow",
-			"ADVPlayer/m_BackLog/m_Scroll ScrollRect .m_Viewport", "ADVPlayer/m_BackLog/m_Scroll/m_ItemIconPrefab ADVBackLogItem",
-			"ADVPlayer/m_BackLog/m_Scroll .m_Player=ADVPlayer", "ADVPlayer/m_SystemPanel RectTransform .m_Player=ADVPlayer",
-			"ADVPlayer/m_BackGroundManager/m_Prefab RectTransform", "ADVPlayer/m_StandPicManager/m_StandPicPrefab RectTransform", "ADVPlayer/m_BackLog/m_Scroll/m_VerticalBar RectTransform",
-			"ADVPlayer/m_BackLog/m_Scroll/m_ItemIconPrefab RectTransform",
-			"ADVPlayer/m_TalkWindow/m_CustomWindowPrefab RectTransform FixSortOrder .m_BGDark .m_TalkWindowRectTransform .m_TalkerLabelRectTransform .m_PenParent", "ADVPlayer/m_TalkWindow/m_CustomWindowPrefab/m_BGDark RectTransform FixSortOrder",
-			"ADVPlayer/m_TalkWindow/m_CustomWindowPrefab/m_PenParent RectTransform .m_Pen .m_PenShadow", "ADVPlayer/m_TalkWindow/m_CustomWindowPrefab/m_PenParent/m_Pen RectTransform", "ADVPlayer/m_TalkWindow/m_CustomWindowPrefab/m_PenParent/m_PenShadow RectTransform",
-			"ADVPlayer/m_TalkWindow/m_CustomWindowPrefab/m_PenParent/m_Pen .m_iTweenWrapper", "ADVPlayer/m_TalkWindow/m_CustomWindowPrefab/m_PenParent/m_Pen/m_iTweenWrapper RectTransform",
-			"ADVPlayer/m_TalkWindow/m_CustomWindowPrefab/m_PenParent/m_PenShadow .m_iTweenWrapper", "ADVPlayer/m_TalkWindow/m_CustomWindowPrefab/m_PenParent/m_PenShadow/m_iTweenWrapper RectTransform" },
 	};
 
 	public static int Main(string[] args)
@@ -208,9 +185,8 @@ public static class Program
 				go.AddComponent(second);
 			}
 		}
-		string[] data;
-		SCENE_DATA.TryGetValue(scene, out data);
-		foreach (string line in data ?? new string[0])
+		string file = Path.Combine(AppContext.BaseDirectory, "SceneData", scene + ".txt");
+		foreach (string line in File.Exists(file) ? File.ReadAllLines(file).Where(l => l.Length > 0) : new string[0])
 		{
 			string[] words = line.Split(' ');
 			GameObject go = EngineLoop.RootObjects().SelectMany(Walk).FirstOrDefault(g => PathOf(g) == words[0]);
