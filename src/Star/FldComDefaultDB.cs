@@ -26,7 +26,7 @@ namespace Star
 		public override bool UpFunc()
 		{
 			// 初期設定が終わったかどうか？？
-			if( !m_SetUpChk && FldDefaultObjectUtil.IsSetUp() )
+			if( FldDefaultObjectUtil.IsSetUp() )
 			{
 				m_SetUpChk=true;
 				return false;

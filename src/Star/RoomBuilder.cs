@@ -92,6 +92,7 @@ namespace Star
 		public void Initialize()
 		{
 			m_EventQue = new RoomEventQue(32);
+			ObjectResourceManager.SetUpManager(gameObject);
 			m_PlayerID = (m_Owner == null || m_Owner.PlayerID == -1) ? GameSystem.Inst.UserDataMng.UserData.ID : m_Owner.PlayerID;
 			RoomNetComManager.SetUpManager(gameObject, m_PlayerID);
 			FieldMapManager.CheckWakeUpObject(gameObject);
@@ -288,6 +289,7 @@ namespace Star
 				m_Grid[i].Destroy();
 			}
 			FieldMapManager.StoreRelease();
+			ObjectResourceManager.ReleaseCheck();
 			m_Step = eStep.None;
 		}
 

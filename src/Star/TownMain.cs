@@ -220,6 +220,11 @@ namespace Star
 				}
 				return;
 			}
+			// メニューポイントに建つ既定の施設(クエスト・召喚など)は、選択窓ではなくそのメニューの画面へ
+			if (pui.m_OpenUI == eTownUICategory.Content && TownUtility.GetPointToBuildType(pui.m_BuildPoint) == TownUtility.POINT_MENU)
+			{
+				pui.m_OpenUI = MenuView(TownUtility.GetMenuPointEnum(pui.m_BuildPoint));
+			}
 			switch (pui.m_OpenUI)
 			{
 			case eTownUICategory.FreeArea:
@@ -263,6 +268,19 @@ namespace Star
 				Transit(SceneDefine.eSceneID.Training);
 				break;
 			}
+		}
+
+		private static eTownUICategory MenuView(eTownMenuType menu)
+		{
+			switch (menu)
+			{
+			case eTownMenuType.Shop: return eTownUICategory.ShopView;
+			case eTownMenuType.Gacha: return eTownUICategory.SummonView;
+			case eTownMenuType.Quest: return eTownUICategory.QuestView;
+			case eTownMenuType.Edit: return eTownUICategory.EditView;
+			case eTownMenuType.Traning: return eTownUICategory.TraningView;
+			}
+			return eTownUICategory.MissionView;
 		}
 
 		/// <summary>建てる場所を選ぶ(空きポイントを光らせ、タッチを待つ)</summary>

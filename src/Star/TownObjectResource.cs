@@ -60,6 +60,21 @@ namespace Star
 				model.AddComponent<MsbHandler>();
 			}
 			m_Handle.AttachModel(model);
+			// 部屋のモデルと同じく、アニメを持つモデルは event_001 として登録し、持たないものはコントローラを外す
+			GalvitiaAnimClipHolder[] holders = model.GetComponentsInChildren<GalvitiaAnimClipHolder>(true);
+			if (holders.Length > 0)
+			{
+				m_Handle.AnimCtrlOpen();
+				for (int i = 0; i < holders.Length; i++)
+				{
+					m_Handle.AddAnim("event_001", holders[i]);
+				}
+				m_Handle.AnimCtrlClose();
+			}
+			else
+			{
+				m_Handle.ClearAnimCtrl();
+			}
 		}
 
 		public void Destroy()

@@ -5,7 +5,8 @@ namespace Star
 		Non = 0,
 		System,
 		Area,
-		HitBuf,
+		// ヒットモデルは建築ポイントの接続種別(5:バッファ 6:コンテンツ)をそのまま使う
+		HitBuf = 5,
 		HitContent,
 	}
 }

@@ -486,12 +486,13 @@ namespace GameServer
 		// ---- クエスト ----
 		private static JObject Quest((int id, int chapter, int stamina, long gold, long userExp, long charaExp, int[] waves) q)
 		{
+			int adv = Master.AdvOnlyQuests.FirstOrDefault(a => a.questId == q.id).advId;
 			return new JObject
 			{
 				["id"] = q.id, ["name"] = "クエスト" + q.id, ["stamina"] = q.stamina, ["rewardMoney"] = q.gold, ["rewardUserExp"] = q.userExp,
 				["rewardCharacterExp"] = q.charaExp, ["rewardMasterOrbExp"] = q.charaExp, ["rewardFriendshipExp"] = 1,
 				["waveId1"] = Wave(q.waves, 0), ["waveId2"] = Wave(q.waves, 1), ["waveId3"] = Wave(q.waves, 2), ["waveId4"] = Wave(q.waves, 3), ["waveId5"] = Wave(q.waves, 4),
-				["advId1"] = -1, ["advId2"] = -1, ["advId3"] = -1, ["cpuId"] = -1, ["cpuWeaponId"] = -1, ["itemDropCharacters"] = new JArray(),
+				["advId1"] = adv > 0 ? adv : -1, ["advOnly"] = adv > 0 ? 1 : 0, ["advId2"] = -1, ["advId3"] = -1, ["cpuId"] = -1, ["cpuWeaponId"] = -1, ["itemDropCharacters"] = new JArray(),
 			};
 		}
 

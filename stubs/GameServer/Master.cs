@@ -63,7 +63,10 @@ namespace GameServer
 		public static readonly (int id, int chapter, int stamina, long gold, long userExp, long charaExp, int[] waves)[] Quests =
 		{
 			(1100010, 1, 0, 100, 10, 50, new[] { 1 }), (1100020, 1, 5, 150, 15, 60, new[] { 1, 2 }), (1200010, 2, 8, 200, 20, 80, new[] { 2, 3 }),
+			(1100030, 1, 0, 50, 5, 0, new int[0]),
 		};
+		// お話だけのクエスト: クエストID, ADVListDB の ADV ID
+		public static readonly (int questId, int advId)[] AdvOnlyQuests = { (1100030, 1) };
 		public static readonly (int id, string name)[] Chapters = { (1, "第1章"), (2, "第2章") };
 
 		// ミッション: id, 目標値, 報酬の種類 (eXlsMissionRewardType), 報酬ID, 個数 (MissionData)

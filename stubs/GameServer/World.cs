@@ -40,7 +40,7 @@ namespace GameServer
 			var s = new PlayerState { Id = id, Uuid = uuid, AccessToken = Guid.NewGuid().ToString("N") };
 			s.Player = new JObject
 			{
-				["id"] = id, ["name"] = name, ["comment"] = "", ["myCode"] = (100000000 + id * 7919 % 900000000).ToString(), ["level"] = 1, ["exp"] = 0L,
+				["id"] = id, ["name"] = name, ["comment"] = "", ["myCode"] = (1000000000 + id * 7919 % 9000000000).ToString(), ["level"] = 1, ["exp"] = 0L,
 				["gold"] = Master.StartGold, ["unlimitedGem"] = Master.StartUnlimitedGem, ["limitedGem"] = 0L, ["dorrivik"] = 0L,
 				["stamina"] = Master.StaminaMax, ["staminaMax"] = Master.StaminaMax, ["staminaUpdatedAt"] = DateTime.Now,
 				["recastTime"] = Master.StaminaRecastSec, ["recastTimeMax"] = Master.StaminaRecastSec,

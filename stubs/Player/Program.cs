@@ -53,8 +53,8 @@ public static class Program
 	// second too. Each line of SceneData/SCENE.txt, "PATH A .f .g=P .h>P.M", adds the component A to the object at PATH (made
 	// if missing), sets its still empty field f (or a field of a field, "f.x") to a new child as the
 	// engine fills nearer references, points field g at the object at path P instead of the engine's
-	// stand-in child (or sets it to a value such as false), and wires the event h to the public method
-	// M of the object at P.
+	// stand-in child (or sets it to a value such as false), sets the object's tag with ".tag=T", and
+	// wires the event h to the public method M of the object at P.
 	private static readonly string[][] COMPANIONS =
 	{
 		new[] { "InfiniteScroll", "ScrollRectEx" },
@@ -85,7 +85,7 @@ public static class Program
 		RegisterScenes();
 		EngineLoop.LoadFirstScene(scene);
 		EngineLoop.Step();
-		Console.WriteLine("ready: ls | tap PATH | type PATH TEXT | call PATH METHOD [N] | run N | quit");
+		Console.WriteLine("ready: ls | tap PATH | touch PATH | type PATH TEXT | call PATH METHOD [N] | run N | quit");
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
@@ -100,6 +100,7 @@ public static class Program
 				{
 					case "ls": List(); break;
 					case "tap": Tap(words.Length > 1 ? words[1] : ""); break;
+					case "touch": TouchAt(words.Length > 1 ? words[1] : ""); break;
 					case "type": Type(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : ""); break;
 					case "call": Call(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : ""); break;
 					case "run": Run(words.Length > 1 ? int.Parse(words[1]) : 1); Console.WriteLine("frame " + EngineLoop.Frame); break;
@@ -201,6 +202,11 @@ public static class Program
 				if (!word.StartsWith("."))
 				{
 					go.AddComponent(FindType(word));
+					continue;
+				}
+				if (word.StartsWith(".tag="))
+				{
+					go.tag = word.Substring(5);
 					continue;
 				}
 				string[] parts = word.Substring(1).Split('=', '>');
@@ -353,6 +359,28 @@ public static class Program
 		ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
 		EngineLoop.Step();
 		Console.WriteLine("tapped " + path);
+	}
+
+	// A finger on the screen point of the centre of the collider at PATH (or below it), through the
+	// scene's camera: it begins, stays a frame and ends, so the game's own touch code picks what the
+	// point shows.
+	private static void TouchAt(string path)
+	{
+		Collider col = Find(path).GetComponentsInChildren<Collider>().FirstOrDefault(c => c.enabled);
+		if (col == null)
+		{
+			throw new ArgumentException("no collider at " + path);
+		}
+		Camera cam = Camera.main ?? UnityEngine.Object.FindObjectsOfType<Camera>().First(c => c.isActiveAndEnabled);
+		Vector3 p = cam.WorldToScreenPoint(col.bounds.center);
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Stationary, TouchPhase.Ended })
+		{
+			Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(p.x, p.y), phase = phase });
+			EngineLoop.Step();
+		}
+		Input.SetTouches();
+		EngineLoop.Step();
+		Console.WriteLine("touched " + path + " at " + (int)p.x + "," + (int)p.y);
 	}
 
 	// A scene file wires many buttons to their callbacks; with no scene file, the callback is

@@ -31,9 +31,10 @@ namespace UnityEngine
 			get { return Folder("cache"); }
 		}
 
+		// files shipped inside the build: here the folder StreamingAssets of the asset folder
 		public static string streamingAssetsPath
 		{
-			get { return Folder("StreamingAssets"); }
+			get { return Path.Combine(Path.GetFullPath(EngineLoop.AssetFolder), "StreamingAssets").Replace('\\', '/'); }
 		}
 
 		public static string dataPath

@@ -113,6 +113,7 @@ namespace UnityEngine
 			RunCoroutines(Phase.Update);
 			StartPass();
 			CallAll("LateUpdate");
+			CallAll("OnGUI");
 			RunCoroutines(Phase.EndOfFrame);
 			RunDestroys();
 			RunSceneOps();

@@ -15,6 +15,11 @@ namespace UnityEngine
 			m_Extents = size * 0.5f;
 		}
 
+		public Vector3 center
+		{
+			get { return m_Center; }
+		}
+
 		public Vector3 min
 		{
 			get { return m_Center - m_Extents; }

@@ -13,7 +13,8 @@ namespace UnityEngine
 		// {"type": "GameObject" | "Sprite" | "Texture2D" | "Material" | "AnimationClip", "length": s},
 		// or {"type": "<full C# type of a ScriptableObject>", "data": {...}}. A GameObject (a prefab) may hold
 		// "components": ["<full C# type>", ...], "children": {"<name>": <GameObject entry>, ...},
-		// "active": false, and "text": "..." for its Text.
+		// "active": false, "layer": n, "text": "..." for its Text, and "fields": {"<component type>": {...}}
+		// for the serialized values of its components.
 		internal static Object FromEntry(string name, JObject entry)
 		{
 			string type = (string)entry["type"];
@@ -79,6 +80,7 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(name, true);
 			go.m_ActiveSelf = (bool?)entry["active"] ?? true;
+			go.layer = (int?)entry["layer"] ?? 0;
 			foreach (JToken typeName in (entry["components"] as JArray) ?? new JArray())
 			{
 				Type type = FindType((string)typeName);
@@ -98,7 +100,51 @@ namespace UnityEngine
 				t.m_Parent = go.m_Transform;
 				go.m_Transform.m_Children.Add(t);
 			}
+			foreach (JProperty fields in (entry["fields"] as JObject)?.Properties() ?? new JProperty[0])
+			{
+				JsonSerializerSettings settings = new JsonSerializerSettings
+				{
+					ContractResolver = UnityJsonContract.Settings.ContractResolver,
+					ObjectCreationHandling = ObjectCreationHandling.Replace,
+					Converters = { new EntryConverter(go) }
+				};
+				JsonConvert.PopulateObject(fields.Value.ToString(), go.GetComponent(FindType(fields.Name)), settings);
+			}
 			return go;
+		}
+
+		// An object held in a component's fields: a component by its path below the prefab object ("" for
+		// the object itself), or an asset (a clip, a sprite...) as an entry as above with its "name".
+		private class EntryConverter : JsonConverter
+		{
+			private readonly GameObject m_Owner;
+
+			public EntryConverter(GameObject owner)
+			{
+				m_Owner = owner;
+			}
+
+			public override bool CanConvert(Type objectType)
+			{
+				return typeof(Object).IsAssignableFrom(objectType);
+			}
+
+			public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+			{
+				if (reader.TokenType == JsonToken.String)
+				{
+					string path = (string)reader.Value;
+					Transform t = path.Length == 0 ? m_Owner.m_Transform : m_Owner.m_Transform.Find(path);
+					return objectType == typeof(GameObject) ? (object)t.gameObject : t.gameObject.GetComponent(objectType);
+				}
+				JObject entry = JObject.Load(reader);
+				return FromEntry((string)entry["name"], entry);
+			}
+
+			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+			{
+				throw new NotSupportedException();
+			}
 		}
 
 		private static Object FromData(string typeName, JObject data)

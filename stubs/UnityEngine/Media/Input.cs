@@ -1,9 +1,9 @@
-// Stand-in for UnityEngine.Input: no input device here, so no touches, keys or buttons.
+// Stand-in for UnityEngine.Input: no input device here; the Player may set the touches of a frame, and no keys or buttons are pressed.
 namespace UnityEngine
 {
 	public static class Input
 	{
-		private static readonly Touch[] s_Touches = new Touch[0];
+		private static Touch[] s_Touches = new Touch[0];
 
 		public static int touchCount
 		{
@@ -28,6 +28,12 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return false;
+		}
+
+		// The touch screen's state for the next frames, as the Player feeds it.
+		public static void SetTouches(params Touch[] touches)
+		{
+			s_Touches = (Touch[])touches.Clone();
 		}
 	}
 }
