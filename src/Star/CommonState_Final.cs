@@ -61,6 +61,12 @@ namespace Star
 					{
 						// 遷移先の指定が無ければホームへ
 						SceneDefine.eSceneID sceneID = m_Owner.NextTransitSceneID;
+						// ショートカットで終わったならその行き先へ
+						if (sceneID == SceneDefine.eSceneID.None && GameSystem.Inst.GlobalUI.IsSelectedShortCut)
+						{
+							sceneID = GetShortCutSceneID(GameSystem.Inst.GlobalUI.SelectedShortCutButton);
+							GameSystem.Inst.GlobalUI.ResetSelectedShortCut();
+						}
 						if (sceneID == SceneDefine.eSceneID.None)
 						{
 							sceneID = SceneDefine.eSceneID.Town;
@@ -71,6 +77,33 @@ namespace Star
 					break;
 			}
 			return -1;
+		}
+
+		/// <summary>
+		/// ショートカットボタンの行き先. ライブラリと強化はメニュー/編成の中の画面から始める
+		/// </summary>
+		private static SceneDefine.eSceneID GetShortCutSceneID(UI.Global.GlobalUI.eShortCutButton button)
+		{
+			GameGlobalParameter param = GameSystem.Inst.GlobalParam;
+			param.IsMenuBackToHome = button == UI.Global.GlobalUI.eShortCutButton.Library;
+			param.IsMenuLibraryStart = button == UI.Global.GlobalUI.eShortCutButton.Library;
+			param.IsMenuUpgradeStart = button == UI.Global.GlobalUI.eShortCutButton.Upgrade;
+			switch (button)
+			{
+				case UI.Global.GlobalUI.eShortCutButton.Edit:
+				case UI.Global.GlobalUI.eShortCutButton.Upgrade:
+					return SceneDefine.eSceneID.Edit;
+				case UI.Global.GlobalUI.eShortCutButton.Shop:
+					return SceneDefine.eSceneID.Shop;
+				case UI.Global.GlobalUI.eShortCutButton.Present:
+					return SceneDefine.eSceneID.Present;
+				case UI.Global.GlobalUI.eShortCutButton.Library:
+				case UI.Global.GlobalUI.eShortCutButton.Menu:
+					return SceneDefine.eSceneID.Menu;
+				case UI.Global.GlobalUI.eShortCutButton.Common:
+					return SceneDefine.eSceneID.Quest;
+			}
+			return SceneDefine.eSceneID.None;
 		}
 
 		protected override void OnClickBackButton(bool isCallFromShortCut)

@@ -86,6 +86,12 @@ namespace Star
 					if (gameSystem.LoadingUI.IsComplete())
 					{
 						m_Step = eStep.None;
+						// ライブラリのショートカットや動画から戻った時はライブラリから始める
+						if (gameSystem.GlobalParam.IsMenuLibraryStart)
+						{
+							gameSystem.GlobalParam.IsMenuLibraryStart = false;
+							return (int)STATE.LIBRARY;
+						}
 						return (int)STATE.TOP;
 					}
 					break;

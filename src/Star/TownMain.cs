@@ -191,6 +191,9 @@ namespace Star
 				case (int)MainCommandID.UI:
 					OpenComUI((TownComUI)pcmd);
 					break;
+				case (int)MainCommandID.Build:
+					DecidePoint(((TownComBuild)pcmd).m_BuildPoint);
+					break;
 				case (int)MainCommandID.Complete:
 					FieldMapManager.ActiveBuildObject(((TownComComplete)pcmd).m_ManageID);
 					break;
@@ -229,20 +232,7 @@ namespace Star
 			{
 			case eTownUICategory.FreeArea:
 			case eTownUICategory.FreeBuf:
-				if (m_Step == eStep.PointSelect)
-				{
-					// 置いてある建物なら移動、でなければ選んだ場所に建てる
-					if (m_BuildReqData.m_BuildPoint != -1)
-					{
-						FieldMapManager.BuildMovePoint(m_BuildReqData.m_BuildPoint, pui.m_BuildPoint);
-					}
-					else
-					{
-						FieldMapManager.AddTownBuildObject(pui.m_BuildPoint, m_BuildReqData.m_ObjID, m_BuildReqData.m_MngID);
-					}
-					m_BuildReqData.Clear();
-					EndPointSelect();
-				}
+				DecidePoint(pui.m_BuildPoint);
 				break;
 			case eTownUICategory.Area:
 			case eTownUICategory.Buf:
@@ -281,6 +271,25 @@ namespace Star
 			case eTownMenuType.Traning: return eTownUICategory.TraningView;
 			}
 			return eTownUICategory.MissionView;
+		}
+
+		/// <summary>選んだ空きポイントに建てる(置いてある建物ならそこへ移す)</summary>
+		private void DecidePoint(int buildPoint)
+		{
+			if (m_Step != eStep.PointSelect)
+			{
+				return;
+			}
+			if (m_BuildReqData.m_BuildPoint != -1)
+			{
+				FieldMapManager.BuildMovePoint(m_BuildReqData.m_BuildPoint, buildPoint);
+			}
+			else
+			{
+				FieldMapManager.AddTownBuildObject(buildPoint, m_BuildReqData.m_ObjID, m_BuildReqData.m_MngID);
+			}
+			m_BuildReqData.Clear();
+			EndPointSelect();
 		}
 
 		/// <summary>建てる場所を選ぶ(空きポイントを光らせ、タッチを待つ)</summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Star
 {
 	/// <summary>
-	/// 街の共通処理. ビルドポイントIDは上位ビットが種別(0:エリア 0x10000000:コンテンツ 0x20000000:バッファ 0x40000000:メニュー)、
+	/// 街の共通処理. ビルドポイントIDは上位ビットが種別(0:エリア 0x10000000:コンテンツ 0x20000000:メニュー 0x40000000:バッファ)、
 	/// 下位8ビットがエリア番号、その上がエリア内の番号.
 	/// </summary>
 	public static class TownUtility
@@ -24,8 +24,8 @@ namespace Star
 
 		public const int POINT_TYPE_MASK = 0x70000000;
 		public const int POINT_CONTENT = 0x10000000;
-		public const int POINT_BUF = 0x20000000;
-		public const int POINT_MENU = 0x40000000;
+		public const int POINT_BUF = 0x40000000;
+		public const int POINT_MENU = 0x20000000;
 		private const int SYNC_FIX_BASE = 0x40000000;
 
 		public static int MakeBuildAreaID(int farea, int findex)

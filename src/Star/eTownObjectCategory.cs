@@ -10,11 +10,13 @@ namespace Star
 		Menu,
 		Contents,
 		Num,
-		SPOT,
-		ACTION,
-		PERSHER_BODY,
-		BUILD_WAKU,
-		IREGULAR,
-		MUSIUM,
+		// 建築ポイントの種別ごとに置ける区分の別名(UserTownUtil.CheckPointToBuilding): バッファポイントは生産・バフ施設、
+		// メニューポイントはメニュー施設、エリアポイントはエリア、コンテンツポイントはコンテンツ施設
+		SPOT = Item,
+		ACTION = Money,
+		PERSHER_BODY = Area,
+		BUILD_WAKU = Menu,
+		IREGULAR = Buf,
+		MUSIUM = Contents,
 	}
 }

@@ -44,7 +44,7 @@ public static class Program
 		new[] { "LocalNotificationDebug", "LocalNotificationDebugMain" },
 		new[] { "PushNotificationDebug", "PushNotificationDebugMain" },
 		new[] { "TouchEffectDebug", "TouchEffectDebugMain" },
-		new[] { "WebViewDebug", "WebViewDebugMain" },
+		new[] { "WebViewDebug", "GameSystem", "WebViewDebugMain" },
 		new[] { "GardevioDebug", "GameSystem", "GardevioDebugMain" },
 	};
 
@@ -53,7 +53,8 @@ public static class Program
 	// second too. Each line of SceneData/SCENE.txt, "PATH A .f .g=P .h>P.M", adds the component A to the object at PATH (made
 	// if missing), sets its still empty field f (or a field of a field, "f.x") to a new child as the
 	// engine fills nearer references, points field g at the object at path P instead of the engine's
-	// stand-in child (or sets it to a value such as false), sets the object's tag with ".tag=T", and
+	// stand-in child (or sets it to a value such as false, a JSON value such as [1,2] for an array of
+	// data, or the objects at paths "P1,P2" for an array of components), sets the object's tag with ".tag=T", and
 	// wires the event h to the public method M of the object at P.
 	private static readonly string[][] COMPANIONS =
 	{
@@ -104,6 +105,7 @@ public static class Program
 					case "type": Type(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : ""); break;
 					case "call": Call(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : ""); break;
 					case "run": Run(words.Length > 1 ? int.Parse(words[1]) : 1); Console.WriteLine("frame " + EngineLoop.Frame); break;
+					case "gui": UnityEngine.GUI.Press(line.Trim().Substring(4)); EngineLoop.Step(); Console.WriteLine("pressed " + line.Trim().Substring(4)); break;
 					case "quit": return 0;
 					default: Console.WriteLine("unknown command " + words[0]); break;
 				}
@@ -227,10 +229,21 @@ public static class Program
 					((UnityEngine.Events.UnityEvent)found.f.GetValue(found.mb)).AddListener(() => mb.GetType().GetMethod(method, System.Type.EmptyTypes).Invoke(mb, null));
 					continue;
 				}
+				if (word.Contains('=') && type.IsArray && typeof(Component).IsAssignableFrom(type.GetElementType()))
+				{
+					string[] paths = parts[1].Split(',');
+					Array array = Array.CreateInstance(type.GetElementType(), paths.Length);
+					for (int i = 0; i < paths.Length; i++)
+					{
+						array.SetValue(FindAny(paths[i]).GetComponent(type.GetElementType()), i);
+					}
+					found.f.SetValue(found.mb, array);
+					continue;
+				}
 				GameObject child;
 				if (word.Contains('=') && !typeof(UnityEngine.Object).IsAssignableFrom(type))
 				{
-					found.f.SetValue(found.mb, Convert.ChangeType(parts[1], type));
+					found.f.SetValue(found.mb, "[{".Contains(parts[1][0]) ? Newtonsoft.Json.JsonConvert.DeserializeObject(parts[1], type) : Convert.ChangeType(parts[1], type));
 					continue;
 				}
 				if (word.Contains('='))

@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Star.ADV;
+using Star.UI;
+using Star.UI.ADV;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ATests
+{
+	[Fact]
+	public void BackLogShowsTheLinesSaidSoFar()
+	{
+		EngineLoop.Reset();
+		ADVBackLog backLog = null;
+		EngineLoop.RegisterScene("ADV", () =>
+		{
+			var root = new GameObject("BackLog");
+			root.AddComponent<RectTransform>();
+			backLog = root.AddComponent<ADVBackLog>();
+			// as the scene holds it: the scroll's item prefab is a log item
+			EngineLoop.AfterFill = () =>
+			{
+				var scroll = backLog.GetComponentInChildren<ADVBackLogScroll>();
+				var item = new GameObject("Item");
+				item.transform.SetParent(scroll.transform, false);
+				item.AddComponent<RectTransform>();
+				typeof(ScrollViewBase).GetField("m_ItemIconPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(scroll, item.AddComponent<ADVBackLogItem>());
+			};
+		});
+		EngineLoop.LoadFirstScene("ADV");
+		backLog.Setup();
+		backLog.AddText("", "", "Good morning.", new List<ADVParser.RubyData>());
+		backLog.AddText("", "", "Then let's go.", new List<ADVParser.RubyData>());
+
+		backLog.Open();
+		EngineLoop.Step(3);
+		backLog.GetComponentInChildren<ADVBackLogScroll>().SetScrollValueFromIdx(0);
+		EngineLoop.Step();
+
+		string[] shown = backLog.GetComponentsInChildren<ADVBackLogItem>().Where(i => i.name.EndsWith("(Clone)"))
+			.Select(i => i.GetComponentsInChildren<Text>().First(t => t.name == "m_TextObj").text).ToArray();
+		Assert.Equal(new[] { "Good morning.", "Then let's go." }, shown.OrderBy(s => s));
+	}
+
+	[Fact]
+	public void TalkTextDropsTheWaitTagAndShowsStrongAsBiggerText()
+	{
+		EngineLoop.Reset();
+		var parser = new ADVParser();
+		parser.Setup(null, new GameObject("TalkWindow").AddComponent<ADVTalkCustomWindow>());
+		var rubyList = new List<ADVParser.RubyData>();
+		string shown = parser.ParseAll("You worry too much.<wait=0.3> But <strong>thank you</strong>.", false, false, null, ref rubyList);
+
+		Assert.Equal("You worry too much. But <size=54>thank you</size>.", shown);
+		Assert.Empty(rubyList);
+	}
+}
