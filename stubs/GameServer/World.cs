@@ -88,6 +88,9 @@ namespace GameServer
 					["reward"] = new JArray(new JObject { ["RewardType"] = m.rewardType, ["RewardNo"] = m.rewardNo, ["RewardNum"] = m.rewardNum }),
 				});
 			}
+			// 登録記念のプレゼント
+			s.AddPresent(Master.PresentGold, 0, 3000, "登録記念", "ご登録ありがとうございます。");
+			s.AddPresent(Master.PresentUnlimitedGem, 0, 100, "登録記念", "ご登録ありがとうございます。");
 			Players[id] = s;
 			return s;
 		}

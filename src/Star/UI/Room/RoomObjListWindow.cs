@@ -30,6 +30,7 @@ namespace Star.UI.Room
 		private eButton m_SelectButton;
 		private eRoomObjectCategory m_SelectObjCategory;
 		private int m_SelectObjID = -1;
+		private bool m_IsWaitShopList;
 
 		public eButton SelectButton
 		{
@@ -59,12 +60,9 @@ namespace Star.UI.Room
 			m_Scroll.RemoveAll();
 			if (mode == eMode.Shop)
 			{
+				// 一覧が届いてからUpdateで並べる
 				m_ShopList.Open();
-				for (int i = 0; i < m_ShopList.Items.Count; i++)
-				{
-					RoomObjShopList.RoomShopObjData item = m_ShopList.Items[i];
-					AddItem(RoomObjectItemData.eMode.Shop, item.category, item.id, item.cost);
-				}
+				m_IsWaitShopList = true;
 			}
 			else
 			{
@@ -85,6 +83,20 @@ namespace Star.UI.Room
 				}
 			}
 			base.Open();
+		}
+
+		public override void Update()
+		{
+			base.Update();
+			if (m_IsWaitShopList && m_ShopList.IsAvailable)
+			{
+				m_IsWaitShopList = false;
+				for (int i = 0; i < m_ShopList.Items.Count; i++)
+				{
+					RoomObjShopList.RoomShopObjData item = m_ShopList.Items[i];
+					AddItem(RoomObjectItemData.eMode.Shop, item.category, item.id, item.cost);
+				}
+			}
 		}
 
 		private void AddItem(RoomObjectItemData.eMode mode, eRoomObjectCategory category, int objID, int cost)
