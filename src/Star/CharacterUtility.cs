@@ -50,6 +50,17 @@ namespace Star
 			param.ElementType = (eElementType)enemyParam.m_Element;
 			param.Lv = lv;
 			param.MaxLv = lv;
+			param.Hp = enemyParam.m_Hp;
+			param.Atk = enemyParam.m_Atk;
+			param.Mgc = enemyParam.m_Mgc;
+			param.Def = enemyParam.m_Def;
+			param.MDef = enemyParam.m_MDef;
+			param.Spd = enemyParam.m_Spd;
+			param.UniqueSkillLearnData = new SkillLearnData(enemyParam.m_UniqueSkillID, 1, 1, 0, -1, false);
+			for (int i = 0; i < enemyParam.m_SkillIDs.Length; i++)
+			{
+				param.ClassSkillLearnDatas.Add(new SkillLearnData(enemyParam.m_SkillIDs[i], 1, 1, 0, -1, false));
+			}
 		}
 
 		public static void SetupNamedParam(NamedParam param, int friendShip, eCharaNamedType namedType)
@@ -206,6 +217,12 @@ namespace Star
 		public static List<AnimSettings> GetCharacterAnimSettingsFromCurrentState(eCharaResourceType resourceType, int resourceID, int setsIdx, CharacterDefine.eMode mode, CharacterHandler owner, bool isPreload)
 		{
 			List<AnimSettings> list = new List<AnimSettings>();
+			if (mode == CharacterDefine.eMode.Room)
+			{
+				// 部屋では部屋用の共通アニメ
+				RoomUtility.GetRoomCharacterAnimSettings(list, resourceType, resourceID, setsIdx, owner.CharaParam);
+				return list;
+			}
 			string[] sides = { "_L", "_R" };
 			for (int i = 0; i < BATTLE_ANIM_KEYS.Length; i++)
 			{

@@ -217,6 +217,12 @@ namespace Star
 				if (!isError)
 				{
 					FriendData data = GetFriendData(playerID);
+					// 検索で見つけた相手への申請はリストに加える
+					if (data == null && SearchedFriendData != null && SearchedFriendData.m_ID == playerID)
+					{
+						data = SearchedFriendData;
+						m_FriendList.Add(data);
+					}
 					if (data != null)
 					{
 						data.m_MngFriendID = response.managedFriendId;

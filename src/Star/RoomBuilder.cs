@@ -56,7 +56,9 @@ namespace Star
 		private List<IRoomObjectControll> m_Objects = new List<IRoomObjectControll>();
 		private RoomObjectMdlSprite m_BG;
 		private RoomEventQue m_EventQue;
-		private GameObject m_HUDObject;
+		/// <summary>キャラの頭上に出すフキダシの元(キャラごとに複製する)</summary>
+		[SerializeField]
+		private Star.UI.Room.RoomCharaHud m_CharaHud = null;
 
 		private IRoomObjectControll m_SelectingObj;
 		private bool m_EditMode;
@@ -93,6 +95,7 @@ namespace Star
 		{
 			m_EventQue = new RoomEventQue(32);
 			ObjectResourceManager.SetUpManager(gameObject);
+			RoomAnimePlay.DatabaseSetUp();
 			m_PlayerID = (m_Owner == null || m_Owner.PlayerID == -1) ? GameSystem.Inst.UserDataMng.UserData.ID : m_Owner.PlayerID;
 			RoomNetComManager.SetUpManager(gameObject, m_PlayerID);
 			FieldMapManager.CheckWakeUpObject(gameObject);
@@ -101,8 +104,6 @@ namespace Star
 
 		private void BuildRoom()
 		{
-			m_HUDObject = new GameObject("RoomHUD");
-			m_HUDObject.transform.SetParent(transform, false);
 			int hour = ScheduleTimeUtil.GetManageUnixTime().Hour;
 			m_TimeCategory = (byte)((hour >= 18 || hour < 6) ? 1 : 0);
 
@@ -214,6 +215,10 @@ namespace Star
 				}
 				break;
 			case eStep.ObjectWait:
+				if (!RoomAnimePlay.IsSetUp())
+				{
+					return;
+				}
 				for (int i = 0; i < m_FloorMng.Length; i++)
 				{
 					if (m_FloorMng[i].GetFloor() == null || !m_FloorMng[i].IsSetUp())
@@ -289,6 +294,7 @@ namespace Star
 				m_Grid[i].Destroy();
 			}
 			FieldMapManager.StoreRelease();
+			RoomAnimePlay.DatabaseRelease();
 			ObjectResourceManager.ReleaseCheck();
 			m_Step = eStep.None;
 		}
@@ -340,7 +346,7 @@ namespace Star
 
 		public GameObject GetHUDObject()
 		{
-			return m_HUDObject;
+			return m_CharaHud.gameObject;
 		}
 
 		public int GetActiveObjectNum(int floorID)

@@ -82,10 +82,10 @@ namespace Star
 				}
 			}
 
-			// レベルアップ待ち (OnWait) の建設が終わったところか.
+			// 建設中 (BuildWait) かレベルアップ待ち (OnWait) の建設が終わったところか.
 			public bool IsNextLevelUpObj()
 			{
-				return m_Object != null && m_Object.OpenState == UserTownObjectData.eOpenState.OnWait;
+				return m_Object != null && (m_Object.OpenState == UserTownObjectData.eOpenState.BuildWait || m_Object.OpenState == UserTownObjectData.eOpenState.OnWait);
 			}
 
 			// 次のレベルの行がレベルアップ表に無い.

@@ -10,6 +10,8 @@ namespace Star
 		{
 			Non = 0,
 			Open = 1,
+			// 建設中(買ったときに FldComBuildScript が送る 2)
+			BuildWait = 2,
 			OnWait = 4,
 		}
 

@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class ATests
+public class AdvTests
 {
 	[Fact]
 	public void BackLogShowsTheLinesSaidSoFar()
