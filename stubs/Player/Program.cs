@@ -12,7 +12,8 @@ using UnityEngine.UI;
 public static class Program
 {
 	// The build's scenes in build order, each with the main components of its root objects. A scene
-	// named "A_B" that is not listed holds one root object "B" with the component B.
+	// named "A_B" that is not listed holds one root object "B" with the component B, or AB where no
+	// class B is in the build.
 	private static readonly string[][] SCENES =
 	{
 		new[] { "InitApplication", "InitApplication" },
@@ -152,6 +153,7 @@ public static class Program
 			if (!names.Contains(name))
 			{
 				string main = name.Substring(name.IndexOf('_') + 1);
+				main = FindType(main) != null ? main : name.Replace("_", "");
 				EngineLoop.RegisterScene(name, () => Build(name, new[] { main }));
 				names.Add(name);
 			}
@@ -243,7 +245,7 @@ public static class Program
 				GameObject child;
 				if (word.Contains('=') && !typeof(UnityEngine.Object).IsAssignableFrom(type))
 				{
-					found.f.SetValue(found.mb, "[{".Contains(parts[1][0]) ? Newtonsoft.Json.JsonConvert.DeserializeObject(parts[1], type) : Convert.ChangeType(parts[1], type));
+					found.f.SetValue(found.mb, "[{".Contains(parts[1][0]) ? Newtonsoft.Json.JsonConvert.DeserializeObject(parts[1], type) : type.IsEnum ? Enum.Parse(type, parts[1]) : Convert.ChangeType(parts[1], type));
 					continue;
 				}
 				if (word.Contains('='))

@@ -3,7 +3,7 @@ using Galvitia;
 using UnityEngine;
 using Xunit;
 
-public class MTests
+public class MenuPresentTests
 {
 	private static T Send<T>(Func<MeigewwwParam.Callback, MeigewwwParam> request, Func<MeigewwwParam, T> read) where T : class
 	{
