@@ -3,7 +3,7 @@ using Galvitia;
 using UnityEngine;
 using Xunit;
 
-public class RTests
+public class RoomScheduleTests
 {
 	private static T Send<T>(Func<MeigewwwParam.Callback, MeigewwwParam> request, Func<MeigewwwParam, T> response) where T : class
 	{

@@ -2,7 +2,7 @@ using Star;
 using UnityEngine;
 using Xunit;
 
-public class TTests
+public class TownTouchTests
 {
 	private static void Ball(string name, Vector3 position, string layer)
 	{
