@@ -1,6 +1,8 @@
 using UnityEngine;
 using Galvitia;
 using Star.UI.Town;
+using Star.UI.LoginBonus;
+using System.Collections.Generic;
 
 namespace Star
 {
@@ -20,6 +22,9 @@ namespace Star
 			Init,
 			LoadWait,
 			BuilderWait,
+			LoginBonusWait,
+			LoginBonusLoad,
+			LoginBonus,
 			Idle,
 			PointSelect,
 			Transit,
@@ -42,10 +47,12 @@ namespace Star
 		}
 
 		private const SceneDefine.eChildSceneID UI_SCENE = SceneDefine.eChildSceneID.TownUI;
+		private const SceneDefine.eChildSceneID BONUS_SCENE = SceneDefine.eChildSceneID.LoginBonusUI;
 
 		[SerializeField]
 		private TownBuilder m_Builder = null;
 		private TownUI m_UI = null;
+		private LoginBonusUI m_BonusUI = null;
 		private eStep m_Step = eStep.Init;
 		private BuildRequestData m_BuildReqData = new BuildRequestData();
 		private TownComManager m_ComEvent = new TownComManager(16);
@@ -118,12 +125,30 @@ namespace Star
 				if (!m_Builder.IsPreparing())
 				{
 					GameSystem.Inst.LoadingUI.Close();
-					GameSystem.Inst.GlobalUI.Open();
-					GameSystem.Inst.GlobalUI.SetSceneInfo(UI.Global.GlobalSceneInfoWindow.eBackButtonIconType.Home, eSceneInfo.Town);
-					GameSystem.Inst.GlobalUI.SetBackButtonCallBack(isShortCut => m_UI.OnClickBackButtonCallBack());
-					m_UI.PlayIn();
-					m_Builder.SetMainMode(eMode.Town);
-					m_Step = eStep.Idle;
+					StartTown();
+				}
+				break;
+			case eStep.LoginBonusLoad:
+				if (SingletonMonoBehaviour<SceneLoader>.Inst.IsCompleteAdditiveChildScene(BONUS_SCENE))
+				{
+					SingletonMonoBehaviour<SceneLoader>.Inst.ActivationChildScene(BONUS_SCENE);
+					m_BonusUI = UIUtility.GetMenuComponent<LoginBonusUI>(SceneDefine.CHILD_SCENE_INFOS[BONUS_SCENE].m_SceneName);
+					if (m_BonusUI != null)
+					{
+						m_BonusUI.Setup(CreateLoginBonusPages());
+						m_BonusUI.PlayIn();
+						m_Step = eStep.LoginBonus;
+					}
+				}
+				break;
+			case eStep.LoginBonus:
+				if (m_BonusUI.IsMenuEnd())
+				{
+					m_BonusUI.Destroy();
+					m_BonusUI = null;
+					SingletonMonoBehaviour<SceneLoader>.Inst.UnloadChildSceneAsync(BONUS_SCENE);
+					GameSystem.Inst.FadeMng.FadeIn();
+					StartTown();
 				}
 				break;
 			case eStep.Idle:
@@ -170,6 +195,57 @@ namespace Star
 			m_UI.OnClickMovePointCancelButton += EndPointSelect;
 			m_UI.OnDecideLiveCharas += ids => m_Builder.RefreshIcon(UserFieldCharaData.CreateSetUpData(ids));
 			m_UI.OnClosedTweetWindow += () => { };
+		}
+
+		private void StartTown()
+		{
+			GameSystem.Inst.GlobalUI.Open();
+			GameSystem.Inst.GlobalUI.SetSceneInfo(UI.Global.GlobalSceneInfoWindow.eBackButtonIconType.Home, eSceneInfo.Town);
+			GameSystem.Inst.GlobalUI.SetBackButtonCallBack(isShortCut => m_UI.OnClickBackButtonCallBack());
+			m_UI.PlayIn();
+			m_Builder.SetMainMode(eMode.Town);
+			m_Step = eStep.Idle;
+		}
+
+		private void OnResponseLoginBonus()
+		{
+			GameSystem.Inst.ConnectingIcon.Close();
+			if (GameSystem.Inst.LoginManager.IsAvailableLoginBonus())
+			{
+				SingletonMonoBehaviour<SceneLoader>.Inst.AdditiveChildSceneAsync(BONUS_SCENE, true);
+				m_Step = eStep.LoginBonusLoad;
+			}
+			else
+			{
+				StartTown();
+			}
+		}
+
+		/// <summary>通常ボーナス、イベントボーナスの順に1ページずつ(スタンプを押すのは今日の日)</summary>
+		private static List<PageUIData> CreateLoginBonusPages()
+		{
+			List<PageUIData> pages = new List<PageUIData>();
+			LoginManager login = GameSystem.Inst.LoginManager;
+			if (login.GetLoginBonusNormal() != null)
+			{
+				pages.Add(CreateLoginBonusPage(login.GetLoginBonusNormal(), PageUIData.eType.Normal));
+			}
+			LoginBonus[] events = login.GetLoginBonusEvents();
+			for (int i = 0; events != null && i < events.Length; i++)
+			{
+				pages.Add(CreateLoginBonusPage(events[i], PageUIData.eType.Event));
+			}
+			return pages;
+		}
+
+		private static PageUIData CreateLoginBonusPage(LoginBonus bonus, PageUIData.eType type)
+		{
+			List<RewardUIData> rewards = new List<RewardUIData>();
+			for (int i = 0; i < bonus.m_Days.Length; i++)
+			{
+				rewards.Add(new RewardUIData(type == PageUIData.eType.Event, bonus.m_Days[i].m_IconID, i));
+			}
+			return new PageUIData(type, bonus.m_ID, rewards, bonus.m_DayIndex);
 		}
 
 		public void OnComEvent(IMainComCommand pcmd)
@@ -226,7 +302,7 @@ namespace Star
 			// メニューポイントに建つ既定の施設(クエスト・召喚など)は、選択窓ではなくそのメニューの画面へ
 			if (pui.m_OpenUI == eTownUICategory.Content && TownUtility.GetPointToBuildType(pui.m_BuildPoint) == TownUtility.POINT_MENU)
 			{
-				pui.m_OpenUI = MenuView(TownUtility.GetMenuPointEnum(pui.m_BuildPoint));
+				pui.m_OpenUI = MenuView(TownUtility.GetMenuPointEnum(pui.m_BuildPoint), pui.m_OpenUI);
 			}
 			switch (pui.m_OpenUI)
 			{
@@ -257,10 +333,13 @@ namespace Star
 			case eTownUICategory.CharaTraningView:
 				Transit(SceneDefine.eSceneID.Training);
 				break;
+			case eTownUICategory.MissionView:
+				GameSystem.Inst.MissionMng.OpenUI();
+				break;
 			}
 		}
 
-		private static eTownUICategory MenuView(eTownMenuType menu)
+		private static eTownUICategory MenuView(eTownMenuType menu, eTownUICategory other)
 		{
 			switch (menu)
 			{
@@ -269,8 +348,9 @@ namespace Star
 			case eTownMenuType.Quest: return eTownUICategory.QuestView;
 			case eTownMenuType.Edit: return eTownUICategory.EditView;
 			case eTownMenuType.Traning: return eTownUICategory.TraningView;
+			case eTownMenuType.Mission: return eTownUICategory.MissionView;
 			}
-			return eTownUICategory.MissionView;
+			return other;
 		}
 
 		/// <summary>選んだ空きポイントに建てる(置いてある建物ならそこへ移す)</summary>

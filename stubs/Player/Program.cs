@@ -55,7 +55,7 @@ public static class Program
 	// if missing), sets its still empty field f (or a field of a field, "f.x") to a new child as the
 	// engine fills nearer references, points field g at the object at path P instead of the engine's
 	// stand-in child (or sets it to a value such as false, a JSON value such as [1,2] for an array of
-	// data, or the objects at paths "P1,P2" for an array of components), sets the object's tag with ".tag=T", and
+	// data, the objects at paths "P1,P2" for an array of components, or N blank pictures for "=N"), sets the object's tag with ".tag=T", and
 	// wires the event h to the public method M of the object at P.
 	private static readonly string[][] COMPANIONS =
 	{
@@ -231,13 +231,15 @@ public static class Program
 					((UnityEngine.Events.UnityEvent)found.f.GetValue(found.mb)).AddListener(() => mb.GetType().GetMethod(method, System.Type.EmptyTypes).Invoke(mb, null));
 					continue;
 				}
-				if (word.Contains('=') && type.IsArray && typeof(Component).IsAssignableFrom(type.GetElementType()))
+				if (word.Contains('=') && type.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(type.GetElementType()))
 				{
 					string[] paths = parts[1].Split(',');
-					Array array = Array.CreateInstance(type.GetElementType(), paths.Length);
-					for (int i = 0; i < paths.Length; i++)
+					int blanks;
+					bool blank = int.TryParse(parts[1], out blanks);
+					Array array = Array.CreateInstance(type.GetElementType(), blank ? blanks : paths.Length);
+					for (int i = 0; i < array.Length; i++)
 					{
-						array.SetValue(FindAny(paths[i]).GetComponent(type.GetElementType()), i);
+						array.SetValue(blank ? Activator.CreateInstance(type.GetElementType(), true) : FindAny(paths[i]).GetComponent(type.GetElementType()), i);
 					}
 					found.f.SetValue(found.mb, array);
 					continue;

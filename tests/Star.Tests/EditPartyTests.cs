@@ -4,7 +4,7 @@ using UnityEngine;
 using WWWTypes;
 using Xunit;
 
-public class ETests
+public class EditPartyTests
 {
 	// パーティ編成: 枠を空けて名前を変えると, サーバーが覚えていて次の取得で返す.
 	[Fact]
