@@ -41,7 +41,7 @@ namespace Star
 		}
 
 		/// <summary>
-		/// クエストの敵. 表にあるのは ID と属性だけなので、その他は既定のまま.
+		/// クエストの敵. 属性・能力・スキルは表から.
 		/// </summary>
 		public static void SetupCharacterParamFromQuestEnemyParam(CharacterParam param, ref QuestEnemyListDB_Param enemyParam, int lv)
 		{

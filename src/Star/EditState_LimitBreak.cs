@@ -25,7 +25,7 @@ namespace Star
 			{
 				return (int)eStateMain.ShortCut;
 			}
-			if (m_UI.SelectButton == CharaEditSceneUIBase.eButton.Success)
+			if (m_UI.SelectButton == CharaEditSceneUIBase.eButton.Decide)
 			{
 				return (int)EditMain.eState.LimitBreakResult;
 			}
@@ -41,7 +41,7 @@ namespace Star
 
 		private void OnClickButton()
 		{
-			if (m_UI.SelectButton == CharaEditSceneUIBase.eButton.Success)
+			if (m_UI.SelectButton == CharaEditSceneUIBase.eButton.Decide)
 			{
 				Request_LimitBreak(SingletonMonoBehaviour<GameSystem>.Inst.GlobalParam.SelectedCharaMngID, m_UI.SelectButtonIdx);
 			}

@@ -233,7 +233,15 @@ namespace Star
 		// 子シーンの画面 (シーンに1つだけ置かれる).
 		public static T GetMenuComponent<T>(string sceneName) where T : Component
 		{
-			return UnityEngine.Object.FindObjectOfType<T>();
+			foreach (GameObject root in UnityEngine.SceneManagement.SceneManager.GetSceneByName(sceneName).GetRootGameObjects())
+			{
+				T component = root.GetComponentInChildren<T>(true);
+				if (component != null)
+				{
+					return component;
+				}
+			}
+			return null;
 		}
 
 		//==================================================

@@ -582,7 +582,7 @@ namespace GameServer
 				}
 				if (first)
 				{
-					s.Player["unlimitedGem"] = (long)s.Player["unlimitedGem"] + 10;
+					s.Player["limitedGem"] = (long)s.Player["limitedGem"] + 10;
 					r["rewardFirst"] = new JObject { ["gold"] = 0L, ["gem"] = 10L, ["itemId1"] = -1, ["itemId2"] = -1, ["itemId3"] = -1 };
 				}
 				r = Merge(r, PlayerItems(s));

@@ -11,7 +11,7 @@ namespace GameServer
 
 		// 新規プレイヤー
 		public const long StartGold = 10000;
-		public const long StartUnlimitedGem = 300;
+		public const long StartLimitedGem = 300;
 		public const long StaminaMax = 50;
 		public const int StaminaRecastSec = 300;
 		public const int WeaponLimit = 50, FacilityLimit = 50, RoomObjectLimit = 50, SupportLimit = 3, PartyCost = 100;

@@ -70,9 +70,9 @@ namespace GameServer
 			{
 				throw new ApiError(Codes.GEM_IS_SHORT);
 			}
-			long fromUnlimited = Math.Min(unlimited, gem);
-			Player["unlimitedGem"] = unlimited - fromUnlimited;
-			Player["limitedGem"] = limited - (gem - fromUnlimited);
+			long fromLimited = Math.Min(limited, gem);
+			Player["limitedGem"] = limited - fromLimited;
+			Player["unlimitedGem"] = unlimited - (gem - fromLimited);
 		}
 
 		public JObject AddCharacter(int characterId)

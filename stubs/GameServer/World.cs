@@ -41,7 +41,7 @@ namespace GameServer
 			s.Player = new JObject
 			{
 				["id"] = id, ["name"] = name, ["comment"] = "", ["myCode"] = (1000000000 + id * 7919 % 9000000000).ToString(), ["level"] = 1, ["exp"] = 0L,
-				["gold"] = Master.StartGold, ["unlimitedGem"] = Master.StartUnlimitedGem, ["limitedGem"] = 0L, ["dorrivik"] = 0L,
+				["gold"] = Master.StartGold, ["unlimitedGem"] = 0L, ["limitedGem"] = Master.StartLimitedGem, ["dorrivik"] = 0L,
 				["stamina"] = Master.StaminaMax, ["staminaMax"] = Master.StaminaMax, ["staminaUpdatedAt"] = DateTime.Now,
 				["recastTime"] = Master.StaminaRecastSec, ["recastTimeMax"] = Master.StaminaRecastSec,
 				["weaponLimit"] = Master.WeaponLimit, ["weaponLimitCount"] = 0, ["facilityLimit"] = Master.FacilityLimit, ["facilityLimitCount"] = 0,
@@ -90,7 +90,7 @@ namespace GameServer
 			}
 			// 登録記念のプレゼント
 			s.AddPresent(Master.PresentGold, 0, 3000, "登録記念", "ご登録ありがとうございます。");
-			s.AddPresent(Master.PresentUnlimitedGem, 0, 100, "登録記念", "ご登録ありがとうございます。");
+			s.AddPresent(Master.PresentLimitedGem, 0, 100, "登録記念", "ご登録ありがとうございます。");
 			Players[id] = s;
 			return s;
 		}

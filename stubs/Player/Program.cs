@@ -61,6 +61,7 @@ public static class Program
 	{
 		new[] { "InfiniteScroll", "ScrollRectEx" },
 		new[] { "ASyncImage", "Image" },
+		new[] { "ElementIcon", "Image" },
 	};
 
 	public static int Main(string[] args)
@@ -211,6 +212,12 @@ public static class Program
 				if (word.StartsWith(".tag="))
 				{
 					go.tag = word.Substring(5);
+					continue;
+				}
+				if (word == ".active=false")
+				{
+					// a template the scene keeps switched off, as a prefab held by the scene would be
+					go.SetActive(false);
 					continue;
 				}
 				string[] parts = word.Substring(1).Split('=', '>');

@@ -35,7 +35,7 @@ public class MenuPresentTests
 		string rest = box.presents[1].managedPresentId.ToString();
 		var all = Send(cb => PlayerRequest.Presentget(rest, 0, cb), p => PlayerResponse.Presentget(p));
 		Assert.Equal(2, all.received.Length);
-		Assert.Equal(300 + 100, all.player.unlimitedGem);
+		Assert.Equal(300 + 100, all.player.limitedGem);
 		Assert.Empty(Send(cb => PlayerRequest.Presentgetall(cb), p => PlayerResponse.Presentgetall(p)).presents);
 	}
 }

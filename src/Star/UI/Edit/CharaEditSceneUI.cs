@@ -74,14 +74,6 @@ namespace Star.UI.Edit
 
 		protected abstract eText_MessageDB GetCheckWindowMessage();
 
-		/// <summary>
-		/// 確認で決定したときの SelectButton.
-		/// </summary>
-		protected virtual eButton GetDecideSelectButton()
-		{
-			return eButton.Success;
-		}
-
 		private void OnClickMaterialPanelButton(eButton button)
 		{
 			if (button != eButton.Decide)
@@ -99,7 +91,7 @@ namespace Star.UI.Edit
 				return;
 			}
 
-			m_SelectButton = GetDecideSelectButton();
+			m_SelectButton = eButton.Decide;
 			OnClickButton.Call();
 		}
 

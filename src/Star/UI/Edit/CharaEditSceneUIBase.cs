@@ -28,8 +28,6 @@ namespace Star.UI.Edit
 			/// </summary>
 			None = -1,
 			Decide,
-			Success,
-			Confirm,
 		}
 	}
 }

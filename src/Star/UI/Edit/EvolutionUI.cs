@@ -30,11 +30,6 @@ namespace Star.UI.Edit
 			return eText_MessageDB.CharacterEvolutionCheckWindowMessage;
 		}
 
-		protected override eButton GetDecideSelectButton()
-		{
-			return eButton.Confirm;
-		}
-
 		public void OnClickChoicesButton(int idx)
 		{
 			m_MaterialPanel.OnClickSelectButton(idx);

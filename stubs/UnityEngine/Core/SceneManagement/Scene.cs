@@ -14,5 +14,10 @@ namespace UnityEngine.SceneManagement
 		{
 			get { return m_Data != null ? m_Data.m_Name : null; }
 		}
+
+		public GameObject[] GetRootGameObjects()
+		{
+			return m_Data != null ? m_Data.m_Roots.ToArray() : new GameObject[0];
+		}
 	}
 }

@@ -4,7 +4,7 @@ using Galvitia;
 using UnityEngine;
 using Xunit;
 
-public class STests
+public class GachaTests
 {
 	private static T Send<T>(Func<MeigewwwParam.Callback, MeigewwwParam> request, Func<MeigewwwParam, T> read) where T : class
 	{
@@ -28,7 +28,7 @@ public class STests
 
 		var draw = Send(cb => GachaRequest.Draw(1, (int)Star.GachaDefine.ePlayType.Gem10, -1, false, cb), p => GachaResponse.Draw(p));
 		Assert.Equal(10, draw.gachaResults.Length);
-		Assert.Equal(300 - 250, draw.player.unlimitedGem);
+		Assert.Equal(300 - 250, draw.player.limitedGem);
 		Assert.Equal(before + 10, Send(cb => PlayerRequest.Getall(cb), p => PlayerResponse.Getall(p)).managedCharacters.Length);
 
 		var refused = Send(cb => GachaRequest.Draw(1, (int)Star.GachaDefine.ePlayType.Gem10, -1, false, cb),

@@ -4,7 +4,7 @@ using Galvitia;
 using UnityEngine;
 using Xunit;
 
-public class QTests
+public class QuestLogTests
 {
 	[Fact]
 	public void QuestLogAddThenClearedSetIsStoredWithExperienceAndDrops()
