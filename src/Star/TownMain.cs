@@ -125,6 +125,13 @@ namespace Star
 				if (!m_Builder.IsPreparing())
 				{
 					GameSystem.Inst.LoadingUI.Close();
+					// その日初めての街ではログインボーナスを先に見せる
+					if (GameSystem.Inst.LoginManager.IsLoginBonusCall())
+					{
+						m_Step = eStep.LoginBonusWait;
+						GameSystem.Inst.LoginManager.Request_LoginBonus(OnResponseLoginBonus);
+						break;
+					}
 					StartTown();
 				}
 				break;

@@ -413,7 +413,22 @@ namespace GameServer
 		private JObject CharaUpgrade(PlayerState s, JObject p)
 		{
 			JObject c = Chara(s, p);
-			Grow(s, c, p, Math.Min(Master.CharaMaxLevel, (int)c["levelLimit"]));
+			int element = Master.CharaElement.GetValueOrDefault((int)c["characterId"]), lv = (int)c["level"], max = Math.Min(Master.CharaMaxLevel, (int)c["levelLimit"]);
+			long total = (long)c["exp"], spent = 0;
+			foreach (var (id, n) in Pairs(p, "itemId"))
+			{
+				var item = Master.UpgradeItems[id];
+				s.AddItem(id, -n);
+				s.SpendGold(Master.CharaUpgradeGold(lv) * n);
+				total += (long)(item.exp * n * (item.element == element ? Master.SameElementBonus : 1.0));
+			}
+			// 1 から積み直し, 上限で余りを捨てる (EditUtility.SimulateCharaLv と同じ)
+			for (lv = 1; lv < max && total - spent >= Master.CharaNextExp(lv); lv++)
+			{
+				spent += Master.CharaNextExp(lv);
+			}
+			c["level"] = lv;
+			c["exp"] = lv < max ? total : spent;
 			JObject r = CharaReply(s, c);
 			r["successType"] = 0;
 			return r;

@@ -40,6 +40,16 @@ namespace GameServer
 		// キャラ強化: アイテム1個あたりの経験値, 1レベルの経験値, 1個あたりのゴールド
 		public const long ExpPerItem = 100, ExpPerLevel = 100, GoldPerItem = 100;
 		public const int CharaInitLimitLevel = 30, CharaMaxLevel = 40, WeaponMaxLevel = 20;
+		// キャラ強化素材: アイテムID -> (属性, 経験値) (ItemListDB 種類0 の m_TypeArgs), 同属性の倍率 (StarDefineDB 0), キャラの属性 (CharaListDB)
+		public static readonly Dictionary<int, (int element, int exp)> UpgradeItems = new Dictionary<int, (int, int)> { { 1, (0, 100) } };
+		public const double SameElementBonus = 1.2;
+		public static readonly Dictionary<int, int> CharaElement = new Dictionary<int, int>
+		{
+			{ 1000000, 0 }, { 1000001, 0 }, { 1001000, 1 }, { 1002000, 2 }, { 1003000, 3 }, { 1004000, 4 },
+		};
+		// CharaExpDB: レベル lv から次までの経験値と, 素材1個あたりのゴールド
+		public static long CharaNextExp(int lv) => 50 + 50L * lv;
+		public static long CharaUpgradeGold(int lv) => 100L * lv;
 
 		// ガチャ: id, 名前, 1回(ジェム), 10回(ジェム), 排出キャラ
 		public static readonly (int id, string name, int gem1, int gem10, int[] pool)[] Gachas =

@@ -76,7 +76,7 @@ namespace GameServer
 				s.Supports.Add(new JObject
 				{
 					["managedSupportId"] = s.NewId(), ["name"] = "サポート" + (i + 1), ["active"] = i == 0 ? 1 : 0,
-					["managedCharacterIds"] = new JArray(), ["managedWeaponIds"] = new JArray(),
+					["managedCharacterIds"] = new JArray(chars.Take(i == 0 ? 1 : 0)), ["managedWeaponIds"] = new JArray(weapons.Take(i == 0 ? 1 : 0)),
 				});
 			}
 			foreach (var m in Master.Missions)

@@ -24,7 +24,7 @@ public static class Program
 		new[] { "Room", "RoomMain" },
 		new[] { "Quest", "QuestMain" },
 		new[] { "Edit", "EditMain" },
-		new[] { "Battle", "BattleMain" },
+		new[] { "Battle", "BattleMain", "BattleSystem", "BattleUI" },
 		new[] { "ADV", "ADVPlayer" },
 		new[] { "Training", "TrainingMain" },
 		new[] { "Gacha", "GachaMain" },
