@@ -184,6 +184,12 @@ namespace Star
 			}
 		}
 
+		// iTween.MoveTo の完了通知 (CharacterBattle.MoveToPosition* の oncomplete)
+		public void OnCompleteMoveTo()
+		{
+			CharaBattle.IsMoveTo = false;
+		}
+
 		public void SetupAnimClip_Close(int partsIndex)
 		{
 			CharaAnim.AnimCtrlClose(partsIndex);

@@ -37,7 +37,7 @@ namespace GameServer
 		public static readonly long[] LimitBreakGold = { 1000, 2000, 3000, 4000 };
 		public const int LimitBreakItem = 4, LimitBreakLevelUp = 5;
 
-		// キャラ強化: アイテム1個あたりの経験値, 1レベルの経験値, 1個あたりのゴールド
+		// 武器強化とクエスト報酬: アイテム1個あたりの経験値, 1レベルの経験値, 1個あたりのゴールド
 		public const long ExpPerItem = 100, ExpPerLevel = 100, GoldPerItem = 100;
 		public const int CharaInitLimitLevel = 30, CharaMaxLevel = 40, WeaponMaxLevel = 20;
 		// キャラ強化素材: アイテムID -> (属性, 経験値) (ItemListDB 種類0 の m_TypeArgs), 同属性の倍率 (StarDefineDB 0), キャラの属性 (CharaListDB)

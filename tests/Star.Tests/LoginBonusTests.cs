@@ -4,7 +4,7 @@ using Star;
 using UnityEngine;
 using Xunit;
 
-public class WTests
+public class LoginBonusTests
 {
 	private static T Send<T>(Func<MeigewwwParam.Callback, MeigewwwParam> request, Func<MeigewwwParam, T> response) where T : class
 	{
