@@ -11,16 +11,7 @@ public class EditGrowthTests
 	[Fact]
 	public void UpgradeWithOneSameElementSeedIsStoredByTheServer()
 	{
-		EngineLoop.Reset();
-		GameServerFixture.Start();
-		string uuid = Guid.NewGuid().ToString();
-		PlayerResponseTypes.Signup signup = null;
-		NetworkQueueManager.Request(PlayerRequest.Signup(uuid, 1, "Alice", 0, p => signup = PlayerResponse.Signup(p)));
-		GameServerFixture.RunUntil(() => signup != null);
-		PlayerResponseTypes.Login login = null;
-		NetworkQueueManager.Request(PlayerRequest.Login(uuid, signup.accessToken, 1, "1.0.3", p => login = PlayerResponse.Login(p)));
-		GameServerFixture.RunUntil(() => login != null);
-		NetworkQueueManager.SetSessionId(login.sessionId);
+		GameServerFixture.SignUpAndLogIn("Alice");
 
 		PlayerResponseTypes.Charactergetall all = null;
 		NetworkQueueManager.Request(PlayerRequest.Charactergetall(p => all = PlayerResponse.Charactergetall(p)));

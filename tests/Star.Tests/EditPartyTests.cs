@@ -10,16 +10,7 @@ public class EditPartyTests
 	[Fact]
 	public void PartySetAllAndSetNameAreStoredByTheServer()
 	{
-		EngineLoop.Reset();
-		GameServerFixture.Start();
-		string uuid = Guid.NewGuid().ToString();
-		PlayerResponseTypes.Signup signup = null;
-		NetworkQueueManager.Request(PlayerRequest.Signup(uuid, 1, "Alice", 0, p => signup = PlayerResponse.Signup(p)));
-		GameServerFixture.RunUntil(() => signup != null);
-		PlayerResponseTypes.Login login = null;
-		NetworkQueueManager.Request(PlayerRequest.Login(uuid, signup.accessToken, 1, "1.0.3", p => login = PlayerResponse.Login(p)));
-		GameServerFixture.RunUntil(() => login != null);
-		NetworkQueueManager.SetSessionId(login.sessionId);
+		GameServerFixture.SignUpAndLogIn("Alice");
 
 		PlayerResponseTypes.Battlepartygetall before = null;
 		NetworkQueueManager.Request(PlayerRequest.Battlepartygetall(p => before = PlayerResponse.Battlepartygetall(p)));

@@ -42,6 +42,28 @@ public static class GameServerFixture
 		return s_Url;
 	}
 
+	/// <summary>Sends one request through the game's queue and reads its reply.</summary>
+	public static T Send<T>(Func<MeigewwwParam.Callback, MeigewwwParam> request, Func<MeigewwwParam, T> read) where T : class
+	{
+		T reply = null;
+		bool done = false;
+		NetworkQueueManager.Request(request(p => { reply = read(p); done = true; }));
+		RunUntil(() => done);
+		return reply;
+	}
+
+	/// <summary>A fresh engine loop and a new player, signed up and logged in.</summary>
+	public static PlayerResponseTypes.Signup SignUpAndLogIn(string name)
+	{
+		EngineLoop.Reset();
+		Start();
+		string uuid = Guid.NewGuid().ToString();
+		var signup = Send(cb => PlayerRequest.Signup(uuid, 1, name, 0, cb), p => PlayerResponse.Signup(p));
+		var login = Send(cb => PlayerRequest.Login(uuid, signup.accessToken, 1, "1.0.3", cb), p => PlayerResponse.Login(p));
+		NetworkQueueManager.SetSessionId(login.sessionId);
+		return signup;
+	}
+
 	/// <summary>Runs frames until the condition holds, as replies arrive on wall-clock time.</summary>
 	public static void RunUntil(Func<bool> done)
 	{
