@@ -86,6 +86,7 @@ public static class Program
 		EngineLoop.DataFolder = dataFolder;
 		EngineLoop.AssetFolder = assetFolder;
 		RegisterScenes();
+		EngineLoop.Companions = AddCompanions;
 		EngineLoop.LoadFirstScene(scene);
 		EngineLoop.Step();
 		Console.WriteLine("ready: ls | tap PATH | touch PATH | type PATH TEXT | call PATH METHOD [N] | run N | quit");
@@ -181,16 +182,20 @@ public static class Program
 		}
 	}
 
-	private static void AddSceneData(string scene)
+	private static void AddCompanions(MonoBehaviour mb)
 	{
-		foreach (string[] pair in COMPANIONS)
+		foreach (string[] pair in COMPANIONS.Where(p => FindType(p[0]).IsInstanceOfType(mb)))
 		{
-			System.Type first = FindType(pair[0]), second = FindType(pair[1]);
-			foreach (GameObject go in EngineLoop.RootObjects().SelectMany(Walk).Where(g => g.GetComponent(first) != null && g.GetComponent(second) == null))
+			System.Type second = FindType(pair[1]);
+			if (mb.gameObject.GetComponent(second) == null)
 			{
-				go.AddComponent(second);
+				mb.gameObject.AddComponent(second);
 			}
 		}
+	}
+
+	private static void AddSceneData(string scene)
+	{
 		string file = Path.Combine(AppContext.BaseDirectory, "SceneData", scene + ".txt");
 		foreach (string line in File.Exists(file) ? File.ReadAllLines(file).Where(l => l.Length > 0) : new string[0])
 		{
@@ -296,8 +301,14 @@ public static class Program
 		return EngineLoop.RootObjects().SelectMany(Walk).First(g => PathOf(g) == path);
 	}
 
+	private static readonly Dictionary<string, System.Type> s_Types = new Dictionary<string, System.Type>();
+
 	private static System.Type FindType(string name)
 	{
+		if (s_Types.TryGetValue(name, out System.Type found))
+		{
+			return found;
+		}
 		System.Type[] types;
 		try
 		{
@@ -307,7 +318,7 @@ public static class Program
 		{
 			types = e.Types;
 		}
-		return types.Concat(typeof(Component).Assembly.GetTypes()).Where(t => t != null && t.Name == name && typeof(Component).IsAssignableFrom(t))
+		return s_Types[name] = types.Concat(typeof(Component).Assembly.GetTypes()).Where(t => t != null && t.Name == name && typeof(Component).IsAssignableFrom(t))
 			.OrderBy(t => t.Namespace == "Star" ? 0 : 1).FirstOrDefault();
 	}
 

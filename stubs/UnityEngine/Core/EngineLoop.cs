@@ -73,6 +73,9 @@ namespace UnityEngine
 		// once, after the references are filled and before the new behaviours wake.
 		public static Action AfterFill;
 
+		// Set by the start to add the components that a new behaviour always comes with on its prefab.
+		public static Action<MonoBehaviour> Companions;
+
 		public static int Frame
 		{
 			get { return Time.s_FrameCount; }
@@ -445,6 +448,10 @@ namespace UnityEngine
 						s_FillDepth = depth + 1;
 						ReferenceFiller.Fill(mb);
 						s_FillDepth = 0;
+					}
+					if (Companions != null && !mb.m_Destroyed)
+					{
+						Companions(mb);
 					}
 				}
 				Action after = AfterFill;
