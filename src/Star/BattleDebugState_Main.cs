@@ -3,8 +3,8 @@ using UnityEngine;
 namespace Star
 {
     /// <summary>
-    /// Waits for GameSystem, then watches the battle until it finishes; it never requests a state
-    /// change.
+    /// Waits for GameSystem, starts the battle system, then watches the battle until it finishes;
+    /// it never requests a state change.
     /// </summary>
     public class BattleDebugState_Main : BattleDebugState
     {
@@ -50,6 +50,7 @@ namespace Star
                         if (SingletonMonoBehaviour<GameSystem>.Inst == null || SingletonMonoBehaviour<GameSystem>.Inst.IsAvailable() == false)
                             break;
 
+                        m_Owner.System.SystemAwake();
                         this.m_Step = eStep.Main;
                     }
                     break;

@@ -275,6 +275,7 @@ namespace Star
         private void SetPrepareStep(ePrepareStep step)
         {
             this.m_PrepareStep = step;
+Debug.Log("TMPDBG prep " + step);
         }
         /// <summary>
         /// Updateメソッド：Prepare

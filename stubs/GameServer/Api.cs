@@ -554,9 +554,11 @@ namespace GameServer
 			return r;
 		}
 
+		// コンティニューは石を使う (StarDefineDB BattleContinueAmount)
 		private JObject QuestLogRetry(PlayerState s, JObject p)
 		{
 			QuestLog(s, p);
+			s.SpendGem(Master.BattleContinueGem);
 			s.QuestData = S(p, "questData") ?? string.Empty;
 			return new JObject { ["orderReceiveId"] = s.OrderReceiveId, ["player"] = s.Player.DeepClone() };
 		}
@@ -652,19 +654,21 @@ namespace GameServer
 			return r;
 		}
 
-		// type 1 = ジェム、2 = アイテム
+		// type 1 = ジェム (最大値まで)、2 = アイテム (最大値の割合)
 		private JObject StaminaAdd(PlayerState s, JObject p)
 		{
 			int num = Math.Max(1, I(p, "num"));
+			long percent = 100;
 			if (I(p, "type") == 1)
 			{
-				s.SpendGem(Master.LimitAddGem * num);
+				s.SpendGem(Master.StaminaAddGem * num);
 			}
 			else
 			{
+				percent = Master.StaminaItemPercent.TryGetValue(I(p, "itemId"), out int itemPercent) ? itemPercent : throw new ApiError(Codes.INVALID_PARAMETERS);
 				s.AddItem(I(p, "itemId"), -num);
 			}
-			s.Player["stamina"] = (long)s.Player["stamina"] + (long)s.Player["staminaMax"] * num;
+			s.Player["stamina"] = (long)s.Player["stamina"] + (long)s.Player["staminaMax"] * percent / 100 * num;
 			return PlayerItems(s);
 		}
 

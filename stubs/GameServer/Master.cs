@@ -13,6 +13,8 @@ namespace GameServer
 		public const long StartGold = 10000;
 		public const long StartLimitedGem = 300;
 		public const long StaminaMax = 50;
+		// 始めのスタミナ: 第1章のクエスト (5) 1回分、第2章 (8) には足りない
+		public const long StartStamina = 7;
 		public const int StaminaRecastSec = 300;
 		public const int WeaponLimit = 50, FacilityLimit = 50, RoomObjectLimit = 50, SupportLimit = 3, PartyCost = 100;
 		public const int BattlePartyNum = 3, PartySlotNum = 5;
@@ -112,5 +114,10 @@ namespace GameServer
 		public const long WeaponDefaultSalePrice = 100, RoomObjectPrice = 100, FacilitySalePrice = 100;
 		public const long LimitAddGem = 50;
 		public const int LimitAddNum = 5;
+		// スタミナ回復: ジェムでの全回復の石の数 (StarDefineDB StaminaAdditiveAmount)、回復アイテム ID -> 最大値の割合 (ItemListDB 種類2 の m_TypeArgs[0])
+		public const long StaminaAddGem = 10;
+		public static readonly Dictionary<int, int> StaminaItemPercent = new Dictionary<int, int> { { 3, 50 } };
+		// バトルのコンティニューの石の数 (StarDefineDB BattleContinueAmount)
+		public const long BattleContinueGem = 5;
 	}
 }

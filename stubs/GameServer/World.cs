@@ -42,7 +42,7 @@ namespace GameServer
 			{
 				["id"] = id, ["name"] = name, ["comment"] = "", ["myCode"] = (1000000000 + id * 7919 % 9000000000).ToString(), ["level"] = 1, ["exp"] = 0L,
 				["gold"] = Master.StartGold, ["unlimitedGem"] = 0L, ["limitedGem"] = Master.StartLimitedGem, ["dorrivik"] = 0L,
-				["stamina"] = Master.StaminaMax, ["staminaMax"] = Master.StaminaMax, ["staminaUpdatedAt"] = DateTime.Now,
+				["stamina"] = Master.StartStamina, ["staminaMax"] = Master.StaminaMax, ["staminaUpdatedAt"] = DateTime.Now,
 				["recastTime"] = Master.StaminaRecastSec, ["recastTimeMax"] = Master.StaminaRecastSec,
 				["weaponLimit"] = Master.WeaponLimit, ["weaponLimitCount"] = 0, ["facilityLimit"] = Master.FacilityLimit, ["facilityLimitCount"] = 0,
 				["roomObjectLimit"] = Master.RoomObjectLimit, ["roomObjectLimitCount"] = 0, ["supportLimit"] = Master.SupportLimit,

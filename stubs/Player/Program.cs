@@ -33,7 +33,7 @@ public static class Program
 		new[] { "Menu", "MenuMain" },
 		new[] { "Present", "PresentMain" },
 		new[] { "MoviePlay", "MoviePlayMain" },
-		new[] { "BattleDebug", "GameSystem", "BattleDebugMain" },
+		new[] { "BattleDebug", "GameSystem", "BattleDebugMain", "BattleSystem", "BattleUI" },
 		new[] { "CharaViewer", "GameSystem", "CharaViewerMain" },
 		new[] { "CompareCharaViewer", "GameSystem", "CompareCharaViewerMain" },
 		new[] { "EffectViewer", "GameSystem", "EffectViewerMain" },
@@ -55,7 +55,7 @@ public static class Program
 	// if missing), sets its still empty field f (or a field of a field, "f.x") to a new child as the
 	// engine fills nearer references, points field g at the object at path P instead of the engine's
 	// stand-in child (or sets it to a value such as false, a JSON value such as [1,2] for an array of
-	// data, the objects at paths "P1,P2" for an array of components, or N blank pictures for "=N"), sets the object's tag with ".tag=T", and
+	// data, the objects at paths "P1,P2" for an array of components or GameObjects, or N blank pictures for "=N"), sets a property of an engine component ("f.clip=NAME") to a blank asset of that name, sets the object's tag with ".tag=T", and
 	// wires the event h to the public method M of the object at P.
 	private static readonly string[][] COMPANIONS =
 	{
@@ -233,6 +233,15 @@ public static class Program
 					holder = Field(holder, names[i]).GetValue(holder);
 				}
 				var found = (mb: holder, f: Field(holder, names[names.Length - 1]));
+				if (found.f == null)
+				{
+					// a property of an engine component, such as an Animation's clip: a blank asset of its type named by the value
+					System.Reflection.PropertyInfo prop = holder.GetType().GetProperty(names[names.Length - 1]);
+					UnityEngine.Object asset = (UnityEngine.Object)Activator.CreateInstance(prop.PropertyType, true);
+					asset.name = parts[1];
+					prop.SetValue(holder, asset);
+					continue;
+				}
 				System.Type type = found.f.FieldType;
 				if (word.Contains('>'))
 				{
@@ -240,6 +249,11 @@ public static class Program
 					GameObject target = FindAny(parts[1].Substring(0, dot));
 					string method = parts[1].Substring(dot + 1);
 					MonoBehaviour mb = target.GetComponents<MonoBehaviour>().First(m => m.GetType().GetMethod(method, System.Type.EmptyTypes) != null);
+					if (found.f.GetValue(found.mb) == null)
+					{
+						// an event deeper than the engine fills: the scene file's serializer makes it
+						found.f.SetValue(found.mb, Activator.CreateInstance(type));
+					}
 					((UnityEngine.Events.UnityEvent)found.f.GetValue(found.mb)).AddListener(() => mb.GetType().GetMethod(method, System.Type.EmptyTypes).Invoke(mb, null));
 					continue;
 				}
@@ -251,7 +265,7 @@ public static class Program
 					Array array = Array.CreateInstance(type.GetElementType(), blank ? blanks : paths.Length);
 					for (int i = 0; i < array.Length; i++)
 					{
-						array.SetValue(blank ? Activator.CreateInstance(type.GetElementType(), true) : FindAny(paths[i]).GetComponent(type.GetElementType()), i);
+						array.SetValue(blank ? Activator.CreateInstance(type.GetElementType(), true) : type.GetElementType() == typeof(GameObject) ? FindAny(paths[i]) : FindAny(paths[i]).GetComponent(type.GetElementType()), i);
 					}
 					found.f.SetValue(found.mb, array);
 					continue;
@@ -428,9 +442,11 @@ public static class Program
 		foreach (MonoBehaviour mb in Find(path).GetComponents<MonoBehaviour>())
 		{
 			System.Reflection.MethodInfo info = mb.GetType().GetMethod(method, args == null ? System.Type.EmptyTypes : new[] { typeof(int) });
-			if (info != null)
+			// a pointer callback that an EventTrigger would call gets the event data of a finger on the object
+			System.Reflection.MethodInfo pointer = args == null ? mb.GetType().GetMethod(method, new[] { typeof(BaseEventData) }) : null;
+			if (info != null || pointer != null)
 			{
-				info.Invoke(mb, args);
+				(info ?? pointer).Invoke(mb, info != null ? args : new object[] { new PointerEventData(EventSystem.current) });
 				EngineLoop.Step();
 				Console.WriteLine("called " + mb.GetType().Name + "." + method);
 				return;
