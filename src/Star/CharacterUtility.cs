@@ -10,7 +10,7 @@ namespace Star
 	{
 		// Battle モードで使う共通アニメ (CharacterResourceManager の常駐パック).
 		private const string BATTLE_ANIM_PACK_PATH = "anim/player/common_battle_body.muast";
-		private static readonly string[] BATTLE_ANIM_KEYS = { "idle", "battle_in", "battle_out", "battle_run", "damage", "dead", "abnormal", "win_lp_" };
+		private static readonly string[] BATTLE_ANIM_KEYS = { "idle", "battle_in", "battle_out", "battle_run", "damage", "dead", "abnormal", "win_lp_", "attack", "class_skill_0", "skill_0" };
 
 		/// <summary>
 		/// 表とレベルから能力値を求めて書く. スキルは呼び出し側が設定する.
@@ -56,6 +56,7 @@ namespace Star
 			param.Def = enemyParam.m_Def;
 			param.MDef = enemyParam.m_MDef;
 			param.Spd = enemyParam.m_Spd;
+			param.AIID = enemyParam.m_AIID;
 			param.UniqueSkillLearnData = new SkillLearnData(enemyParam.m_UniqueSkillID, 1, 1, 0, -1, false);
 			for (int i = 0; i < enemyParam.m_SkillIDs.Length; i++)
 			{
@@ -103,7 +104,8 @@ namespace Star
 			{
 				return init;
 			}
-			return init + (max - init) * (lv - 1) / (maxLv - 1);
+			// 強化画面の予測 (EditUtility.SimulateWeaponUpgrade) と同じ切り上げの式
+			return EditUtility.CalcParamCorrectLv(init, max, 1, maxLv, lv);
 		}
 
 		// 使うスキルの SkillActionGraphics の ID.

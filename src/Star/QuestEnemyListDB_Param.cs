@@ -16,5 +16,6 @@ namespace Star
 		public int m_Spd;
 		public int[] m_SkillIDs;
 		public int m_UniqueSkillID;
+		public int m_AIID;
 	}
 }

@@ -55,7 +55,8 @@ namespace Star
 				case ShopState.eMainState.WeaponCreate:		return new ShopState_WeaponCreate(this);
 				case ShopState.eMainState.WeaponUpgradeList:	return new ShopState_WeaponUpgradeList(this);
 				case ShopState.eMainState.WeaponUpgrade:	return new ShopState_WeaponUpgrade(this);
-				case ShopState.eMainState.WeaponSaleList:	return new ShopState_WeaponSaleList(this);
+				// 武器トップとリストの「売却」はどちらもWeapon_Sale_Listへ進む. 売却画面(一覧と確認)はShopState_WeaponSaleが持つ
+				case ShopState.eMainState.WeaponSaleList:	return new ShopState_WeaponSale(this);
 				case ShopState.eMainState.WeaponSale:		return new ShopState_WeaponSale(this);
 				case ShopState.eMainState.BuildTop:			return new ShopState_BuildTop(this);
 				case ShopState.eMainState.BuildShopSale:	return new ShopState_BuildSale(this);

@@ -216,7 +216,9 @@ namespace Star
 				break;
 
 			// None does nothing, and every other button ends the screen.
+			// 売却モードの一覧では武器のタップは選択の切り替えなので, 画面は閉じない
 			case Star.UI.WeaponList.WeaponListUI.eButton.None:
+			case Star.UI.WeaponList.WeaponListUI.eButton.Weapon:
 				{
 				}
 				break;

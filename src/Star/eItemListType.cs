@@ -2,6 +2,6 @@ namespace Star
 {
 	public enum eItemListType
 	{
-		MAGIC_STONE = 2,
+		MAGIC_STONE = 7,	// スタミナ回復アイテム: eItemType.Stamina と同じ値
 	}
 }

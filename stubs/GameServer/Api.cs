@@ -366,26 +366,24 @@ namespace GameServer
 			return r;
 		}
 
-		// 素材アイテムで経験値を足す。返り値はかかったゴールド
-		private static long Grow(PlayerState s, JObject target, JObject p, int maxLevel)
-		{
-			int amount = 0;
-			foreach (var (id, n) in Pairs(p, "itemId"))
-			{
-				s.AddItem(id, -n);
-				amount += n;
-			}
-			long gold = Master.GoldPerItem * amount;
-			s.SpendGold(gold);
-			target["exp"] = (long)target["exp"] + Master.ExpPerItem * amount;
-			target["level"] = (int)Math.Min(maxLevel, 1 + (long)target["exp"] / Master.ExpPerLevel);
-			return gold;
-		}
-
 		private JObject WeaponUpgrade(PlayerState s, JObject p)
 		{
 			JObject w = PlayerState.Find(s.Weapons, "managedWeaponId", L(p, "managedWeaponId"));
-			Grow(s, w, p, Master.WeaponMaxLevel);
+			int lv = (int)w["level"];
+			long total = (long)w["exp"], spent = 0;
+			foreach (var (id, n) in Pairs(p, "itemId"))
+			{
+				s.AddItem(id, -n);
+				s.SpendGold(Master.WeaponUpgradeGold(lv) * n);
+				total += (long)(Master.WeaponUpgradeItems[id] * n * (Master.WeaponBonusItems.Contains(id) ? Master.WeaponBonus : 1.0));
+			}
+			// 1 から積み直し, 上限で余りを捨てる (EditUtility.SimulateWeaponLv と同じ)
+			for (lv = 1; lv < Master.WeaponMaxLevel && total - spent >= Master.WeaponNextExp(lv); lv++)
+			{
+				spent += Master.WeaponNextExp(lv);
+			}
+			w["level"] = lv;
+			w["exp"] = lv < Master.WeaponMaxLevel ? total : spent;
 			return new JObject { ["itemSummary"] = s.ItemSummary(), ["managedWeapon"] = w.DeepClone(), ["gold"] = s.Gold, ["successType"] = 0 };
 		}
 

@@ -18,10 +18,13 @@ namespace GameServer
 		public const int StaminaRecastSec = 300;
 		public const int WeaponLimit = 50, FacilityLimit = 50, RoomObjectLimit = 50, SupportLimit = 3, PartyCost = 100;
 		public const int BattlePartyNum = 3, PartySlotNum = 5;
+		// サポート編成の枠数 (EquipWeaponManagedSupportPartyController.PARTYPANEL_CHARA_ALL)、空き枠は -1
+		public const int SupportSlotNum = 8;
 		// 初期キャラクターとそのクラスの初期武器 (ClassListDB)
 		public static readonly (int chara, int weapon)[] StartCharacters = { (1000000, 1000), (1001000, 1001), (1002000, 1002) };
 		public static readonly int StartMasterOrb = 1;
-		public static readonly (int id, int amount)[] StartItems = { (1, 10), (2, 5) };
+		// 限界突破の素材 (アイテム4) とスタミナ回復のドリンク (アイテム3) は1回分
+		public static readonly (int id, int amount)[] StartItems = { (1, 10), (2, 5), (3, 1), (4, 1) };
 
 		// キャラクターID -> 名前付きタイプ
 		public static readonly Dictionary<int, int> CharaNamedType = new Dictionary<int, int>
@@ -39,8 +42,8 @@ namespace GameServer
 		public static readonly long[] LimitBreakGold = { 1000, 2000, 3000, 4000 };
 		public const int LimitBreakItem = 4, LimitBreakLevelUp = 5;
 
-		// 武器強化とクエスト報酬: アイテム1個あたりの経験値, 1レベルの経験値, 1個あたりのゴールド
-		public const long ExpPerItem = 100, ExpPerLevel = 100, GoldPerItem = 100;
+		// クエスト報酬: 1レベルの経験値
+		public const long ExpPerLevel = 100;
 		public const int CharaInitLimitLevel = 30, CharaMaxLevel = 40, WeaponMaxLevel = 20;
 		// キャラ強化素材: アイテムID -> (属性, 経験値) (ItemListDB 種類0 の m_TypeArgs), 同属性の倍率 (StarDefineDB 0), キャラの属性 (CharaListDB)
 		public static readonly Dictionary<int, (int element, int exp)> UpgradeItems = new Dictionary<int, (int, int)> { { 1, (0, 100) } };
@@ -52,6 +55,13 @@ namespace GameServer
 		// CharaExpDB: レベル lv から次までの経験値と, 素材1個あたりのゴールド
 		public static long CharaNextExp(int lv) => 50 + 50L * lv;
 		public static long CharaUpgradeGold(int lv) => 100L * lv;
+		// 武器強化素材: アイテムID -> 経験値 (ItemListDB 種類3 の m_TypeArgs[0]), ボーナス素材 (WeaponListDB m_BonusItemIDs) の倍率 (StarDefineDB 28)
+		public static readonly Dictionary<int, int> WeaponUpgradeItems = new Dictionary<int, int> { { 2, 300 } };
+		public static readonly int[] WeaponBonusItems = { 2 };
+		public const double WeaponBonus = 1.5;
+		// WeaponExpDB: レベル lv から次までの経験値と, 素材1個あたりのゴールド
+		public static long WeaponNextExp(int lv) => 25 + 25L * lv;
+		public static long WeaponUpgradeGold(int lv) => 50L * lv;
 
 		// ガチャ: id, 名前, 1回(ジェム), 10回(ジェム), 排出キャラ
 		public static readonly (int id, string name, int gem1, int gem10, int[] pool)[] Gachas =

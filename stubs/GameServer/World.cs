@@ -76,7 +76,8 @@ namespace GameServer
 				s.Supports.Add(new JObject
 				{
 					["managedSupportId"] = s.NewId(), ["name"] = "サポート" + (i + 1), ["active"] = i == 0 ? 1 : 0,
-					["managedCharacterIds"] = new JArray(chars.Take(i == 0 ? 1 : 0)), ["managedWeaponIds"] = new JArray(weapons.Take(i == 0 ? 1 : 0)),
+					["managedCharacterIds"] = new JArray(Enumerable.Range(0, Master.SupportSlotNum).Select(k => i == 0 && k == 0 ? chars[0] : -1L)),
+					["managedWeaponIds"] = new JArray(Enumerable.Range(0, Master.SupportSlotNum).Select(k => i == 0 && k == 0 ? weapons[0] : -1L)),
 				});
 			}
 			foreach (var m in Master.Missions)

@@ -389,9 +389,17 @@ public static class Program
 		}
 	}
 
+	// "PATH#N" is the Nth (from 1, in the order ls lists them) of the active objects at PATH, as the
+	// copies of one prefab share a path.
 	private static GameObject Find(string path)
 	{
-		GameObject go = EngineLoop.RootObjects().SelectMany(Walk).FirstOrDefault(g => g.activeInHierarchy && PathOf(g) == path);
+		int hash = path.LastIndexOf('#');
+		int nth = 1;
+		if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth))
+		{
+			path = path.Substring(0, hash);
+		}
+		GameObject go = EngineLoop.RootObjects().SelectMany(Walk).Where(g => g.activeInHierarchy && PathOf(g) == path).Skip(nth - 1).FirstOrDefault();
 		if (go == null)
 		{
 			throw new ArgumentException("nothing active at " + path);

@@ -8,20 +8,22 @@ using Xunit;
 public class StoreTests
 {
 	[Fact]
-	public void StaminaRefillWithGemsIsStoredAndSpendsTheShownGems()
+	public void StaminaRefillWithADrinkAndWithGemsIsStoredAsTheShopShowsIt()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
 		var before = GameServerFixture.Send(cb => PlayerRequest.Getall(cb), p => PlayerResponse.Getall(p)).player;
 		Assert.True(before.stamina < 8);
 
-		// as StaminaShopPlayer sends the gem option: type 1, num 1, no item
-		var add = GameServerFixture.Send(cb => PlayerRequest.Staminaadd(1, 1, -1, cb), p => PlayerResponse.Staminaadd(p));
-		Assert.Equal(WWWTypes.ResultCode.SUCCESS, add.GetResult());
-		Assert.Equal(before.stamina + before.staminaMax, add.player.stamina);
-		Assert.Equal(before.limitedGem - 10, add.player.limitedGem);
+		// as StaminaShopPlayer sends them: type 2 with the drink (item 3, half the maximum), then type 1 with gems (10, the maximum)
+		var drink = GameServerFixture.Send(cb => PlayerRequest.Staminaadd(2, 1, 3, cb), p => PlayerResponse.Staminaadd(p));
+		Assert.Equal(before.stamina + before.staminaMax / 2, drink.player.stamina);
+		Assert.DoesNotContain(drink.itemSummary, i => i.id == 3 && i.amount > 0);
+		var gem = GameServerFixture.Send(cb => PlayerRequest.Staminaadd(1, 1, -1, cb), p => PlayerResponse.Staminaadd(p));
+		Assert.Equal(drink.player.stamina + before.staminaMax, gem.player.stamina);
+		Assert.Equal(before.limitedGem - 10, gem.player.limitedGem);
 
 		var after = GameServerFixture.Send(cb => PlayerRequest.Getall(cb), p => PlayerResponse.Getall(p)).player;
-		Assert.Equal(add.player.stamina, after.stamina);
+		Assert.Equal(gem.player.stamina, after.stamina);
 	}
 
 	[Fact]
