@@ -215,8 +215,8 @@ namespace Star
 				}
 				break;
 
-			// None does nothing, and every other button ends the screen.
-			// 売却モードの一覧では武器のタップは選択の切り替えなので, 画面は閉じない
+			// None and a weapon tap (in the sale list it only changes the selection) do nothing, and
+			// every other button ends the screen.
 			case Star.UI.WeaponList.WeaponListUI.eButton.None:
 			case Star.UI.WeaponList.WeaponListUI.eButton.Weapon:
 				{

@@ -459,6 +459,8 @@ namespace GameServer
 			s.SpendGold(e.gold);
 			c["characterId"] = e.dest;
 			c["levelLimit"] = Master.CharaMaxLevel;
+			// 進化すると限界突破は 0 に戻る (EditUtility.SimulateEvolution)
+			c["levelBreak"] = 0;
 			return CharaReply(s, c);
 		}
 

@@ -56,7 +56,7 @@ public static class Program
 	// engine fills nearer references, points field g at the object at path P instead of the engine's
 	// stand-in child (or sets it to a value such as false, a JSON value such as [1,2] for an array of
 	// data, the objects at paths "P1,P2" for an array of components or GameObjects, or N blank pictures for "=N"), sets a property of an engine component ("f.clip=NAME") to a blank asset of that name, sets the object's tag with ".tag=T", and
-	// wires the event h to the public method M of the object at P.
+	// wires the event h to the public method M of the object at P (a persistent call, kept in copies).
 	private static readonly string[][] COMPANIONS =
 	{
 		new[] { "InfiniteScroll", "ScrollRectEx" },
@@ -254,7 +254,7 @@ public static class Program
 						// an event deeper than the engine fills: the scene file's serializer makes it
 						found.f.SetValue(found.mb, Activator.CreateInstance(type));
 					}
-					((UnityEngine.Events.UnityEvent)found.f.GetValue(found.mb)).AddListener(() => mb.GetType().GetMethod(method, System.Type.EmptyTypes).Invoke(mb, null));
+					((UnityEngine.Events.UnityEventBase)found.f.GetValue(found.mb)).AddPersistentListener(mb, method);
 					continue;
 				}
 				if (word.Contains('=') && type.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(type.GetElementType()))

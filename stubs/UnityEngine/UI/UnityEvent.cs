@@ -18,6 +18,7 @@ namespace UnityEngine.Events
 
 		public void Invoke()
 		{
+			InvokePersistent();
 			foreach (Delegate call in m_Calls.ToArray())
 			{
 				((UnityAction)call)();

@@ -13,6 +13,7 @@ namespace UnityEngine.Events
 
 		public void Invoke(T0 arg0)
 		{
+			InvokePersistent();
 			foreach (Delegate call in m_Calls.ToArray())
 			{
 				((UnityAction<T0>)call)(arg0);
