@@ -518,7 +518,6 @@ namespace Star
 		private void SetMainStep( eMainStep step )
 		{
 			this.m_MainStep = step;
-Debug.Log("TMPDBG step " + step);
 			
 			switch( this.m_MainStep )
 			{

@@ -275,7 +275,6 @@ namespace Star
         private void SetPrepareStep(ePrepareStep step)
         {
             this.m_PrepareStep = step;
-Debug.Log("TMPDBG prep " + step);
         }
         /// <summary>
         /// Updateメソッド：Prepare

@@ -967,7 +967,6 @@ namespace Star.UI.Battle
         /// </summary>
         private void OnClickCommandButtonCallBack(int index, bool isFirstSelect, bool isSilence)
         {
-Debug.Log("TMPDBG click " + index + " " + isFirstSelect + " state=" + m_StateController.NowState);
             // Button clicks count only in Wait. While member change, together select or interrupt
             // select is open, command buttons are ignored.
             if (m_StateController.NowState != (int)eUIState.Wait)

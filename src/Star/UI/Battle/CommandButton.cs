@@ -447,7 +447,6 @@ namespace Star.UI.Battle
         //ここからボタンコールバック
         public void OnPointerDownCallBack(BaseEventData eventData)
         {
-Debug.Log("TMPDBG down idx=" + m_CommandIndex + " mode=" + m_Mode + " anim=" + m_Anim.State + " input=" + m_IsEnableInput);
             // Mouse pointers report negative ids and touches report zero or more; only the first
             // touch (id 0) or a mouse gets past this check.
             if (((PointerEventData)eventData).pointerId > 0) {
@@ -485,7 +484,6 @@ Debug.Log("TMPDBG down idx=" + m_CommandIndex + " mode=" + m_Mode + " anim=" + m
 
         public void OnPointerClickCallBack()
         {
-Debug.Log("TMPDBG clk idx=" + m_CommandIndex + " mode=" + m_Mode + " anim=" + m_Anim.State + " input=" + m_IsEnableInput + " dec=" + m_IsEnableDecide);
             if (m_Anim.State != AnimUIPlayer.STATE_WAIT) {
                 return;
             }
