@@ -208,7 +208,16 @@ namespace Star
 		{
 			GameSystem.Inst.GlobalUI.Open();
 			GameSystem.Inst.GlobalUI.SetSceneInfo(UI.Global.GlobalSceneInfoWindow.eBackButtonIconType.Home, eSceneInfo.Town);
-			GameSystem.Inst.GlobalUI.SetBackButtonCallBack(isShortCut => m_UI.OnClickBackButtonCallBack());
+			// ショートカットなら街を出て, その行き先へ(CommonState_Finalが選ぶ)
+			GameSystem.Inst.GlobalUI.SetBackButtonCallBack(isShortCut =>
+			{
+				if (isShortCut && m_Step == eStep.Idle)
+				{
+					Transit(SceneDefine.eSceneID.None);
+					return;
+				}
+				m_UI.OnClickBackButtonCallBack();
+			});
 			m_UI.PlayIn();
 			m_Builder.SetMainMode(eMode.Town);
 			m_Step = eStep.Idle;

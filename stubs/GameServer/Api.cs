@@ -436,14 +436,15 @@ namespace GameServer
 		{
 			JObject c = Chara(s, p);
 			int lb = (int)c["levelBreak"];
-			if (lb >= Master.LimitBreakGold.Length)
+			var recipe = Master.LimitBreaks[Master.CharaLimitBreakRecipe.GetValueOrDefault((int)c["characterId"])];
+			if (lb >= recipe.Length)
 			{
 				throw new ApiError(Codes.INVALID_PARAMETERS);
 			}
-			s.AddItem(Master.LimitBreakItem, -(lb + 1));
-			s.SpendGold(Master.LimitBreakGold[lb]);
+			s.AddItem(Master.LimitBreakItem, -recipe[lb].itemNum);
+			s.SpendGold(recipe[lb].gold);
 			c["levelBreak"] = lb + 1;
-			c["levelLimit"] = (int)c["levelLimit"] + Master.LimitBreakLevelUp;
+			c["levelLimit"] = (int)c["levelLimit"] + recipe[lb].lvUp;
 			return CharaReply(s, c);
 		}
 
@@ -458,7 +459,7 @@ namespace GameServer
 			s.AddItem(e.itemId, -e.itemNum);
 			s.SpendGold(e.gold);
 			c["characterId"] = e.dest;
-			c["levelLimit"] = Master.CharaMaxLevel;
+			c["levelLimit"] = Master.CharaInitLimitLv.GetValueOrDefault(e.dest, Master.CharaInitLimitLevel);
 			// 進化すると限界突破は 0 に戻る (EditUtility.SimulateEvolution)
 			c["levelBreak"] = 0;
 			return CharaReply(s, c);
@@ -846,7 +847,7 @@ namespace GameServer
 					["id"] = t.id, ["limitedFlag"] = 0, ["dstType"] = t.dstType, ["dstId"] = t.dstId, ["dstAmount"] = t.dstAmount,
 					["altType"] = 0, ["altId"] = -1, ["altAmount"] = 0, ["srcType1"] = Master.PresentItem, ["srcId1"] = t.srcItem, ["srcAmount1"] = t.srcAmount,
 					["srcType2"] = 0, ["srcId2"] = -1, ["srcAmount2"] = 0, ["startAt"] = DateTime.Today.AddYears(-1), ["endAt"] = DateTime.Today.AddYears(1),
-					["limitCount"] = 0, ["resetFlag"] = 0, ["totalTradeCount"] = s.TradeCounts.GetValueOrDefault(t.id), ["monthlyTradeCount"] = s.TradeCounts.GetValueOrDefault(t.id),
+					["limitCount"] = 99, ["resetFlag"] = 0, ["totalTradeCount"] = s.TradeCounts.GetValueOrDefault(t.id), ["monthlyTradeCount"] = s.TradeCounts.GetValueOrDefault(t.id),
 				})),
 			};
 		}

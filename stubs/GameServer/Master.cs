@@ -23,24 +23,31 @@ namespace GameServer
 		// 初期キャラクターとそのクラスの初期武器 (ClassListDB)
 		public static readonly (int chara, int weapon)[] StartCharacters = { (1000000, 1000), (1001000, 1001), (1002000, 1002) };
 		public static readonly int StartMasterOrb = 1;
-		// 限界突破の素材 (アイテム4) とスタミナ回復のドリンク (アイテム3) は1回分
-		public static readonly (int id, int amount)[] StartItems = { (1, 10), (2, 5), (3, 1), (4, 1) };
+		// 限界突破の素材 (アイテム4) とスタミナ回復のドリンク (アイテム3) は1回分, 進化の素材 (アイテム5) は Cleo の1回分
+		public static readonly (int id, int amount)[] StartItems = { (1, 10), (2, 5), (3, 1), (4, 1), (5, 1) };
 
 		// キャラクターID -> 名前付きタイプ
 		public static readonly Dictionary<int, int> CharaNamedType = new Dictionary<int, int>
 		{
-			{ 1000000, 0 }, { 1000001, 0 }, { 1001000, 1 }, { 1002000, 2 }, { 1003000, 3 }, { 1004000, 4 },
+			{ 1000000, 0 }, { 1000001, 0 }, { 1001000, 1 }, { 1002000, 2 }, { 1002001, 2 }, { 1003000, 3 }, { 1004000, 4 },
 		};
+		// キャラクターID -> 初期のレベル上限 (CharaListDB m_InitLimitLv)、無ければ CharaInitLimitLevel
+		public static readonly Dictionary<int, int> CharaInitLimitLv = new Dictionary<int, int> { { 1000001, 40 }, { 1002000, 2 }, { 1002001, 10 } };
 
 		// 進化: レシピID, 元キャラ, 進化先, ゴールド, アイテム, 個数 (CharaEvolutionListDB)
 		public static readonly (int recipeId, int src, int dest, long gold, int itemId, int itemNum)[] Evolutions =
 		{
 			(0, 1000000, 1000001, 5000, 4, 5), (1, 1000000, 1000001, 5000, 4, 3),
+			(2, 1002000, 1002001, 5000, 5, 1), (3, 1002000, 1002001, 5000, 4, 3),
 		};
 
-		// 限界突破: 回数ごとのゴールドとアイテム4の個数 (CharaLimitBreakListDB)
-		public static readonly long[] LimitBreakGold = { 1000, 2000, 3000, 4000 };
-		public const int LimitBreakItem = 4, LimitBreakLevelUp = 5;
+		// 限界突破: レシピID -> 回数ごとのゴールド, アイテム4の個数, レベル上限の上がり幅 (CharaLimitBreakListDB)。キャラのレシピ (CharaListDB)、無ければ 0
+		public static readonly Dictionary<int, (long gold, int itemNum, int lvUp)[]> LimitBreaks = new Dictionary<int, (long, int, int)[]>
+		{
+			{ 0, new[] { (1000L, 1, 5), (2000L, 2, 5), (3000L, 3, 5), (4000L, 4, 5) } }, { 1, new[] { (1000L, 1, 1) } },
+		};
+		public static readonly Dictionary<int, int> CharaLimitBreakRecipe = new Dictionary<int, int> { { 1002000, 1 } };
+		public const int LimitBreakItem = 4;
 
 		// クエスト報酬: 1レベルの経験値
 		public const long ExpPerLevel = 100;
@@ -50,7 +57,7 @@ namespace GameServer
 		public const double SameElementBonus = 1.2;
 		public static readonly Dictionary<int, int> CharaElement = new Dictionary<int, int>
 		{
-			{ 1000000, 0 }, { 1000001, 0 }, { 1001000, 1 }, { 1002000, 2 }, { 1003000, 3 }, { 1004000, 4 },
+			{ 1000000, 0 }, { 1000001, 0 }, { 1001000, 1 }, { 1002000, 2 }, { 1002001, 2 }, { 1003000, 3 }, { 1004000, 4 },
 		};
 		// CharaExpDB: レベル lv から次までの経験値と, 素材1個あたりのゴールド
 		public static long CharaNextExp(int lv) => 50 + 50L * lv;
@@ -81,11 +88,11 @@ namespace GameServer
 			(1, 1, 5, PresentGold, 0, 1000),
 		};
 
-		// クエスト: id, チャプター, スタミナ, ゴールド, プレイヤー経験値, キャラ経験値, ウェーブ (QuestWaveListDB)。1100010 はチュートリアル
+		// クエスト: id, チャプター, スタミナ, ゴールド, プレイヤー経験値, キャラ経験値, ウェーブ (QuestWaveListDB)。1100010 はチュートリアル、1100040 は始めのパーティでは勝てない強敵 (ウェーブ4)
 		public static readonly (int id, int chapter, int stamina, long gold, long userExp, long charaExp, int[] waves)[] Quests =
 		{
 			(1100010, 1, 0, 100, 10, 50, new[] { 1 }), (1100020, 1, 5, 150, 15, 60, new[] { 1, 2 }), (1200010, 2, 8, 200, 20, 80, new[] { 2, 3 }),
-			(1100030, 1, 0, 50, 5, 0, new int[0]),
+			(1100030, 1, 0, 50, 5, 0, new int[0]), (1100040, 1, 5, 300, 30, 100, new[] { 4 }),
 		};
 		// お話だけのクエスト: クエストID, ADVListDB の ADV ID
 		public static readonly (int questId, int advId)[] AdvOnlyQuests = { (1100030, 1) };
@@ -119,7 +126,7 @@ namespace GameServer
 		public static readonly int[] RoomObjects = { 1, 2, 3, 3001, 10001, 11001, 12001 };
 
 		// 売却価格 (ゴールド): アイテム (ItemListDB)、武器 (WeaponListDB)、それ以外
-		public static readonly Dictionary<int, long> ItemSalePrice = new Dictionary<int, long> { { 1, 10 }, { 2, 20 }, { 3, 0 }, { 4, 50 } };
+		public static readonly Dictionary<int, long> ItemSalePrice = new Dictionary<int, long> { { 1, 10 }, { 2, 20 }, { 3, 0 }, { 4, 50 }, { 5, 50 } };
 		public static readonly Dictionary<int, long> WeaponSalePrice = new Dictionary<int, long> { { 1100, 500 } };
 		public const long WeaponDefaultSalePrice = 100, RoomObjectPrice = 100, FacilitySalePrice = 100;
 		public const long LimitAddGem = 50;

@@ -79,7 +79,7 @@ namespace GameServer
 		{
 			var c = new JObject
 			{
-				["managedCharacterId"] = NewId(), ["characterId"] = characterId, ["level"] = 1, ["exp"] = 0L, ["levelLimit"] = Master.CharaInitLimitLevel,
+				["managedCharacterId"] = NewId(), ["characterId"] = characterId, ["level"] = 1, ["exp"] = 0L, ["levelLimit"] = Master.CharaInitLimitLv.GetValueOrDefault(characterId, Master.CharaInitLimitLevel),
 				["levelBreak"] = 0, ["skillLevel1"] = 1, ["skillExp1"] = 0L, ["skillLevel2"] = 1, ["skillExp2"] = 0L,
 				["skillLevel3"] = 1, ["skillExp3"] = 0L, ["shown"] = 0,
 			};

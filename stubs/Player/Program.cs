@@ -62,6 +62,7 @@ public static class Program
 		new[] { "InfiniteScroll", "ScrollRectEx" },
 		new[] { "ASyncImage", "Image" },
 		new[] { "ElementIcon", "Image" },
+		new[] { "ClassIcon", "Image" },
 	};
 
 	public static int Main(string[] args)
@@ -378,6 +379,11 @@ public static class Program
 				else if (go.GetComponent<IPointerClickHandler>() != null)
 				{
 					sb.Append(go.GetComponent<Star.UI.CustomButton>()?.Interactable == false ? "  (tap)" : "  [tap]");
+				}
+				if (go.GetComponent<Star.UI.CustomButton>()?.IsDecided == true)
+				{
+					// a chosen switch or tab, which the game shows lit
+					sb.Append("  decided");
 				}
 				InputField input = go.GetComponent<InputField>();
 				if (input != null)

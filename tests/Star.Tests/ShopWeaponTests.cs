@@ -40,4 +40,20 @@ public class ShopWeaponTests
 		Assert.DoesNotContain(sale.managedWeapons, w => w.managedWeaponId == blade.managedWeaponId);
 		Assert.Equal(10000L - 1000L + 500L, sale.player.gold);
 	}
+
+	// アイテム交換: レシピ1 (アップグレードシード5個で1000ゴールド) には残り回数がある (ShopManager は limitCount - totalTradeCount が0以下を売り切れとし, ボタンを押せなくする). 交換の回数は記録される.
+	[Fact]
+	public void TradeIsOpenAndItsCountIsStored()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		var recipe = GameServerFixture.Send(cb => ItemTradeRequest.Getrecipe(cb), p => ItemTradeResponse.Getrecipe(p)).itemTradeRecipes.Single(r => r.id == 1);
+		Assert.True(recipe.limitCount - recipe.totalTradeCount > 0);
+
+		var trade = GameServerFixture.Send(cb => ItemTradeRequest.Trade(1, 0, cb), p => ItemTradeResponse.Trade(p));
+
+		Assert.Equal(ResultCode.SUCCESS, trade.GetResult());
+		Assert.Equal(10000L + 1000L, trade.player.gold);
+		Assert.Contains(trade.itemSummary, i => i.id == 1 && i.amount == 5);
+		Assert.Equal(1, GameServerFixture.Send(cb => ItemTradeRequest.Getrecipe(cb), p => ItemTradeResponse.Getrecipe(p)).itemTradeRecipes.Single(r => r.id == 1).totalTradeCount);
+	}
 }

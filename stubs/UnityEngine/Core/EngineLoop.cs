@@ -443,10 +443,11 @@ namespace UnityEngine
 				{
 					MonoBehaviour mb = s_Pending[filled];
 					int depth = s_PendingDepth[mb];
-					if (depth < MaxFillDepth && !mb.m_Destroyed)
+					if (!mb.m_Destroyed)
 					{
+						// deeper than MaxFillDepth only the serializer's plain values (UnityEvents, arrays, lists) are made
 						s_FillDepth = depth + 1;
-						ReferenceFiller.Fill(mb);
+						ReferenceFiller.Fill(mb, depth >= MaxFillDepth);
 						s_FillDepth = 0;
 					}
 					if (Companions != null && !mb.m_Destroyed)

@@ -11,13 +11,14 @@ namespace UnityEngine
 	{
 		private const BindingFlags Fields = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-		internal static void Fill(MonoBehaviour mb)
+		internal static void Fill(MonoBehaviour mb, bool plainOnly = false)
 		{
 			for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(Fields))
 				{
-					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || !ReferenceEquals(f.GetValue(mb), null))
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || !ReferenceEquals(f.GetValue(mb), null)
+						|| (plainOnly && typeof(Object).IsAssignableFrom(f.FieldType)))
 					{
 						continue;
 					}
