@@ -21,4 +21,18 @@ public class BattleTests
 		var log = GameServerFixture.Send(cb => PlayerRequest.Questloggetall(1, cb), p => PlayerResponse.Questloggetall(p)).playerQuestLogs.Single(l => l.orderReceiveId == add.orderReceiveId);
 		Assert.Equal(0, log.clearRank);
 	}
+
+	[Fact]
+	public void ARetryAfterTheWipeSpendsTheContinueGemsAndKeepsTheQuestOpen()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+
+		// the quest whose enemies beat a new party, then Yes in the retry window (StarDefineDB BattleContinueAmount: 5 gems)
+		var add = GameServerFixture.Send(cb => PlayerRequest.Questlogadd(0, 1100040, -1, -1, "", cb), p => PlayerResponse.Questlogadd(p));
+		var retry = GameServerFixture.Send(cb => PlayerRequest.Questlogretry(add.orderReceiveId, "", cb), p => PlayerResponse.Questlogretry(p));
+
+		Assert.Equal(WWWTypes.ResultCode.SUCCESS, retry.GetResult());
+		Assert.Equal(add.orderReceiveId, retry.orderReceiveId);
+		Assert.Equal(add.player.limitedGem + add.player.unlimitedGem - 5, retry.player.limitedGem + retry.player.unlimitedGem);
+	}
 }
