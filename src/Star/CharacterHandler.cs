@@ -65,6 +65,9 @@ namespace Star
 			}
 			CharaAnim.Destroy();
 			CharaResource.Destroy();
+			// 破棄したリソースはもう更新しない (GameObject の破棄はフレームの終わり)
+			m_IsRequestedPrepare = false;
+			m_IsSetupedResource = false;
 		}
 
 		//============================================================
