@@ -1008,7 +1008,7 @@ namespace Star
             // リストの先頭に来るように指定の優先度でソートする。
             if (1 < topHateCount)
             {
-				// The tie-break order comes from the AI data: FrontFromJoin1 favours lower Join
+				// The tie-break order comes from the AI data: ABC favours lower Join
 				// values, otherwise higher ones.
 				if (eSingleTargetPriorityWhenHateSame.ABC == singleTargetPriorityWhenHateSame)
 				{

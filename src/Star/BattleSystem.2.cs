@@ -448,7 +448,7 @@ namespace Star
 		{
 			// チュートリアル中はためない
 			BattleTutorial.eSeq seq = m_Tutorial.GetSeq();
-			// The gauge does not fill during tutorial steps before BattleStart; None means no
+			// The gauge does not fill during tutorial steps before _11_WAVE_IDX_1_TIPS_UNIQUE_SKILL; None means no
 			// tutorial is running.
 			if (seq != BattleTutorial.eSeq.None && seq < BattleTutorial.eSeq._11_WAVE_IDX_1_TIPS_UNIQUE_SKILL)
 			{

@@ -184,7 +184,7 @@ namespace Star
 
         private void OnClickButton()
         {
-            // Only Success starts a request; other buttons do nothing here.
+            // Only Decide starts a request; other buttons do nothing here.
             switch (m_UI.SelectButton)
             {
                 //↓ ManagedCharacter/upgrade

@@ -22,7 +22,7 @@ namespace Star
 		}
 
 		/// <summary>
-		/// 日替わり(有償石以外)で引けるガチャか
+		/// 日替わり(有償石のみ)で引けるガチャか
 		/// </summary>
 		public static bool IsExistPlayUnlimitedGem(Gacha.GachaData gachaData)
 		{
@@ -77,7 +77,7 @@ namespace Star
 		}
 
 		/// <summary>
-		/// 今のステップが無償石で引けるか
+		/// 今のステップが有償石で引けるか
 		/// </summary>
 		public static bool IsEnablePlayUnlimitedGemStep(Gacha.StepGachaData gachaData)
 		{

@@ -162,7 +162,7 @@ namespace Star
 				max = m_List.Count;
 				for( i = 0; i < max; i++ )
 				{
-					// Only missions in View state for the matching category and script ID are
+					// Only missions in Non state for the matching category and script ID are
 					// checked, so a mission is queued at most once here.
 					if( m_List[i].m_ActionCategory == fcategory &&
 						m_List[i].m_ExtensionScriptID == factionno &&

@@ -86,7 +86,7 @@ namespace Star
 					}
 					else
 					{
-                        // Only UpgradeLevel moves on to the upgrade screen, carrying the selected
+                        // Only Weapon (a weapon tapped) moves on to the upgrade screen, carrying the selected
                         // weapon through the owner; any other end goes back to the weapon top.
                         if (m_UI.SelectButton == WeaponListUI.eButton.Weapon)
 						{

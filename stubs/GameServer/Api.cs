@@ -358,8 +358,7 @@ namespace GameServer
 			{
 				throw new ApiError(Codes.INVALID_PARAMETERS);
 			}
-			s.AddItem(recipe.itemId, -recipe.itemNum);
-			s.SpendGold(recipe.gold);
+			s.Spend(recipe.gold, new[] { (recipe.itemId, recipe.itemNum) });
 			s.AddWeapon(recipe.weaponId);
 			JObject r = PlayerItems(s);
 			r["managedWeapons"] = Arr(s.Weapons);
@@ -371,10 +370,10 @@ namespace GameServer
 			JObject w = PlayerState.Find(s.Weapons, "managedWeaponId", L(p, "managedWeaponId"));
 			int lv = (int)w["level"];
 			long total = (long)w["exp"], spent = 0;
-			foreach (var (id, n) in Pairs(p, "itemId"))
+			var items = Pairs(p, "itemId");
+			s.Spend(items.Sum(x => Master.WeaponUpgradeGold(lv) * x.amount), items);
+			foreach (var (id, n) in items)
 			{
-				s.AddItem(id, -n);
-				s.SpendGold(Master.WeaponUpgradeGold(lv) * n);
 				total += (long)(Master.WeaponUpgradeItems[id] * n * (Master.WeaponBonusItems.Contains(id) ? Master.WeaponBonus : 1.0));
 			}
 			// 1 から積み直し, 上限で余りを捨てる (EditUtility.SimulateWeaponLv と同じ)
@@ -413,11 +412,11 @@ namespace GameServer
 			JObject c = Chara(s, p);
 			int element = Master.CharaElement.GetValueOrDefault((int)c["characterId"]), lv = (int)c["level"], max = Math.Min(Master.CharaMaxLevel, (int)c["levelLimit"]);
 			long total = (long)c["exp"], spent = 0;
-			foreach (var (id, n) in Pairs(p, "itemId"))
+			var items = Pairs(p, "itemId");
+			s.Spend(items.Sum(x => Master.CharaUpgradeGold(lv) * x.amount), items);
+			foreach (var (id, n) in items)
 			{
 				var item = Master.UpgradeItems[id];
-				s.AddItem(id, -n);
-				s.SpendGold(Master.CharaUpgradeGold(lv) * n);
 				total += (long)(item.exp * n * (item.element == element ? Master.SameElementBonus : 1.0));
 			}
 			// 1 から積み直し, 上限で余りを捨てる (EditUtility.SimulateCharaLv と同じ)
@@ -441,8 +440,7 @@ namespace GameServer
 			{
 				throw new ApiError(Codes.INVALID_PARAMETERS);
 			}
-			s.AddItem(Master.LimitBreakItem, -recipe[lb].itemNum);
-			s.SpendGold(recipe[lb].gold);
+			s.Spend(recipe[lb].gold, new[] { (Master.LimitBreakItem, recipe[lb].itemNum) });
 			c["levelBreak"] = lb + 1;
 			c["levelLimit"] = (int)c["levelLimit"] + recipe[lb].lvUp;
 			return CharaReply(s, c);
@@ -456,8 +454,7 @@ namespace GameServer
 			{
 				throw new ApiError(Codes.INVALID_PARAMETERS);
 			}
-			s.AddItem(e.itemId, -e.itemNum);
-			s.SpendGold(e.gold);
+			s.Spend(e.gold, new[] { (e.itemId, e.itemNum) });
 			c["characterId"] = e.dest;
 			c["levelLimit"] = Master.CharaInitLimitLv.GetValueOrDefault(e.dest, Master.CharaInitLimitLevel);
 			// 進化すると限界突破は 0 に戻る (EditUtility.SimulateEvolution)
@@ -634,6 +631,7 @@ namespace GameServer
 		// ---- プレゼント・スタミナ ----
 		private JObject PresentGet(PlayerState s, JObject p)
 		{
+			var got = new List<JObject>();
 			foreach (long id in Ids(p, "managedPresentId"))
 			{
 				JObject pr = PlayerState.Find(s.Presents, "managedPresentId", id);
@@ -641,6 +639,7 @@ namespace GameServer
 				s.Presents.Remove(pr);
 				pr["receivedAt"] = DateTime.Now;
 				s.Received.Add(pr);
+				got.Add(pr);
 			}
 			JObject r = GetAll(s, p);
 			var keep = new[] { "player", "managedCharacters", "managedNamedTypes", "itemSummary", "managedWeapons", "managedMasterOrbs", "managedTownFacilities", "managedRoomObjects" };
@@ -651,7 +650,7 @@ namespace GameServer
 					prop.Remove();
 				}
 			}
-			r["received"] = Arr(s.Received);
+			r["received"] = Arr(got);
 			return r;
 		}
 
@@ -955,7 +954,7 @@ namespace GameServer
 		{
 			return new JArray(Master.Products.Select(x => new JObject
 			{
-				["id"] = x.id, ["sku"] = x.sku, ["name"] = x.name, ["description"] = x.name, ["price"] = x.price, ["amount1"] = 0L, ["amount2"] = x.gem,
+				["id"] = x.id, ["sku"] = x.sku, ["name"] = x.name, ["description"] = x.name, ["price"] = x.price, ["amount1"] = x.gem, ["amount2"] = 0L,
 				["limitNum"] = 0, ["linkId"] = 0, ["uiPriority"] = 0, ["uiType"] = 0, ["purchasedAt"] = DateTime.MinValue,
 			}));
 		}

@@ -109,7 +109,7 @@ namespace GameServer
 		// ログインボーナス: id, 日ごとの品 (種類, ID, 個数)
 		public static readonly (int type, int objId, int amount)[] LoginBonusDays =
 		{
-			(PresentGold, 0, 1000), (PresentItem, 1, 2), (PresentUnlimitedGem, 0, 50),
+			(PresentGold, 0, 1000), (PresentItem, 1, 2), (PresentLimitedGem, 0, 50),
 		};
 
 		// ストア商品: id, sku, 名前, 価格, 石

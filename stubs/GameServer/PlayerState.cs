@@ -53,6 +53,23 @@ namespace GameServer
 			Items[id] = have + amount;
 		}
 
+		// 足りるかを先に確かめてから減らす: 断るときは何も変えない
+		public void Spend(long gold, IEnumerable<(int id, int amount)> items)
+		{
+			foreach (var (id, amount) in items)
+			{
+				if (Items.GetValueOrDefault(id) < amount)
+				{
+					throw new ApiError(Codes.ITEM_IS_SHORT);
+				}
+			}
+			SpendGold(gold);
+			foreach (var (id, amount) in items)
+			{
+				AddItem(id, -amount);
+			}
+		}
+
 		public void SpendGold(long gold)
 		{
 			if (Gold < gold)

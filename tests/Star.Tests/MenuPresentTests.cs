@@ -20,7 +20,7 @@ public class MenuPresentTests
 
 		string rest = box.presents[1].managedPresentId.ToString();
 		var all = GameServerFixture.Send(cb => PlayerRequest.Presentget(rest, 0, cb), p => PlayerResponse.Presentget(p));
-		Assert.Equal(2, all.received.Length);
+		Assert.Single(all.received);
 		Assert.Equal(300 + 100, all.player.limitedGem);
 		Assert.Empty(GameServerFixture.Send(cb => PlayerRequest.Presentgetall(cb), p => PlayerResponse.Presentgetall(p)).presents);
 	}

@@ -129,7 +129,7 @@ namespace Star.UI
 				break;
 
 			case eMode.AccountLinkWait:
-				// Polled each frame; any result other than NotFinished ends the wait and is
+				// Polled each frame; any result other than Access ends the wait and is
 				// handled in the end dialog.
 				if( AccountLinker.GetState() != AccountLinker.eResult.Access )
 				{

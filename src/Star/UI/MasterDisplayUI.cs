@@ -107,7 +107,7 @@ namespace Star.UI
                                 m_MasterAnim.PlayOut();
                             }
 
-                            // ENTERED after PlayOut marks the out-animation's end. The
+                            // HIDE after PlayOut marks the out-animation's end. The
                             // illustration is destroyed before the step reports End.
                             if (m_MasterAnim.State == AnimUIPlayer.STATE_HIDE)
                             {

@@ -912,7 +912,7 @@ namespace Star.UI.Battle
         /// </summary>
         public void SetEnableInputOwnerImage(bool flg)
         {
-            // During the tutorial, the owner image can only be enabled from step Skill7 onward;
+            // During the tutorial, the owner image can only be enabled from step _07_WAVE_IDX_1_TIPS_START onward;
             // this relies on the eSeq enum order. Disabling is always allowed.
             BattleTutorial.eSeq seq = m_Tutorial.GetSeq();
             if (seq != BattleTutorial.eSeq.None)

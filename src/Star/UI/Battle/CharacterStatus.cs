@@ -231,7 +231,7 @@ namespace Star.UI.Battle
 						flags[i],
 						true);
 
-				// Types from DefDown to FrozenDamaged go to the ailment icon; any other type goes
+				// Types from Confusion to Isolation go to the ailment icon; any other type goes
 				// to the buff icon.
 				if(icon >= eStateIconType.Confusion &&
 				   icon <= eStateIconType.Isolation)

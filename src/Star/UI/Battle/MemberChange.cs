@@ -298,7 +298,7 @@ namespace Star.UI.Battle
         {
             for (int i = 0; i < m_Anim.Length; ++i)
             {
-                // None and End both count as idle, so an animator that never played doesn't block
+                // Hide and Wait both count as idle, so an animator that never played doesn't block
                 // the cut-in from finishing.
                 if (m_Anim[i].State != AnimUIPlayer.STATE_HIDE && m_Anim[i].State != AnimUIPlayer.STATE_WAIT)
                 {

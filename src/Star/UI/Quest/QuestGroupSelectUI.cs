@@ -89,7 +89,7 @@ namespace Star.UI.Quest
 
                         for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
                         {
-                            // Only In_Start counts as still playing, so a player that never
+                            // Only STATE_IN counts as still playing, so a player that never
                             // started its in animation does not hold the step back.
                             if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
                             {
