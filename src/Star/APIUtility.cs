@@ -158,6 +158,8 @@ namespace Star
 			dest.Stamina.SetValue(src.stamina, false);
 			dest.Stamina.SetRemainSecMax(src.recastTimeMax);
 			dest.Stamina.SetRemainSec(src.recastTime);
+			// スタミナが変わるたびに満タン通知を入れ直す
+			SingletonMonoBehaviour<GameSystem>.Inst?.NotificationCtrl.LocalPush_StaminaFull();
 			dest.WeaponLimit = src.weaponLimit;
 			dest.WeaponLimitCount = src.weaponLimitCount;
 			dest.FacilityLimit = src.facilityLimit;

@@ -272,6 +272,8 @@ namespace Star
 						AccessSaveData.Inst.MyCode = ret.player.myCode;
 
 						AccessSaveData.Inst.Save();
+						// ログインが済んだら端末をプッシュ通知に登録する
+						gameSystem.RegisterPushNotificationService();
 					}
 					break;
 

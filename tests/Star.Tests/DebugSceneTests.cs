@@ -37,7 +37,7 @@ public class DebugSceneTests
 	}
 
 	[Fact]
-	public void PushNotificationDebugOpensItsWindowAndLogsThatNoIdCame()
+	public void PushNotificationDebugOpensItsWindowAndLogsTheDevicesRegistrationId()
 	{
 		PushNotificationDebugMain main = StartScene<PushNotificationDebugMain>();
 		GameObject window = main.transform.Find("m_Window").gameObject;
@@ -48,7 +48,7 @@ public class DebugSceneTests
 
 		Assert.True(window.activeSelf);
 		Assert.Equal("Unregister", main.transform.Find("m_RegisterUnregisterButtonText").GetComponent<Text>().text);
-		Assert.Equal("Failed to get the registration id", main.transform.Find("m_Log").GetComponent<Text>().text);
+		Assert.StartsWith("Your registration Id is = ", main.transform.Find("m_Log").GetComponent<Text>().text);
 	}
 
 	[Fact]

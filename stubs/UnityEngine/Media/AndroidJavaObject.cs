@@ -8,7 +8,7 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void CallStatic(string methodName, params object[] args)
+		public virtual void CallStatic(string methodName, params object[] args)
 		{
 		}
 
