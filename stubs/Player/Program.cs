@@ -249,13 +249,16 @@ public static class Program
 					int dot = parts[1].LastIndexOf('.');
 					GameObject target = FindAny(parts[1].Substring(0, dot));
 					string method = parts[1].Substring(dot + 1);
-					MonoBehaviour mb = target.GetComponents<MonoBehaviour>().First(m => m.GetType().GetMethod(method, System.Type.EmptyTypes) != null);
+					// "M(N)" gives the call a whole-number argument
+					int? arg = method.EndsWith(")") ? int.Parse(method.Substring(method.IndexOf('(') + 1).TrimEnd(')')) : null;
+					method = method.Split('(')[0];
+					MonoBehaviour mb = target.GetComponents<MonoBehaviour>().First(m => m.GetType().GetMethod(method, arg == null ? System.Type.EmptyTypes : new[] { typeof(int) }) != null);
 					if (found.f.GetValue(found.mb) == null)
 					{
 						// an event deeper than the engine fills: the scene file's serializer makes it
 						found.f.SetValue(found.mb, Activator.CreateInstance(type));
 					}
-					((UnityEngine.Events.UnityEventBase)found.f.GetValue(found.mb)).AddPersistentListener(mb, method);
+					((UnityEngine.Events.UnityEventBase)found.f.GetValue(found.mb)).AddPersistentListener(mb, method, arg);
 					continue;
 				}
 				if (word.Contains('=') && type.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(type.GetElementType()))
@@ -429,13 +432,13 @@ public static class Program
 	// point shows.
 	private static void TouchAt(string path)
 	{
-		Collider col = Find(path).GetComponentsInChildren<Collider>().FirstOrDefault(c => c.enabled);
-		if (col == null)
+		// with no PATH, the middle of the screen: a touch anywhere, which a screen that waits for one takes
+		Collider col = path.Length == 0 ? null : Find(path).GetComponentsInChildren<Collider>().FirstOrDefault(c => c.enabled);
+		if (col == null && path.Length > 0)
 		{
 			throw new ArgumentException("no collider at " + path);
 		}
-		Camera cam = Camera.main ?? UnityEngine.Object.FindObjectsOfType<Camera>().First(c => c.isActiveAndEnabled);
-		Vector3 p = cam.WorldToScreenPoint(col.bounds.center);
+		Vector3 p = col == null ? new Vector3(Screen.width / 2f, Screen.height / 2f) : (Camera.main ?? UnityEngine.Object.FindObjectsOfType<Camera>().First(c => c.isActiveAndEnabled)).WorldToScreenPoint(col.bounds.center);
 		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Stationary, TouchPhase.Ended })
 		{
 			Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(p.x, p.y), phase = phase });

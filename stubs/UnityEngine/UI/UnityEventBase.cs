@@ -15,13 +15,16 @@ namespace UnityEngine.Events
 		{
 			public Object m_Target;
 			public string m_MethodName;
+			// a whole-number argument that the file gives the call (Unity's PersistentListenerMode.Int)
+			public bool m_HasIntArgument;
+			public int m_IntArgument;
 		}
 
 		private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
-		public void AddPersistentListener(Object target, string methodName)
+		public void AddPersistentListener(Object target, string methodName, int? intArgument = null)
 		{
-			m_PersistentCalls.Add(new PersistentCall { m_Target = target, m_MethodName = methodName });
+			m_PersistentCalls.Add(new PersistentCall { m_Target = target, m_MethodName = methodName, m_HasIntArgument = intArgument.HasValue, m_IntArgument = intArgument ?? 0 });
 		}
 
 		protected void InvokePersistent()
@@ -30,7 +33,7 @@ namespace UnityEngine.Events
 			{
 				if (call.m_Target != null)
 				{
-					call.m_Target.GetType().GetMethod(call.m_MethodName, Type.EmptyTypes).Invoke(call.m_Target, null);
+					call.m_Target.GetType().GetMethod(call.m_MethodName, call.m_HasIntArgument ? new[] { typeof(int) } : Type.EmptyTypes).Invoke(call.m_Target, call.m_HasIntArgument ? new object[] { call.m_IntArgument } : null);
 				}
 			}
 		}
