@@ -1,7 +1,7 @@
 namespace Star
 {
 	/// <summary>
-	/// 建物をビルドポイントに建てるコマンド. フィールドの準備ができるまで待つ
+	/// 建物をビルドポイントに建てるコマンド. フィールドの準備ができるまで待ち、保存された建物はその場所ができるまで待つ
 	/// </summary>
 	public class TownBuildUpBufParam : ITownEventCommand
 	{
@@ -28,9 +28,32 @@ namespace Star
 		public override bool CalcRequest(TownBuilder pbuilder)
 		{
 			ITownObjectHandler field = pbuilder.m_ActPakage.m_TownField;
-			if (field != null && field.IsAvailable())
+			if (field == null || !field.IsAvailable())
+			{
+				return m_Enable;
+			}
+			int type = TownUtility.GetPointToBuildType(m_BuildPointID);
+			if (!m_FixModel || type == TownUtility.POINT_MENU)
 			{
 				pbuilder.BuildToPoint(this, m_FixModel);
+				m_Enable = false;
+			}
+			else if (type == TownUtility.POINT_CONTENT)
+			{
+				// エリアの中身はエリアが出す
+				m_Enable = false;
+			}
+			else if (pbuilder.GetBuildTree().GetBuildPointTreeNode(m_BuildPointID) != null)
+			{
+				// 保存されたエリアとその上の建物: 場所ができてから、建てたときと同じく建てる
+				if (type == 0)
+				{
+					pbuilder.BuildToArea(new TownBuildUpAreaParam(m_BuildPointID, m_ManageID, m_ObjID));
+				}
+				else
+				{
+					pbuilder.BuildToPoint(new TownBuildUpBufParam(m_BuildPointID, m_ManageID, m_ObjID, false, m_EventCall));
+				}
 				m_Enable = false;
 			}
 			return m_Enable;
