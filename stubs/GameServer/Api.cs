@@ -983,6 +983,8 @@ namespace GameServer
 		private JObject FacilityBuyAll(PlayerState s, JObject p)
 		{
 			var ids = new List<string>();
+			// エリアの地面 (エリアのビルドポイントに置くもの) には値段が無く、選んだ施設のレベル1の値段を払う
+			s.SpendGold(A(p, "townFacilityBuyStates").Cast<JObject>().Where(b => ((int)b["buildPointIndex"] & 0x70000000) != 0).Sum(b => FacilityGold((int)b["facilityId"], 1)));
 			foreach (JObject b in A(p, "townFacilityBuyStates"))
 			{
 				JObject f = s.AddTownFacility((int)b["facilityId"]);
@@ -1015,7 +1017,7 @@ namespace GameServer
 		private JObject FacilityPrepareLevelUp(PlayerState s, JObject p)
 		{
 			JObject f = Facility(s, p);
-			s.SpendGold(Master.FacilitySalePrice * I(p, "nextLevel"));
+			s.SpendGold(FacilityGold((int)f["facilityId"], I(p, "nextLevel")));
 			f["openState"] = I(p, "openState");
 			f["buildTime"] = L(p, "buildTime");
 			return PlayerOnly(s);
@@ -1030,9 +1032,29 @@ namespace GameServer
 
 		private JObject FacilityItemUp(PlayerState s, JObject p)
 		{
-			Facility(s, p)["actionTime"] = L(p, "actionTime");
-			s.AddItem(I(p, "itemNo"), I(p, "amount"));
+			JObject f = Facility(s, p);
+			if (!Master.FacilityDrops.TryGetValue(I(p, "itemNo"), out var drop))
+			{
+				throw new ApiError(Codes.INVALID_PARAMETERS);
+			}
+			int amount = drop.num * I(p, "amount");
+			switch (drop.category)
+			{
+				case 1: s.Gold += amount; break;
+				case 2: s.AddItem(drop.objectId, amount); break;
+			}
+			f["actionTime"] = L(p, "actionTime");
 			return PlayerItems(s);
+		}
+
+		// 施設をそのレベルにする値段 (TownObjLvUpDB)
+		private static long FacilityGold(int facilityId, int level)
+		{
+			if (!Master.FacilityLevelUpList.TryGetValue(facilityId, out int list) || level < 1 || level > Master.FacilityLevelGold[list].Length)
+			{
+				throw new ApiError(Codes.INVALID_PARAMETERS);
+			}
+			return Master.FacilityLevelGold[list][level - 1];
 		}
 
 		private JObject FacilitySale(PlayerState s, JObject p)

@@ -129,6 +129,20 @@ namespace GameServer
 		public static readonly Dictionary<int, long> ItemSalePrice = new Dictionary<int, long> { { 1, 10 }, { 2, 20 }, { 3, 0 }, { 4, 50 }, { 5, 50 } };
 		public static readonly Dictionary<int, long> WeaponSalePrice = new Dictionary<int, long> { { 1100, 500 } };
 		public const long WeaponDefaultSalePrice = 100, RoomObjectPrice = 100, FacilitySalePrice = 100;
+		// 街の施設: 施設ID -> レベルアップ表 (TownObjListDB m_LevelUpListID)、表 -> レベル1から順のゴールド (TownObjLvUpDB m_ExtensionKey)
+		public static readonly Dictionary<int, int> FacilityLevelUpList = new Dictionary<int, int>
+		{
+			{ 1, 3 }, { 2, 3 }, { 3, 3 }, { 4, 3 }, { 5, 3 }, { 6, 3 }, { 7, 3 }, { 101, 1 }, { 102, 2 }, { 103, 3 }, { 201, 3 },
+		};
+		public static readonly Dictionary<int, long[]> FacilityLevelGold = new Dictionary<int, long[]>
+		{
+			{ 1, new[] { 100L, 200, 300 } }, { 2, new[] { 100L, 200, 300 } }, { 3, new[] { 100L, 200, 300 } },
+		};
+		// 施設の収穫: 番号 -> 種類 (1 ゴールド, 2 アイテム), アイテムID, 1回の数 (FieldItemDropListDB)
+		public static readonly Dictionary<int, (int category, int objectId, int num)> FacilityDrops = new Dictionary<int, (int, int, int)>
+		{
+			{ 1, (1, 1, 1) }, { 0, (2, 1, 1) },
+		};
 		public const long LimitAddGem = 50;
 		public const int LimitAddNum = 5;
 		// スタミナ回復: ジェムでの全回復の石の数 (StarDefineDB StaminaAdditiveAmount)、回復アイテム ID -> 最大値の割合 (ItemListDB 種類2 の m_TypeArgs[0])
