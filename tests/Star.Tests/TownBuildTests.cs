@@ -1,0 +1,48 @@
+using Star;
+using UnityEngine;
+using Xunit;
+
+public class TownBuildTests
+{
+	// A start in a scene other than the title: GameSystem prepares and logs in with the save in the data folder.
+	private static UserDataManager StartGame(string data)
+	{
+		EngineLoop.Reset();
+		EngineLoop.DataFolder = data;
+		GameServerFixture.Start();
+		EngineLoop.RegisterScene("Town", () => new GameObject("GameSystem").AddComponent<GameSystem>());
+		EngineLoop.LoadFirstScene("Town");
+		GameServerFixture.RunUntil(() => GameSystem.Inst != null && GameSystem.Inst.IsAvailable());
+		return GameSystem.Inst.UserDataMng;
+	}
+
+	[Fact]
+	public void AnAreaAndAGoldMineAreChargedAsShownAndReadBackOnTheNextStart()
+	{
+		string data = System.IO.Directory.CreateTempSubdirectory().FullName;
+		UserDataManager user = StartGame(data);
+		long gold = user.UserData.Gold;
+
+		// The town's own setup, in the order its builder makes it.
+		GameObject town = new GameObject("TownBuilder");
+		ObjectResourceManager.SetUpManager(town);
+		UserDataUtil.LinkUpUtil();
+		TownNetComManager.SetUpManager(town, false);
+		FieldMapManager.CheckWakeUpObject(town);
+		GameServerFixture.RunUntil(() => TownNetComManager.IsSetUp() && FieldMapManager.IsSetUp());
+
+		int area = TownUtility.MakeBuildAreaID(1, 0), content = TownUtility.MakeBuildContentID(area), mine = TownUtility.MakeBuildPointID(1, 1);
+		FieldMapManager.AddTownBuildObject(area, 201, -1);
+		GameServerFixture.RunUntil(() => user.UserTownData.GetBuildObjectDataAtBuildPointIndex(content) != null);
+		FieldMapManager.AddTownBuildObject(mine, 101, -1);
+		// The build map takes the mine in once the town layout with it has been stored.
+		GameServerFixture.RunUntil(() => user.UserTownData.GetBuildObjectDataAtBuildPointIndex(mine) != null && FieldMapManager.GetBuildState(user.UserTownData.GetBuildObjectDataAtBuildPointIndex(mine).m_ManageID) != null);
+		long shown = TownUtility.GetTownObjectLevelUpConfirm(201, 1, TownDefine.eTownLevelUpConditionCategory.Gold) + TownUtility.GetTownObjectLevelUpConfirm(101, 1, TownDefine.eTownLevelUpConditionCategory.Gold);
+		Assert.Equal(gold - shown, user.UserData.Gold);
+
+		user = StartGame(data);
+		Assert.Equal(201, user.UserTownData.GetBuildObjectDataAtBuildPointIndex(content).m_ObjID);
+		Assert.Equal(101, user.UserTownData.GetBuildObjectDataAtBuildPointIndex(mine).m_ObjID);
+		Assert.Equal(gold - shown, user.UserData.Gold);
+	}
+}
