@@ -336,6 +336,7 @@ namespace Star
 			m_UI.m_OnClickInputPasswordDecideButton += this.OnClickInputPasswordDecideButton;
 			m_UI.m_OnClickPlayerMoveDataCloseButton += this.OnClickPlayerMoveDataCloseButton;
 			m_UI.SetOpenWindowType (global::Star.UI.Menu.MenuPlayerMoveConfigurationUI.eWindowType.InputPassword);
+			SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.SetBackButtonCallBack( this.OnClickBackButton );
 
 			m_DataInheritenceSelectWindow.Setup(true);
 			m_DataInheritenceSelectWindow.SetCallback (this.OnClickALButtonPlatform, this.OnClickALButtonUseIDAndPassword, this.OnClickCloseButton);

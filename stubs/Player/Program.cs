@@ -181,6 +181,11 @@ public static class Program
 			}
 			go.AddComponent(type);
 		}
+		// a root object that the scene data names and no main class makes, such as a window the code finds by name
+		foreach (string root in SceneDataLines(scene).Select(l => l.Split(' ')[0]).Where(p => !p.Contains('/') && !mains.Contains(p)).Distinct())
+		{
+			new GameObject(root);
+		}
 	}
 
 	private static void AddCompanions(MonoBehaviour mb)
@@ -195,10 +200,15 @@ public static class Program
 		}
 	}
 
-	private static void AddSceneData(string scene)
+	private static string[] SceneDataLines(string scene)
 	{
 		string file = Path.Combine(AppContext.BaseDirectory, "SceneData", scene + ".txt");
-		foreach (string line in File.Exists(file) ? File.ReadAllLines(file).Where(l => l.Length > 0) : new string[0])
+		return File.Exists(file) ? File.ReadAllLines(file).Where(l => l.Length > 0).ToArray() : new string[0];
+	}
+
+	private static void AddSceneData(string scene)
+	{
+		foreach (string line in SceneDataLines(scene))
 		{
 			string[] words = line.Split(' ');
 			GameObject go = EngineLoop.RootObjects().SelectMany(Walk).FirstOrDefault(g => PathOf(g) == words[0]);
@@ -228,10 +238,13 @@ public static class Program
 				}
 				string[] parts = word.Substring(1).Split('=', '>');
 				string[] names = parts[0].Split('.');
-				object holder = go.GetComponents<MonoBehaviour>().First(mb => Field(mb, names[0]) != null);
+				object holder = go.GetComponents<MonoBehaviour>().First(mb => Field(mb, names[0]) != null), outer = null;
+				System.Reflection.FieldInfo outerField = null;
 				for (int i = 0; i + 1 < names.Length; i++)
 				{
-					holder = Field(holder, names[i]).GetValue(holder);
+					outer = holder;
+					outerField = Field(holder, names[i]);
+					holder = outerField.GetValue(holder);
 				}
 				var found = (mb: holder, f: Field(holder, names[names.Length - 1]));
 				if (found.f == null)
@@ -296,6 +309,11 @@ public static class Program
 					}
 				}
 				found.f.SetValue(found.mb, type == typeof(GameObject) ? child : (object)(child.GetComponent(type) ?? child.AddComponent(type)));
+				if (outerField != null && outerField.FieldType.IsValueType)
+				{
+					// a reference inside a serialized struct: the struct was read as a copy, so it goes back to its holder
+					outerField.SetValue(outer, holder);
+				}
 			}
 		}
 	}

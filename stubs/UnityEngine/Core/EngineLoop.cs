@@ -733,7 +733,10 @@ namespace UnityEngine
 					}
 				}
 			}
-			return found.ToArray();
+			// as in Unity, the array is one of the type asked for, so "as T[]" on it works
+			Object[] result = typeof(Object).IsAssignableFrom(type) ? (Object[])Array.CreateInstance(type, found.Count) : new Object[found.Count];
+			found.CopyTo(result);
+			return result;
 		}
 
 		// ---- coroutines ----

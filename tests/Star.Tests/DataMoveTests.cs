@@ -1,0 +1,49 @@
+using Galvitia;
+using Star;
+using UnityEngine;
+using WWWTypes;
+using Xunit;
+
+public class DataMoveTests
+{
+	[Fact]
+	public void TheMoveCodeAndPasswordBringThePlayerBackOnANewDevice()
+	{
+		var alice = GameServerFixture.SignUpAndLogIn("Alice");
+		EngineLoop.RegisterScene("Title", () => new GameObject("GameSystem").AddComponent<GameSystem>());
+		EngineLoop.LoadFirstScene("Title");
+		EngineLoop.Step(2);
+		LoginManager mng = GameSystem.Inst.LoginManager;
+
+		// Alice's move page: her password gets a move code from the server.
+		bool got = false;
+		mng.Request_PlayerMoveGet("secret1", e => got = true);
+		GameServerFixture.RunUntil(() => got);
+		string code = mng.MoveCode;
+
+		// A new device at the title: a wrong password is refused, the right one takes Alice over.
+		AccessSaveData.Inst.Reset();
+		string message = null;
+		bool answered = false;
+		mng.Request_PlayerMoveSet(code, "wrong", m => { message = m; answered = true; });
+		GameServerFixture.RunUntil(() => answered);
+		Assert.Equal(ResultCode.PLAYER_NOT_FOUND.ToMessageString(), message);
+		Assert.True(APIUtility.IsNeedSignup());
+		answered = false;
+		mng.Request_PlayerMoveSet(code, "secret1", m => { message = m; answered = true; });
+		GameServerFixture.RunUntil(() => answered);
+		Assert.Null(message);
+
+		// The device's saved account now logs in as Alice, with her characters and items.
+		var login = GameServerFixture.Send(cb => PlayerRequest.Login(AccessSaveData.Inst.UUID, AccessSaveData.Inst.AccessToken, 1, "1.0.3", cb), p => PlayerResponse.Login(p));
+		NetworkQueueManager.SetSessionId(login.sessionId);
+		var all = GameServerFixture.Send(cb => PlayerRequest.Getall(cb), p => PlayerResponse.Getall(p));
+		Assert.Equal(alice.playerId, all.player.id);
+		Assert.Equal("Alice", all.player.name);
+		Assert.NotEmpty(all.managedCharacters);
+		Assert.NotEmpty(all.itemSummary);
+
+		AccessSaveData.Inst.Reset();
+		AccessSaveData.Inst.Save();
+	}
+}
