@@ -22,7 +22,9 @@ public class DataMoveTests
 		string code = mng.MoveCode;
 
 		// A new device at the title: a wrong password is refused, the right one takes Alice over.
+		// (its preferences hold no ids that the debug notification scene of another test kept in their other format)
 		AccessSaveData.Inst.Reset();
+		PreviewLabs.PlayerPrefs.DeleteKey("LocalNotificationIds");
 		string message = null;
 		bool answered = false;
 		mng.Request_PlayerMoveSet(code, "wrong", m => { message = m; answered = true; });
