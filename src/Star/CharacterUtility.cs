@@ -225,21 +225,18 @@ namespace Star
 				RoomUtility.GetRoomCharacterAnimSettings(list, resourceType, resourceID, setsIdx, owner.CharaParam);
 				return list;
 			}
-			string[] sides = { "_L", "_R" };
+			// バトルのアニメは向きを持たない (向きは ChangeDir で反転). 左向きのクリップを使う.
 			for (int i = 0; i < BATTLE_ANIM_KEYS.Length; i++)
 			{
-				for (int j = 0; j < sides.Length; j++)
+				string key = BATTLE_ANIM_KEYS[i];
+				if (resourceType == eCharaResourceType.Player && setsIdx == (int)CharacterDefine.eModelPartsIndex.Body)
 				{
-					string key = BATTLE_ANIM_KEYS[i] + sides[j];
-					if (resourceType == eCharaResourceType.Player && setsIdx == (int)CharacterDefine.eModelPartsIndex.Body)
-					{
-						list.Add(new AnimSettings(key, BATTLE_ANIM_PACK_PATH, "GalvitiaAC_Common_body@" + key));
-					}
-					else
-					{
-						string part = resourceType == eCharaResourceType.Player ? "pl_head" : "en";
-						list.Add(new AnimSettings(key, string.Format("anim/{0}/{1}_{2:D4}@{3}.muast", resourceType == eCharaResourceType.Player ? "player" : "enemy", part, resourceID, key.ToLower())));
-					}
+					list.Add(new AnimSettings(key, BATTLE_ANIM_PACK_PATH, "GalvitiaAC_Common_body@" + key + "_L"));
+				}
+				else
+				{
+					string part = resourceType == eCharaResourceType.Player ? "pl_head" : "en";
+					list.Add(new AnimSettings(key, string.Format("anim/{0}/{1}_{2:D4}@{3}_l.muast", resourceType == eCharaResourceType.Player ? "player" : "enemy", part, resourceID, key)));
 				}
 			}
 			return list;
