@@ -55,7 +55,7 @@ public static class Program
 	// if missing), sets its still empty field f (or a field of a field, "f.x") to a new child as the
 	// engine fills nearer references, points field g at the object at path P instead of the engine's
 	// stand-in child (or sets it to a value such as false, a JSON value such as [1,2] for an array of
-	// data, the objects at paths "P1,P2" for an array of components or GameObjects, or N blank pictures for "=N"), sets a property of an engine component ("f.clip=NAME") to a blank asset of that name, sets the object's tag with ".tag=T", and
+	// data, the objects at paths "P1,P2" for an array of components or GameObjects, or N blank pictures for "=N"), sets a property of an engine component ("f.clip=NAME") to a blank asset of that name, sets the object's tag with ".tag=T" (its name with ".name=N"), and
 	// wires the event h to the public method M of the object at P (a persistent call, kept in copies).
 	private static readonly string[][] COMPANIONS =
 	{
@@ -218,6 +218,11 @@ public static class Program
 				if (word.StartsWith(".tag="))
 				{
 					go.tag = word.Substring(5);
+					continue;
+				}
+				if (word.StartsWith(".name="))
+				{
+					go.name = word.Substring(6);
 					continue;
 				}
 				if (word == ".active=false")
