@@ -68,6 +68,38 @@ public class MsbHandler : MonoBehaviour
 		}
 	}
 
+	// デバッグ用: 同じオブジェクトに MsbWorkInspector があれば各ハンドラの作業用パラメータを並べる
+	// (Awake は配列を空にするので、全ての Awake の後で詰める)
+	void Start()
+	{
+		MsbWorkInspector inspector = GetComponent<MsbWorkInspector>();
+		if (inspector == null)
+		{
+			return;
+		}
+		inspector.InitObjectWorkInfoArray(m_MsbObjectHandlerArray.Length);
+		for (int i = 0; i < m_MsbObjectHandlerArray.Length; i++)
+		{
+			inspector.m_ObjWorkInfoArray[i].m_Name = m_MsbObjectHandlerArray[i].m_Name;
+			inspector.m_ObjWorkInfoArray[i].m_SrcHndl = m_MsbObjectHandlerArray[i];
+			inspector.m_ObjWorkInfoArray[i].m_Work = m_MsbObjectHandlerArray[i].GetWork();
+		}
+		inspector.InitMaterialWorkArray(m_MsbMaterialHandlerArray.Length);
+		for (int i = 0; i < m_MsbMaterialHandlerArray.Length; i++)
+		{
+			inspector.m_MatWorkInfoArray[i].m_Name = m_MsbMaterialHandlerArray[i].m_Name;
+			inspector.m_MatWorkInfoArray[i].m_SrcHndl = m_MsbMaterialHandlerArray[i];
+			inspector.m_MatWorkInfoArray[i].m_Work = m_MsbMaterialHandlerArray[i].GetWork();
+		}
+		inspector.InitCameraWorkArray(m_MsbCameraHandlerArray.Length);
+		for (int i = 0; i < m_MsbCameraHandlerArray.Length; i++)
+		{
+			inspector.m_CamWorkInfoArray[i].m_Name = m_MsbCameraHandlerArray[i].m_Name;
+			inspector.m_CamWorkInfoArray[i].m_SrcHndl = m_MsbCameraHandlerArray[i];
+			inspector.m_CamWorkInfoArray[i].m_Work = m_MsbCameraHandlerArray[i].GetWork();
+		}
+	}
+
 	void OnDestroy()
 	{
 		for (int i = 0; i < m_MsbObjectHandlerArray.Length; i++)
