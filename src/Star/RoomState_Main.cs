@@ -39,10 +39,11 @@ namespace Star
 			{
 				m_Owner.NextTransitSceneID = m_Owner.NextSceneID;
 				m_IsExit = true;
+				m_Owner.RoomUI.PlayOut();
 			}
 			if (m_IsExit)
 			{
-				m_Owner.RoomUI.PlayOut();
+				// UI は一度だけ閉じ始める (毎フレーム閉じ直すと閉じ終わりに届かない)
 				if (m_Owner.RoomUI.IsMenuEnd())
 				{
 					return GameStateMain.STATE_FINAL;
@@ -59,6 +60,7 @@ namespace Star
 				m_Owner.NextTransitSceneID = SceneDefine.eSceneID.Town;
 			}
 			m_IsExit = true;
+			m_Owner.RoomUI.PlayOut();
 		}
 	}
 }
