@@ -10,7 +10,7 @@ namespace Star
 	{
 		// Battle モードで使う共通アニメ (CharacterResourceManager の常駐パック).
 		private const string BATTLE_ANIM_PACK_PATH = "anim/player/common_battle_body.muast";
-		private static readonly string[] BATTLE_ANIM_KEYS = { "idle", "battle_in", "battle_out", "battle_run", "damage", "dead", "abnormal", "win_lp_", "attack", "class_skill_0", "skill_0" };
+		private static readonly string[] BATTLE_ANIM_KEYS = { "idle", "battle_in", "battle_out", "battle_run", "damage", "dead", "abnormal", "win_st_0", "win_lp_0", "attack", "class_skill_0", "skill_0" };
 
 		/// <summary>
 		/// 表とレベルから能力値を求めて書く. スキルは呼び出し側が設定する.
