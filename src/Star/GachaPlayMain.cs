@@ -16,6 +16,11 @@ namespace Star
 		/// </summary>
 		private const int HIGH_ANIM_RARE = 3;
 
+		/// <summary>
+		/// チュートリアルのガチャを決めた後に見るADV
+		/// </summary>
+		private const int TUTORIAL_AFTER_ADV_ID = 1000001;
+
 		private enum eStep
 		{
 			None = -1,
@@ -150,7 +155,7 @@ namespace Star
 					if (SingletonMonoBehaviour<SceneLoader>.Inst.IsCompleteUnloadChildScene(m_ChildSceneID))
 					{
 						m_Step = eStep.None;
-						NextTransitSceneID = SceneDefine.eSceneID.Gacha;
+						NextTransitSceneID = SingletonMonoBehaviour<GameSystem>.Inst.TutorialMng.GetTutoarialSeq() == eTutorialSeq.GachaDecided_NextIsADVGachaAfterPlay ? SceneDefine.eSceneID.ADV : SceneDefine.eSceneID.Gacha;
 						SetNextState(STATE_FINAL);
 					}
 					break;
@@ -197,6 +202,43 @@ namespace Star
 
 		private void OnCloseResult()
 		{
+			// チュートリアル: 引き直すか, 決めてパーティを組みガチャ後のADVへ
+			if (SingletonMonoBehaviour<GameSystem>.Inst.TutorialMng.GetTutoarialSeq() == eTutorialSeq.GachaPlayed_NextIsGachaDecide)
+			{
+				m_UI.OpenReplayWindow(OnClickReplayYes, OnClickReplayNo);
+				return;
+			}
+			m_UI.Destroy();
+			SingletonMonoBehaviour<SceneLoader>.Inst.UnloadChildSceneAsync(m_ChildSceneID);
+			m_Step = eStep.UnloadChildSceneWait;
+		}
+
+		private void OnClickReplayYes()
+		{
+			SingletonMonoBehaviour<GameSystem>.Inst.Gacha.Request_GachaRePlay(OnResponseRePlay);
+		}
+
+		private void OnResponseRePlay(GachaDefine.eReturnGachaPlay result, string message)
+		{
+			if (result != GachaDefine.eReturnGachaPlay.Success)
+			{
+				m_UI.OpenReplayWindow(OnClickReplayYes, OnClickReplayNo);
+				return;
+			}
+			m_Results = SingletonMonoBehaviour<GameSystem>.Inst.Gacha.GetResults();
+			m_Index = 0;
+			m_UI.SetOnClickAllSkipButtonCallback(OnClickSkip);
+			m_Step = eStep.ShowLoad;
+		}
+
+		private void OnClickReplayNo()
+		{
+			SingletonMonoBehaviour<GameSystem>.Inst.TutorialMng.Request_TutorialPartySet(OnResponsePartySet);
+		}
+
+		private void OnResponsePartySet()
+		{
+			SingletonMonoBehaviour<GameSystem>.Inst.GlobalParam.SetAdvParam(TUTORIAL_AFTER_ADV_ID, SceneDefine.eSceneID.Town, false);
 			m_UI.Destroy();
 			SingletonMonoBehaviour<SceneLoader>.Inst.UnloadChildSceneAsync(m_ChildSceneID);
 			m_Step = eStep.UnloadChildSceneWait;

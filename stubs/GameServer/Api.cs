@@ -100,8 +100,8 @@ namespace GameServer
 				["player/character/support/set_all"] = SupportSetAll,
 				["player/character/support/set_name"] = (s, p) => { PlayerState.Find(s.Supports, "managedSupportId", L(p, "managedSupportId"))["name"] = S(p, "name"); return null; },
 				["player/character/support/get_all"] = (s, p) => new JObject { ["supportCharacters"] = Arr(s.Supports) },
-				["player/tutorial/tip/add"] = (s, p) => { s.TipIds.Add(I(p, "tipId")); return null; },
-				["player/tutorial/step/add"] = (s, p) => { s.Player["stepCode"] = I(p, "stepCode"); return null; },
+				["player/tutorial/tip/add"] = (s, p) => { if (!s.TipIds.Contains(I(p, "tipId"))) s.TipIds.Add(I(p, "tipId")); return null; },
+				["player/tutorial/step/add"] = (s, p) => { s.Player["stepCode"] = I(p, "stepCode") == -1 ? Master.TutorialFinish : I(p, "stepCode"); return null; },
 				["player/tutorial/party/set"] = (s, p) => { s.Player["stepCode"] = I(p, "stepCode"); return new JObject { ["managedBattleParties"] = Arr(s.BattleParties), ["managedFieldPartyMembers"] = Arr(s.FieldParty) }; },
 				["player/town_facility/add"] = (s, p) => new JObject { ["managedTownFacilityIds"] = AddFacilities(s, p) },
 				["player/town_facility/buy_all"] = FacilityBuyAll,
@@ -195,7 +195,8 @@ namespace GameServer
 				throw new ApiError(Codes.PLAYER_ALREADY_EXISTS);
 			}
 			PlayerState s = m_World.Create(S(p, "uuid"), I(p, "platform"), S(p, "name"));
-			s.Player["stepCode"] = I(p, "stepCode");
+			// 送られてくるのは登録前に済んだステップ。登録が済んだのはその次
+			s.Player["stepCode"] = I(p, "stepCode") + 1;
 			return new JObject { ["playerId"] = s.Id, ["accessToken"] = s.AccessToken };
 		}
 
@@ -642,6 +643,11 @@ namespace GameServer
 				pr["receivedAt"] = DateTime.Now;
 				s.Received.Add(pr);
 			}
+			// チュートリアルの受け取りだけがステップを送る
+			if (I(p, "stepCode") != 0)
+			{
+				s.Player["stepCode"] = I(p, "stepCode");
+			}
 			JObject r = GetAll(s, p);
 			var keep = new[] { "player", "managedCharacters", "managedNamedTypes", "itemSummary", "managedWeapons", "managedMasterOrbs", "managedTownFacilities", "managedRoomObjects" };
 			foreach (var prop in r.Properties().ToList())
@@ -804,7 +810,9 @@ namespace GameServer
 			}
 			int type = p["drawType"] == null ? Master.DrawGem1 : I(p, "drawType");
 			int count = type == Master.DrawGem10 ? 10 : 1;
-			switch (type)
+			// チュートリアルの1回目 (stepCode) と引き直し (reDraw) はただ
+			bool tutorial = I(p, "stepCode") != 0 || string.Equals(S(p, "reDraw"), "true", StringComparison.OrdinalIgnoreCase);
+			switch (tutorial ? -1 : type)
 			{
 				case Master.DrawGem1: s.SpendGem(g.gem1); break;
 				case Master.DrawGem10: s.SpendGem(g.gem10); break;

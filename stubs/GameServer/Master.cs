@@ -118,6 +118,9 @@ namespace GameServer
 			(1, "gem_120", "ジェム120個", 120, 120),
 		};
 
+		// eTutorialSeq.Finish: チュートリアル終了 (step/add の -1) で記録するステップ
+		public const int TutorialFinish = 7;
+
 		// ガチャの引き方 (GachaDefine.ePlayType の値)
 		public const int DrawUnlimited = 0, DrawGem1 = 1, DrawGem10 = 2, DrawItem = 3;
 		public const int GachaUnlimitedGem = 5, GachaItemId = 4, GachaItemAmount = 1;

@@ -186,8 +186,20 @@ namespace Star.ADV
 					if ((m_ScriptPlayer == null || m_ScriptPlayer.UpdateDestroy()) && m_DataBase.UpdateDestroy())
 					{
 						SceneDefine.eSceneID next = GameSystem.Inst.GlobalParam.AdvNextSceneID;
-						SceneLoader.Inst.TransitSceneAsync(next == SceneDefine.eSceneID.None ? SceneDefine.eSceneID.Town : next);
 						m_Step = eStep.None;
+						// チュートリアル: ガチャ前のADVの後はガチャへ, ガチャ後のADVの後は終了を通知して街へ
+						TutorialManager tutorialMng = GameSystem.Inst.TutorialMng;
+						if (tutorialMng.GetTutoarialSeq() == eTutorialSeq.PresentGot_NextIsADVGachaPrevPlay)
+						{
+							tutorialMng.ApplyNextTutorialSeq();
+							next = SceneDefine.eSceneID.Gacha;
+						}
+						else if (tutorialMng.GetTutoarialSeq() == eTutorialSeq.GachaDecided_NextIsADVGachaAfterPlay)
+						{
+							tutorialMng.Request_TutorialFinish(() => SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Town));
+							break;
+						}
+						SceneLoader.Inst.TransitSceneAsync(next == SceneDefine.eSceneID.None ? SceneDefine.eSceneID.Town : next);
 					}
 					break;
 			}
