@@ -435,9 +435,26 @@ namespace Star
 			}
 		}
 
+		/// <summary>
+		/// チュートリアル再計算. ヒントは閉じたらまた再計算して次へ進む
+		/// </summary>
 		public void RefreshTutorialStep()
 		{
-			GameSystem.Inst.TutorialMng.CalcTownTutorialStep();
+			switch (GameSystem.Inst.TutorialMng.CalcTownTutorialStep())
+			{
+			case TutorialManager.eTownTutorialStep.FirstTips:
+				GameSystem.Inst.TutorialMng.OpenTipsWindow(eTutorialTipsListDB.Town_001, RefreshTutorialStep);
+				break;
+			case TutorialManager.eTownTutorialStep.AfterContentTips:
+				GameSystem.Inst.TutorialMng.OpenTipsWindow(eTutorialTipsListDB.Town_002, RefreshTutorialStep);
+				break;
+			case TutorialManager.eTownTutorialStep.AfterBuffTips:
+				GameSystem.Inst.TutorialMng.OpenTipsWindow(eTutorialTipsListDB.Town_003, RefreshTutorialStep);
+				break;
+			case TutorialManager.eTownTutorialStep.EndTips:
+				GameSystem.Inst.TutorialMng.OpenTipsWindow(eTutorialTipsListDB.Town_004, RefreshTutorialStep);
+				break;
+			}
 		}
 
 		public void OnClickTrainingIcon()

@@ -1092,6 +1092,7 @@ namespace Star.UI.Town
 		/// <param name="manageID">Manage I.</param>
 		public void OnAddBuildComEnd(long manageID)
 		{
+			m_Owner.RefreshTutorialStep();
 		}
 	}
 }
