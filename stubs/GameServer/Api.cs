@@ -811,7 +811,7 @@ namespace GameServer
 			int type = p["drawType"] == null ? Master.DrawGem1 : I(p, "drawType");
 			int count = type == Master.DrawGem10 ? 10 : 1;
 			// チュートリアルの1回目 (stepCode) と引き直し (reDraw) はただ
-			bool tutorial = I(p, "stepCode") != 0 || string.Equals(S(p, "reDraw"), "true", StringComparison.OrdinalIgnoreCase);
+			bool tutorial = I(p, "stepCode") == Master.TutorialGachaStep || string.Equals(S(p, "reDraw"), "true", StringComparison.OrdinalIgnoreCase);
 			switch (tutorial ? -1 : type)
 			{
 				case Master.DrawGem1: s.SpendGem(g.gem1); break;

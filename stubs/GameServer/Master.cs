@@ -120,6 +120,8 @@ namespace GameServer
 
 		// eTutorialSeq.Finish: チュートリアル終了 (step/add の -1) で記録するステップ
 		public const int TutorialFinish = 7;
+		// eTutorialSeq.ADVGachaPrevPlayed_NextIsGachaPlay: チュートリアルのガチャが送るステップ
+		public const int TutorialGachaStep = 4;
 
 		// ガチャの引き方 (GachaDefine.ePlayType の値)
 		public const int DrawUnlimited = 0, DrawGem1 = 1, DrawGem10 = 2, DrawItem = 3;
