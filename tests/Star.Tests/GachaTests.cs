@@ -1,7 +1,4 @@
-using System;
-using System.Collections.Generic;
-using Galvitia;
-using UnityEngine;
+using Star;
 using Xunit;
 
 public class GachaTests
@@ -10,16 +7,22 @@ public class GachaTests
 	public void TenDrawAddsTenCharactersAndSpendsGemsThenRefusesWhenShort()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
-		int before = GameServerFixture.Send(cb => PlayerRequest.Getall(cb), p => PlayerResponse.Getall(p)).managedCharacters.Length;
+		UserDataManager mng = GameSystem.Inst.UserDataMng;
+		int before = mng.UserCharaDatas.Count;
 
-		var draw = GameServerFixture.Send(cb => GachaRequest.Draw(1, (int)Star.GachaDefine.ePlayType.Gem10, -1, false, cb), p => GachaResponse.Draw(p));
-		Assert.Equal(10, draw.gachaResults.Length);
-		Assert.Equal(300 - 250, draw.player.limitedGem);
-		Assert.Equal(before + 10, GameServerFixture.Send(cb => PlayerRequest.Getall(cb), p => PlayerResponse.Getall(p)).managedCharacters.Length);
+		GachaDefine.eReturnGachaPlay? ret = null;
+		GameSystem.Inst.Gacha.Request_GachaPlay(1, GachaDefine.ePlayType.Gem10, (r, message) => ret = r);
+		GameServerFixture.RunUntil(() => ret != null);
+		Assert.Equal(GachaDefine.eReturnGachaPlay.Success, ret);
+		Assert.Equal(10, GameSystem.Inst.Gacha.GetResultNum());
+		Assert.Equal(before + 10, mng.UserCharaDatas.Count);
+		Assert.Equal(300 - 250, mng.UserData.LimitedGem);
 
-		var refused = GameServerFixture.Send(cb => GachaRequest.Draw(1, (int)Star.GachaDefine.ePlayType.Gem10, -1, false, cb),
-			p => GachaResponse.Draw(p, ResponseCommon.DialogType.None, new List<WWWTypes.ResultCode> { WWWTypes.ResultCode.GEM_IS_SHORT }));
-		Assert.Equal((int)WWWTypes.ResultCode.GEM_IS_SHORT, refused.resultCode);
-		Assert.Equal(before + 10, GameServerFixture.Send(cb => PlayerRequest.Getall(cb), p => PlayerResponse.Getall(p)).managedCharacters.Length);
+		ret = null;
+		GameSystem.Inst.Gacha.Request_GachaPlay(1, GachaDefine.ePlayType.Gem10, (r, message) => ret = r);
+		GameServerFixture.RunUntil(() => ret != null);
+		Assert.Equal(GachaDefine.eReturnGachaPlay.GemIsShort, ret);
+		Assert.Equal(before + 10, mng.UserCharaDatas.Count);
+		Assert.Equal(300 - 250, mng.UserData.LimitedGem);
 	}
 }

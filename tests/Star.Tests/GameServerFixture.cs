@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Galvitia;
+using Star;
 using UnityEngine;
 
 /// <summary>
@@ -52,16 +53,53 @@ public static class GameServerFixture
 		return reply;
 	}
 
-	/// <summary>A fresh engine loop and a new player, signed up and logged in.</summary>
+	/// <summary>
+	/// A fresh engine loop and save folder, and a new player signed up and logged in as the title and the sign-up
+	/// screen do it: GameSystem in the title scene, the title's preparation, LoginManager's sign-up and log-in, then
+	/// the quests, chapters and missions.
+	/// </summary>
 	public static PlayerResponseTypes.Signup SignUpAndLogIn(string name)
 	{
-		EngineLoop.Reset();
-		Start();
-		string uuid = Guid.NewGuid().ToString();
-		var signup = Send(cb => PlayerRequest.Signup(uuid, 1, name, 0, cb), p => PlayerResponse.Signup(p));
-		var login = Send(cb => PlayerRequest.Login(uuid, signup.accessToken, 1, "1.0.3", cb), p => PlayerResponse.Login(p));
-		NetworkQueueManager.SetSessionId(login.sessionId);
+		GameSystem gameSystem = StartGameSystem("Title", System.IO.Directory.CreateTempSubdirectory().FullName);
+		gameSystem.PrepareNetwork();
+		RunUntil(() => gameSystem.IsCompletePrepareNetowrk());
+		gameSystem.PrepareAssetBundles();
+		RunUntil(() => gameSystem.IsCompletePrepareAssetBundles());
+		gameSystem.PrepareDatabase();
+		RunUntil(() => gameSystem.IsCompletePrepareDatabase());
+
+		PlayerResponseTypes.Signup signup = null;
+		gameSystem.LoginManager.Request_Signup(name, string.Empty, (p, ret) => signup = ret);
+		RunUntil(() => signup != null);
+		bool done = false;
+		gameSystem.LoginManager.Request_Login((p, ret) => { }, (p, ret) => done = true);
+		RunUntil(() => done);
+		done = false;
+		gameSystem.QuestMng.Request_QuestGetAll(() => gameSystem.QuestMng.Request_QuestChapterGetAll(() => done = true, true), true);
+		RunUntil(() => done);
+		gameSystem.MissionMng.Prepare();
+		RunUntil(() => gameSystem.MissionMng.IsDonePrepare());
 		return signup;
+	}
+
+	/// <summary>A second start on the save folder of a player signed up before: GameSystem's own log-in in a scene past the title.</summary>
+	public static void LogInAgain(string dataFolder)
+	{
+		GameSystem gameSystem = StartGameSystem("Town", dataFolder);
+		RunUntil(() => gameSystem.IsAvailable());
+	}
+
+	private static GameSystem StartGameSystem(string scene, string dataFolder)
+	{
+		EngineLoop.Reset();
+		EngineLoop.DataFolder = dataFolder;
+		// a new process: no mission manager yet
+		MissionManager.Inst = null;
+		Start();
+		EngineLoop.RegisterScene(scene, () => new GameObject("GameSystem").AddComponent<GameSystem>());
+		EngineLoop.LoadFirstScene(scene);
+		RunUntil(() => GameSystem.Inst != null && GameSystem.Inst.LoginManager != null);
+		return GameSystem.Inst;
 	}
 
 	/// <summary>Runs frames until the condition holds, as replies arrive on wall-clock time.</summary>

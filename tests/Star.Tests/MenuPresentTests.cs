@@ -1,27 +1,31 @@
-using System;
-using Galvitia;
-using UnityEngine;
+using System.Collections.Generic;
+using System.Linq;
+using Star;
 using Xunit;
 
 public class MenuPresentTests
 {
 	[Fact]
-	public void SignupPresentsAreReceivedOneThenAll()
+	public void AllSignupPresentsAreReceivedAtOnce()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
+		PresentManager presents = GameSystem.Inst.PresentMng;
+		UserData user = GameSystem.Inst.UserDataMng.UserData;
+		bool done = false;
+		presents.Request_GetPresentList(e => done = true);
+		GameServerFixture.RunUntil(() => done);
+		List<long> all = presents.GetPresentList().Select(p => p.m_MngID).ToList();
+		Assert.Equal(2, all.Count);
 
-		var box = GameServerFixture.Send(cb => PlayerRequest.Presentgetall(cb), p => PlayerResponse.Presentgetall(p));
-		Assert.Equal(2, box.presents.Length);
-		Assert.Empty(box.received);
+		// as the present window's "receive all" sends them: every present's id in one request
+		done = false;
+		presents.Request_Get(all, e => done = true);
+		GameServerFixture.RunUntil(() => done);
 
-		var one = GameServerFixture.Send(cb => PlayerRequest.Presentget(box.presents[0].managedPresentId.ToString(), 0, cb), p => PlayerResponse.Presentget(p));
-		Assert.Single(one.received);
-		Assert.Equal(10000 + 3000, one.player.gold);
-
-		string rest = box.presents[1].managedPresentId.ToString();
-		var all = GameServerFixture.Send(cb => PlayerRequest.Presentget(rest, 0, cb), p => PlayerResponse.Presentget(p));
-		Assert.Equal(2, all.received.Length);
-		Assert.Equal(300 + 100, all.player.limitedGem);
-		Assert.Empty(GameServerFixture.Send(cb => PlayerRequest.Presentgetall(cb), p => PlayerResponse.Presentgetall(p)).presents);
+		Assert.Equal(2, presents.GetGotList().Count);
+		Assert.Empty(presents.GetPresentList());
+		Assert.Equal(10000 + 3000, user.Gold);
+		Assert.Equal(300 + 100, user.LimitedGem);
+		Assert.Equal(0, GameSystem.Inst.UserDataMng.NoticePresentCount);
 	}
 }

@@ -1,20 +1,28 @@
-using System;
 using System.Linq;
-using Galvitia;
+using Star;
 using Xunit;
 
 public class MissionTests
 {
+	private static IMissionUIData[] Missions()
+	{
+		return new[] { eMissionCategory.Day, eMissionCategory.Week, eMissionCategory.Unlock, eMissionCategory.Event }
+			.SelectMany(c => GameSystem.Inst.MissionMng.GetCategoryToMissionUIData(c).m_Table).ToArray();
+	}
+
 	[Fact]
 	public void ACompletedMissionIsStoredAndItsRewardGoesToThePresentBox()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
 
-		var logs = GameServerFixture.Send(cb => MISSIONRequest.GetAll(cb), p => MISSIONResponse.GetAll(p)).missionLogs;
-		var done = GameServerFixture.Send(cb => MISSIONRequest.Complete(logs[0].managedMissionId, cb), p => MISSIONResponse.Complete(p));
+		// the mission list's check marks the log-in mission completed (PreComp), then its complete button claims it
+		GameServerFixture.RunUntil(() => Missions().Any(m => m.m_State == eMissionState.PreComp));
+		long id = Missions().First(m => m.m_State == eMissionState.PreComp).m_ManageID;
+		MissionManager.CompleteMission(id);
+		GameServerFixture.RunUntil(() => GameSystem.Inst.UserDataMng.NoticePresentCount == 3);
 
-		Assert.Equal(3, done.presents.Length);
-		Assert.Equal(1000, done.presents.Last().amount);
-		Assert.Equal(3, GameServerFixture.Send(cb => MISSIONRequest.GetAll(cb), p => MISSIONResponse.GetAll(p)).missionLogs.Single(l => l.managedMissionId == logs[0].managedMissionId).state);
+		Assert.Equal(3, GameSystem.Inst.UserDataMng.NoticePresentCount);
+		GameServerFixture.RunUntil(() => Missions().Single(m => m.m_ManageID == id).m_State == eMissionState.Comp);
+		Assert.Equal(eMissionState.Comp, Missions().Single(m => m.m_ManageID == id).m_State);
 	}
 }
