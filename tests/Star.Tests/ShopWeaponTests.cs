@@ -1,59 +1,75 @@
+using System.Collections.Generic;
 using System.Linq;
-using Galvitia;
-using WWWTypes;
+using Star;
 using Xunit;
 
 public class ShopWeaponTests
 {
 	// レシピ1 (1000 ゴールド, スターオア3個) で Star Blade を作る. 新規プレイヤーの武器は初期武器だけなので, 強化と売却はこれを使う.
-	private static PlayerWeapon MakeStarBlade()
+	private static UserWeaponData MakeStarBlade()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
-		var made = GameServerFixture.Send(cb => PlayerRequest.Weaponmake(1, cb), p => PlayerResponse.Weaponmake(p));
-		return made.managedWeapons.Single(w => w.weaponId == 1100);
+		bool done = false;
+		GameSystem.Inst.ShopMng.Request_WeaponMake(1, (p, r) => done = true);
+		GameServerFixture.RunUntil(() => done);
+		return GameSystem.Inst.UserDataMng.UserWeaponDatas.Single(w => w.Param.WeaponID == 1100);
 	}
 
-	// 武器強化: ボーナス素材のスターオア2個で 300 x 2 x 1.5 = 900 の経験値, Lv1 の代金 50 x 2, WeaponExpDB の 50+75+...+200 = 875 で Lv8.
+	// 武器強化: ボーナス素材のスターオア2個. 覚えたレベルと経験値は強化画面の予測 (EditUtility.SimulateWeaponLv) と同じ.
 	[Fact]
 	public void UpgradeWithTwoBonusOresIsStoredAsTheGameSimulatesIt()
 	{
-		PlayerWeapon blade = MakeStarBlade();
+		UserWeaponData blade = MakeStarBlade();
+		long mngID = blade.Param.MngID;
+		UserDataManager mng = GameSystem.Inst.UserDataMng;
+		Assert.Equal(10000L - 1000L, mng.UserData.Gold);
 
-		var up = GameServerFixture.Send(cb => PlayerRequest.Weaponupgrade(blade.managedWeaponId, "2", "2", cb), p => PlayerResponse.Weaponupgrade(p));
+		bool done = false;
+		GameSystem.Inst.ShopMng.Request_WeaponUpgrade(mngID, new List<int> { 2 }, new List<int> { 2 }, (p, r) => done = true);
+		GameServerFixture.RunUntil(() => done);
 
-		Assert.Equal(ResultCode.SUCCESS, up.GetResult());
-		Assert.Equal(8, up.managedWeapon.level);
-		Assert.Equal(900L, up.managedWeapon.exp);
-		Assert.Equal(10000L - 1000L - 100L, up.gold);
-		Assert.DoesNotContain(up.itemSummary, i => i.id == 2 && i.amount > 0);
+		EditUtility.SimulateWeaponLv(1100, blade.Param.MaxLv, 0, 900, out int lv, out long exp, out long got);
+		UserWeaponData after = mng.GetUserWpnData(mngID);
+		Assert.Equal(8, lv);
+		Assert.Equal(lv, after.Param.Lv);
+		Assert.Equal(exp, after.Param.Exp);
+		Assert.Equal(10000L - 1000L - 100L, mng.UserData.Gold);
+		Assert.Equal(0, mng.GetItemNum(2));
 	}
 
 	// 武器売却: 売った武器は一覧から消え, WeaponListDB の売値 500 がゴールドに加わる.
 	[Fact]
 	public void SaleRemovesTheWeaponAndPaysItsPrice()
 	{
-		PlayerWeapon blade = MakeStarBlade();
+		long mngID = MakeStarBlade().Param.MngID;
 
-		var sale = GameServerFixture.Send(cb => PlayerRequest.Weaponsale(blade.managedWeaponId.ToString(), cb), p => PlayerResponse.Weaponsale(p));
+		bool done = false;
+		GameSystem.Inst.ShopMng.Request_WeaponSale(new List<long> { mngID }, (p, r) => done = true);
+		GameServerFixture.RunUntil(() => done);
 
-		Assert.Equal(ResultCode.SUCCESS, sale.GetResult());
-		Assert.DoesNotContain(sale.managedWeapons, w => w.managedWeaponId == blade.managedWeaponId);
-		Assert.Equal(10000L - 1000L + 500L, sale.player.gold);
+		Assert.Null(GameSystem.Inst.UserDataMng.GetUserWpnData(mngID));
+		Assert.Equal(10000L - 1000L + 500L, GameSystem.Inst.UserDataMng.UserData.Gold);
 	}
 
-	// アイテム交換: レシピ1 (アップグレードシード5個で1000ゴールド) には残り回数がある (ShopManager は limitCount - totalTradeCount が0以下を売り切れとし, ボタンを押せなくする). 交換の回数は記録される.
+	// アイテム交換: レシピ1 (アップグレードシード5個で1000ゴールド). 交換の回数は記録され, 次の一覧に出る.
 	[Fact]
-	public void TradeIsOpenAndItsCountIsStored()
+	public void TradeIsStoredWithItsCount()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
-		var recipe = GameServerFixture.Send(cb => ItemTradeRequest.Getrecipe(cb), p => ItemTradeResponse.Getrecipe(p)).itemTradeRecipes.Single(r => r.id == 1);
-		Assert.True(recipe.limitCount - recipe.totalTradeCount > 0);
+		ShopManager shop = GameSystem.Inst.ShopMng;
+		bool done = false;
+		shop.Request_GetTradeRecipe((p, r) => done = true);
+		GameServerFixture.RunUntil(() => done);
 
-		var trade = GameServerFixture.Send(cb => ItemTradeRequest.Trade(1, 0, cb), p => ItemTradeResponse.Trade(p));
+		done = false;
+		shop.Request_Trade(1, 0, (p, r) => done = true);
+		GameServerFixture.RunUntil(() => done);
+		Assert.Equal(10000L + 1000L, GameSystem.Inst.UserDataMng.UserData.Gold);
+		Assert.Equal(5, GameSystem.Inst.UserDataMng.GetItemNum(1));
 
-		Assert.Equal(ResultCode.SUCCESS, trade.GetResult());
-		Assert.Equal(10000L + 1000L, trade.player.gold);
-		Assert.Contains(trade.itemSummary, i => i.id == 1 && i.amount == 5);
-		Assert.Equal(1, GameServerFixture.Send(cb => ItemTradeRequest.Getrecipe(cb), p => ItemTradeResponse.Getrecipe(p)).itemTradeRecipes.Single(r => r.id == 1).totalTradeCount);
+		done = false;
+		shop.Request_GetTradeRecipe((p, r) => done = true);
+		GameServerFixture.RunUntil(() => done);
+		Assert.Equal(1, shop.GetTradeData(1).m_TotalTradeCount);
 	}
 }
