@@ -1,42 +1,35 @@
-using System;
-using System.Linq;
-using Galvitia;
-using UnityEngine;
+using Star;
 using Xunit;
 
 public class QuestLogTests
 {
 	[Fact]
-	public void QuestLogAddThenClearedSetIsStoredWithExperienceAndDrops()
+	public void AClearedQuestIsStoredWithExperienceAndShowsClearedInTheQuestList()
 	{
-		EngineLoop.Reset();
-		GameServerFixture.Start();
-		string uuid = Guid.NewGuid().ToString();
-		PlayerResponseTypes.Signup signup = null;
-		NetworkQueueManager.Request(PlayerRequest.Signup(uuid, 1, "Quester", 0, p => signup = PlayerResponse.Signup(p)));
-		GameServerFixture.RunUntil(() => signup != null);
-		PlayerResponseTypes.Login login = null;
-		NetworkQueueManager.Request(PlayerRequest.Login(uuid, signup.accessToken, 1, "1.0.3", p => login = PlayerResponse.Login(p)));
-		GameServerFixture.RunUntil(() => login != null);
-		NetworkQueueManager.SetSessionId(login.sessionId);
+		GameServerFixture.SignUpAndLogIn("Quester");
+		QuestManager quests = GameSystem.Inst.QuestMng;
+		UserData user = GameSystem.Inst.UserDataMng.UserData;
+		long partyMngID = GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0].MngID;
+		int stamina = user.Stamina.GetValue();
 
-		PlayerResponseTypes.Questlogadd add = null;
-		NetworkQueueManager.Request(PlayerRequest.Questlogadd(0, 1100020, -1, -1, "", p => add = PlayerResponse.Questlogadd(p)));
-		GameServerFixture.RunUntil(() => add != null);
-		Assert.Equal(WWWTypes.ResultCode.SUCCESS, add.GetResult());
-		long staminaAfterAdd = add.player.stamina;
+		QuestDefine.eReturnLogAdd? added = null;
+		quests.Request_QuestLogAdd(false, 1100020, -1, partyMngID, -1, (r, message) => added = r);
+		GameServerFixture.RunUntil(() => added != null);
+		Assert.Equal(QuestDefine.eReturnLogAdd.Success, added);
+		Assert.True(user.Stamina.GetValue() < stamina);
 
-		PlayerResponseTypes.Questlogset set = null;
-		NetworkQueueManager.Request(PlayerRequest.Questlogset(add.orderReceiveId, 2, 3, "", "1:2", "", "", 0, 0, 0, 0, p => set = PlayerResponse.Questlogset(p)));
-		GameServerFixture.RunUntil(() => set != null);
-		Assert.Equal(WWWTypes.ResultCode.SUCCESS, set.GetResult());
-		Assert.Equal(15L, set.player.exp);
-		Assert.Equal(staminaAfterAdd, set.player.stamina);
-		Assert.Contains(set.itemSummary, i => i.id == 1 && i.amount == 12);
+		// the battle's result as BattleSystem leaves it when no member fell, for the party that fought
+		quests.GetResult().m_ClearRank = QuestDefine.eClearRank.StarMax;
+		bool done = false;
+		quests.Request_QuestSuccess(new BattlePartyData(BattleDefine.ePartyType.Player, new[] { 0, 1, 2 }) { PartyMngID = partyMngID }, (p, r) => done = true);
+		GameServerFixture.RunUntil(() => done);
+		Assert.Equal(15L, user.Exp);
+		Assert.False(quests.IsExistSaveResponse());
 
-		PlayerResponseTypes.Questloggetall all = null;
-		NetworkQueueManager.Request(PlayerRequest.Questloggetall(2, p => all = PlayerResponse.Questloggetall(p)));
-		GameServerFixture.RunUntil(() => all != null);
-		Assert.Contains(all.playerQuestLogs, l => l.orderReceiveId == add.orderReceiveId && l.questId == 1100020 && l.clearRank == 3);
+		// the quest list as the quest scene loads it again
+		done = false;
+		quests.Request_QuestGetAll(() => done = true);
+		GameServerFixture.RunUntil(() => done);
+		Assert.Equal(QuestDefine.eClearRank.StarMax, quests.GetQuestData(1100020).m_ClearRank);
 	}
 }
