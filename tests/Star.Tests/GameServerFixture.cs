@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using Galvitia;
 using Star;
@@ -96,10 +97,18 @@ public static class GameServerFixture
 		// a new process: no mission manager yet
 		MissionManager.Inst = null;
 		Start();
-		EngineLoop.RegisterScene(scene, () => new GameObject("GameSystem").AddComponent<GameSystem>());
+		// the Player's scenes, and GameSystem with what the title scene file holds for it (its child players)
+		PlayerProgram("RegisterScenes");
+		EngineLoop.Companions = mb => PlayerProgram("AddCompanions", mb);
+		EngineLoop.RegisterScene(scene, () => PlayerProgram("Build", "Title", new[] { "GameSystem" }));
 		EngineLoop.LoadFirstScene(scene);
 		RunUntil(() => GameSystem.Inst != null && GameSystem.Inst.LoginManager != null);
 		return GameSystem.Inst;
+	}
+
+	private static void PlayerProgram(string method, params object[] args)
+	{
+		typeof(Program).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
 	}
 
 	/// <summary>Runs frames until the condition holds, as replies arrive on wall-clock time.</summary>
