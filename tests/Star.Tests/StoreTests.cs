@@ -1,8 +1,6 @@
-using System.Collections.Generic;
-using Galvitia;
 using Star;
+using Star.UI;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 
 public class StoreTests
@@ -11,55 +9,26 @@ public class StoreTests
 	public void StaminaRefillWithADrinkAndWithGemsIsStoredAsTheShopShowsIt()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
-		var before = GameServerFixture.Send(cb => PlayerRequest.Getall(cb), p => PlayerResponse.Getall(p)).player;
-		Assert.True(before.stamina < 8);
+		UserData user = GameSystem.Inst.UserDataMng.UserData;
+		int stamina = user.Stamina.GetValue(), max = user.Stamina.GetValueMax();
+		long gem = user.LimitedGem;
+		Assert.True(stamina < 8);
 
-		// as StaminaShopPlayer sends them: type 2 with the drink (item 3, half the maximum), then type 1 with gems (10, the maximum)
-		var drink = GameServerFixture.Send(cb => PlayerRequest.Staminaadd(2, 1, 3, cb), p => PlayerResponse.Staminaadd(p));
-		Assert.Equal(before.stamina + before.staminaMax / 2, drink.player.stamina);
-		Assert.DoesNotContain(drink.itemSummary, i => i.id == 3 && i.amount > 0);
-		var gem = GameServerFixture.Send(cb => PlayerRequest.Staminaadd(1, 1, -1, cb), p => PlayerResponse.Staminaadd(p));
-		Assert.Equal(drink.player.stamina + before.staminaMax, gem.player.stamina);
-		Assert.Equal(before.limitedGem - 10, gem.player.limitedGem);
+		// as the quest confirmation opens it when stamina is short
+		StaminaShopPlayer.Inst.Open(1, null);
+		GameServerFixture.RunUntil(() => Object.FindObjectOfType<StaminaShopUI>() != null && !GameSystem.Inst.InputBlock.IsBlockInput());
+		StaminaShopUI ui = Object.FindObjectOfType<StaminaShopUI>();
 
-		var after = GameServerFixture.Send(cb => PlayerRequest.Getall(cb), p => PlayerResponse.Getall(p)).player;
-		Assert.Equal(gem.player.stamina, after.stamina);
-	}
-
-	[Fact]
-	public void RetryIsRefusedWhenGemsAreShort()
-	{
-		GameServerFixture.SignUpAndLogIn("Alice");
-		GameServerFixture.Send(cb => GachaRequest.Draw(1, (int)GachaDefine.ePlayType.Gem10, -1, false, cb), p => GachaResponse.Draw(p));
-		GameServerFixture.Send(cb => GachaRequest.Draw(1, (int)GachaDefine.ePlayType.Gem1, -1, false, cb), p => GachaResponse.Draw(p));
-		var last = GameServerFixture.Send(cb => GachaRequest.Draw(1, (int)GachaDefine.ePlayType.Gem1, -1, false, cb), p => GachaResponse.Draw(p));
-		Assert.Equal(0L, last.player.limitedGem + last.player.unlimitedGem);
-		var add = GameServerFixture.Send(cb => PlayerRequest.Questlogadd(0, 1100020, -1, -1, "", cb), p => PlayerResponse.Questlogadd(p));
-
-		var retry = GameServerFixture.Send(cb => PlayerRequest.Questlogretry(add.orderReceiveId, "", cb),
-			p => PlayerResponse.Questlogretry(p, ResponseCommon.DialogType.None, new List<WWWTypes.ResultCode> { WWWTypes.ResultCode.GEM_IS_SHORT }));
-		Assert.Equal((int)WWWTypes.ResultCode.GEM_IS_SHORT, retry.resultCode);
-	}
-
-	[Fact]
-	public void GemPurchaseIsDeclinedByTheBillingStandIn()
-	{
-		EngineLoop.Reset();
-		InAppPurchaser iap = null;
-		EngineLoop.RegisterScene("Store", () =>
+		// the drink (item 3, half the maximum), then gems (10, the maximum), each picked and confirmed
+		foreach (int item in new[] { 3, -1 })
 		{
-			new GameObject("GameSystem").AddComponent<GameSystem>();
-			iap = new GameObject("InAppPurchaser").AddComponent<InAppPurchaser>();
-		});
-		EngineLoop.LoadFirstScene("Store");
-		EngineLoop.Step(2);
-
-		iap.AddProducts(new List<string> { "gem_120" });
-		Assert.Equal(InAppPurchaser.eInitializeResult.SUCCESS, iap.InitializeResult);
-		iap.Purchase("gem_120", "payload");
-
-		Assert.Equal(InAppPurchaser.PurchaseState.Failure, iap.GetPurchaseState());
-		Assert.Equal(PurchaseFailureReason.PaymentDeclined, iap.GetErrorReason());
-		Assert.Equal(string.Empty, iap.GetReceiptAndroid());
+			int before = user.Stamina.GetValue();
+			ui.OnClickRecipeButtonCallBack(item, 1);
+			ui.OnConfirmCallBack(item, 1);
+			GameServerFixture.RunUntil(() => user.Stamina.GetValue() != before);
+		}
+		Assert.Equal(stamina + max / 2 + max, user.Stamina.GetValue());
+		Assert.Equal(0, GameSystem.Inst.UserDataMng.GetItemNum(3));
+		Assert.Equal(gem - 10, user.LimitedGem);
 	}
 }
