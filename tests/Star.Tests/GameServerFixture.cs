@@ -2,10 +2,12 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using Galvitia;
 using Star;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// Starts the GameServer stand-in on a free port of this machine and points the game at it.
@@ -106,9 +108,52 @@ public static class GameServerFixture
 		return GameSystem.Inst;
 	}
 
-	private static void PlayerProgram(string method, params object[] args)
+	/// <summary>Taps the object at the path as the Player's tap does, and runs a frame.</summary>
+	public static void Tap(string path)
 	{
-		typeof(Program).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+		PlayerProgram("Tap", path);
+	}
+
+	/// <summary>Calls a callback that a scene file would wire ("Method" or "Method N") as the Player's call does, and runs a frame.</summary>
+	public static void Call(string path, string methodAndArg)
+	{
+		PlayerProgram("Call", path, methodAndArg);
+	}
+
+	/// <summary>Runs frames until something is active at the path and its screen takes input.</summary>
+	public static void RunUntilShown(string path)
+	{
+		RunUntil(() => Ready(path));
+		Assert.True(Ready(path), "not ready at " + path);
+	}
+
+	private static bool Ready(string path)
+	{
+		GameObject go;
+		try
+		{
+			go = (GameObject)PlayerProgram("Find", path);
+		}
+		catch (ArgumentException)
+		{
+			return false;
+		}
+		Star.UI.MenuUIBase menu = go.GetComponentInParent<Star.UI.MenuUIBase>();
+		Star.UI.CustomButtonGroup buttons = menu == null ? null : menu.GetComponent<Star.UI.CustomButtonGroup>();
+		return (menu == null || buttons != null && buttons.IsEnableInput) && !GameSystem.Inst.InputBlock.IsBlockInput();
+	}
+
+	private static object PlayerProgram(string method, params object[] args)
+	{
+		try
+		{
+			return typeof(Program).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+		}
+		catch (TargetInvocationException e)
+		{
+			ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+			throw;
+		}
 	}
 
 	/// <summary>Runs frames until the condition holds, as replies arrive on wall-clock time.</summary>
