@@ -120,19 +120,38 @@ public static class GameServerFixture
 		PlayerProgram("Call", path, methodAndArg);
 	}
 
+	/// <summary>A finger put on the screen and lifted, for screens that close on any touch.</summary>
+	public static void TouchScreen()
+	{
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Stationary, TouchPhase.Ended })
+		{
+			Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(100f, 100f), phase = phase });
+			EngineLoop.Step();
+		}
+		Input.SetTouches();
+		EngineLoop.Step();
+	}
+
 	/// <summary>Runs frames until something is active at the path and its screen takes input.</summary>
 	public static void RunUntilShown(string path)
 	{
-		RunUntil(() => Ready(path));
-		Assert.True(Ready(path), "not ready at " + path);
+		RunUntil(() => IsReady(path));
+		Assert.True(IsReady(path), "not ready at " + path);
 	}
 
-	private static bool Ready(string path)
+	/// <summary>The active object at the path ("PATH#N": the Nth of those sharing it), as the Player's commands find it.</summary>
+	public static GameObject Find(string path)
+	{
+		return (GameObject)PlayerProgram("Find", path);
+	}
+
+	/// <summary>Whether something is active at the path and its screen takes input.</summary>
+	public static bool IsReady(string path)
 	{
 		GameObject go;
 		try
 		{
-			go = (GameObject)PlayerProgram("Find", path);
+			go = Find(path);
 		}
 		catch (ArgumentException)
 		{
