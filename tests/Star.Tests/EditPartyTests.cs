@@ -1,38 +1,33 @@
-using System;
-using Galvitia;
+using System.Linq;
+using Star;
 using UnityEngine;
-using WWWTypes;
 using Xunit;
 
 public class EditPartyTests
 {
-	// パーティ編成: 枠を空けて名前を変えると, サーバーが覚えていて次の取得で返す.
+	// パーティ編成: 店で作った武器を1枠目に付け, 3枠目を空けて編成シーンの一括更新で送ると, 次の起動でそのパーティが返る.
 	[Fact]
-	public void PartySetAllAndSetNameAreStoredByTheServer()
+	public void EditedPartyWithTheMadeWeaponComesBackAtTheNextStart()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
+		string save = EngineLoop.DataFolder;
+		bool done = false;
+		GameSystem.Inst.ShopMng.Request_WeaponMake(1, (p, r) => done = true);
+		GameServerFixture.RunUntil(() => done);
+		long blade = GameSystem.Inst.UserDataMng.UserWeaponDatas.Single(w => w.Param.WeaponID == 1100).Param.MngID;
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Edit);
+		GameServerFixture.RunUntilShown("EditTopUI");
 
-		PlayerResponseTypes.Battlepartygetall before = null;
-		NetworkQueueManager.Request(PlayerRequest.Battlepartygetall(p => before = PlayerResponse.Battlepartygetall(p)));
-		GameServerFixture.RunUntil(() => before != null);
-		PlayerBattleParty party = before.managedBattleParties[0];
-		Assert.NotEqual(-1L, party.managedCharacterIds[2]);
+		// as the weapon list and the party screen change the party, then leaving the screen sends every party
+		EditUtility.AssignPartyWeapon(0, 0, blade);
+		EditUtility.RemovePartyMember(0, 2);
+		done = false;
+		Object.FindObjectOfType<EditMain>().Request_BattlePartySetAll(() => done = true);
+		GameServerFixture.RunUntil(() => done);
 
-		party.managedCharacterIds[2] = -1;
-		party.managedWeaponIds[2] = -1;
-		var member = new PlayerBattlePartyMember { managedBattlePartyId = party.managedBattlePartyId, managedCharacterIds = party.managedCharacterIds, managedWeaponIds = party.managedWeaponIds };
-		PlayerResponseTypes.Battlepartysetall setAll = null;
-		NetworkQueueManager.Request(PlayerRequest.Battlepartysetall(new[] { member }, p => setAll = PlayerResponse.Battlepartysetall(p)));
-		GameServerFixture.RunUntil(() => setAll != null);
-		PlayerResponseTypes.Battlepartysetname setName = null;
-		NetworkQueueManager.Request(PlayerRequest.Battlepartysetname(party.managedBattlePartyId, "Vanguard", p => setName = PlayerResponse.Battlepartysetname(p)));
-		GameServerFixture.RunUntil(() => setName != null);
-
-		PlayerResponseTypes.Battlepartygetall after = null;
-		NetworkQueueManager.Request(PlayerRequest.Battlepartygetall(p => after = PlayerResponse.Battlepartygetall(p)));
-		GameServerFixture.RunUntil(() => after != null);
-		Assert.Equal(-1L, after.managedBattleParties[0].managedCharacterIds[2]);
-		Assert.Equal(-1L, after.managedBattleParties[0].managedWeaponIds[2]);
-		Assert.Equal("Vanguard", after.managedBattleParties[0].name);
+		GameServerFixture.LogInAgain(save);
+		UserBattlePartyData party = GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0];
+		Assert.Equal(blade, party.GetWeaponAt(0));
+		Assert.Equal(-1L, party.GetMemberAt(2));
 	}
 }
