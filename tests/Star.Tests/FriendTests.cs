@@ -1,42 +1,34 @@
-using System;
 using System.Collections.Generic;
-using Galvitia;
 using Star;
 using UnityEngine;
 using Xunit;
 
 public class FriendTests
 {
-	private static string LogIn(string name, out string myCode)
-	{
-		string uuid = Guid.NewGuid().ToString();
-		var signup = GameServerFixture.Send(cb => PlayerRequest.Signup(uuid, 1, name, 0, cb), p => PlayerResponse.Signup(p));
-		var login = GameServerFixture.Send(cb => PlayerRequest.Login(uuid, signup.accessToken, 1, "1.0.3", cb), p => PlayerResponse.Login(p));
-		NetworkQueueManager.SetSessionId(login.sessionId);
-		myCode = GameServerFixture.Send(cb => PlayerRequest.Getall(cb), p => PlayerResponse.Getall(p)).player.myCode;
-		return login.sessionId;
-	}
-
 	[Fact]
 	public void AcceptedRequestPutsTheFriendsSupportInTheQuestFriendList()
 	{
-		EngineLoop.Reset();
-		GameServerFixture.Start();
-		// A GameSystem woken in the title scene logs no one in by itself, so the sessions below are the players'.
-		EngineLoop.RegisterScene("Title", () => new GameObject("GameSystem").AddComponent<GameSystem>());
-		EngineLoop.LoadFirstScene("Title");
-		EngineLoop.Step(2);
-		string bobSession = LogIn("Bob", out string bobCode);
-		string aliceSession = LogIn("Alice", out _);
+		GameServerFixture.SignUpAndLogIn("Bob");
+		string bobSave = EngineLoop.DataFolder;
+		string bobCode = GameSystem.Inst.UserDataMng.UserData.MyCode;
+		GameServerFixture.SignUpAndLogIn("Alice");
+		string aliceSave = EngineLoop.DataFolder;
 
 		// Alice finds Bob by his code and sends him a request.
-		var found = GameServerFixture.Send(cb => FriendRequest.Search(bobCode, cb), p => FriendResponse.Search(p));
-		GameServerFixture.Send(cb => FriendRequest.Propose(found.friend.playerId, cb), p => FriendResponse.Propose(p));
-
-		// Bob sees it as a request from the other side (his pending tab) and accepts it.
-		NetworkQueueManager.SetSessionId(bobSession);
-		FriendManager bobFriends = new FriendManager();
+		FriendManager aliceFriends = GameSystem.Inst.FriendMng;
 		bool done = false;
+		aliceFriends.Request_Search(bobCode, e => done = true);
+		GameServerFixture.RunUntil(() => done);
+		long bobID = aliceFriends.SearchedFriendData.m_ID;
+		done = false;
+		aliceFriends.Request_Propose(bobID, e => done = true);
+		GameServerFixture.RunUntil(() => done);
+		Assert.Equal(FriendDefine.eType.SelfPropose, aliceFriends.SearchedFriendData.m_Type);
+
+		// Bob, at his next start, sees it as a request from the other side (his pending tab) and accepts it.
+		GameServerFixture.LogInAgain(bobSave);
+		FriendManager bobFriends = GameSystem.Inst.FriendMng;
+		done = false;
 		bobFriends.Request_GetAll(FriendDefine.eGetAllType.Friend, e => done = true);
 		GameServerFixture.RunUntil(() => done);
 		FriendManager.FriendData request = bobFriends.GetFriendDataAt(0);
@@ -47,15 +39,15 @@ public class FriendTests
 		Assert.Equal(FriendDefine.eType.Friend, request.m_Type);
 
 		// Alice's quest friend select lists Bob as a friend with his support character.
-		NetworkQueueManager.SetSessionId(aliceSession);
-		FriendManager aliceFriends = new FriendManager();
+		GameServerFixture.LogInAgain(aliceSave);
+		aliceFriends = GameSystem.Inst.FriendMng;
 		done = false;
 		aliceFriends.Request_GetAll(FriendDefine.eGetAllType.Both, e => done = true);
 		GameServerFixture.RunUntil(() => done);
 		var friends = new List<FriendManager.FriendData>();
 		var supports = new List<UserSupportData>();
 		Assert.True(aliceFriends.FilterFriendList(eTitleType.None, -1, ref friends, ref supports));
-		int i = friends.FindIndex(f => f.m_ID == found.friend.playerId);
+		int i = friends.FindIndex(f => f.m_ID == bobID);
 		Assert.Equal(FriendDefine.eType.Friend, friends[i].m_Type);
 		Assert.Equal("Bob", friends[i].m_Name);
 		Assert.Equal(friends[i].m_LeaderCharaData, supports[i]);

@@ -82,14 +82,22 @@ public static class GameServerFixture
 		RunUntil(() => done);
 		gameSystem.MissionMng.Prepare();
 		RunUntil(() => gameSystem.MissionMng.IsDonePrepare());
+		// the save file's name is fixed for the process: each player's device keeps its own copy
+		System.IO.File.Copy(AccessSaveFile(), System.IO.Path.Combine(EngineLoop.DataFolder, "access"), true);
 		return signup;
 	}
 
 	/// <summary>A second start on the save folder of a player signed up before: GameSystem's own log-in in a scene past the title.</summary>
 	public static void LogInAgain(string dataFolder)
 	{
+		System.IO.File.Copy(System.IO.Path.Combine(dataFolder, "access"), AccessSaveFile(), true);
 		GameSystem gameSystem = StartGameSystem("Town", dataFolder);
 		RunUntil(() => gameSystem.IsAvailable());
+	}
+
+	private static string AccessSaveFile()
+	{
+		return (string)typeof(AccessSaveData).GetField("SaveFile", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 	}
 
 	private static GameSystem StartGameSystem(string scene, string dataFolder)
