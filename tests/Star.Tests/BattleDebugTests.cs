@@ -1,4 +1,5 @@
 using Star;
+using UnityEngine;
 using Xunit;
 
 public class BattleDebugTests
@@ -7,19 +8,20 @@ public class BattleDebugTests
 	public void TheStartedQuestAndItsPartyComeBackAtLogInForTheDebugBattle()
 	{
 		GameServerFixture.SignUpAndLogIn("Debugger");
-		long partyMngID = GameServerFixture.Send(cb => PlayerRequest.Getall(cb), p => PlayerResponse.Getall(p)).managedBattleParties[0].managedBattlePartyId;
+		string save = EngineLoop.DataFolder;
+		long partyMngID = GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0].MngID;
+		QuestDefine.eReturnLogAdd? added = null;
+		GameSystem.Inst.QuestMng.Request_QuestLogAdd(false, 1100020, -1, partyMngID, -1, (r, message) => added = r);
+		GameServerFixture.RunUntil(() => added != null);
+		long recvID = GameSystem.Inst.QuestMng.WorkRecvID;
 
-		// the save data as QuestManager.Request_QuestLogAdd sends it when a quest starts
-		BattleSystemData bsd = new BattleSystemData();
-		bsd.Ver = "1.0.3";
-		bsd.QuestID = 1100020;
-		bsd.PtyMngID = partyMngID;
-		var add = GameServerFixture.Send(cb => PlayerRequest.Questlogadd(1, 1100020, partyMngID, -1, BattleUtility.BSDToSaveResponse(bsd), cb), p => PlayerResponse.Questlogadd(p));
+		// the BattleDebug scene with the same save: its log-in hands the open quest to QuestManager, and its main state wakes the battle on it
+		GameServerFixture.LogInAgain(save, "BattleDebug");
+		BattleSystem battle = Object.FindObjectOfType<BattleSystem>();
+		GameServerFixture.RunUntil(() => battle.PlayerParty != null);
 
-		// the BattleDebug scene's log-in hands these to QuestManager, and BattleSystem.SystemAwake reads them
-		var all = GameServerFixture.Send(cb => PlayerRequest.Getall(cb), p => PlayerResponse.Getall(p));
-		Assert.Equal(add.orderReceiveId, all.orderReceiveId);
-		Assert.Equal(1100020, BattleUtility.GetQuestIDFromSaveResponse(all.questData));
-		Assert.Equal(partyMngID, BattleUtility.SaveResponseToBSD(all.questData).PtyMngID);
+		Assert.Equal(1100020, battle.BSD.QuestID);
+		Assert.Equal(recvID, battle.BSD.RecvID);
+		Assert.Equal(partyMngID, battle.BSD.PtyMngID);
 	}
 }

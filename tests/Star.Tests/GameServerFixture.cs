@@ -87,11 +87,14 @@ public static class GameServerFixture
 		return signup;
 	}
 
-	/// <summary>A second start on the save folder of a player signed up before: GameSystem's own log-in in a scene past the title.</summary>
-	public static void LogInAgain(string dataFolder)
+	/// <summary>
+	/// A second start on the save folder of a player signed up before: GameSystem's own log-in in a scene past the
+	/// title, GameSystem alone or the Player's scene of that name (a debug scene that holds its own GameSystem).
+	/// </summary>
+	public static void LogInAgain(string dataFolder, string scene = null)
 	{
 		System.IO.File.Copy(System.IO.Path.Combine(dataFolder, "access"), AccessSaveFile(), true);
-		GameSystem gameSystem = StartGameSystem("Town", dataFolder);
+		GameSystem gameSystem = StartGameSystem(scene ?? "Town", dataFolder, scene == null);
 		RunUntil(() => gameSystem.IsAvailable());
 	}
 
@@ -100,7 +103,7 @@ public static class GameServerFixture
 		return (string)typeof(AccessSaveData).GetField("SaveFile", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 	}
 
-	private static GameSystem StartGameSystem(string scene, string dataFolder)
+	private static GameSystem StartGameSystem(string scene, string dataFolder, bool alone = true)
 	{
 		EngineLoop.Reset();
 		EngineLoop.DataFolder = dataFolder;
@@ -110,7 +113,10 @@ public static class GameServerFixture
 		// the Player's scenes, and GameSystem with what the title scene file holds for it (its child players)
 		PlayerProgram("RegisterScenes");
 		EngineLoop.Companions = mb => PlayerProgram("AddCompanions", mb);
-		EngineLoop.RegisterScene(scene, () => PlayerProgram("Build", "Title", new[] { "GameSystem" }));
+		if (alone)
+		{
+			EngineLoop.RegisterScene(scene, () => PlayerProgram("Build", "Title", new[] { "GameSystem" }));
+		}
 		EngineLoop.LoadFirstScene(scene);
 		RunUntil(() => GameSystem.Inst != null && GameSystem.Inst.LoginManager != null);
 		return GameSystem.Inst;
