@@ -1,17 +1,47 @@
-using System.Collections.Generic;
+using System.Reflection;
 using Star;
+using Star.UI.Battle;
+using UnityEngine;
 using Xunit;
 
 public class BattleRuleTests
 {
-	[Fact]
-	public void ElementCompatibilityTakesTheBestOfTheAttackElements()
+	private const string COMMAND = "BattleUI/m_CommandSet/m_Parent/m_CommandButtonPrefab(Clone)#2";
+
+	// 行動中のキャラ (BattleOrder の先頭)
+	private static CharacterHandler Actor(BattleSystem battle)
 	{
-		var water = new List<eElementType> { eElementType.Water };
-		Assert.Equal(1, BattleCommandParser.JudgeElementCompatibility(water, eElementType.Fire));
-		Assert.Equal(-1, BattleCommandParser.JudgeElementCompatibility(water, eElementType.Earth));
-		Assert.Equal(0, BattleCommandParser.JudgeElementCompatibility(water, eElementType.Moon));
-		Assert.Equal(1, BattleCommandParser.JudgeElementCompatibility(new List<eElementType> { eElementType.Fire, eElementType.Sun }, eElementType.Moon));
-		Assert.Equal(0, BattleCommandParser.JudgeElementCompatibility(new List<eElementType>(), eElementType.Fire));
+		object order = typeof(BattleSystem).GetField("m_Order", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(battle);
+		return (CharacterHandler)order.GetType().GetMethod("GetFrameOwnerAt").Invoke(order, new object[] { 0 });
+	}
+
+	// 水のキャラの番に攻撃を火の敵に向けると, ターゲットの印は弱点 (Weak) になる (BattleSystem.UpdateTargetMarker).
+	[Fact]
+	public void TheTargetMarkerShowsTheElementCompatibilityOfTheCommand()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		string save = EngineLoop.DataFolder;
+		QuestDefine.eReturnLogAdd? added = null;
+		GameSystem.Inst.QuestMng.Request_QuestLogAdd(false, 1100020, -1, GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0].MngID, -1, (r, message) => added = r);
+		GameServerFixture.RunUntil(() => added != null);
+		GameServerFixture.LogInAgain(save, "BattleDebug");
+		BattleSystem battle = Object.FindObjectOfType<BattleSystem>();
+
+		// a turn takes input once the chosen attack's marker is on its target; the fire member's attacks go first, until the water member's turn
+		GameServerFixture.RunUntilShown(COMMAND);
+		TargetMarker marker = Object.FindObjectOfType<BattleUI>().GetComponentsInChildren<TargetMarker>(true)[0];
+		GameServerFixture.RunUntil(() => marker.gameObject.activeInHierarchy);
+		for (int turn = 0; turn < 3 && Actor(battle).CharaParam.ElementType != eElementType.Water; turn++)
+		{
+			CharacterHandler actor = Actor(battle);
+			GameServerFixture.Call(COMMAND, "OnPointerDownCallBack");
+			GameServerFixture.Call(COMMAND, "OnPointerClickCallBack");
+			GameServerFixture.RunUntil(() => Actor(battle) != actor && marker.gameObject.activeInHierarchy);
+		}
+
+		Assert.Equal(eElementType.Water, Actor(battle).CharaParam.ElementType);
+		Assert.Equal(eElementType.Fire, battle.EnemyParty.GetMember(battle.PlayerParty.SingleTargetIndex).CharaParam.ElementType);
+		Assert.True(marker.gameObject.activeInHierarchy);
+		Assert.Equal(TargetMarker.eMode.Weak, marker.Mode);
 	}
 }
