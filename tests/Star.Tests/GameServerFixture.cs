@@ -63,6 +63,8 @@ public static class GameServerFixture
 	/// </summary>
 	public static PlayerResponseTypes.Signup SignUpAndLogIn(string name)
 	{
+		// a new device: no settings saved (the save file's name is fixed for the process)
+		LocalSaveData.Inst.ResetSave();
 		GameSystem gameSystem = StartGameSystem("Title", System.IO.Directory.CreateTempSubdirectory().FullName);
 		gameSystem.PrepareNetwork();
 		RunUntil(() => gameSystem.IsCompletePrepareNetowrk());
