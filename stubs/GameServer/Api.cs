@@ -18,8 +18,8 @@ namespace GameServer
 		private static readonly HashSet<string> NoSession = new HashSet<string>
 		{
 			"app/version/get", "player/signup", "player/login", "player/reset", "player/move/set", "player/move/link/set", "information/get_all",
-			"item/get_all", "item/get", "master_orb/get_all", "master_orb/get", "quest_chapter/get", "quest_chapter/get_all",
-			"room_object/get_all", "weapon/get_all", "weapon/get", "weapon_recipe/get_all", "weapon_recipe/get",
+			"quest_chapter/get_all",
+			"room_object/get_all",
 		};
 
 		public Api(World world)
@@ -30,42 +30,31 @@ namespace GameServer
 				["player/signup"] = Signup, ["player/login"] = Login, ["player/reset"] = Reset,
 				["player/move/get"] = MoveGet, ["player/move/set"] = MoveSet, ["player/move/link/set"] = LinkMoveSet,
 				["player/push_token/set"] = (s, p) => { s.PushToken = S(p, "pushToken"); return null; },
-				["player/get_all"] = GetAll, ["player/badge/get"] = Badge, ["player/resume/get"] = Resume, ["player/set"] = PlayerSet,
+				["player/get_all"] = GetAll, ["player/resume/get"] = Resume, ["player/set"] = PlayerSet,
 				["player/push_notification/set"] = (s, p) => { s.FlagPush = I(p, "flag1"); s.FlagStamina = I(p, "flag2"); s.FlagUi = I(p, "flag3"); return null; },
 				["player/age/set"] = (s, p) => { s.Player["age"] = I(p, "age"); return null; },
 				["player/login_bonus/get"] = LoginBonus,
 				["app/version/get"] = (s, p) => new JObject { ["abVer"] = 1 },
 				["player/adv/add"] = (s, p) => { if (!s.AdvIds.Contains(I(p, "advId"))) s.AdvIds.Add(I(p, "advId")); return null; },
-				["player/item/get_summary"] = (s, p) => new JObject { ["itemSummary"] = s.ItemSummary() },
 				["player/item/sale"] = ItemSale,
-				["player/weapon/get_all"] = (s, p) => new JObject { ["managedWeapons"] = Arr(s.Weapons) },
 				["player/weapon/make"] = WeaponMake, ["player/weapon/upgrade"] = WeaponUpgrade, ["player/weapon/sale"] = WeaponSale,
 				["player/weapon/limit/add"] = (s, p) => LimitAdd(s, p, "weaponLimit", "weaponLimitCount"),
-				["player/character/get_all"] = (s, p) => new JObject { ["managedCharacters"] = Arr(s.Characters) },
 				["player/character/set_shown"] = (s, p) => { Chara(s, p)["shown"] = I(p, "shown"); return null; },
 				["player/character/limitBreak"] = CharaLimitBreak, ["player/character/upgrade"] = CharaUpgrade, ["player/character/evolution"] = CharaEvolution,
 				["player/battle_party/set_name"] = (s, p) => { PlayerState.Find(s.BattleParties, "managedBattlePartyId", L(p, "managedBattlePartyId"))["name"] = S(p, "name"); return null; },
 				["player/battle_party/set_all"] = BattlePartySetAll,
-				["player/battle_party/get_all"] = (s, p) => new JObject { ["managedBattleParties"] = Arr(s.BattleParties) },
-				["player/master_orb/get_all"] = (s, p) => new JObject { ["managedMasterOrbs"] = Arr(s.MasterOrbs) },
 				["player/master_orb/set"] = MasterOrbSet,
 				["player/quest/get_all"] = QuestGetAll, ["player/quest_log/add"] = QuestLogAdd, ["player/quest_log/retry"] = QuestLogRetry,
-				["player/quest_log/set"] = QuestLogSet, ["player/quest_log/get_all"] = QuestLogGetAll,
+				["player/quest_log/set"] = QuestLogSet,
 				["player/quest_log/save"] = (s, p) => { s.QuestData = S(p, "questData"); return null; },
-				["player/quest_log/load"] = (s, p) => new JObject { ["orderReceiveId"] = s.OrderReceiveId, ["questData"] = s.QuestData },
 				["player/quest_log/reset"] = (s, p) => { s.OrderReceiveId = 0; s.QuestData = string.Empty; return null; },
 				["player/present/get_all"] = (s, p) => new JObject { ["presents"] = Arr(s.Presents), ["received"] = Arr(s.Received) },
-				["player/present/get_received"] = (s, p) => new JObject { ["received"] = Arr(s.Received) },
 				["player/present/get"] = PresentGet, ["player/stamina/add"] = StaminaAdd,
 				["player/field_party/member/add"] = (s, p) => new JObject { ["managedPartyMemberId"] = AddMember(s, (JObject)p["fieldPartyMember"]) },
 				["player/field_party/member/add_all"] = (s, p) => new JObject { ["managedPartyMemberIds"] = new JArray(A(p, "fieldPartyMembers").Select(m => AddMember(s, (JObject)m))) },
-				["player/field_party/member/get"] = (s, p) => new JObject { ["fieldPartyMember"] = Member(s, L(p, "managedPartyMemberId")) },
 				["player/field_party/member/get_all"] = (s, p) => new JObject { ["fieldPartyMembers"] = Arr(Other(s, p).FieldParty) },
-				["player/field_party/member/set"] = (s, p) => { SetMember(s, (JObject)p["fieldPartyMember"]); return null; },
 				["player/field_party/member/set_all"] = (s, p) => { foreach (JObject m in A(p, "fieldPartyMembers")) SetMember(s, m); return null; },
-				["player/field_party/member/remove"] = (s, p) => { s.FieldParty.Remove(Member(s, L(p, "managedPartyMemberId"))); return null; },
 				["player/field_party/member/remove_all"] = (s, p) => { foreach (long id in Ids(p, "managedPartyMemberIds")) s.FieldParty.Remove(Member(s, id)); return null; },
-				["player/field_party/member/change_schedule"] = (s, p) => { SetMember(s, p); return null; },
 				["player/field_party/member/change_schedule_all"] = (s, p) => { foreach (JObject m in A(p, "changeScheduleMembers")) SetMember(s, m); return null; },
 				["player/field_party/member/item_up"] = MemberItemUp,
 				["player/friend/propose"] = FriendPropose, ["player/friend/accept"] = FriendAccept,
@@ -74,11 +63,10 @@ namespace GameServer
 				["player/gacha_log/get_latest"] = (s, p) => new JObject { ["gachaResults"] = s.LastGacha },
 				["player/gacha/get_all"] = GachaGetAll, ["player/gacha/draw"] = GachaDraw, ["player/gacha/step/draw"] = GachaDraw,
 				["player/gacha/box/get"] = GachaBox,
-				["information/get_all"] = Empty, ["item/get_all"] = Empty, ["item/get"] = Empty, ["master_orb/get_all"] = Empty, ["master_orb/get"] = Empty,
+				["information/get_all"] = Empty,
 				["player/item/trade/recipe/get_all"] = TradeRecipes, ["player/item/trade/trade"] = Trade,
 				["player/mission/get_all"] = (s, p) => new JObject { ["missionLogs"] = Arr(s.MissionLogs) },
 				["player/mission/set"] = MissionSet, ["player/mission/complete"] = MissionComplete, ["player/mission/refresh"] = Empty,
-				["quest_chapter/get"] = (s, p) => new JObject { ["chapters"] = Chapters(I(p, "chapterId")) },
 				["quest_chapter/get_all"] = (s, p) => new JObject { ["chapters"] = Chapters(-1) },
 				["player/room_object/add"] = (s, p) => new JObject { ["managedRoomObjectIds"] = AddRoomObjects(s, p) },
 				["player/room_object/buy"] = RoomObjectBuy,
@@ -93,13 +81,11 @@ namespace GameServer
 				["player/room/active/set"] = (s, p) => { s.ActiveRoomId = PlayerState.Find(s.Rooms, "managedRoomId", L(p, "managedRoomId")).Value<long>("managedRoomId"); return null; },
 				["player/room/active/get"] = (s, p) => new JObject { ["managedRoomId"] = s.ActiveRoomId },
 				["player/store/get_all"] = (s, p) => new JObject { ["products"] = Products(), ["monthlyAmount"] = 0L, ["availableBalance"] = 0L },
-				["player/store/google_play/payload"] = StorePayload, ["player/store/app_store/payload"] = StorePayload,
+				["player/store/google_play/payload"] = StorePayload,
 				["player/store/google_play/purchase"] = (s, p) => throw new ApiError(Codes.GOOGLE_PLAY_INVALID_STATUS),
-				["player/store/app_store/purchase"] = (s, p) => throw new ApiError(Codes.APP_STORE_INVALID_RECEIPT),
 				["player/store/purchase/get_all"] = (s, p) => new JObject { ["purchases"] = Arr(s.Purchases) },
 				["player/character/support/set_all"] = SupportSetAll,
 				["player/character/support/set_name"] = (s, p) => { PlayerState.Find(s.Supports, "managedSupportId", L(p, "managedSupportId"))["name"] = S(p, "name"); return null; },
-				["player/character/support/get_all"] = (s, p) => new JObject { ["supportCharacters"] = Arr(s.Supports) },
 				["player/tutorial/tip/add"] = (s, p) => { s.TipIds.Add(I(p, "tipId")); return null; },
 				["player/tutorial/step/add"] = (s, p) => { s.Player["stepCode"] = I(p, "stepCode"); return null; },
 				["player/tutorial/party/set"] = (s, p) => { s.Player["stepCode"] = I(p, "stepCode"); return new JObject { ["managedBattleParties"] = Arr(s.BattleParties), ["managedFieldPartyMembers"] = Arr(s.FieldParty) }; },
@@ -107,23 +93,17 @@ namespace GameServer
 				["player/town_facility/buy_all"] = FacilityBuyAll,
 				["player/town_facility/build_point/set"] = (s, p) => { SetFacility(s, p); return PlayerOnly(s); },
 				["player/town_facility/build_point/set_all"] = (s, p) => { foreach (JObject f in A(p, "townFacilitySetStates")) SetFacility(s, f); return PlayerOnly(s); },
-				["player/town_facility/build_point/remove"] = (s, p) => { var f = Facility(s, p); f["buildPointIndex"] = -1; f["openState"] = I(p, "openState"); return null; },
 				["player/town_facility/prepare_level_up"] = FacilityPrepareLevelUp,
 				["player/town_facility/level_up"] = (s, p) => { FacilityLevel(s, p); return null; },
 				["player/town_facility/gem_level_up"] = FacilityGemLevelUp,
 				["player/town_facility/item_up"] = FacilityItemUp,
 				["player/town_facility/get_all"] = (s, p) => new JObject { ["managedTownFacilities"] = Arr(s.TownFacilities) },
-				["player/town_facility/state/set"] = (s, p) => { Facility(s, p)["openState"] = I(p, "openState"); return null; },
 				["player/town_facility/sale"] = FacilitySale,
 				["player/town_facility/limit/add"] = (s, p) => LimitAdd(s, p, "facilityLimit", "facilityLimitCount"),
 				["player/town_facility/remove"] = (s, p) => { s.TownFacilities.Remove(Facility(s, p)); return null; },
 				["player/town/set"] = TownSet,
 				["player/town/get_all"] = (s, p) => new JObject { ["managedTowns"] = Arr(Other(s, p).Towns) },
 				["player/town/remove"] = (s, p) => { s.Towns.Remove(PlayerState.Find(s.Towns, "managedTownId", L(p, "managedTownId"))); return null; },
-				["weapon_recipe/get_all"] = (s, p) => new JObject { ["weaponRecipes"] = WeaponRecipes(-1) },
-				["weapon_recipe/get"] = (s, p) => new JObject { ["weaponRecipes"] = WeaponRecipes(I(p, "weaponId")) },
-				["weapon/get_all"] = (s, p) => new JObject { ["weapons"] = new JArray(Master.WeaponRecipes.Select(r => new JObject { ["id"] = r.weaponId })) },
-				["weapon/get"] = (s, p) => new JObject { ["weapons"] = new JArray(new JObject { ["id"] = I(p, "weaponId") }) },
 			};
 		}
 
@@ -625,12 +605,6 @@ namespace GameServer
 			return a;
 		}
 
-		private JObject QuestLogGetAll(PlayerState s, JObject p)
-		{
-			int state = I(p, "state");
-			return new JObject { ["playerQuestLogs"] = Arr(s.QuestLogs.Where(l => p["state"] == null || (int)l["state"] == state)) };
-		}
-
 		// ---- プレゼント・スタミナ ----
 		private JObject PresentGet(PlayerState s, JObject p)
 		{
@@ -1056,11 +1030,6 @@ namespace GameServer
 			}
 			town["gridData"] = S(p, "gridData");
 			return new JObject { ["managedTownId"] = town["managedTownId"] };
-		}
-
-		private static JArray WeaponRecipes(int weaponId)
-		{
-			return new JArray(Master.WeaponRecipes.Where(r => weaponId < 0 || r.weaponId == weaponId).Select(r => new JObject { ["id"] = r.recipeId, ["weaponId"] = r.weaponId }));
 		}
 	}
 }

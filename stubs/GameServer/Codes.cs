@@ -16,7 +16,6 @@ namespace GameServer
 		public const int STAMINA_IS_SHORT = 304;
 		public const int WEAPON_LIMIT = 400;
 		public const int STORE_ITEM_NOT_FOUND = 800;
-		public const int APP_STORE_INVALID_RECEIPT = 811;
 		public const int GOOGLE_PLAY_INVALID_STATUS = 821;
 	}
 }
