@@ -46,7 +46,6 @@ namespace Star
 			public int GetDamageHitDataNum() { return m_DamageHits.Count; }
 			public HitData GetDamageHitDataAt(int index) { return m_DamageHits[index]; }
 			public int GetRecoverHitDataNum() { return m_RecoverHits.Count; }
-			public HitData GetRecoverHitDataAt(int index) { return m_RecoverHits[index]; }
 
 			// まだ表示していないヒットを1つにまとめて返す. なければ null.
 			public HitData GetDamageHitDataNew()

@@ -374,7 +374,6 @@ namespace Star
 		//------------------------------------------------------
 		// 防御.
 		//------------------------------------------------------
-		public void GuardOn() { m_IsGuard = true; }
 		public void GuardOff() { m_IsGuard = false; }
 		public bool IsGuard() { return m_IsGuard; }
 

@@ -24,19 +24,9 @@ namespace UnityEngine
 			EngineLoop.StopCoroutines(this, null, routine);
 		}
 
-		public void StopAllCoroutines()
-		{
-			EngineLoop.StopCoroutines(this, null, null);
-		}
-
 		public void Invoke(string methodName, float time)
 		{
 			EngineLoop.AddInvoke(this, methodName, time, -1f);
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			EngineLoop.AddInvoke(this, methodName, time, repeatRate);
 		}
 
 		public void CancelInvoke()

@@ -17,11 +17,6 @@ namespace UnityEngine
 			set { m_Name = value; }
 		}
 
-		public int GetInstanceID()
-		{
-			return m_InstanceID;
-		}
-
 		internal static bool IsAlive(Object o)
 		{
 			return !ReferenceEquals(o, null) && !o.m_Destroyed;

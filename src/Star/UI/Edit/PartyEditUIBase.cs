@@ -194,20 +194,6 @@ namespace Star.UI.Edit
 		{
 		}
 
-		public void OpenNameChangeWindow()
-		{
-			m_NameChangeGroup.SetInputFieldText(GetMainGroup().GetSelectedPartyName());
-			m_NameChangeGroup.Open();
-		}
-
-		public void OnClickNameChangeDecideButtonCallBack()
-		{
-			if (OnDecideNameChange != null)
-			{
-				OnDecideNameChange(m_NameChangeGroup.GetInputFieldText());
-			}
-		}
-
 		/// <summary>
 		/// 名前の変更が確定したとき. ユーザーデータの名前を表示に戻す.
 		/// </summary>

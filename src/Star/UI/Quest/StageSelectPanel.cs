@@ -71,10 +71,5 @@ namespace Star.UI.Quest
 		{
 			OnClickButton.Call(m_Index);
 		}
-
-		public void OnClickPanelCallBack()
-		{
-			OnClickPanel.Call(m_Index);
-		}
 	}
 }

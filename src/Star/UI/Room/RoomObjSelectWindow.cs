@@ -130,11 +130,6 @@ namespace Star.UI.Room
 			m_SelectButton = eButton.Flip;
 		}
 
-		public void OnClickPlacementButtonCallBack()
-		{
-			m_SelectButton = eButton.Placement;
-		}
-
 		public void OnClickCancelButtonCallBack()
 		{
 			m_SelectButton = eButton.Cancel;

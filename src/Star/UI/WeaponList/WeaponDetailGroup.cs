@@ -39,11 +39,5 @@ namespace Star.UI.WeaponList
 			m_EquipButtonObj.SetActive(isEquip);
 			Open();
 		}
-
-		public void OnClickEquipButtonCallBack()
-		{
-			Close();
-			OnEquip.Call(m_WeaponMngID);
-		}
 	}
 }
