@@ -10,7 +10,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Starts the GameServer stand-in on a free port of this machine and points the game at it.
+/// Starts the GameServer stand-in on a free port of this machine and points the game at it, and runs the game as
+/// the Player does: its scenes and scene data, GameSystem's own sign-up and log-in, and its tap and call commands.
 /// </summary>
 public static class GameServerFixture
 {
