@@ -113,12 +113,12 @@ public static class GameServerFixture
 		// a new process: no mission manager yet
 		MissionManager.Inst = null;
 		Start();
-		// the Player's scenes, and GameSystem with what the title scene file holds for it (its child players)
+		// the Player's scenes, and GameSystem and the billing with what the title scene file holds for them
 		PlayerProgram("RegisterScenes");
 		EngineLoop.Companions = mb => PlayerProgram("AddCompanions", mb);
 		if (alone)
 		{
-			EngineLoop.RegisterScene(scene, () => PlayerProgram("Build", "Title", new[] { "GameSystem" }));
+			EngineLoop.RegisterScene(scene, () => PlayerProgram("Build", "Title", new[] { "GameSystem", "InAppPurchaser" }));
 		}
 		EngineLoop.LoadFirstScene(scene);
 		RunUntil(() => GameSystem.Inst != null && GameSystem.Inst.LoginManager != null);

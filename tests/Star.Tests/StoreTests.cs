@@ -1,6 +1,7 @@
 using Star;
 using Star.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class StoreTests
@@ -30,5 +31,28 @@ public class StoreTests
 		Assert.Equal(stamina + max / 2 + max, user.Stamina.GetValue());
 		Assert.Equal(0, GameSystem.Inst.UserDataMng.GetItemNum(3));
 		Assert.Equal(gem - 10, user.LimitedGem);
+	}
+
+	[Fact]
+	public void AGemPurchaseThatTheBillingDeclinesShowsItsErrorAndAddsNoGems()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		UserData user = GameSystem.Inst.UserDataMng.UserData;
+		long gem = user.Gem;
+
+		// as the retry window opens it when gems are short; a new player first gives an age
+		GemShopPlayer.Inst.Open(0, null);
+		GameServerFixture.RunUntilShown("GemShopUI");
+		GameServerFixture.Call("GemShopUI", "OnClickAgeButton 2");
+		GameServerFixture.RunUntilShown("GemShopUI/m_Scroll/m_Content/m_RecipeItem(Clone)");
+		GameServerFixture.Tap("GemShopUI/m_Scroll/m_Content/m_RecipeItem(Clone)");
+
+		// the billing stand-in answers unpaid: the store shows the billing's error and nothing is bought
+		GameServerFixture.RunUntilShown("GameSystem/m_CommonMessageWindow/m_OKButton");
+		Assert.Equal("The payment was declined.", GameServerFixture.Find("GameSystem/m_CommonMessageWindow/m_MessageText").GetComponent<Text>().text);
+		Assert.Equal(InAppPurchaser.PurchaseState.Failure, InAppPurchaser.Inst.GetPurchaseState());
+		Assert.Equal(gem, user.Gem);
+		Assert.Equal("300", GameServerFixture.Find("GemShopUI/m_HaveNumText").GetComponent<Text>().text);
+		Assert.Empty(GameSystem.Inst.StoreMng.GetPurchaseLogs());
 	}
 }
