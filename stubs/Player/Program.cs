@@ -212,6 +212,11 @@ public static class Program
 		{
 			string[] words = line.Split(' ');
 			GameObject go = EngineLoop.RootObjects().SelectMany(Walk).FirstOrDefault(g => PathOf(g) == words[0]);
+			if (go == null && words[0].Contains('/') && !EngineLoop.RootObjects().Any(r => words[0].StartsWith(r.name + "/")))
+			{
+				// a root that this build of the scene leaves out (the tests build the title's GameSystem alone)
+				continue;
+			}
 			if (go == null)
 			{
 				int slash = words[0].LastIndexOf('/');

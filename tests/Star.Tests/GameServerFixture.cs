@@ -1,12 +1,17 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using Galvitia;
+using Star;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
-/// Starts the GameServer stand-in on a free port of this machine and points the game at it.
+/// Starts the GameServer stand-in on a free port of this machine and points the game at it, and runs the game as
+/// the Player does: its scenes and scene data, GameSystem's own sign-up and log-in, and its tap and call commands.
 /// </summary>
 public static class GameServerFixture
 {
@@ -52,16 +57,139 @@ public static class GameServerFixture
 		return reply;
 	}
 
-	/// <summary>A fresh engine loop and a new player, signed up and logged in.</summary>
+	/// <summary>
+	/// A fresh engine loop and save folder, and a new player signed up and logged in as the title and the sign-up
+	/// screen do it: GameSystem in the title scene, the title's preparation, LoginManager's sign-up and log-in, then
+	/// the quests, chapters and missions.
+	/// </summary>
 	public static PlayerResponseTypes.Signup SignUpAndLogIn(string name)
 	{
-		EngineLoop.Reset();
-		Start();
-		string uuid = Guid.NewGuid().ToString();
-		var signup = Send(cb => PlayerRequest.Signup(uuid, 1, name, 0, cb), p => PlayerResponse.Signup(p));
-		var login = Send(cb => PlayerRequest.Login(uuid, signup.accessToken, 1, "1.0.3", cb), p => PlayerResponse.Login(p));
-		NetworkQueueManager.SetSessionId(login.sessionId);
+		// a new device: no settings saved (the save file's name is fixed for the process)
+		LocalSaveData.Inst.ResetSave();
+		GameSystem gameSystem = StartGameSystem("Title", System.IO.Directory.CreateTempSubdirectory().FullName);
+		gameSystem.PrepareNetwork();
+		RunUntil(() => gameSystem.IsCompletePrepareNetowrk());
+		gameSystem.PrepareAssetBundles();
+		RunUntil(() => gameSystem.IsCompletePrepareAssetBundles());
+		gameSystem.PrepareDatabase();
+		RunUntil(() => gameSystem.IsCompletePrepareDatabase());
+
+		PlayerResponseTypes.Signup signup = null;
+		gameSystem.LoginManager.Request_Signup(name, string.Empty, (p, ret) => signup = ret);
+		RunUntil(() => signup != null);
+		bool done = false;
+		gameSystem.LoginManager.Request_Login((p, ret) => { }, (p, ret) => done = true);
+		RunUntil(() => done);
+		done = false;
+		gameSystem.QuestMng.Request_QuestGetAll(() => gameSystem.QuestMng.Request_QuestChapterGetAll(() => done = true, true), true);
+		RunUntil(() => done);
+		gameSystem.MissionMng.Prepare();
+		RunUntil(() => gameSystem.MissionMng.IsDonePrepare());
+		// the save file's name is fixed for the process: each player's device keeps its own copy
+		System.IO.File.Copy(AccessSaveFile(), System.IO.Path.Combine(EngineLoop.DataFolder, "access"), true);
 		return signup;
+	}
+
+	/// <summary>
+	/// A second start on the save folder of a player signed up before: GameSystem's own log-in in a scene past the
+	/// title, GameSystem alone or the Player's scene of that name (a debug scene that holds its own GameSystem).
+	/// </summary>
+	public static void LogInAgain(string dataFolder, string scene = null)
+	{
+		System.IO.File.Copy(System.IO.Path.Combine(dataFolder, "access"), AccessSaveFile(), true);
+		GameSystem gameSystem = StartGameSystem(scene ?? "Town", dataFolder, scene == null);
+		RunUntil(() => gameSystem.IsAvailable());
+	}
+
+	private static string AccessSaveFile()
+	{
+		return (string)typeof(AccessSaveData).GetField("SaveFile", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+	}
+
+	private static GameSystem StartGameSystem(string scene, string dataFolder, bool alone = true)
+	{
+		EngineLoop.Reset();
+		EngineLoop.DataFolder = dataFolder;
+		// a new process: no mission manager yet
+		MissionManager.Inst = null;
+		Start();
+		// the Player's scenes, and GameSystem and the billing with what the title scene file holds for them
+		PlayerProgram("RegisterScenes");
+		EngineLoop.Companions = mb => PlayerProgram("AddCompanions", mb);
+		if (alone)
+		{
+			EngineLoop.RegisterScene(scene, () => PlayerProgram("Build", "Title", new[] { "GameSystem", "InAppPurchaser" }));
+		}
+		EngineLoop.LoadFirstScene(scene);
+		RunUntil(() => GameSystem.Inst != null && GameSystem.Inst.LoginManager != null);
+		return GameSystem.Inst;
+	}
+
+	/// <summary>Taps the object at the path as the Player's tap does, and runs a frame.</summary>
+	public static void Tap(string path)
+	{
+		PlayerProgram("Tap", path);
+	}
+
+	/// <summary>Calls a callback that a scene file would wire ("Method" or "Method N") as the Player's call does, and runs a frame.</summary>
+	public static void Call(string path, string methodAndArg)
+	{
+		PlayerProgram("Call", path, methodAndArg);
+	}
+
+	/// <summary>A finger put on the screen and lifted, for screens that close on any touch.</summary>
+	public static void TouchScreen()
+	{
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Stationary, TouchPhase.Ended })
+		{
+			Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(100f, 100f), phase = phase });
+			EngineLoop.Step();
+		}
+		Input.SetTouches();
+		EngineLoop.Step();
+	}
+
+	/// <summary>Runs frames until something is active at the path and its screen takes input.</summary>
+	public static void RunUntilShown(string path)
+	{
+		RunUntil(() => IsReady(path));
+		Assert.True(IsReady(path), "not ready at " + path);
+	}
+
+	/// <summary>The active object at the path ("PATH#N": the Nth of those sharing it), as the Player's commands find it.</summary>
+	public static GameObject Find(string path)
+	{
+		return (GameObject)PlayerProgram("Find", path);
+	}
+
+	/// <summary>Whether something is active at the path and its screen takes input.</summary>
+	public static bool IsReady(string path)
+	{
+		GameObject go;
+		try
+		{
+			go = Find(path);
+		}
+		catch (ArgumentException)
+		{
+			return false;
+		}
+		Star.UI.MenuUIBase menu = go.GetComponentInParent<Star.UI.MenuUIBase>();
+		Star.UI.CustomButtonGroup buttons = menu == null ? null : menu.GetComponent<Star.UI.CustomButtonGroup>();
+		return (menu == null || buttons != null && buttons.IsEnableInput) && !GameSystem.Inst.InputBlock.IsBlockInput();
+	}
+
+	private static object PlayerProgram(string method, params object[] args)
+	{
+		try
+		{
+			return typeof(Program).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+		}
+		catch (TargetInvocationException e)
+		{
+			ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+			throw;
+		}
 	}
 
 	/// <summary>Runs frames until the condition holds, as replies arrive on wall-clock time.</summary>
