@@ -24,6 +24,7 @@ namespace Star
 		public CharacterHandler InstantiateCharacter(CharacterParam charaParam, NamedParam namedParam, WeaponParam weaponParam, eCharaResourceType resourceType, int resourceID, CharacterDefine.eMode mode, bool isUserControll, CharacterDefine.eFriendType friendType, string name, Transform parent = null)
 		{
 			GameObject go = new GameObject(name);
+			go.layer = LayerMask.NameToLayer("Character");
 			if (parent != null)
 			{
 				go.transform.SetParent(parent, false);
