@@ -250,8 +250,25 @@ namespace Star
 				}
 				break;
 			case eStep.Main:
+				UpdateEditTouch();
 				FlushEventRequest();
 				break;
+			}
+		}
+
+		/// <summary>編集中の家具を触った床のマスへ動かし、置けるかを知らせる</summary>
+		private void UpdateEditTouch()
+		{
+			InputTouch.TOUCH_INFO info = InputTouch.Inst.GetInfo(0); if (InputTouch.Inst.GetAvailableTouchCnt() > 0)
+			if (!m_EditMode || m_SelectingObj == null || InputTouch.Inst.GetAvailableTouchCnt() == 0 || info.m_TouchPhase != TouchPhase.Ended)
+			{
+				return;
+			}
+			IVector3 grid = new IVector3();
+			if (GetFloorPoint(ref grid, info.m_CurrentPos, m_SelectingObj.transform.position, m_SelectingObj.FloorID, GetEditState(m_SelectingObj).m_State))
+			{
+				m_SelectingObj.SetGridPosition(grid.x, grid.y, grid.z);
+				CheckPlacement();
 			}
 		}
 
