@@ -259,7 +259,7 @@ namespace Star
 		/// <summary>編集中の家具を触った床のマスへ動かし、置けるかを知らせる</summary>
 		private void UpdateEditTouch()
 		{
-			InputTouch.TOUCH_INFO info = InputTouch.Inst.GetInfo(0); if (InputTouch.Inst.GetAvailableTouchCnt() > 0)
+			InputTouch.TOUCH_INFO info = InputTouch.Inst.GetInfo(0);
 			if (!m_EditMode || m_SelectingObj == null || InputTouch.Inst.GetAvailableTouchCnt() == 0 || info.m_TouchPhase != TouchPhase.Ended)
 			{
 				return;

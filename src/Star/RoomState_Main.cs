@@ -7,6 +7,7 @@ namespace Star
 	{
 		private RoomMain m_Owner;
 		private bool m_IsExit;
+		private bool m_IsPlayOut;
 
 		public RoomState_Main(RoomMain owner)
 		{
@@ -42,7 +43,12 @@ namespace Star
 			}
 			if (m_IsExit)
 			{
-				m_Owner.RoomUI.PlayOut();
+				// 閉じ始めるのは一度だけ (閉じ終えたUIを毎フレーム開き直さない)
+				if (!m_IsPlayOut)
+				{
+					m_Owner.RoomUI.PlayOut();
+					m_IsPlayOut = true;
+				}
 				if (m_Owner.RoomUI.IsMenuEnd())
 				{
 					return GameStateMain.STATE_FINAL;
