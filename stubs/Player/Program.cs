@@ -203,7 +203,7 @@ public static class Program
 	private static string[] SceneDataLines(string scene)
 	{
 		string file = Path.Combine(AppContext.BaseDirectory, "SceneData", scene + ".txt");
-		return File.Exists(file) ? File.ReadAllLines(file).Where(l => l.Length > 0).ToArray() : new string[0];
+		return File.Exists(file) ? File.ReadAllLines(file).Where(l => l.Length > 0 && !l.StartsWith("# ")).ToArray() : new string[0];
 	}
 
 	private static void AddSceneData(string scene)
