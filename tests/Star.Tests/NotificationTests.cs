@@ -8,26 +8,13 @@ public class NotificationTests
 	[Fact]
 	public void LogInRegistersThePushTokenAndEachStaminaReplyReplacesTheStaminaFullNotice()
 	{
-		EngineLoop.Reset();
-		EngineLoop.DataFolder = System.IO.Directory.CreateTempSubdirectory().FullName;
-		GameServerFixture.Start();
-		EngineLoop.RegisterScene("Title", () => new GameObject("GameSystem").AddComponent<GameSystem>());
-		EngineLoop.LoadFirstScene("Title");
-		GameServerFixture.RunUntil(() => GameSystem.Inst != null && GameSystem.Inst.IsAvailable());
+		GameServerFixture.SignUpAndLogIn("Nora");
 		GameSystem game = GameSystem.Inst;
-		Galvitia.GalvitiaResourceManager.SetAssetbundleServer(AssetServerSettings.assetServerURL);
-		GameServerFixture.RunUntil(() => Galvitia.GalvitiaResourceManager.isReadyAssetbundle);
-		game.PrepareDatabase();
-		GameServerFixture.RunUntil(() => game.IsCompletePrepareDatabase());
 		bool done = false;
-		game.LoginManager.Request_Signup("Nora", string.Empty, (p, r) => done = true);
-		GameServerFixture.RunUntil(() => done);
-		done = false;
-		Assert.True(game.LoginManager.Request_Login(null, (p, r) => done = true));
-		GameServerFixture.RunUntil(() => done && SingletonMonoBehaviour<PushNotificationService>.Inst.isRegist);
+		GameServerFixture.RunUntil(() => SingletonMonoBehaviour<PushNotificationService>.Inst.isRegist);
 		Assert.True(SingletonMonoBehaviour<PushNotificationService>.Inst.isRegist);
 
-		// switched on in the menu's notification page, then the next player reply schedules the notice
+		// switched on in the menu's notification page, then the next player reply (a log-in's) schedules the notice
 		foreach (bool on in new[] { true, false })
 		{
 			game.NotificationCtrl.SetPushFlagsAll(on);
@@ -35,7 +22,7 @@ public class NotificationTests
 			game.NotificationCtrl.Request_SetPushNotification(() => done = true);
 			GameServerFixture.RunUntil(() => done);
 			done = false;
-			game.LoginManager.Request_GetAll();
+			game.LoginManager.Request_Login(null, (p, r) => done = true);
 			GameServerFixture.RunUntil(() => done);
 			EngineLoop.Step(30);
 			Assert.Equal(on, AndroidJavaClass.Notifications.ContainsKey(NotificationController.ID_StaminaFull));

@@ -10,26 +10,11 @@ public class TutorialTests
 	[Fact]
 	public void ANewPlayersTutorialStepIsKeptByTheServerUntilItIsFinished()
 	{
-		EngineLoop.Reset();
-		EngineLoop.DataFolder = System.IO.Directory.CreateTempSubdirectory().FullName;
-		GameServerFixture.Start();
-		EngineLoop.RegisterScene("Title", () => new GameObject("GameSystem").AddComponent<GameSystem>());
-		EngineLoop.LoadFirstScene("Title");
-		EngineLoop.Step(2);
-		GalvitiaResourceManager.SetAssetbundleServer(AssetServerSettings.assetServerURL);
-		GameServerFixture.RunUntil(() => GalvitiaResourceManager.isReadyAssetbundle);
-		GameSystem gs = GameSystem.Inst;
-		gs.PrepareDatabase();
-		GameServerFixture.RunUntil(() => gs.IsCompletePrepareDatabase());
-		TutorialManager tutorial = gs.TutorialMng;
-
 		// Sign-up, then the log-in that follows it, as the sign-up screen does: the step stays at the present box.
-		bool done = false;
-		gs.LoginManager.Request_Signup("Tia", string.Empty, (p, r) => done = true);
-		GameServerFixture.RunUntil(() => done);
-		done = false;
-		gs.LoginManager.Request_Login(null, (p, r) => done = true);
-		GameServerFixture.RunUntil(() => done);
+		GameServerFixture.SignUpAndLogIn("Tia");
+		GameSystem gs = GameSystem.Inst;
+		TutorialManager tutorial = gs.TutorialMng;
+		bool done;
 		Assert.Equal(eTutorialSeq.SignupComplete_NextIsPresentGet, tutorial.GetTutoarialSeq());
 
 		// Receiving the sign-up presents moves it on, and a new log-in gets that step back.
