@@ -10,9 +10,6 @@ public class DataMoveTests
 	public void TheMoveCodeAndPasswordBringThePlayerBackOnANewDevice()
 	{
 		var alice = GameServerFixture.SignUpAndLogIn("Alice");
-		EngineLoop.RegisterScene("Title", () => new GameObject("GameSystem").AddComponent<GameSystem>());
-		EngineLoop.LoadFirstScene("Title");
-		EngineLoop.Step(2);
 		LoginManager mng = GameSystem.Inst.LoginManager;
 
 		// Alice's move page: her password gets a move code from the server.
@@ -37,13 +34,14 @@ public class DataMoveTests
 		Assert.Null(message);
 
 		// The device's saved account now logs in as Alice, with her characters and items.
-		var login = GameServerFixture.Send(cb => PlayerRequest.Login(AccessSaveData.Inst.UUID, AccessSaveData.Inst.AccessToken, 1, "1.0.3", cb), p => PlayerResponse.Login(p));
-		NetworkQueueManager.SetSessionId(login.sessionId);
-		var all = GameServerFixture.Send(cb => PlayerRequest.Getall(cb), p => PlayerResponse.Getall(p));
-		Assert.Equal(alice.playerId, all.player.id);
-		Assert.Equal("Alice", all.player.name);
-		Assert.NotEmpty(all.managedCharacters);
-		Assert.NotEmpty(all.itemSummary);
+		bool done = false;
+		Assert.True(mng.Request_Login(null, (p, r) => done = true));
+		GameServerFixture.RunUntil(() => done);
+		UserDataManager user = GameSystem.Inst.UserDataMng;
+		Assert.Equal(alice.playerId, user.UserData.ID);
+		Assert.Equal("Alice", user.UserData.Name);
+		Assert.NotEmpty(user.UserCharaDatas);
+		Assert.NotEmpty(user.UserItemDatas);
 
 		AccessSaveData.Inst.Reset();
 		AccessSaveData.Inst.Save();
