@@ -56,6 +56,7 @@ namespace Star
 		private eStep m_Step = eStep.Init;
 		private BuildRequestData m_BuildReqData = new BuildRequestData();
 		private TownComManager m_ComEvent = new TownComManager(16);
+		private TownComAddBuildComEnd m_BuildComEnd = null;
 		private SceneDefine.eSceneID m_NextSceneID = SceneDefine.eSceneID.None;
 
 		public BuildRequestData BuildReqData
@@ -161,6 +162,7 @@ namespace Star
 			case eStep.Idle:
 			case eStep.PointSelect:
 				FlushCommand();
+				FlushBuildComEnd();
 				break;
 			case eStep.Transit:
 				if (m_UI.IsMenuEnd())
@@ -288,13 +290,18 @@ namespace Star
 					break;
 				case (int)MainCommandID.Complete:
 					FieldMapManager.ActiveBuildObject(((TownComComplete)pcmd).m_ManageID);
+					RefreshTutorialStep();
 					break;
 				case (int)MainCommandID.TutorialComplete:
-					TownComAddBuildComEnd end = (TownComAddBuildComEnd)pcmd;
-					for (int j = 0; j < end.m_BuildUpParamList.Count; j++)
-					{
-						m_UI.OnAddBuildComEnd(end.m_BuildUpParamList[j].m_ManageID);
-					}
+					m_BuildComEnd = (TownComAddBuildComEnd)pcmd;
+					break;
+				case (int)MainCommandID.ResultItem:
+					MainComResultItem item = (MainComResultItem)pcmd;
+					OpenResult(eText_CommonDB.TownItemUpToItem, GameSystem.Inst.DbMng.ItemListDB.GetParam(item.m_ResultNo).m_Name, item.m_AddNum);
+					break;
+				case (int)MainCommandID.ResultPlayerItem:
+					MainComResultPlayerItem up = (MainComResultPlayerItem)pcmd;
+					OpenResult(up.m_Category == MainComResultPlayerItem.eCategory.Money ? eText_CommonDB.TownItemUpToMoney : up.m_Category == MainComResultPlayerItem.eCategory.Stamina ? eText_CommonDB.TownItemUpToStamina : eText_CommonDB.TownItemUpToKRRPoint, up.m_AddNum);
 					break;
 				case (int)MainCommandID.CharaPopup:
 					TownComCharaPopup pop = (TownComCharaPopup)pcmd;
@@ -303,6 +310,26 @@ namespace Star
 				}
 			}
 			m_ComEvent.Flush();
+		}
+
+		/// <summary>施設やキャラから受け取ったものを知らせる</summary>
+		private static void OpenResult(eText_CommonDB text, params object[] args)
+		{
+			GameSystem.Inst.CmnMsgWindow.Open(UI.CommonMessageWindow.eType.OK, GameSystem.Inst.DbMng.GetTextCommon(eText_CommonDB.TownGetProductTitle), GameSystem.Inst.DbMng.GetTextCommon(text, args));
+		}
+
+		/// <summary>買った施設が街のデータに入ってから(組み込みの送信のあと)配置の完了を知らせる. チュートリアルはそれを数える</summary>
+		private void FlushBuildComEnd()
+		{
+			if (m_BuildComEnd == null || m_BuildComEnd.m_BuildUpParamList.Exists(up => GameSystem.Inst.UserDataMng.UserTownData.GetBuildObjectDataAtBuildMngID(up.m_ManageID) == null))
+			{
+				return;
+			}
+			for (int j = 0; j < m_BuildComEnd.m_BuildUpParamList.Count; j++)
+			{
+				m_UI.OnAddBuildComEnd(m_BuildComEnd.m_BuildUpParamList[j].m_ManageID);
+			}
+			m_BuildComEnd = null;
 		}
 
 		private void OpenComUI(TownComUI pui)

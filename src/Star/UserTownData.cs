@@ -174,9 +174,10 @@ namespace Star
 		public int GetBuildNumByCategory(eTownObjectCategory category)
 		{
 			int num = 0;
+			// エリアはその作品のコンテンツ施設として数える
 			for (int i = 0; i < m_BuildObjectDatas.Count; i++)
 			{
-				if (SingletonMonoBehaviour<GameSystem>.Inst.DbMng.TownObjListDB.GetParam(m_BuildObjectDatas[i].m_ObjID).m_Category == (int)category)
+				if (SingletonMonoBehaviour<GameSystem>.Inst.DbMng.TownObjListDB.GetParam(TownUtility.CalcAreaToContentID(m_BuildObjectDatas[i].m_ObjID)).m_Category == (int)category)
 				{
 					num++;
 				}

@@ -796,6 +796,11 @@ namespace GameServer
 				case Master.DrawItem: s.AddItem(Master.GachaItemId, -Master.GachaItemAmount); break;
 			}
 			s.GachaDraws[g.id] = s.GachaDraws.GetValueOrDefault(g.id) + count;
+			// 引き直しは前の回の代わり: その回のキャラを戻す
+			if (string.Equals(S(p, "reDraw"), "true", StringComparison.OrdinalIgnoreCase))
+			{
+				s.Characters.RemoveAll(s.LastDrawn.Contains);
+			}
 			var added = new List<JObject>();
 			s.LastGacha = new JArray();
 			for (int i = 0; i < count; i++)
@@ -804,6 +809,7 @@ namespace GameServer
 				added.Add(s.AddCharacter(chara));
 				s.LastGacha.Add(new JObject { ["characterId"] = chara, ["itemId"] = -1, ["itemAmount"] = 0 });
 			}
+			s.LastDrawn = added;
 			JObject r = PlayerItems(s);
 			r["gachaResults"] = s.LastGacha.DeepClone();
 			r["managedCharacters"] = Arr(added);
@@ -964,8 +970,9 @@ namespace GameServer
 		private JObject FacilityBuyAll(PlayerState s, JObject p)
 		{
 			var ids = new List<string>();
-			// エリアの地面 (エリアのビルドポイントに置くもの) には値段が無く、選んだ施設のレベル1の値段を払う
-			s.SpendGold(A(p, "townFacilityBuyStates").Cast<JObject>().Where(b => ((int)b["buildPointIndex"] & 0x70000000) != 0).Sum(b => FacilityGold((int)b["facilityId"], 1)));
+			// エリアの地面 (エリアのビルドポイントに置くもの) には値段が無く、選んだ施設のレベル1の値段を払う (街のチュートリアルの間はただ)
+			bool tutorial = !Master.TownTutorialTips.All(s.TipIds.Contains);
+			s.SpendGold(A(p, "townFacilityBuyStates").Cast<JObject>().Where(b => !tutorial && ((int)b["buildPointIndex"] & 0x70000000) != 0).Sum(b => FacilityGold((int)b["facilityId"], 1)));
 			foreach (JObject b in A(p, "townFacilityBuyStates"))
 			{
 				JObject f = s.AddTownFacility((int)b["facilityId"]);

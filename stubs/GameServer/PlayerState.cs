@@ -29,6 +29,7 @@ namespace GameServer
 		public int FlagPush, FlagStamina, FlagUi;
 		public string MoveCode, MovePassword, LinkId, PushToken;
 		public JArray LastGacha = new JArray();
+		public List<JObject> LastDrawn = new List<JObject>();
 		public DateTime LastBonusDay;
 		private long m_NextId = 1;
 

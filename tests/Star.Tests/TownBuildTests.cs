@@ -17,7 +17,7 @@ public class TownBuildTests
 	}
 
 	[Fact]
-	public void AnAreaAndAGoldMineAreChargedAsShownAndReadBackOnTheNextStart()
+	public void AnAreaBuiltInTheTownTutorialIsFreeAGoldMineAfterItIsChargedAsShownAndBothAreReadBackOnTheNextStart()
 	{
 		string data = System.IO.Directory.CreateTempSubdirectory().FullName;
 		UserDataManager user = StartGame(data);
@@ -32,12 +32,28 @@ public class TownBuildTests
 		GameServerFixture.RunUntil(() => TownNetComManager.IsSetUp() && FieldMapManager.IsSetUp());
 
 		int area = TownUtility.MakeBuildAreaID(1, 0), content = TownUtility.MakeBuildContentID(area), mine = TownUtility.MakeBuildPointID(1, 1);
+		// A new player is in the town's tutorial: its build windows show a build at no cost.
+		TutorialManager tutorial = GameSystem.Inst.TutorialMng;
+		tutorial.CalcTownTutorialStep();
+		Assert.True(tutorial.IsTownTutorial());
 		FieldMapManager.AddTownBuildObject(area, 201, -1);
 		GameServerFixture.RunUntil(() => user.UserTownData.GetBuildObjectDataAtBuildPointIndex(content) != null);
+		Assert.Equal(gold, user.UserData.Gold);
+
+		// The town's tips seen, the tutorial is over and a build costs what the master data says.
+		foreach (eTutorialTipsListDB tip in new[] { eTutorialTipsListDB.Town_001, eTutorialTipsListDB.Town_002, eTutorialTipsListDB.Town_003, eTutorialTipsListDB.Town_004 })
+		{
+			bool opened = false, seen = false;
+			tutorial.OpenTipsWindow(tip, () => seen = true, () => opened = true);
+			GameServerFixture.RunUntil(() => opened);
+			GameServerFixture.Tap("GameSystem/m_TutorialTipsUI/m_CloseButton");
+			GameServerFixture.RunUntil(() => seen);
+		}
+		Assert.Equal(TutorialManager.eTownTutorialStep.None, tutorial.CalcTownTutorialStep());
 		FieldMapManager.AddTownBuildObject(mine, 101, -1);
 		// The build map takes the mine in once the town layout with it has been stored.
 		GameServerFixture.RunUntil(() => user.UserTownData.GetBuildObjectDataAtBuildPointIndex(mine) != null && FieldMapManager.GetBuildState(user.UserTownData.GetBuildObjectDataAtBuildPointIndex(mine).m_ManageID) != null);
-		long shown = TownUtility.GetTownObjectLevelUpConfirm(201, 1, TownDefine.eTownLevelUpConditionCategory.Gold) + TownUtility.GetTownObjectLevelUpConfirm(101, 1, TownDefine.eTownLevelUpConditionCategory.Gold);
+		long shown = TownUtility.GetTownObjectLevelUpConfirm(101, 1, TownDefine.eTownLevelUpConditionCategory.Gold);
 		Assert.Equal(gold - shown, user.UserData.Gold);
 
 		user = StartGame(data);

@@ -54,4 +54,26 @@ public class TutorialTests
 		GameServerFixture.RunUntil(() => done);
 		Assert.True(tutorial.IsFinishedTutorialSeq());
 	}
+
+	[Fact]
+	public void ATutorialRedrawReplacesTheDrawItRedoes()
+	{
+		GameServerFixture.SignUpAndLogIn("Rio");
+		string data = EngineLoop.DataFolder;
+		GameSystem gs = GameSystem.Inst;
+
+		// The tutorial draw after the story before it, then its redraw from the replay window.
+		gs.TutorialMng.SetTutoarialSeq(eTutorialSeq.ADVGachaPrevPlayed_NextIsGachaPlay);
+		bool done = false;
+		gs.Gacha.Request_GachaPlay(1, GachaDefine.ePlayType.Gem10, (r, m) => done = true);
+		GameServerFixture.RunUntil(() => done);
+		int held = gs.UserDataMng.UserCharaDatas.Count;
+		done = false;
+		gs.Gacha.Request_GachaRePlay((r, m) => done = true);
+		GameServerFixture.RunUntil(() => done);
+
+		// A later start holds the redraw's ten in place of the first draw's.
+		GameServerFixture.LogInAgain(data);
+		Assert.Equal(held, GameSystem.Inst.UserDataMng.UserCharaDatas.Count);
+	}
 }
