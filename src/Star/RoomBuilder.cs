@@ -61,6 +61,8 @@ namespace Star
 		private Star.UI.Room.RoomCharaHud m_CharaHud = null;
 
 		private IRoomObjectControll m_SelectingObj;
+		private IRoomObjectControll m_TouchObj;
+		private IRoomObjectControll.ObjTouchState m_TouchState;
 		private bool m_EditMode;
 		private bool m_EditNew;
 		private int m_EditBackX;
@@ -250,9 +252,39 @@ namespace Star
 				}
 				break;
 			case eStep.Main:
+				UpdateObjTouch();
 				UpdateEditTouch();
 				FlushEventRequest();
 				break;
+			}
+		}
+
+		/// <summary>触った家具・キャラへタッチの始まりから終わりまでを渡す(長押しで選ばれる)</summary>
+		private void UpdateObjTouch()
+		{
+			if (m_EditMode || InputTouch.Inst.GetAvailableTouchCnt() == 0)
+			{
+				return;
+			}
+			InputTouch.TOUCH_INFO info = InputTouch.Inst.GetInfo(0);
+			RaycastHit hit;
+			if (info.m_TouchPhase == TouchPhase.Began)
+			{
+				RoomHitConnect link = Physics.Raycast(Camera.main.ScreenPointToRay(info.m_CurrentPos), out hit, Mathf.Infinity, -1) ? hit.collider.GetComponent<RoomHitConnect>() : null;
+				m_TouchObj = link != null ? link.m_Link : null;
+				m_TouchState = new IRoomObjectControll.ObjTouchState(Camera.main.GetComponentInParent<RoomGameCamera>());
+				m_TouchState.m_TouchStart = info.m_CurrentPos;
+			}
+			if (m_TouchObj == null)
+			{
+				return;
+			}
+			m_TouchState.m_NowTouch = info.m_CurrentPos;
+			eTouchStep step = info.m_TouchPhase == TouchPhase.Began ? eTouchStep.Begin : info.m_TouchPhase == TouchPhase.Ended ? eTouchStep.End : info.m_TouchPhase == TouchPhase.Canceled ? eTouchStep.Cancel : eTouchStep.Drag;
+			m_TouchObj.TouchAction(step, m_TouchState);
+			if (step == eTouchStep.End || step == eTouchStep.Cancel)
+			{
+				m_TouchObj = null;
 			}
 		}
 

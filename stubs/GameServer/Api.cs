@@ -897,7 +897,8 @@ namespace GameServer
 
 		private JObject RoomObjectBuy(PlayerState s, JObject p)
 		{
-			s.SpendGold(Master.RoomObjectPrice * Expand(p, "roomObjectId").Count());
+			// ルームのチュートリアルの間 (そのTipsのどれかが未記録)、クライアントは価格を0と表示する
+			s.SpendGold(Master.RoomTutorialTips.All(s.TipIds.Contains) ? Expand(p, "roomObjectId").Sum(id => Master.RoomObjectBuyAmount[id]) : 0);
 			return new JObject { ["managedRoomObjectIds"] = AddRoomObjects(s, p), ["managedRoomObjects"] = Arr(s.RoomObjects), ["player"] = s.Player.DeepClone() };
 		}
 

@@ -129,6 +129,13 @@ namespace GameServer
 
 		// ルームオブジェクトのアクセスキー (カテゴリ*1000+ID、RoomObjectListDB)
 		public static readonly int[] RoomObjects = { 1, 2, 3, 3001, 10001, 11001, 12001 };
+		// 購入価格 (RoomObjectListDB m_BuyAmount)、アクセスキー -> ゴールド
+		public static readonly Dictionary<int, long> RoomObjectBuyAmount = new Dictionary<int, long>
+		{
+			{ 1, 100 }, { 2, 100 }, { 3, 30000 }, { 3001, 100 }, { 10001, 0 }, { 11001, 0 }, { 12001, 0 },
+		};
+		// ルームのチュートリアルのTips (eTutorialTipsListDB Room_001, Room_002, Room_003)
+		public static readonly int[] RoomTutorialTips = { 16, 17, 18 };
 
 		// 売却価格 (ゴールド): アイテム (ItemListDB)、武器 (WeaponListDB)、それ以外
 		public static readonly Dictionary<int, long> ItemSalePrice = new Dictionary<int, long> { { 1, 10 }, { 2, 20 }, { 3, 0 }, { 4, 50 }, { 5, 50 } };

@@ -105,7 +105,7 @@ public static class Program
 				{
 					case "ls": List(); break;
 					case "tap": Tap(words.Length > 1 ? words[1] : ""); break;
-					case "touch": TouchAt(words.Length > 1 ? words[1] : ""); break;
+					case "touch": TouchAt(words.Length > 1 ? words[1] : "", words.Length > 2 ? int.Parse(words[2]) : 1); break;
 					case "type": Type(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : ""); break;
 					case "call": Call(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : ""); break;
 					case "run": Run(words.Length > 1 ? int.Parse(words[1]) : 1); Console.WriteLine("frame " + EngineLoop.Frame); break;
@@ -456,9 +456,9 @@ public static class Program
 	}
 
 	// A finger on the screen point of the centre of the collider at PATH (or below it), through the
-	// scene's camera: it begins, stays a frame and ends, so the game's own touch code picks what the
+	// scene's camera: it begins, stays a frame (or N frames, a hold) and ends, so the game's own touch code picks what the
 	// point shows.
-	private static void TouchAt(string path)
+	private static void TouchAt(string path, int hold)
 	{
 		// with no PATH, the middle of the screen: a touch anywhere, which a screen that waits for one takes
 		Collider col = path.Length == 0 ? null : Find(path).GetComponentsInChildren<Collider>().FirstOrDefault(c => c.enabled);
@@ -467,7 +467,7 @@ public static class Program
 			throw new ArgumentException("no collider at " + path);
 		}
 		Vector3 p = col == null ? new Vector3(Screen.width / 2f, Screen.height / 2f) : (Camera.main ?? UnityEngine.Object.FindObjectsOfType<Camera>().First(c => c.isActiveAndEnabled)).WorldToScreenPoint(col.bounds.center);
-		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Stationary, TouchPhase.Ended })
+		foreach (TouchPhase phase in new[] { TouchPhase.Began }.Concat(Enumerable.Repeat(TouchPhase.Stationary, hold)).Append(TouchPhase.Ended))
 		{
 			Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(p.x, p.y), phase = phase });
 			EngineLoop.Step();
