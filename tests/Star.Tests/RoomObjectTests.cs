@@ -1,7 +1,7 @@
 using System.Linq;
 using Galvitia;
+using UnityEngine;
 using Star;
-using WWWTypes;
 using Xunit;
 
 public class RoomObjectTests
@@ -12,10 +12,20 @@ public class RoomObjectTests
 	public void ABoughtRoomObjectIsStoredAndItsPriceTakenAfterTheRoomTutorial()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
-		string key = RoomObjectListUtil.CategoryIDToAccessKey(eRoomObjectCategory.Desk, 1).ToString();
+		string save = EngineLoop.DataFolder;
+		UserData user = GameSystem.Inst.UserDataMng.UserData;
+		// the room's shop list, as RoomMain buys through it
+		var shop = new Star.UI.Room.RoomObjShopList();
+		long Buy()
+		{
+			long id = 0;
+			shop.ExecuteBuy(eRoomObjectCategory.Desk, 1, 1, m => id = m);
+			GameServerFixture.RunUntil(() => id != 0);
+			return id;
+		}
 
-		var free = GameServerFixture.Send(cb => RoomObjectRequest.Buy(key, "1", 0, cb), p => RoomObjectResponse.Buy(p));
-		Assert.Equal(10000L, free.player.gold);
+		Assert.True(Buy() > 0);
+		Assert.Equal(10000L, user.Gold);
 		foreach (eTutorialTipsListDB tip in new[] { eTutorialTipsListDB.Room_001, eTutorialTipsListDB.Room_002, eTutorialTipsListDB.Room_003 })
 		{
 			GameSystem.Inst.TutorialMng.OpenTipsWindow(tip);
@@ -23,12 +33,11 @@ public class RoomObjectTests
 			GameServerFixture.Tap("GameSystem/m_TutorialTipsUI/m_CloseButton");
 			GameServerFixture.RunUntil(() => GameSystem.Inst.TutorialMng.IsOccurredTips(tip));
 		}
-		var buy = GameServerFixture.Send(cb => RoomObjectRequest.Buy(key, "1", 0, cb), p => RoomObjectResponse.Buy(p));
+		long mngID = Buy();
 
-		Assert.Equal(ResultCode.SUCCESS, buy.GetResult());
-		long mngID = long.Parse(buy.managedRoomObjectIds.Split(',')[0]);
-		Assert.Equal(10000L - 100L, buy.player.gold);
-		var all = GameServerFixture.Send(cb => RoomObjectRequest.GetAll(cb), p => RoomObjectResponse.GetAll(p));
-		Assert.Contains(all.managedRoomObjects, o => o.managedRoomObjectId == mngID && o.roomObjectId == int.Parse(key));
+		Assert.True(mngID > 0);
+		Assert.Equal(10000L - 100L, user.Gold);
+		GameServerFixture.LogInAgain(save);
+		Assert.Contains(UserRoomUtil.GetUserRoomObjData(eRoomObjectCategory.Desk, 1).m_MngIDList, o => o.m_ManageID == mngID);
 	}
 }
