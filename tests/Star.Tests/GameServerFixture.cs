@@ -47,16 +47,6 @@ public static class GameServerFixture
 		return s_Url;
 	}
 
-	/// <summary>Sends one request through the game's queue and reads its reply.</summary>
-	public static T Send<T>(Func<MeigewwwParam.Callback, MeigewwwParam> request, Func<MeigewwwParam, T> read) where T : class
-	{
-		T reply = null;
-		bool done = false;
-		NetworkQueueManager.Request(request(p => { reply = read(p); done = true; }));
-		RunUntil(() => done);
-		return reply;
-	}
-
 	/// <summary>
 	/// A fresh engine loop and save folder, and a new player signed up and logged in as the title and the sign-up
 	/// screen do it: GameSystem in the title scene, the title's preparation, LoginManager's sign-up and log-in, then
