@@ -45,7 +45,14 @@ namespace UnityEngine.UI
 
 		public OnValidateInput onValidateInput { get; set; }
 
-		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+		[SerializeField]
+		private SubmitEvent m_OnEndEdit = new SubmitEvent();
+
+		public SubmitEvent onEndEdit
+		{
+			get { return m_OnEndEdit; }
+			set { m_OnEndEdit = value; }
+		}
 
 		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 
