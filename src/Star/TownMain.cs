@@ -462,25 +462,24 @@ namespace Star
 			}
 		}
 
+		// 街のチュートリアルの段階ごとに開くヒント
+		private static readonly Dictionary<TutorialManager.eTownTutorialStep, eTutorialTipsListDB> TUTORIAL_TIPS = new Dictionary<TutorialManager.eTownTutorialStep, eTutorialTipsListDB>
+		{
+			{ TutorialManager.eTownTutorialStep.FirstTips, eTutorialTipsListDB.Town_001 },
+			{ TutorialManager.eTownTutorialStep.AfterContentTips, eTutorialTipsListDB.Town_002 },
+			{ TutorialManager.eTownTutorialStep.AfterBuffTips, eTutorialTipsListDB.Town_003 },
+			{ TutorialManager.eTownTutorialStep.EndTips, eTutorialTipsListDB.Town_004 },
+		};
+
 		/// <summary>
 		/// チュートリアル再計算. ヒントは閉じたらまた再計算して次へ進む
 		/// </summary>
 		public void RefreshTutorialStep()
 		{
-			switch (GameSystem.Inst.TutorialMng.CalcTownTutorialStep())
+			eTutorialTipsListDB tips;
+			if (TUTORIAL_TIPS.TryGetValue(GameSystem.Inst.TutorialMng.CalcTownTutorialStep(), out tips))
 			{
-			case TutorialManager.eTownTutorialStep.FirstTips:
-				GameSystem.Inst.TutorialMng.OpenTipsWindow(eTutorialTipsListDB.Town_001, RefreshTutorialStep);
-				break;
-			case TutorialManager.eTownTutorialStep.AfterContentTips:
-				GameSystem.Inst.TutorialMng.OpenTipsWindow(eTutorialTipsListDB.Town_002, RefreshTutorialStep);
-				break;
-			case TutorialManager.eTownTutorialStep.AfterBuffTips:
-				GameSystem.Inst.TutorialMng.OpenTipsWindow(eTutorialTipsListDB.Town_003, RefreshTutorialStep);
-				break;
-			case TutorialManager.eTownTutorialStep.EndTips:
-				GameSystem.Inst.TutorialMng.OpenTipsWindow(eTutorialTipsListDB.Town_004, RefreshTutorialStep);
-				break;
+				GameSystem.Inst.TutorialMng.OpenTipsWindow(tips, RefreshTutorialStep);
 			}
 		}
 
