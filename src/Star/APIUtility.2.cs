@@ -22,6 +22,7 @@ namespace Star
 		}
 
 		// 所持施設. 施設IDごとの所持数 (UserTownData の保管数) も数え直す.
+		// 街の配置 (BuildObjectData.m_Object) が指している同じ管理番号の施設はそのまま書き換える.
 		public static void wwwToUserData(PlayerTownFacility[] src, List<UserTownObjectData> dest)
 		{
 			if (src == null)
@@ -29,11 +30,12 @@ namespace Star
 				return;
 			}
 			UserTownData townData = SingletonMonoBehaviour<GameSystem>.Inst.UserDataMng.UserTownData;
+			List<UserTownObjectData> old = new List<UserTownObjectData>(dest);
 			dest.Clear();
 			townData.GetStoreDatas().Clear();
 			for (int i = 0; i < src.Length; i++)
 			{
-				UserTownObjectData data = new UserTownObjectData(src[i].facilityId, src[i].managedTownFacilityId);
+				UserTownObjectData data = old.Find(d => d.m_ManageID == src[i].managedTownFacilityId) ?? new UserTownObjectData(src[i].facilityId, src[i].managedTownFacilityId);
 				data.BuildPoint = src[i].buildPointIndex;
 				data.Lv = src[i].level;
 				data.OpenState = (UserTownObjectData.eOpenState)src[i].openState;

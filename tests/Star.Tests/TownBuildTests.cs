@@ -9,11 +9,24 @@ public class TownBuildTests
 	{
 		EngineLoop.Reset();
 		EngineLoop.DataFolder = data;
+		// a new process: the town's owned facilities not read from the GameServer yet
+		UserTownObjectData.SetConnect(false);
 		GameServerFixture.Start();
 		EngineLoop.RegisterScene("Town", () => new GameObject("GameSystem").AddComponent<GameSystem>());
 		EngineLoop.LoadFirstScene("Town");
 		GameServerFixture.RunUntil(() => GameSystem.Inst != null && GameSystem.Inst.IsAvailable());
 		return GameSystem.Inst.UserDataMng;
+	}
+
+	// The town's own setup, in the order its builder makes it.
+	private static void EnterTown()
+	{
+		GameObject town = new GameObject("TownBuilder");
+		ObjectResourceManager.SetUpManager(town);
+		UserDataUtil.LinkUpUtil();
+		TownNetComManager.SetUpManager(town, false);
+		FieldMapManager.CheckWakeUpObject(town);
+		GameServerFixture.RunUntil(() => TownNetComManager.IsSetUp() && FieldMapManager.IsSetUp());
 	}
 
 	[Fact]
@@ -23,14 +36,7 @@ public class TownBuildTests
 		UserDataManager user = StartGame(data);
 		long gold = user.UserData.Gold;
 
-		// The town's own setup, in the order its builder makes it.
-		GameObject town = new GameObject("TownBuilder");
-		ObjectResourceManager.SetUpManager(town);
-		UserDataUtil.LinkUpUtil();
-		TownNetComManager.SetUpManager(town, false);
-		FieldMapManager.CheckWakeUpObject(town);
-		GameServerFixture.RunUntil(() => TownNetComManager.IsSetUp() && FieldMapManager.IsSetUp());
-
+		EnterTown();
 		int area = TownUtility.MakeBuildAreaID(1, 0), content = TownUtility.MakeBuildContentID(area), mine = TownUtility.MakeBuildPointID(1, 1);
 		// A new player is in the town's tutorial: its build windows show a build at no cost.
 		TutorialManager tutorial = GameSystem.Inst.TutorialMng;
@@ -60,5 +66,29 @@ public class TownBuildTests
 		Assert.Equal(201, user.UserTownData.GetBuildObjectDataAtBuildPointIndex(content).m_ObjID);
 		Assert.Equal(101, user.UserTownData.GetBuildObjectDataAtBuildPointIndex(mine).m_ObjID);
 		Assert.Equal(gold - shown, user.UserData.Gold);
+	}
+
+	[Fact]
+	public void ALevelUpStartedAfterARestartRaisesTheLevelThatTheNextStartShows()
+	{
+		string data = System.IO.Directory.CreateTempSubdirectory().FullName;
+		UserDataManager user = StartGame(data);
+		EnterTown();
+		int mine = TownUtility.MakeBuildPointID(1, 1);
+		FieldMapManager.AddTownBuildObject(mine, 101, -1);
+		GameServerFixture.RunUntil(() => user.UserTownData.GetBuildObjectDataAtBuildPointIndex(mine) != null && FieldMapManager.GetBuildState(user.UserTownData.GetBuildObjectDataAtBuildPointIndex(mine).m_ManageID) != null);
+		long id = user.UserTownData.GetBuildObjectDataAtBuildPointIndex(mine).m_ManageID;
+		int level = UserTownUtil.GetTownObjData(id).Lv;
+
+		// The town, entered again, reads the owned facilities anew; the level-up's Yes, then a touch when the wait is over.
+		StartGame(data);
+		EnterTown();
+		FieldMapManager.ChangeTownBuildLevelWait(mine, id, false);
+		bool done = false;
+		FieldMapManager.ActiveBuildObject(id, false, ok => done = true);
+		GameServerFixture.RunUntil(() => done);
+
+		StartGame(data);
+		Assert.Equal(level + 1, UserTownUtil.GetTownObjData(id).Lv);
 	}
 }
