@@ -277,6 +277,8 @@ namespace Star
 		private void FlushCommand()
 		{
 			int num = m_ComEvent.GetComCommandNum();
+			// 施設やキャラから受け取ったものは1つの窓にまとめて知らせる
+			List<string> got = new List<string>();
 			for (int i = 0; i < num; i++)
 			{
 				IMainComCommand pcmd = m_ComEvent.GetComCommand(i);
@@ -297,11 +299,11 @@ namespace Star
 					break;
 				case (int)MainCommandID.ResultItem:
 					MainComResultItem item = (MainComResultItem)pcmd;
-					OpenResult(eText_CommonDB.TownItemUpToItem, GameSystem.Inst.DbMng.ItemListDB.GetParam(item.m_ResultNo).m_Name, item.m_AddNum);
+					got.Add(GameSystem.Inst.DbMng.GetTextCommon(eText_CommonDB.TownItemUpToItem, GameSystem.Inst.DbMng.ItemListDB.GetParam(item.m_ResultNo).m_Name, item.m_AddNum));
 					break;
 				case (int)MainCommandID.ResultPlayerItem:
 					MainComResultPlayerItem up = (MainComResultPlayerItem)pcmd;
-					OpenResult(up.m_Category == MainComResultPlayerItem.eCategory.Money ? eText_CommonDB.TownItemUpToMoney : up.m_Category == MainComResultPlayerItem.eCategory.Stamina ? eText_CommonDB.TownItemUpToStamina : eText_CommonDB.TownItemUpToKRRPoint, up.m_AddNum);
+					got.Add(GameSystem.Inst.DbMng.GetTextCommon(up.m_Category == MainComResultPlayerItem.eCategory.Money ? eText_CommonDB.TownItemUpToMoney : up.m_Category == MainComResultPlayerItem.eCategory.Stamina ? eText_CommonDB.TownItemUpToStamina : eText_CommonDB.TownItemUpToKRRPoint, up.m_AddNum));
 					break;
 				case (int)MainCommandID.CharaPopup:
 					TownComCharaPopup pop = (TownComCharaPopup)pcmd;
@@ -310,12 +312,10 @@ namespace Star
 				}
 			}
 			m_ComEvent.Flush();
-		}
-
-		/// <summary>施設やキャラから受け取ったものを知らせる</summary>
-		private static void OpenResult(eText_CommonDB text, params object[] args)
-		{
-			GameSystem.Inst.CmnMsgWindow.Open(UI.CommonMessageWindow.eType.OK, GameSystem.Inst.DbMng.GetTextCommon(eText_CommonDB.TownGetProductTitle), GameSystem.Inst.DbMng.GetTextCommon(text, args));
+			if (got.Count > 0)
+			{
+				GameSystem.Inst.CmnMsgWindow.Open(UI.CommonMessageWindow.eType.OK, GameSystem.Inst.DbMng.GetTextCommon(eText_CommonDB.TownGetProductTitle), string.Join("\n", got));
+			}
 		}
 
 		/// <summary>買った施設が街のデータに入ってから(組み込みの送信のあと)配置の完了を知らせる. チュートリアルはそれを数える</summary>
