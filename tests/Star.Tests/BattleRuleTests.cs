@@ -6,7 +6,7 @@ using Xunit;
 
 public class BattleRuleTests
 {
-	private const string COMMAND = "BattleUI/m_CommandSet/m_Parent/m_CommandButtonPrefab(Clone)#2";
+	private const string COMMAND = GameServerFixture.COMMAND;
 
 	// 行動中のキャラ (BattleOrder の先頭)
 	private static CharacterHandler Actor(BattleSystem battle)
@@ -19,16 +19,10 @@ public class BattleRuleTests
 	[Fact]
 	public void TheTargetMarkerShowsTheElementCompatibilityOfTheCommand()
 	{
-		GameServerFixture.SignUpAndLogIn("Alice");
-		string save = EngineLoop.DataFolder;
-		QuestDefine.eReturnLogAdd? added = null;
-		GameSystem.Inst.QuestMng.Request_QuestLogAdd(false, 1100020, -1, GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0].MngID, -1, (r, message) => added = r);
-		GameServerFixture.RunUntil(() => added != null);
-		GameServerFixture.LogInAgain(save, "BattleDebug");
-		BattleSystem battle = Object.FindObjectOfType<BattleSystem>();
+		BattleSystem battle = GameServerFixture.StartBattle(1100020);
 
 		// a turn takes input once the chosen attack's marker is on its target; the fire member's attacks go first, until the water member's turn
-		GameServerFixture.RunUntilShown(COMMAND);
+		GameServerFixture.RunUntilCommandInput();
 		TargetMarker marker = Object.FindObjectOfType<BattleUI>().GetComponentsInChildren<TargetMarker>(true)[0];
 		GameServerFixture.RunUntil(() => marker.gameObject.activeInHierarchy);
 		for (int turn = 0; turn < 3 && Actor(battle).CharaParam.ElementType != eElementType.Water; turn++)
@@ -36,7 +30,7 @@ public class BattleRuleTests
 			CharacterHandler actor = Actor(battle);
 			GameServerFixture.Call(COMMAND, "OnPointerDownCallBack");
 			GameServerFixture.Call(COMMAND, "OnPointerClickCallBack");
-			GameServerFixture.RunUntil(() => Actor(battle) != actor && marker.gameObject.activeInHierarchy);
+			GameServerFixture.RunUntil(() => Actor(battle) != actor && marker.gameObject.activeInHierarchy && GameServerFixture.IsCommandInput());
 		}
 
 		Assert.Equal(eElementType.Water, Actor(battle).CharaParam.ElementType);

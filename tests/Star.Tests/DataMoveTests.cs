@@ -19,9 +19,7 @@ public class DataMoveTests
 		string code = mng.MoveCode;
 
 		// A new device at the title: a wrong password is refused, the right one takes Alice over.
-		// (its preferences hold no ids that the debug notification scene of another test kept in their other format)
 		AccessSaveData.Inst.Reset();
-		PreviewLabs.PlayerPrefs.DeleteKey("LocalNotificationIds");
 		string message = null;
 		bool answered = false;
 		mng.Request_PlayerMoveSet(code, "wrong", m => { message = m; answered = true; });
@@ -42,8 +40,5 @@ public class DataMoveTests
 		Assert.Equal("Alice", user.UserData.Name);
 		Assert.NotEmpty(user.UserCharaDatas);
 		Assert.NotEmpty(user.UserItemDatas);
-
-		AccessSaveData.Inst.Reset();
-		AccessSaveData.Inst.Save();
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using Galvitia;
@@ -16,6 +17,7 @@ using Xunit;
 public static class GameServerFixture
 {
 	private static string s_Url;
+	public const string COMMAND = "BattleUI/m_CommandSet/m_Parent/m_CommandButtonPrefab(Clone)#2";
 
 	public static string Start()
 	{
@@ -28,20 +30,19 @@ public static class GameServerFixture
 			var thread = new Thread(() => GameServer.Program.Main(new[] { port.ToString() })) { IsBackground = true };
 			thread.Start();
 			s_Url = "http://127.0.0.1:" + port + "/";
-			for (int i = 0; i < 100; i++)
+			// until it listens, however busy the machine
+			RunUntil(() =>
 			{
 				try
 				{
-					using (var client = new TcpClient("127.0.0.1", port))
-					{
-						break;
-					}
+					new TcpClient("127.0.0.1", port).Dispose();
+					return true;
 				}
 				catch (SocketException)
 				{
-					Thread.Sleep(50);
+					return false;
 				}
-			}
+			}, "the GameServer listening");
 		}
 		ProjDepend.SERVER_URL = s_Url;
 		return s_Url;
@@ -91,6 +92,18 @@ public static class GameServerFixture
 		RunUntil(() => gameSystem.IsAvailable());
 	}
 
+	/// <summary>A new player's save with the quest open, as the quest building's start leaves it, and the battle debug scene that fights it.</summary>
+	public static BattleSystem StartBattle(int questID)
+	{
+		SignUpAndLogIn("Alice");
+		string save = EngineLoop.DataFolder;
+		QuestDefine.eReturnLogAdd? added = null;
+		GameSystem.Inst.QuestMng.Request_QuestLogAdd(false, questID, -1, GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0].MngID, -1, (r, message) => added = r);
+		RunUntil(() => added != null);
+		LogInAgain(save, "BattleDebug");
+		return UnityEngine.Object.FindObjectOfType<BattleSystem>();
+	}
+
 	private static string AccessSaveFile()
 	{
 		return (string)typeof(AccessSaveData).GetField("SaveFile", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
@@ -127,6 +140,12 @@ public static class GameServerFixture
 		PlayerProgram("Call", path, methodAndArg);
 	}
 
+	/// <summary>A finger on the collider at the path as the Player's touch puts it, so the game's own touch code picks what is under it.</summary>
+	public static void Touch(string path)
+	{
+		PlayerProgram("TouchAt", path, 1);
+	}
+
 	/// <summary>A finger put on the screen and lifted, for screens that close on any touch.</summary>
 	public static void TouchScreen()
 	{
@@ -142,8 +161,18 @@ public static class GameServerFixture
 	/// <summary>Runs frames until something is active at the path and its screen takes input.</summary>
 	public static void RunUntilShown(string path)
 	{
-		RunUntil(() => IsReady(path));
-		Assert.True(IsReady(path), "not ready at " + path);
+		RunUntil(() => IsReady(path), "ready at " + path);
+	}
+
+	/// <summary>Whether the battle waits for the player's command: its first command button takes a press.</summary>
+	public static bool IsCommandInput()
+	{
+		return IsReady(COMMAND) && Find(COMMAND).transform.Find("m_Button").GetComponent<Star.UI.CustomButton>().IsEnableInput;
+	}
+
+	public static void RunUntilCommandInput()
+	{
+		RunUntil(IsCommandInput, "the battle's command input");
 	}
 
 	/// <summary>The active object at the path ("PATH#N": the Nth of those sharing it), as the Player's commands find it.</summary>
@@ -182,12 +211,16 @@ public static class GameServerFixture
 		}
 	}
 
-	/// <summary>Runs frames until the condition holds, as replies arrive on wall-clock time.</summary>
-	public static void RunUntil(Func<bool> done)
+	/// <summary>
+	/// Runs frames until the condition holds, as replies arrive on wall-clock time. Only a hang reaches the limit, however
+	/// busy the machine, and it fails the test with what was waited for.
+	/// </summary>
+	public static void RunUntil(Func<bool> done, [CallerArgumentExpression("done")] string what = null)
 	{
-		DateTime limit = DateTime.Now.AddSeconds(20);
-		while (!done() && DateTime.Now < limit)
+		DateTime limit = DateTime.Now.AddMinutes(5);
+		while (!done())
 		{
+			Assert.True(DateTime.Now < limit, "still waiting after 5 minutes for " + what);
 			EngineLoop.Step();
 			Thread.Sleep(5);
 		}
