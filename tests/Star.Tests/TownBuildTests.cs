@@ -78,11 +78,11 @@ public class TownBuildTests
 		FieldMapManager.AddTownBuildObject(mine, 101, -1);
 		GameServerFixture.RunUntil(() => user.UserTownData.GetBuildObjectDataAtBuildPointIndex(mine) != null && FieldMapManager.GetBuildState(user.UserTownData.GetBuildObjectDataAtBuildPointIndex(mine).m_ManageID) != null);
 		long id = user.UserTownData.GetBuildObjectDataAtBuildPointIndex(mine).m_ManageID;
-		int level = UserTownUtil.GetTownObjData(id).Lv;
 
 		// The town, entered again, reads the owned facilities anew; the level-up's Yes, then a touch when the wait is over.
 		StartGame(data);
 		EnterTown();
+		int level = UserTownUtil.GetTownObjData(id).Lv;
 		FieldMapManager.ChangeTownBuildLevelWait(mine, id, false);
 		bool done = false;
 		FieldMapManager.ActiveBuildObject(id, false, ok => done = true);
