@@ -55,7 +55,8 @@ namespace GameServer
 				["player/field_party/member/get_all"] = (s, p) => new JObject { ["fieldPartyMembers"] = Arr(Other(s, p).FieldParty) },
 				["player/field_party/member/set_all"] = (s, p) => { foreach (JObject m in A(p, "fieldPartyMembers")) SetMember(s, m); return null; },
 				["player/field_party/member/remove_all"] = (s, p) => { foreach (long id in Ids(p, "managedPartyMemberIds")) s.FieldParty.Remove(Member(s, id)); return null; },
-				["player/field_party/member/change_schedule_all"] = (s, p) => { foreach (JObject m in A(p, "changeScheduleMembers")) SetMember(s, m); return null; },
+				// スケジュールの変更はキャラと部屋の位置を送らない (0 のまま): 記録のものを残す
+				["player/field_party/member/change_schedule_all"] = (s, p) => { foreach (JObject m in A(p, "changeScheduleMembers")) SetMember(s, new JObject(m.Properties().Where(k => !new[] { "managedCharacterId", "characterId", "roomId", "liveIdx" }.Contains(k.Name)))); return null; },
 				["player/field_party/member/item_up"] = MemberItemUp,
 				["player/friend/propose"] = FriendPropose, ["player/friend/accept"] = FriendAccept,
 				["player/friend/refuse"] = FriendRemove, ["player/friend/cancel"] = FriendRemove, ["player/friend/terminate"] = FriendRemove,
