@@ -89,7 +89,7 @@ namespace GameServer
 				["player/character/support/set_name"] = (s, p) => { PlayerState.Find(s.Supports, "managedSupportId", L(p, "managedSupportId"))["name"] = S(p, "name"); return null; },
 				["player/tutorial/tip/add"] = (s, p) => { if (!s.TipIds.Contains(I(p, "tipId"))) s.TipIds.Add(I(p, "tipId")); return null; },
 				["player/tutorial/step/add"] = (s, p) => { s.Player["stepCode"] = I(p, "stepCode") == -1 ? Master.TutorialFinish : I(p, "stepCode"); return null; },
-				["player/tutorial/party/set"] = (s, p) => { s.Player["stepCode"] = I(p, "stepCode"); return new JObject { ["managedBattleParties"] = Arr(s.BattleParties), ["managedFieldPartyMembers"] = Arr(s.FieldParty) }; },
+				["player/tutorial/party/set"] = TutorialPartySet,
 				["player/town_facility/add"] = (s, p) => new JObject { ["managedTownFacilityIds"] = AddFacilities(s, p) },
 				["player/town_facility/buy_all"] = FacilityBuyAll,
 				["player/town_facility/build_point/set"] = (s, p) => { SetFacility(s, p); return PlayerOnly(s); },
@@ -758,16 +758,20 @@ namespace GameServer
 		}
 
 		// ---- ガチャ ----
+		// 残すガチャを決めるまで (tutorial/party/set の前) はチュートリアルのガチャ: 10連だけで、ただ
+		private static bool TutorialGacha(PlayerState s) => (int)s.Player["stepCode"] < Master.TutorialPartyStep;
+
 		private JObject GachaGetAll(PlayerState s, JObject p)
 		{
 			var want = Ids(p, "gachaIds");
+			bool tutorial = TutorialGacha(s);
 			var list = Master.Gachas.Where(g => want.Length == 0 || want.Contains(g.id)).Select(g => new JObject
 			{
 				["gacha"] = new JObject
 				{
 					["id"] = g.id, ["name"] = g.name, ["type"] = 0, ["bannerId"] = g.id.ToString(), ["webViewUrl"] = "", ["startAt"] = DateTime.Today.AddYears(-1),
-					["endAt"] = DateTime.Today.AddYears(1), ["gem1"] = g.gem1, ["gem10"] = g.gem10, ["first10"] = g.gem10, ["unlimitedGem"] = Master.GachaUnlimitedGem,
-					["itemId"] = Master.GachaItemId, ["itemAmount"] = Master.GachaItemAmount, ["box2Type"] = 0, ["box2Limit"] = 0,
+					["endAt"] = DateTime.Today.AddYears(1), ["gem1"] = tutorial ? 0 : g.gem1, ["gem10"] = g.gem10, ["first10"] = g.gem10, ["unlimitedGem"] = tutorial ? 0 : Master.GachaUnlimitedGem,
+					["itemId"] = tutorial ? -1 : Master.GachaItemId, ["itemAmount"] = tutorial ? 0 : Master.GachaItemAmount, ["box2Type"] = 0, ["box2Limit"] = 0,
 				},
 				["gem1Total"] = s.GachaDraws.GetValueOrDefault(g.id), ["gem1Daily"] = 0, ["gem10Total"] = 0, ["gem10Daily"] = 0,
 				["uGem1Total"] = 0, ["uGem1Daily"] = 0, ["itemTotal"] = 0, ["itemDaily"] = 0,
@@ -778,14 +782,15 @@ namespace GameServer
 		private JObject GachaDraw(PlayerState s, JObject p)
 		{
 			var g = Master.Gachas.FirstOrDefault(e => e.id == I(p, "gachaId"));
-			if (g.id == 0)
+			int type = p["drawType"] == null ? Master.DrawGem1 : I(p, "drawType");
+			int count = type == Master.DrawGem10 ? 10 : 1;
+			// チュートリアルの1回目 (stepCode) と引き直し (reDraw) は10連だけで、ただ
+			bool redraw = string.Equals(S(p, "reDraw"), "true", StringComparison.OrdinalIgnoreCase);
+			bool tutorial = TutorialGacha(s) && (I(p, "stepCode") == Master.TutorialGachaStep || redraw);
+			if (g.id == 0 || tutorial && type != Master.DrawGem10)
 			{
 				throw new ApiError(Codes.INVALID_PARAMETERS);
 			}
-			int type = p["drawType"] == null ? Master.DrawGem1 : I(p, "drawType");
-			int count = type == Master.DrawGem10 ? 10 : 1;
-			// チュートリアルの1回目 (stepCode) と引き直し (reDraw) はただ
-			bool tutorial = I(p, "stepCode") == Master.TutorialGachaStep || string.Equals(S(p, "reDraw"), "true", StringComparison.OrdinalIgnoreCase);
 			switch (tutorial ? -1 : type)
 			{
 				case Master.DrawGem1: s.SpendGem(g.gem1); break;
@@ -798,7 +803,7 @@ namespace GameServer
 			}
 			s.GachaDraws[g.id] = s.GachaDraws.GetValueOrDefault(g.id) + count;
 			// 引き直しは前の回の代わり: その回のキャラを戻す
-			if (string.Equals(S(p, "reDraw"), "true", StringComparison.OrdinalIgnoreCase))
+			if (tutorial && redraw)
 			{
 				s.Characters.RemoveAll(s.LastDrawn.Contains);
 			}
@@ -816,6 +821,26 @@ namespace GameServer
 			r["managedCharacters"] = Arr(added);
 			r["managedNamedTypes"] = Arr(s.NamedTypes);
 			return r;
+		}
+
+		// 残したチュートリアルのガチャのキャラ (名前ごとに1人) で最初のパーティとフィールドのメンバーを組む。武器はクラスの初期武器 (-1)
+		private static JObject TutorialPartySet(PlayerState s, JObject p)
+		{
+			if (!TutorialGacha(s) || s.LastDrawn.Count == 0)
+			{
+				throw new ApiError(Codes.INVALID_PARAMETERS);
+			}
+			var members = s.LastDrawn.GroupBy(c => Master.CharaNamedType[(int)c["characterId"]]).Select(n => n.First()).Take(Master.PartySlotNum).ToList();
+			var ids = Enumerable.Range(0, Master.PartySlotNum).Select(k => k < members.Count ? (long)members[k]["managedCharacterId"] : -1L);
+			s.BattleParties[0]["managedCharacterIds"] = new JArray(ids);
+			s.BattleParties[0]["managedWeaponIds"] = new JArray(Enumerable.Repeat(-1L, Master.PartySlotNum));
+			s.FieldParty.Clear();
+			for (int i = 0; i < members.Count; i++)
+			{
+				AddMember(s, new JObject { ["managedCharacterId"] = members[i]["managedCharacterId"], ["characterId"] = members[i]["characterId"], ["roomId"] = 1, ["liveIdx"] = i });
+			}
+			s.Player["stepCode"] = I(p, "stepCode");
+			return new JObject { ["managedBattleParties"] = Arr(s.BattleParties), ["managedFieldPartyMembers"] = Arr(s.FieldParty) };
 		}
 
 		private JObject GachaBox(PlayerState s, JObject p)

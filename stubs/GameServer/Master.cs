@@ -122,6 +122,8 @@ namespace GameServer
 		public const int TutorialFinish = 7;
 		// eTutorialSeq.ADVGachaPrevPlayed_NextIsGachaPlay: チュートリアルのガチャが送るステップ
 		public const int TutorialGachaStep = 4;
+		// eTutorialSeq.GachaPlayed_NextIsGachaDecide: tutorial/party/set が送るステップ。これを記録するまではチュートリアルのガチャ
+		public const int TutorialPartyStep = 5;
 		// eTutorialTipsListDB.Town_001 - Town_004: 街のチュートリアル (TutorialManager.CalcTownTutorialStep) はこの全部を見るまで続き、その間の建築はただ
 		public static readonly int[] TownTutorialTips = { 12, 13, 14, 15 };
 

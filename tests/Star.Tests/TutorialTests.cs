@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Galvitia;
 using Star;
 using UnityEngine;
@@ -41,24 +42,44 @@ public class TutorialTests
 	}
 
 	[Fact]
-	public void ATutorialRedrawReplacesTheDrawItRedoes()
+	public void ATutorialRedrawReplacesTheDrawItRedoesAndKeepingItMakesTheParty()
 	{
 		GameServerFixture.SignUpAndLogIn("Rio");
 		string data = EngineLoop.DataFolder;
 		GameSystem gs = GameSystem.Inst;
 
-		// The tutorial draw after the story before it, then its redraw from the replay window.
+		// After the story before it, the summon offers the tutorial draw alone: the ten-draw.
 		gs.TutorialMng.SetTutoarialSeq(eTutorialSeq.ADVGachaPrevPlayed_NextIsGachaPlay);
 		bool done = false;
+		gs.Gacha.Request_GachaGetAll((w, r) => done = true);
+		GameServerFixture.RunUntil(() => done);
+		Gacha.GachaData gacha = Assert.Single(gs.Gacha.GetGachaList());
+		Assert.False(GachaUtility.IsEnablePlayGem1(gacha) || GachaUtility.IsExistPlayUnlimitedGem(gacha) || GachaUtility.IsExistPlayItem(gacha));
+		Assert.True(GachaUtility.IsEnablePlayGem10(gacha));
+
+		// The tutorial draw, then its redraw from the replay window.
+		done = false;
 		gs.Gacha.Request_GachaPlay(1, GachaDefine.ePlayType.Gem10, (r, m) => done = true);
 		GameServerFixture.RunUntil(() => done);
 		int held = gs.UserDataMng.UserCharaDatas.Count;
 		done = false;
 		gs.Gacha.Request_GachaRePlay((r, m) => done = true);
 		GameServerFixture.RunUntil(() => done);
+		List<UserCharacterData> redrawn = gs.UserDataMng.UserCharaDatas.GetRange(gs.UserDataMng.UserCharaDatas.Count - 10, 10);
 
-		// A later start holds the redraw's ten in place of the first draw's.
+		// Keeping it makes the first party and the field party of the redraw's characters, one of each name.
+		done = false;
+		gs.TutorialMng.Request_TutorialPartySet(() => done = true);
+		GameServerFixture.RunUntil(() => done);
+
+		// A later start holds the redraw's ten in place of the first draw's, and that party.
 		GameServerFixture.LogInAgain(data);
-		Assert.Equal(held, GameSystem.Inst.UserDataMng.UserCharaDatas.Count);
+		UserDataManager mng = GameSystem.Inst.UserDataMng;
+		Assert.Equal(held, mng.UserCharaDatas.Count);
+		List<long> party = mng.UserBattlePartyDatas[0].GetAvailableMemberMngIDs();
+		Assert.Equal(redrawn.ConvertAll(c => c.Param.NamedType).Distinct().Count(), party.Count);
+		Assert.All(party, id => Assert.Contains(redrawn, c => c.MngID == id));
+		Assert.Equal(party.Count, party.Select(id => mng.GetUserCharaData(id).Param.NamedType).Distinct().Count());
+		Assert.Equal(party, mng.UserFieldChara.GetRoomInCharaManageID().Where(id => id != -1));
 	}
 }
