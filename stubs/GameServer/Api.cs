@@ -912,8 +912,9 @@ namespace GameServer
 		{
 			foreach (long id in Ids(p, "managedRoomObjectId"))
 			{
-				s.RoomObjects.Remove(PlayerState.Find(s.RoomObjects, "managedRoomObjectId", id));
-				s.Gold += Master.RoomObjectPrice / 2;
+				JObject o = PlayerState.Find(s.RoomObjects, "managedRoomObjectId", id);
+				s.RoomObjects.Remove(o);
+				s.Gold += Master.RoomObjectSellAmount[(int)o["roomObjectId"]];
 			}
 			return new JObject { ["managedRoomObjects"] = Arr(s.RoomObjects), ["player"] = s.Player.DeepClone() };
 		}

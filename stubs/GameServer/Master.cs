@@ -136,13 +136,18 @@ namespace GameServer
 		{
 			{ 1, 100 }, { 2, 100 }, { 3, 30000 }, { 3001, 100 }, { 10001, 0 }, { 11001, 0 }, { 12001, 0 },
 		};
+		// 売却価格 (RoomObjectListDB m_SellAmount)、アクセスキー -> ゴールド
+		public static readonly Dictionary<int, long> RoomObjectSellAmount = new Dictionary<int, long>
+		{
+			{ 1, 50 }, { 2, 30 }, { 3, 50 }, { 3001, 50 }, { 10001, 0 }, { 11001, 0 }, { 12001, 0 },
+		};
 		// ルームのチュートリアルのTips (eTutorialTipsListDB Room_001, Room_002, Room_003)
 		public static readonly int[] RoomTutorialTips = { 16, 17, 18 };
 
 		// 売却価格 (ゴールド): アイテム (ItemListDB)、武器 (WeaponListDB)、それ以外
 		public static readonly Dictionary<int, long> ItemSalePrice = new Dictionary<int, long> { { 1, 10 }, { 2, 20 }, { 3, 0 }, { 4, 50 }, { 5, 50 } };
 		public static readonly Dictionary<int, long> WeaponSalePrice = new Dictionary<int, long> { { 1100, 500 } };
-		public const long WeaponDefaultSalePrice = 100, RoomObjectPrice = 100, FacilitySalePrice = 100;
+		public const long WeaponDefaultSalePrice = 100, FacilitySalePrice = 100;
 		// 街の施設: 施設ID -> レベルアップ表 (TownObjListDB m_LevelUpListID)、表 -> レベル1から順のゴールド (TownObjLvUpDB m_ExtensionKey)
 		public static readonly Dictionary<int, int> FacilityLevelUpList = new Dictionary<int, int>
 		{
