@@ -1228,9 +1228,10 @@ namespace Star
             if( btn == 0 )
             {
                 // The scene changes only when SetRoomChange returns true; on false the step is
-                // left as it was.
+                // left as it was. The server is told the new active room, which the reload asks for.
                 if( UserRoomUtil.SetRoomChange( GameSystem.Inst.UserDataMng.UserData.ID ) )
                 {
+                    new RoomComListSetUp().DefaultListUp();
                     this.ExecuteRoomChange();
                 }
             }
