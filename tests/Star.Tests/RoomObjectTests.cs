@@ -40,4 +40,40 @@ public class RoomObjectTests
 		GameServerFixture.LogInAgain(save);
 		Assert.Contains(UserRoomUtil.GetUserRoomObjData(eRoomObjectCategory.Desk, 1).m_MngIDList, o => o.m_ManageID == mngID);
 	}
+
+	// 売った物はマスターデータの売却価格 (RoomObjectListDB m_SellAmount, Round Table は 30) を払う
+	[Fact]
+	public void ASoldRoomObjectPaysItsOwnSalePrice()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		UserData user = GameSystem.Inst.UserDataMng.UserData;
+		var shop = new Star.UI.Room.RoomObjShopList();
+		long id = 0;
+		shop.ExecuteBuy(eRoomObjectCategory.Desk, 2, 1, m => id = m);
+		GameServerFixture.RunUntil(() => id != 0);
+		long gold = user.Gold;
+		bool sold = false;
+		shop.ExecuteSale(eRoomObjectCategory.Desk, 2, 1, () => sold = true);
+		GameServerFixture.RunUntil(() => sold);
+
+		Assert.Equal(gold + RoomObjectListUtil.GetObjectParam(eRoomObjectCategory.Desk, 2).m_SellAmount, user.Gold);
+		Assert.Equal(30, RoomObjectListUtil.GetObjectParam(eRoomObjectCategory.Desk, 2).m_SellAmount);
+	}
+
+	// 一日の予定: 空き時間は部屋 (名前 Room, 種類 Room)、16-18 時は街の散歩 (Walk, Town)
+	[Fact]
+	public void ADaysScheduleIsRoomTimeAndAWalkInTheTownByName()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		// the town's builder sets up the resource manager that loads the schedule's tables
+		ObjectResourceManager.SetUpManager(new GameObject("TownBuilder"));
+		ScheduleDataBase.DatabaseSetUp();
+		ScheduleNameUtil.DatabaseSetUp();
+		GameServerFixture.RunUntil(() => ScheduleDataBase.IsSetUp() && ScheduleNameUtil.IsSetUp());
+		var pack = new UserScheduleData.ListPack();
+		ScheduleDataBase.GetScheduleSetUpDB().CreateList(GameSystem.Inst.UserDataMng.UserCharaDatas[0].MngID, ScheduleTimeUtil.GetSystemTimeSec(), ref pack, false);
+
+		Assert.Equal(new[] { "Room Room 0", "Walk Town 16", "Room Room 18", "Room End 24" },
+			pack.m_Table.Select(t => ScheduleNameUtil.GetScheduleNameTag(t.m_TagNameID).m_DisplayName + " " + t.m_Type + " " + t.m_WakeTime / 3600));
+	}
 }
