@@ -530,7 +530,11 @@ namespace Star
 			m_EditBackX = m_SelectingObj.BlockData.PosX;
 			m_EditBackY = m_SelectingObj.BlockData.PosY;
 			m_EditBackDir = m_SelectingObj.GetDir();
-			m_SelectingObj.UpGridState(m_Grid[m_SelectingObj.FloorID], RoomDefine.GRID_STATUS_EMPTY);
+			// 新しく出した物はまだ足元を塞いでいない
+			if (!fnew)
+			{
+				m_SelectingObj.UpGridState(m_Grid[m_SelectingObj.FloorID], RoomDefine.GRID_STATUS_EMPTY);
+			}
 			m_FloorMng[m_SelectingObj.FloorID].SetGridView(GetEditState(m_SelectingObj).m_State, true);
 			CheckPlacement();
 		}
