@@ -71,6 +71,9 @@ namespace Star
 			{
 				return;
 			}
+			// 部屋に置いてある物は組み直しても使用中のまま
+			List<long> linked = new List<long>();
+			dest.ForEach(d => linked.AddRange(d.m_MngIDList.FindAll(m => m.m_LinkUse).ConvertAll(m => m.m_ManageID)));
 			dest.Clear();
 			for (int i = 0; i < src.Length; i++)
 			{
@@ -82,6 +85,10 @@ namespace Star
 					dest.Add(data);
 				}
 				data.SetServerData(src[i].managedRoomObjectId, src[i].roomObjectId);
+				if (linked.Contains(src[i].managedRoomObjectId))
+				{
+					data.LockLinkMngID(src[i].managedRoomObjectId);
+				}
 			}
 		}
 

@@ -76,4 +76,21 @@ public class RoomObjectTests
 		Assert.Equal(new[] { "Room Room 0", "Walk Town 16", "Room Room 18", "Room End 24" },
 			pack.m_Table.Select(t => ScheduleNameUtil.GetScheduleNameTag(t.m_TagNameID).m_DisplayName + " " + t.m_Type + " " + t.m_WakeTime / 3600));
 	}
+
+	// 置いた物 (RoomBuilder.LinkPlaceObjectToManageID が使用中にする) は次の購入の応答の後も使用中のまま
+	[Fact]
+	public void APlacedRoomObjectStaysInUseAfterAnotherBuy()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		var shop = new Star.UI.Room.RoomObjShopList();
+		long id = 0;
+		shop.ExecuteBuy(eRoomObjectCategory.Desk, 1, 1, m => id = m);
+		GameServerFixture.RunUntil(() => id != 0);
+		UserRoomUtil.GetManageIDToUserRoomObjData(id).LockLinkMngID(id);
+		long second = 0;
+		shop.ExecuteBuy(eRoomObjectCategory.Desk, 1, 1, m => second = m);
+		GameServerFixture.RunUntil(() => second != 0);
+
+		Assert.Equal(1, UserRoomUtil.GetUserRoomObjData(eRoomObjectCategory.Desk, 1).RemainNum);
+	}
 }
