@@ -146,6 +146,7 @@ namespace Star
 							// Assumes the player owns this item; the sell count is capped by the
 							// number not yet placed.
 							int maxSellNum = UserRoomUtil.GetUserRoomObjData(category, objID).RemainNum;
+							ApplyUseGold(m_Amount);
                             m_NumSelectObj.SetActive(true);
                             m_NumSelect.SetChangeCurrentNumCallBack(OnChangeCurrentNumCallBack);
 							m_NumSelect.SetRange(1, maxSellNum);
