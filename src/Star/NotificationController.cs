@@ -225,7 +225,7 @@ namespace Star
 			{
 				GameSystem gameSystem = SingletonMonoBehaviour<GameSystem>.Inst;
 
-				if (GetPushFlag(ePush.InfoFromMng))
+				if (GetPushFlag(ePush.StaminaFull))
 				{
 					// スタミナ回復発送
 					if (!gameSystem.UserDataMng.UserData.Stamina.IsFull())

@@ -14,10 +14,11 @@ public class NotificationTests
 		GameServerFixture.RunUntil(() => SingletonMonoBehaviour<PushNotificationService>.Inst.isRegist);
 		Assert.True(SingletonMonoBehaviour<PushNotificationService>.Inst.isRegist);
 
-		// switched on in the menu's notification page, then the next player reply (a log-in's) schedules the notice
+		// the menu page's stamina-full switch alone (the others the other way), then the next player reply (a log-in's) schedules the notice
 		foreach (bool on in new[] { true, false })
 		{
-			game.NotificationCtrl.SetPushFlagsAll(on);
+			game.NotificationCtrl.SetPushFlagsAll(!on);
+			game.NotificationCtrl.SetPushFlag(NotificationController.ePush.StaminaFull, on);
 			done = false;
 			game.NotificationCtrl.Request_SetPushNotification(() => done = true);
 			GameServerFixture.RunUntil(() => done);
