@@ -281,6 +281,8 @@ namespace UnityEngine
 			{
 				op.SetDone();
 			}
+			// as in Unity, an object destroyed while its scene woke (a second singleton's Awake) is gone before the scene's first frame
+			RunDestroys();
 		}
 
 		private static void Unload(SceneData scene)
