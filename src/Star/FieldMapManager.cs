@@ -59,9 +59,15 @@ namespace Star {
 			return false;
 		}
 			
+		// Whatever reads the manager may still run in this frame, so Inst stays until the component is gone.
 		public static void StoreRelease(){
 			if(Inst != null){
 				Destroy(Inst);
+			}
+		}
+
+		void OnDestroy(){
+			if(Inst == this){
 				Inst = null;
 			}
 		}
