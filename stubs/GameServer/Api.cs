@@ -691,11 +691,14 @@ namespace GameServer
 		{
 			JObject sup = o.Supports.FirstOrDefault(x => (int)x["active"] == 1) ?? o.Supports.FirstOrDefault();
 			var ids = sup == null ? new List<long>() : sup["managedCharacterIds"].Select(t => (long)t).ToList();
+			// 枠の武器 (managedWeaponIds はキャラの枠と同じ並び)
+			Func<JObject, JObject> weapon = c => o.Weapons.FirstOrDefault(w => (long)w["managedWeaponId"] == (long)sup["managedWeaponIds"][ids.IndexOf((long)c["managedCharacterId"])]);
 			var charas = o.Characters.Where(c => ids.Contains((long)c["managedCharacterId"])).Select(c => new JObject
 			{
 				["managedCharacterId"] = c["managedCharacterId"], ["characterId"] = c["characterId"], ["level"] = c["level"], ["levelBreak"] = c["levelBreak"],
 				["exp"] = c["exp"], ["skillLevel1"] = c["skillLevel1"], ["skillLevel2"] = c["skillLevel2"], ["skillLevel3"] = c["skillLevel3"],
-				["namedLevel"] = o.Named(Master.CharaNamedType.GetValueOrDefault((int)c["characterId"]))?["level"] ?? 1, ["weaponId"] = -1, ["weaponLevel"] = 0, ["weaponSkillLevel"] = 0,
+				["namedLevel"] = o.Named(Master.CharaNamedType.GetValueOrDefault((int)c["characterId"]))?["level"] ?? 1,
+				["weaponId"] = weapon(c)?["weaponId"] ?? -1, ["weaponLevel"] = weapon(c)?["level"] ?? 0, ["weaponSkillLevel"] = weapon(c)?["skillLevel"] ?? 0,
 			});
 			bool proposedByMe = m_World.Friends.Any(f => f.id == managedFriendId && f.from == me.Id);
 			return new JObject
