@@ -588,6 +588,12 @@ namespace GameServer
 				if (orb != null)
 				{
 					orb["exp"] = (long)orb["exp"] + q.charaExp;
+					int lv = 1;
+					for (long rest = (long)orb["exp"]; lv < Master.MasterOrbLimitLevel && rest >= Master.MasterOrbNextExp(lv); lv++)
+					{
+						rest -= Master.MasterOrbNextExp(lv);
+					}
+					orb["level"] = lv;
 					r["managedMasterOrb"] = orb.DeepClone();
 				}
 			}

@@ -69,6 +69,9 @@ namespace GameServer
 		// WeaponExpDB: レベル lv から次までの経験値と, 素材1個あたりのゴールド
 		public static long WeaponNextExp(int lv) => 25 + 25L * lv;
 		public static long WeaponUpgradeGold(int lv) => 50L * lv;
+		// MasterOrbExpDB: レベル lv から次までの経験値, MasterOrbListDB のレベル上限
+		public static long MasterOrbNextExp(int lv) => 100L * lv;
+		public const int MasterOrbLimitLevel = 10;
 
 		// ガチャ: id, 名前, 1回(ジェム), 10回(ジェム), 排出キャラ
 		public static readonly (int id, string name, int gem1, int gem10, int[] pool)[] Gachas =
