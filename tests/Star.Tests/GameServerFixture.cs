@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -30,19 +31,10 @@ public static class GameServerFixture
 			var thread = new Thread(() => GameServer.Program.Main(new[] { port.ToString() })) { IsBackground = true };
 			thread.Start();
 			s_Url = "http://127.0.0.1:" + port + "/";
-			// until it listens, however busy the machine
-			RunUntil(() =>
-			{
-				try
-				{
-					new TcpClient("127.0.0.1", port).Dispose();
-					return true;
-				}
-				catch (SocketException)
-				{
-					return false;
-				}
-			}, "the GameServer listening");
+			// until it listens, however busy the machine; no connection while HttpListener.Start builds its listener,
+			// which a connection then crashes
+			RunUntil(() => Array.Exists(IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners(), e => e.Port == port),
+				"the GameServer listening");
 		}
 		ProjDepend.SERVER_URL = s_Url;
 		return s_Url;
