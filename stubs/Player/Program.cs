@@ -40,6 +40,7 @@ public static class Program
 		new[] { "CompareEffectViewer", "GameSystem", "CompareEffectViewerMain" },
 		new[] { "PrefabEffectViewer", "GameSystem", "PrefabEffectViewerMain" },
 		new[] { "EnemyViewer", "GameSystem", "EnemyViewerMain" },
+		new[] { "ADVStandPicViewer", "GameSystem", "ADVStandPicViewer" },
 		new[] { "SoundDebug", "GameSystem", "SoundDebugMain" },
 		new[] { "MovieDebug", "GameSystem", "MovieDebugMain" },
 		new[] { "LocalNotificationDebug", "LocalNotificationDebugMain" },

@@ -57,4 +57,29 @@ public class AdvTests
 		Assert.Equal("You worry too much. But <size=54>thank you</size>.", shown);
 		Assert.Empty(rubyList);
 	}
+
+	[Fact]
+	public void StandPicViewerBuildsTheTypedCharactersPlaysTheEmotionOnBothAndTogglesTheTalkWindow()
+	{
+		GameServerFixture.SignUpAndLogIn("Viewer");
+		GameServerFixture.LogInAgain(EngineLoop.DataFolder, "ADVStandPicViewer");
+		ADVPlayer player = Object.FindObjectOfType<ADVStandPicViewer>().m_Player;
+		GameServerFixture.RunUntil(() => player.IsDonePrepare);
+		// the third panel stays empty and is skipped
+		GameServerFixture.Find("ADVStandPicViewer/m_DebugMenu/m_CharaPanel0/m_ADVCharaIDInput").GetComponent<InputField>().text = "c001";
+		GameServerFixture.Find("ADVStandPicViewer/m_DebugMenu/m_CharaPanel1/m_ADVCharaIDInput").GetComponent<InputField>().text = "c002";
+		GameServerFixture.Tap("ADVStandPicViewer/m_DebugMenu/m_CharaLoadButton");
+		Assert.Equal(new[] { "c001", "c002" }, player.StandPicManager.GetStandPicList().Where(p => p.gameObject.activeInHierarchy).Select(p => p.ADVCharaID));
+		// once their poses are on, each stands where its panel says
+		GameServerFixture.RunUntil(() => player.StandPicManager.GetCharaPosition("c002") == (Vector2)Star.ADVUtility.GetStandPosition(Star.eADVStandPosition.Five_4));
+
+		GameServerFixture.Find("ADVStandPicViewer/m_EmoPanel/m_EmoIDInput").GetComponent<InputField>().text = "surprise";
+		GameServerFixture.Tap("ADVStandPicViewer/m_DebugMenu/m_PlayEmoButton");
+		GameServerFixture.RunUntil(() => player.ADVEffectManager.GetComponentsInChildren<Star.EffectHandler>().Length == 2);
+
+		GameServerFixture.Tap("ADVStandPicViewer/m_ToggleWindow");
+		Assert.True(player.TalkWindow.IsOpen());
+		GameServerFixture.Tap("ADVStandPicViewer/m_ToggleWindow");
+		GameServerFixture.RunUntil(() => !player.TalkWindow.IsOpen());
+	}
 }
