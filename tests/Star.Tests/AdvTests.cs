@@ -69,9 +69,9 @@ public class AdvTests
 		GameServerFixture.Find("ADVStandPicViewer/m_DebugMenu/m_CharaPanel0/m_ADVCharaIDInput").GetComponent<InputField>().text = "c001";
 		GameServerFixture.Find("ADVStandPicViewer/m_DebugMenu/m_CharaPanel1/m_ADVCharaIDInput").GetComponent<InputField>().text = "c002";
 		GameServerFixture.Tap("ADVStandPicViewer/m_DebugMenu/m_CharaLoadButton");
-		Assert.Equal(new[] { "c001", "c002" }, player.StandPicManager.GetStandPicList().Where(p => p.gameObject.activeInHierarchy).Select(p => p.ADVCharaID));
-		// once their poses are on, each stands where its panel says
+		// once their poses are on, both show, each where its panel says
 		GameServerFixture.RunUntil(() => player.StandPicManager.GetCharaPosition("c002") == (Vector2)Star.ADVUtility.GetStandPosition(Star.eADVStandPosition.Five_4));
+		Assert.Equal(new[] { "c001", "c002" }, player.StandPicManager.GetStandPicList().Where(p => p.gameObject.activeInHierarchy).Select(p => p.ADVCharaID));
 
 		GameServerFixture.Find("ADVStandPicViewer/m_EmoPanel/m_EmoIDInput").GetComponent<InputField>().text = "surprise";
 		GameServerFixture.Tap("ADVStandPicViewer/m_DebugMenu/m_PlayEmoButton");

@@ -69,6 +69,7 @@ namespace Star.ADV
 			m_Manager = manager;
 			m_GameObject = gameObject;
 			m_RectTransform = GetComponent<RectTransform>();
+			SetEnableRender(false);
 		}
 
 		private ADVCharacterListDB_Param GetParam()

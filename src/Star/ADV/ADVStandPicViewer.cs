@@ -103,7 +103,7 @@ namespace Star.ADV
 
                 case eState.UpdateCharaLoad:
                     {
-                        // Faces and positions are applied only after every pose is applied; panels
+                        // Faces, positions and display are applied only after every pose is applied; panels
                         // with an empty ID are skipped.
                         if (m_Player.StandPicManager.IsDoneApplyPose() == true)
                         {
@@ -114,6 +114,7 @@ namespace Star.ADV
                                     m_Player.StandPicManager.GetStandPic(m_CharaPanels[i].GetADVCharaID()).ApplyFace(m_CharaPanels[i].m_Face);
 
                                     m_Player.StandPicManager.SetChara(m_CharaPanels[i].GetADVCharaID(), m_CharaPanels[i].m_StandPosition, 0.0f);
+                                    m_Player.StandPicManager.SetCharaEnableRender(m_CharaPanels[i].GetADVCharaID(), true);
                                 }
                             }
 
