@@ -173,7 +173,7 @@ namespace Star
 			dest.ContinuousDays = src.continuousDays;
 		}
 
-		// キャラクターは減らないので、来た分を更新・追加する (ガチャは増えた分だけ来る).
+		// 来た分を更新・追加する (ガチャは増えた分だけ来る。引き直しで戻したキャラは Gacha が消す).
 		public static void wwwToUserData(PlayerCharacter[] src, List<UserCharacterData> dest)
 		{
 			if (src == null)

@@ -354,6 +354,10 @@ namespace Star {
                         APIUtility.wwwToUserData(param.managedCharacters, udm.UserCharaDatas);
                         APIUtility.wwwToUserData(param.managedNamedTypes, udm.UserNamedDatas);
                         eTutorialSeq tutoSeq = SingletonMonoBehaviour<GameSystem>.Inst.TutorialMng.GetTutoarialSeq();
+                        // A redraw's reply holds every character, without the replaced draw's.
+                        if (tutoSeq == eTutorialSeq.GachaPlayed_NextIsGachaDecide) {
+                            udm.UserCharaDatas.RemoveAll(c => !System.Array.Exists(param.managedCharacters, m => m.managedCharacterId == c.MngID));
+                        }
                         // The tutorial moves on only after a successful draw; failed draws leave
                         // the tutorial step where it was.
                         if (tutoSeq == eTutorialSeq.ADVGachaPrevPlayed_NextIsGachaPlay) {

@@ -18,7 +18,7 @@ namespace Star
 		/// </summary>
 		public static bool IsEnablePlayFirst10(Gacha.GachaData gachaData)
 		{
-			return gachaData.m_Cost_First10 > 0 && gachaData.m_PlayNum_Gem10Total == 0;
+			return gachaData.m_Cost_First10 >= 0 && gachaData.m_PlayNum_Gem10Total == 0;
 		}
 
 		/// <summary>

@@ -779,7 +779,7 @@ namespace GameServer
 				["gacha"] = new JObject
 				{
 					["id"] = g.id, ["name"] = g.name, ["type"] = 0, ["bannerId"] = g.id.ToString(), ["webViewUrl"] = "", ["startAt"] = DateTime.Today.AddYears(-1),
-					["endAt"] = DateTime.Today.AddYears(1), ["gem1"] = tutorial ? 0 : g.gem1, ["gem10"] = g.gem10, ["first10"] = g.gem10, ["unlimitedGem"] = tutorial ? 0 : Master.GachaUnlimitedGem,
+					["endAt"] = DateTime.Today.AddYears(1), ["gem1"] = tutorial ? 0 : g.gem1, ["gem10"] = g.gem10, ["first10"] = tutorial ? 0 : g.gem10, ["unlimitedGem"] = tutorial ? 0 : Master.GachaUnlimitedGem,
 					["itemId"] = tutorial ? -1 : Master.GachaItemId, ["itemAmount"] = tutorial ? 0 : Master.GachaItemAmount, ["box2Type"] = 0, ["box2Limit"] = 0,
 				},
 				["gem1Total"] = s.GachaDraws.GetValueOrDefault(g.id), ["gem1Daily"] = 0, ["gem10Total"] = 0, ["gem10Daily"] = 0,
@@ -827,7 +827,8 @@ namespace GameServer
 			s.LastDrawn = added;
 			JObject r = PlayerItems(s);
 			r["gachaResults"] = s.LastGacha.DeepClone();
-			r["managedCharacters"] = Arr(added);
+			// 引き直しは全キャラを返す (クライアントは無いキャラを消す)
+			r["managedCharacters"] = Arr(tutorial && redraw ? s.Characters : added);
 			r["managedNamedTypes"] = Arr(s.NamedTypes);
 			return r;
 		}

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Galvitia;
 using Star;
+using Star.UI.GachaSelect;
 using UnityEngine;
 using Xunit;
 
@@ -55,7 +56,9 @@ public class TutorialTests
 		GameServerFixture.RunUntil(() => done);
 		Gacha.GachaData gacha = Assert.Single(gs.Gacha.GetGachaList());
 		Assert.False(GachaUtility.IsEnablePlayGem1(gacha) || GachaUtility.IsExistPlayUnlimitedGem(gacha) || GachaUtility.IsExistPlayItem(gacha));
-		Assert.True(GachaUtility.IsEnablePlayGem10(gacha));
+		// its button shows the free label (a cost of 0)
+		var multi = new GachaSelectUI.UIGachaData(gacha).m_ButtonDatas[(int)GachaSelectUI.eCostPattern.Multi];
+		Assert.True(multi.m_Exist && multi.m_CostNum == 0);
 
 		// The tutorial draw, then its redraw from the replay window.
 		done = false;
@@ -65,6 +68,8 @@ public class TutorialTests
 		done = false;
 		gs.Gacha.Request_GachaRePlay((r, m) => done = true);
 		GameServerFixture.RunUntil(() => done);
+		// the redraw's ten in place of the first draw's, as the GameServer holds them
+		Assert.Equal(held, gs.UserDataMng.UserCharaDatas.Count);
 		List<UserCharacterData> redrawn = gs.UserDataMng.UserCharaDatas.GetRange(gs.UserDataMng.UserCharaDatas.Count - 10, 10);
 
 		// Keeping it makes the first party and the field party of the redraw's characters, one of each name.
