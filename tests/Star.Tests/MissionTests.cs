@@ -25,4 +25,24 @@ public class MissionTests
 		GameServerFixture.RunUntil(() => Missions().Single(m => m.m_ManageID == id).m_State == eMissionState.Comp);
 		Assert.Equal(eMissionState.Comp, Missions().Single(m => m.m_ManageID == id).m_State);
 	}
+
+	// "Clear a quest" (category Unlock) is listed on the third tab of the mission page and claimed there
+	[Fact]
+	public void AQuestClearMissionIsClaimedOnItsOwnTab()
+	{
+		const string TAB = "MissionUI/m_TabWindow/m_ButtonParent/m_TabButtonPrefab(Clone)/m_Button#2";
+		const string CLAIM = "MissionUI/m_ScrollDay/m_Content/MissionItem(Clone)/m_CompleteButton";
+		GameServerFixture.SignUpAndLogIn("Alice");
+		// as a won quest's result does (QuestManager), then the town's mission building
+		MissionManager.UnlockAction(eXlsMissionSeg.Battle, eXlsMissionBattleFuncType.QuestClear);
+		GameSystem.Inst.MissionMng.OpenUI();
+		// the manager lets input through once the page is set up and playing in
+		GameServerFixture.RunUntil(() => !GameSystem.Inst.InputBlock.IsBlockInput());
+		// the selected first tab is listed last: #2 is the third
+		GameServerFixture.Tap(TAB);
+		GameServerFixture.Tap(CLAIM);
+		GameServerFixture.RunUntil(() => GameSystem.Inst.UserDataMng.NoticePresentCount == 3);
+
+		Assert.Equal(eMissionState.Comp, Missions().Single(m => m.m_TargetMessage == "Clear a quest").m_State);
+	}
 }
