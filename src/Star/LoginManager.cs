@@ -223,13 +223,12 @@ namespace Star
 			{
 				case WWWTypes.ResultCode.SUCCESS:
 					{
-						// Server push flags are 1 for on; any other value counts as off. One
-						// server flag drives both ForUIFlag and InfoFromMng.
+						// Server push flags are 1 for on; any other value counts as off.
 						UserDataManager mng = gameSystem.UserDataMng;
 
 
 						// プッシュ
-						gameSystem.NotificationCtrl.SetPushFlag(NotificationController.ePush.ForUIFlag, (ret.flagPush == 1) ? true : false);
+						gameSystem.NotificationCtrl.SetPushFlag(NotificationController.ePush.ForUIFlag, (ret.flagUi == 1) ? true : false);
 						gameSystem.NotificationCtrl.SetPushFlag(NotificationController.ePush.InfoFromMng, (ret.flagPush == 1) ? true : false);
 						gameSystem.NotificationCtrl.SetPushFlag(NotificationController.ePush.StaminaFull, (ret.flagStamina == 1) ? true : false);
 

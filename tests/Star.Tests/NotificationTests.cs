@@ -34,4 +34,24 @@ public class NotificationTests
 			}
 		}
 	}
+
+	// the page's "All notifications" switch (ForUIFlag) comes back from the log-in's flagUi, apart from the News switch (flagPush)
+	[Fact]
+	public void TheAllSwitchIsKeptOverALogInWithNewsOff()
+	{
+		GameServerFixture.SignUpAndLogIn("Olga");
+		NotificationController ctrl = GameSystem.Inst.NotificationCtrl;
+		ctrl.SetPushFlag(NotificationController.ePush.ForUIFlag, true);
+		ctrl.SetPushFlag(NotificationController.ePush.InfoFromMng, false);
+		bool done = false;
+		ctrl.Request_SetPushNotification(() => done = true);
+		GameServerFixture.RunUntil(() => done);
+		ctrl.SetPushFlagsAll(false);
+		done = false;
+		GameSystem.Inst.LoginManager.Request_Login(null, (p, r) => done = true);
+		GameServerFixture.RunUntil(() => done);
+
+		Assert.True(ctrl.GetPushFlag(NotificationController.ePush.ForUIFlag));
+		Assert.False(ctrl.GetPushFlag(NotificationController.ePush.InfoFromMng));
+	}
 }
