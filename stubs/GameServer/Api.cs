@@ -283,8 +283,7 @@ namespace GameServer
 		{
 			PlayerState o = Other(s, p);
 			o.UpdateStamina();
-			long left = Master.StaminaRecastSec - (long)(DateTime.Now - (DateTime)o.Player["staminaUpdatedAt"]).TotalSeconds % Master.StaminaRecastSec;
-			return new JObject { ["stamina"] = o.Player["stamina"], ["staminaMax"] = o.Player["staminaMax"], ["recastTime"] = left, ["recastTimeMax"] = Master.StaminaRecastSec };
+			return new JObject { ["stamina"] = o.Player["stamina"], ["staminaMax"] = o.Player["staminaMax"], ["recastTime"] = o.Player["recastTime"], ["recastTimeMax"] = Master.StaminaRecastSec };
 		}
 
 		private JObject PlayerSet(PlayerState s, JObject p)

@@ -179,13 +179,17 @@ namespace GameServer
 			long max = (long)Player["staminaMax"], st = (long)Player["stamina"];
 			DateTime at = (DateTime)Player["staminaUpdatedAt"];
 			long recovered = (long)(DateTime.Now - at).TotalSeconds / Master.StaminaRecastSec;
-			if (st >= max || recovered <= 0)
+			if (st >= max)
 			{
-				if (st >= max) Player["staminaUpdatedAt"] = DateTime.Now;
-				return;
+				Player["staminaUpdatedAt"] = DateTime.Now;
 			}
-			Player["stamina"] = Math.Min(max, st + recovered);
-			Player["staminaUpdatedAt"] = at.AddSeconds(recovered * Master.StaminaRecastSec);
+			else if (recovered > 0)
+			{
+				Player["stamina"] = Math.Min(max, st + recovered);
+				Player["staminaUpdatedAt"] = at.AddSeconds(recovered * Master.StaminaRecastSec);
+			}
+			// 次の1ポイントまでの秒数 (クライアントのカウントダウン)
+			Player["recastTime"] = Master.StaminaRecastSec - (long)(DateTime.Now - (DateTime)Player["staminaUpdatedAt"]).TotalSeconds;
 		}
 
 		public JObject Named(int namedType)
