@@ -23,6 +23,8 @@ namespace GameServer
 		// 初期キャラクターとそのクラスの初期武器 (ClassListDB)
 		public static readonly (int chara, int weapon)[] StartCharacters = { (1000000, 1000), (1001000, 1001), (1002000, 1002) };
 		public static readonly int StartMasterOrb = 1;
+		// 登録記念のプレゼントのマスターオーブ (MasterOrbListDB の2つめ)
+		public static readonly int SignupMasterOrb = 2;
 		// 限界突破の素材 (アイテム4) とスタミナ回復のドリンク (アイテム3) は1回分, 進化の素材 (アイテム5) は Cleo の1回分
 		public static readonly (int id, int amount)[] StartItems = { (1, 10), (2, 5), (3, 1), (4, 1), (5, 1) };
 

@@ -92,6 +92,7 @@ namespace GameServer
 			// 登録記念のプレゼント
 			s.AddPresent(Master.PresentGold, 0, 3000, "登録記念", "ご登録ありがとうございます。");
 			s.AddPresent(Master.PresentLimitedGem, 0, 100, "登録記念", "ご登録ありがとうございます。");
+			s.AddPresent(Master.PresentMasterOrb, Master.SignupMasterOrb, 1, "登録記念", "ご登録ありがとうございます。");
 			Players[id] = s;
 			return s;
 		}

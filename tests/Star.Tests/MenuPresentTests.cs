@@ -15,14 +15,14 @@ public class MenuPresentTests
 		presents.Request_GetPresentList(e => done = true);
 		GameServerFixture.RunUntil(() => done);
 		List<long> all = presents.GetPresentList().Select(p => p.m_MngID).ToList();
-		Assert.Equal(2, all.Count);
+		Assert.Equal(3, all.Count);
 
 		// as the present window's "receive all" sends them: every present's id in one request
 		done = false;
 		presents.Request_Get(all, e => done = true);
 		GameServerFixture.RunUntil(() => done);
 
-		Assert.Equal(2, presents.GetGotList().Count);
+		Assert.Equal(3, presents.GetGotList().Count);
 		Assert.Empty(presents.GetPresentList());
 		Assert.Equal(10000 + 3000, user.Gold);
 		Assert.Equal(300 + 100, user.LimitedGem);

@@ -19,9 +19,9 @@ public class MissionTests
 		GameServerFixture.RunUntil(() => Missions().Any(m => m.m_State == eMissionState.PreComp));
 		long id = Missions().First(m => m.m_State == eMissionState.PreComp).m_ManageID;
 		MissionManager.CompleteMission(id);
-		GameServerFixture.RunUntil(() => GameSystem.Inst.UserDataMng.NoticePresentCount == 3);
+		GameServerFixture.RunUntil(() => GameSystem.Inst.UserDataMng.NoticePresentCount == 4);
 
-		Assert.Equal(3, GameSystem.Inst.UserDataMng.NoticePresentCount);
+		Assert.Equal(4, GameSystem.Inst.UserDataMng.NoticePresentCount);
 		GameServerFixture.RunUntil(() => Missions().Single(m => m.m_ManageID == id).m_State == eMissionState.Comp);
 		Assert.Equal(eMissionState.Comp, Missions().Single(m => m.m_ManageID == id).m_State);
 	}
