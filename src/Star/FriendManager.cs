@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Galvitia;
+using Star.UI;
 using WWWTypes;
 
 namespace Star
@@ -53,11 +55,13 @@ namespace Star
 
 		/// <summary>
 		/// サポート選択用にフレンドとゲストのサポートキャラを1人1体ずつ並べる
-		/// (titleがNone以外ならその作品のキャラのみ)
+		/// (titleがNone以外ならその作品のキャラのみ、サポート選択の絞り込みと並び替えに従う)
 		/// </summary>
 		public bool FilterFriendList(eTitleType title, long battlePartyMngID, ref List<FriendData> friendDataList, ref List<UserSupportData> supports)
 		{
 			NamedListDB namedListDB = GameSystem.Inst.DbMng.NamedListDB;
+			UISettings settings = GameSystem.Inst.UISettings;
+			List<(FriendData friend, UserSupportData support, int key)> found = new List<(FriendData, UserSupportData, int)>();
 			foreach (FriendData friend in m_FriendList)
 			{
 				if (friend.m_Type != FriendDefine.eType.Friend && friend.m_Type != FriendDefine.eType.Guest)
@@ -66,13 +70,24 @@ namespace Star
 				}
 				foreach (UserSupportData support in friend.m_UserSupportData)
 				{
-					if (title == eTitleType.None || namedListDB.GetTitleType((eCharaNamedType)CharacterListDB_Ext.GetParam(GameSystem.Inst.DbMng.CharaListDB, support.CharaID).m_NamedType) == title)
+					CharacterListDB_Param param = CharacterListDB_Ext.GetParam(GameSystem.Inst.DbMng.CharaListDB, support.CharaID);
+					if ((title == eTitleType.None || namedListDB.GetTitleType((eCharaNamedType)param.m_NamedType) == title)
+						&& settings.GetFilterFlagWithAll(UISettings.eUsingType_Filter.SupportSelect, UISettings.eFilterCategory.Class, param.m_Class)
+						&& settings.GetFilterFlagWithAll(UISettings.eUsingType_Filter.SupportSelect, UISettings.eFilterCategory.Rare, param.m_Rare)
+						&& settings.GetFilterFlagWithAll(UISettings.eUsingType_Filter.SupportSelect, UISettings.eFilterCategory.Element, param.m_Element))
 					{
-						friendDataList.Add(friend);
-						supports.Add(support);
+						int value = settings.GetSortParamValue(UISettings.eUsingType_Sort.SupportSelect);
+						found.Add((friend, support, value == (int)UISettings.eSortValue_Support.Cost ? param.m_Cost : EditUtility.CalcCharaParam(support).ToIntsForCharaStatus()[value]));
 						break;
 					}
 				}
+			}
+			// 並び順 0 は小さい順、1 は大きい順 (同じ値は一覧の順のまま)
+			int order = settings.GetSortParamOrderType(UISettings.eUsingType_Sort.SupportSelect) == 1 ? -1 : 1;
+			foreach (var f in found.OrderBy(f => f.key * order))
+			{
+				friendDataList.Add(f.friend);
+				supports.Add(f.support);
 			}
 			return friendDataList.Count > 0;
 		}

@@ -13,7 +13,7 @@ public static class Program
 {
 	// The build's scenes in build order, each with the main components of its root objects. A scene
 	// named "A_B" that is not listed holds one root object "B" with the component B, or AB where no
-	// class B is in the build.
+	// class B is in the build, or only the roots its scene data names where neither is.
 	private static readonly string[][] SCENES =
 	{
 		new[] { "InitApplication", "InitApplication" },
@@ -157,7 +157,7 @@ public static class Program
 			{
 				string main = name.Substring(name.IndexOf('_') + 1);
 				main = FindType(main) != null ? main : name.Replace("_", "");
-				EngineLoop.RegisterScene(name, () => Build(name, new[] { main }));
+				EngineLoop.RegisterScene(name, () => Build(name, FindType(main) != null ? new[] { main } : new string[0]));
 				names.Add(name);
 			}
 		}

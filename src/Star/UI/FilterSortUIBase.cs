@@ -38,7 +38,18 @@ namespace Star.UI
 			m_OnExecute = onExecute;
 			m_DecideButton.AddListerner(OnClickDecideButton);
 			m_CancelButton.AddListerner(PlayOut);
+			SetupItems(usingType);
 		}
+
+		/// <summary>
+		/// 項目を作り, 今の設定を選んでおく.
+		/// </summary>
+		protected abstract void SetupItems(UsingType usingType);
+
+		/// <summary>
+		/// 選ばれた項目を設定に書いて保存する. 決定で呼び出し元の処理より前に呼ぶ.
+		/// </summary>
+		protected abstract void ApplyItems();
 
 		private void Update()
 		{
@@ -48,6 +59,7 @@ namespace Star.UI
 					if (m_MainGroup.IsDonePlayIn)
 					{
 						m_Step = eStep.Idle;
+						SetEnableInput(true);
 					}
 					break;
 				case eStep.Out:
@@ -62,6 +74,7 @@ namespace Star.UI
 		public override void PlayIn()
 		{
 			m_Step = eStep.In;
+			SetEnableInput(false);
 			m_MainGroup.Open();
 		}
 
@@ -75,6 +88,7 @@ namespace Star.UI
 				return;
 			}
 			m_Step = eStep.Out;
+			SetEnableInput(false);
 			m_MainGroup.Close();
 			if (OnStartOut != null)
 			{
@@ -93,6 +107,8 @@ namespace Star.UI
 			{
 				return;
 			}
+			ApplyItems();
+			LocalSaveData.Inst.Save();
 			if (m_OnExecute != null)
 			{
 				m_OnExecute();

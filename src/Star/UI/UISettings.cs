@@ -169,6 +169,32 @@ namespace Star.UI
 			return flags;
 		}
 
+		/// <summary>保存されているフラグ (「全て」ならひとつも立っていない)</summary>
+		public bool[] GetFilterFlags(eUsingType_Filter usingType, eFilterCategory category)
+		{
+			bool[] flags = new bool[GetFlagNum(category)];
+			for (int i = 0; i < flags.Length; i++)
+			{
+				flags[i] = m_FilterParams[(int)usingType].HasFlag((int)category, i);
+			}
+			return flags;
+		}
+
+		/// <summary>カテゴリのフラグを置き換える (「全て」ならひとつも立てない)</summary>
+		public void SetFilterFlags(eUsingType_Filter usingType, eFilterCategory category, bool isAll, bool[] flags)
+		{
+			for (int i = 0; i < GetFlagNum(category); i++)
+			{
+				m_FilterParams[(int)usingType].SetFlag((int)category, i, !isAll && flags[i]);
+			}
+		}
+
+		public void SetSortParam(eUsingType_Sort usingType, int value, int orderType)
+		{
+			m_SortParams[(int)usingType].m_Value = (ushort)value;
+			m_SortParams[(int)usingType].m_OrderType = (ushort)orderType;
+		}
+
 		public int GetSortParamValue(eUsingType_Sort usingType)
 		{
 			return m_SortParams[(int)usingType].m_Value;
