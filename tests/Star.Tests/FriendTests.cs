@@ -52,5 +52,17 @@ public class FriendTests
 		Assert.Equal("Bob", friends[i].m_Name);
 		Assert.Equal(friends[i].m_LeaderCharaData, supports[i]);
 		Assert.True(supports[i].CharaID > 0);
+
+		// The friend page's support button shows Bob's support party; the back button closes it.
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Menu);
+		GameServerFixture.RunUntilShown("MenuTopUI");
+		GameServerFixture.Call("MenuTopUI", "OnClickButtonCallBack 2");
+		GameServerFixture.RunUntilShown("MenuFriendUI/m_ListView/m_Content/FriendItem(Clone)");
+		GameServerFixture.Call("MenuFriendUI/m_ListView/m_Content/FriendItem(Clone)", "OnCallbackButton 1");
+		const string NAME = "SupportEditUI/m_MainGroupEx/m_Scroll/m_Content/m_PartyPanel(Clone)/m_CharaPanelParent/m_CharaPanel(Clone)/m_CharaInfo/m_InfoTitle/m_NameText";
+		GameServerFixture.RunUntilShown(NAME);
+		Assert.Equal(GameSystem.Inst.DbMng.CharaListDB.GetParam(supports[i].CharaID).m_Name, GameServerFixture.Find(NAME).GetComponent<UnityEngine.UI.Text>().text);
+		GameServerFixture.Tap("GameSystem/m_GlobalUI/m_MainGroup/m_BackButton");
+		GameServerFixture.RunUntil(() => Object.FindObjectOfType<Star.UI.Edit.SupportEditUI>() == null);
 	}
 }
