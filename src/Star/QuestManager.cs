@@ -1578,6 +1578,8 @@ namespace Star
 						this.m_Result.m_RewardFirst = response.rewardFirst;
 						this.m_Result.m_RewardGroup = response.rewardGroup;
 						this.m_Result.m_RewardComp = response.rewardComp;
+						// 初回クリアならクエスト画面に戻ったときに報酬を見せる.
+						GameSystem.Inst.GlobalParam.QuestFirstCleared = response.rewardFirst != null;
 
 						// ユーザーの情報.
 						this.m_Result.m_AfterUserLv = userDataMng.UserData.Lv;
@@ -1807,6 +1809,8 @@ namespace Star
 						this.m_Result.m_RewardFirst = response.rewardFirst;
 						this.m_Result.m_RewardGroup = response.rewardGroup;
 						this.m_Result.m_RewardComp = response.rewardComp;
+						// 初回クリアならクエスト画面に戻ったときに報酬を見せる.
+						GameSystem.Inst.GlobalParam.QuestFirstCleared = response.rewardFirst != null;
 
 						this.ResetOnQuestLogSet();
 					}

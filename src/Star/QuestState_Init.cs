@@ -96,6 +96,7 @@ namespace Star
 								if (param.QuestFirstCleared)
 								{
 									param.QuestFirstCleared = false;
+									SingletonMonoBehaviour<Star.UI.RewardPlayer>.Inst.SetReserveOpen(true);
 									data = questMng.NextSelectQuest(out isBGChapter);
 									if (isBGChapter)
 									{
@@ -222,6 +223,12 @@ namespace Star
 				    {
 						break;
 				    }
+					// 初回クリアの報酬(予約されていれば)を見せ終わるまで待つ.
+					SingletonMonoBehaviour<Star.UI.RewardPlayer>.Inst.Open(SingletonMonoBehaviour<GameSystem>.Inst.QuestMng.GetResult(), null, () => SingletonMonoBehaviour<GameSystem>.Inst.FadeMng.FadeIn());
+					if( SingletonMonoBehaviour<Star.UI.RewardPlayer>.Inst.IsOpen() )
+					{
+						break;
+					}
 
 				    m_Step = eStep.None;
 				    m_Owner.PlayInBGFilter();
