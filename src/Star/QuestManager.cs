@@ -1580,6 +1580,8 @@ namespace Star
 						this.m_Result.m_RewardComp = response.rewardComp;
 						// 初回クリアならクエスト画面に戻ったときに報酬を見せる.
 						GameSystem.Inst.GlobalParam.QuestFirstCleared = response.rewardFirst != null;
+						// クリア状況が変わったのでクエスト画面に戻ったときに取り直す.
+						GameSystem.Inst.GlobalParam.IsRequestAPIWhenEnterQuestScene = true;
 
 						// ユーザーの情報.
 						this.m_Result.m_AfterUserLv = userDataMng.UserData.Lv;
@@ -1811,6 +1813,8 @@ namespace Star
 						this.m_Result.m_RewardComp = response.rewardComp;
 						// 初回クリアならクエスト画面に戻ったときに報酬を見せる.
 						GameSystem.Inst.GlobalParam.QuestFirstCleared = response.rewardFirst != null;
+						// クリア状況が変わったのでクエスト画面に戻ったときに取り直す.
+						GameSystem.Inst.GlobalParam.IsRequestAPIWhenEnterQuestScene = true;
 
 						this.ResetOnQuestLogSet();
 					}

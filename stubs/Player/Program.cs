@@ -228,7 +228,11 @@ public static class Program
 			{
 				if (!word.StartsWith("."))
 				{
-					go.AddComponent(FindType(word));
+					// not onto an object that holds one already, such as the GameSystem kept from the title's first load
+					if (go.GetComponent(FindType(word)) == null)
+					{
+						go.AddComponent(FindType(word));
+					}
 					continue;
 				}
 				if (word.StartsWith(".tag="))

@@ -1,6 +1,7 @@
 using Galvitia;
 using Star;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using WWWTypes;
 using Xunit;
 
@@ -40,5 +41,17 @@ public class DataMoveTests
 		Assert.Equal("Alice", user.UserData.Name);
 		Assert.NotEmpty(user.UserCharaDatas);
 		Assert.NotEmpty(user.UserItemDatas);
+	}
+
+	[Fact]
+	public void TheQuestBuildingOpensAfterTheTitleIsBuiltAgain()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		// the title again, as the take-over's notice and the menu's Title button lead there, over the GameSystem that stays
+		Scene title = SceneManager.GetActiveScene();
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Title);
+		GameServerFixture.RunUntil(() => !SceneManager.GetActiveScene().Equals(title));
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Quest);
+		GameServerFixture.RunUntilShown("QuestSelectUI");
 	}
 }

@@ -5,7 +5,7 @@ using Xunit;
 public class QuestRewardTests
 {
 	[Fact]
-	public void AFirstClearShowsItsGemsInTheRewardWindowWhenTheQuestSceneComesBack()
+	public void AFirstClearShowsItsGemsAndTheQuestClearedWhenTheQuestSceneComesBack()
 	{
 		GameServerFixture.SignUpAndLogIn("Quester");
 		QuestManager quests = GameSystem.Inst.QuestMng;
@@ -16,6 +16,7 @@ public class QuestRewardTests
 		long gems = GameSystem.Inst.UserDataMng.UserData.Gem;
 		// the battle's result as BattleSystem leaves it for the quest
 		quests.GetResult().m_QuestID = 1100010;
+		quests.GetResult().m_ClearRank = QuestDefine.eClearRank.Star1;
 		bool cleared = false;
 		quests.Request_QuestSuccess(new BattlePartyData(BattleDefine.ePartyType.Player, new[] { 0, 1, 2 }) { PartyMngID = partyMngID }, (p, r) => cleared = true);
 		GameServerFixture.RunUntil(() => cleared);
@@ -27,5 +28,7 @@ public class QuestRewardTests
 		Assert.Equal(gems + 10, GameSystem.Inst.UserDataMng.UserData.Gem);
 		GameServerFixture.Tap("RewardUI/m_MainGroup/m_CloseButton");
 		GameServerFixture.RunUntilShown("QuestSelectUI");
+		// fetched again on the way in, as the party screen's story skip reads it
+		Assert.NotEqual(QuestDefine.eClearRank.None, quests.GetQuestData(1100010).m_ClearRank);
 	}
 }
