@@ -414,7 +414,9 @@ public static class Program
 				}
 				else if (go.GetComponent<IPointerClickHandler>() != null)
 				{
-					sb.Append(go.GetComponent<Star.UI.CustomButton>()?.Interactable == false ? "  (tap)" : "  [tap]");
+					Star.UI.CustomButton button = go.GetComponent<Star.UI.CustomButton>();
+					// off: greyed out, or its input switched off (a claimed mission's button), both of which refuse a tap
+					sb.Append(button != null && (!button.Interactable || !button.IsEnableInput) ? "  (tap)" : "  [tap]");
 				}
 				if (go.GetComponent<Star.UI.CustomButton>()?.IsDecided == true)
 				{
