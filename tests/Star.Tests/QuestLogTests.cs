@@ -1,5 +1,7 @@
 using System.Linq;
 using Star;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class QuestLogTests
@@ -39,5 +41,16 @@ public class QuestLogTests
 		quests.Request_QuestGetAll(() => done = true);
 		GameServerFixture.RunUntil(() => done);
 		Assert.Equal(QuestDefine.eClearRank.StarMax, quests.GetQuestData(1100020).m_ClearRank);
+
+		// the quest screen: three stars on each cleared quest, none on the story quest, and the chapter's 6 of 12 points
+		const string PANEL = "QuestSelectUI/m_Scroll/m_ScrollRect/m_Content/m_StageSelectPanelPrefab(Clone)";
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Quest);
+		GameServerFixture.RunUntilShown(PANEL + "/m_NameText");
+		Assert.True(GameServerFixture.Find(PANEL + "#2").transform.Find("m_Star2").gameObject.activeSelf);
+		Assert.False(GameServerFixture.Find(PANEL + "#3").transform.Find("m_Star0").gameObject.activeSelf);
+		GameServerFixture.Call("QuestSelectUI", "OnClickChapterButtonCallBack");
+		// a new player's first chapter select plays the chapter's opening over its panel, once the panel is filled
+		GameServerFixture.RunUntil(() => Object.FindObjectOfType<Star.UI.Quest.ChapterOpenAnim>()?.IsPlaying() == true);
+		Assert.Equal(" 50%", GameServerFixture.Find("QuestChapterSelectUI/m_Scroll/m_ScrollRect/m_Content/m_ChapterPanelPrefab(Clone)/m_DifficultyObj0/m_ClearPerText0").GetComponent<Text>().text);
 	}
 }
