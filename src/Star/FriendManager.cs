@@ -130,7 +130,7 @@ namespace Star
 					support.MngID = sc.managedCharacterId;
 					support.CharaID = sc.characterId;
 					support.Lv = sc.level;
-					support.MaxLv = sc.level;
+					support.MaxLv = EditUtility.CalcMaxLvFromLimitBreak(sc.characterId, sc.levelBreak);
 					support.Exp = sc.exp;
 					support.LimitBreak = sc.levelBreak;
 					support.UniqueSkillLv = sc.skillLevel1;

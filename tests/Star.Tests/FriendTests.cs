@@ -62,6 +62,8 @@ public class FriendTests
 		const string NAME = "SupportEditUI/m_MainGroupEx/m_Scroll/m_Content/m_PartyPanel(Clone)/m_CharaPanelParent/m_CharaPanel(Clone)/m_CharaInfo/m_InfoTitle/m_NameText";
 		GameServerFixture.RunUntilShown(NAME);
 		Assert.Equal(GameSystem.Inst.DbMng.CharaListDB.GetParam(supports[i].CharaID).m_Name, GameServerFixture.Find(NAME).GetComponent<UnityEngine.UI.Text>().text);
+		// a support character not yet limit-broken: level 1 of its starting cap, as the friend's own list shows it
+		Assert.Equal("Lv1/" + GameSystem.Inst.DbMng.CharaListDB.GetParam(supports[i].CharaID).m_InitLimitLv, GameServerFixture.Find(NAME.Replace("m_InfoTitle/m_NameText", "m_InfoState/m_LevelInfo/m_LevelText")).GetComponent<UnityEngine.UI.Text>().text);
 		GameServerFixture.Tap("GameSystem/m_GlobalUI/m_MainGroup/m_BackButton");
 		GameServerFixture.RunUntil(() => Object.FindObjectOfType<Star.UI.Edit.SupportEditUI>() == null);
 	}
