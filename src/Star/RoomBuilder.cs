@@ -324,6 +324,7 @@ namespace Star
 		{
 			if (m_CharaManager != null)
 			{
+				m_CharaManager.DeleteChara();
 				m_CharaManager.BackLinkManager();
 				m_CharaManager = null;
 			}

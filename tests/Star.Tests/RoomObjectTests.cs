@@ -93,4 +93,26 @@ public class RoomObjectTests
 
 		Assert.Equal(1, UserRoomUtil.GetUserRoomObjData(eRoomObjectCategory.Desk, 1).RemainNum);
 	}
+
+	// 部屋を出る (RoomMain の後始末が RoomBuilder.Destroy を呼ぶ) と部屋のキャラも消え, 放された床や動きのデータで動き続けない
+	[Fact]
+	public void LeavingTheRoomTakesItsCharactersAway()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		// the tutorial draw kept makes the field party, whose members live in the room
+		GameSystem gs = GameSystem.Inst;
+		gs.TutorialMng.SetTutoarialSeq(eTutorialSeq.ADVGachaPrevPlayed_NextIsGachaPlay);
+		bool done = false;
+		gs.Gacha.Request_GachaGetAll((w, r) => gs.Gacha.Request_GachaPlay(1, GachaDefine.ePlayType.Gem10, (r2, m) => gs.TutorialMng.Request_TutorialPartySet(() => done = true)));
+		GameServerFixture.RunUntil(() => done);
+		GameServerFixture.LogInAgain(EngineLoop.DataFolder);
+		// the town first, then the room
+		TownBuildTests.EnterTown();
+		GameSystem.Inst.SceneLoader.TransitSceneAsync(SceneDefine.eSceneID.Room);
+		GameServerFixture.RunUntil(() => Object.FindObjectsOfType<RoomObjectCtrlChara>().Length == UserDataUtil.FieldChara.GetRoomInCharaNum());
+
+		GameServerFixture.Call("RoomMain/RoomBuilder", "Destroy");
+
+		Assert.Empty(Object.FindObjectsOfType<RoomObjectCtrlChara>());
+	}
 }

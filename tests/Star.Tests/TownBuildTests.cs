@@ -19,7 +19,7 @@ public class TownBuildTests
 	}
 
 	// The town's own setup, in the order its builder makes it.
-	private static void EnterTown()
+	internal static void EnterTown()
 	{
 		GameObject town = new GameObject("TownBuilder");
 		ObjectResourceManager.SetUpManager(town);
