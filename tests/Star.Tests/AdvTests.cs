@@ -65,6 +65,8 @@ public class AdvTests
 		GameServerFixture.LogInAgain(EngineLoop.DataFolder, "ADVStandPicViewer");
 		ADVPlayer player = Object.FindObjectOfType<ADVStandPicViewer>().m_Player;
 		GameServerFixture.RunUntil(() => player.IsDonePrepare);
+		// its menu is seen as it opens: the opacity slider starts at 1
+		Assert.Equal(1f, Object.FindObjectOfType<ADVStandPicViewer>().m_DebugMenu.alpha);
 		// the third panel stays empty and is skipped
 		GameServerFixture.Find("ADVStandPicViewer/m_DebugMenu/m_CharaPanel0/m_ADVCharaIDInput").GetComponent<InputField>().text = "c001";
 		GameServerFixture.Find("ADVStandPicViewer/m_DebugMenu/m_CharaPanel1/m_ADVCharaIDInput").GetComponent<InputField>().text = "c002";
