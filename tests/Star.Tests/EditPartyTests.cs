@@ -1,6 +1,7 @@
 using System.Linq;
 using Star;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class EditPartyTests
@@ -29,5 +30,30 @@ public class EditPartyTests
 		UserBattlePartyData party = GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0];
 		Assert.Equal(blade, party.GetWeaponAt(0));
 		Assert.Equal(-1L, party.GetMemberAt(2));
+	}
+
+	// おすすめ編成を魔法使いで絞ると Beth だけが残り, 空いた枠には前のメンバーの名前が残らない (開いたときの空き枠と同じ).
+	[Fact]
+	public void TheRecommendedMagicianPartyShowsItsEmptiedSlotsEmpty()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Edit);
+		GameServerFixture.RunUntilShown("EditTopUI");
+		GameServerFixture.Call("EditTopUI", "OnClickButtonCallBack 0");
+		GameServerFixture.RunUntilShown("PartyEditUI/m_MainGroupEx/m_StandardControlPanel/m_RecommendButton");
+		Assert.Equal(new[] { "Ann", "Beth", "Cleo" }, Names());
+
+		GameServerFixture.Tap("PartyEditUI/m_MainGroupEx/m_StandardControlPanel/m_RecommendButton");
+		GameServerFixture.RunUntilShown("FilterUI/m_CellParent/m_CellPrefab(Clone)/m_ButtonParent/m_ButtonPrefab(Clone)#3");
+		GameServerFixture.Tap("FilterUI/m_CellParent/m_CellPrefab(Clone)/m_ButtonParent/m_ButtonPrefab(Clone)#3");
+		GameServerFixture.Tap("FilterUI/m_DecideButton");
+		GameServerFixture.RunUntil(() => GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0].GetMemberAt(1) == -1);
+		Assert.Equal(new[] { "Beth" }, Names());
+	}
+
+	private static string[] Names()
+	{
+		return GameServerFixture.Find("PartyEditUI/m_MainGroupEx/m_Scroll/m_Content").GetComponentsInChildren<Text>()
+			.Where(t => t.name == "m_NameText" && !string.IsNullOrEmpty(t.text)).Select(t => t.text).ToArray();
 	}
 }

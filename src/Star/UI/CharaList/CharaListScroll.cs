@@ -12,11 +12,22 @@ namespace Star.UI.CharaList
 		private bool m_IsSetup;
 
 		/// <summary>
+		/// 他の枠に入っているキャラの管理ID. 一覧に出さない.
+		/// </summary>
+		private List<long> m_OtherMemberMngIDs = new List<long>();
+
+		/// <summary>
 		/// キャラを選んだとき. 引数は管理ID.
 		/// </summary>
 		public event System.Action<long> OnClickChara;
 
 		public void SetViewMode() { SetMode(Star.UI.Edit.CharaListUI.eMode.View); }
+		public void SetViewMode(long[] charaMngIDs, int memberIdx)
+		{
+			m_OtherMemberMngIDs = new List<long>(charaMngIDs);
+			m_OtherMemberMngIDs.RemoveAt(memberIdx);
+			SetMode(Star.UI.Edit.CharaListUI.eMode.View);
+		}
 		public void SetPartyEditMode(int partyIndex, int memberIndex) { SetMode(Star.UI.Edit.CharaListUI.eMode.PartyEdit); }
 		public void SetSupportEditMode(int supportPartyIndex, int supportMemberIndex) { SetMode(Star.UI.Edit.CharaListUI.eMode.PartyEdit); }
 		public void SetUpgradeMode() { SetMode(Star.UI.Edit.CharaListUI.eMode.Upgrade); }
@@ -30,7 +41,7 @@ namespace Star.UI.CharaList
 		}
 
 		/// <summary>
-		/// モードに合う所持キャラ.
+		/// モードに合い, 他の枠にいない所持キャラ.
 		/// </summary>
 		private List<long> GetCharaMngIDs()
 		{
@@ -39,6 +50,10 @@ namespace Star.UI.CharaList
 			for (int i = 0; i < charas.Count; i++)
 			{
 				if (m_Mode == Star.UI.Edit.CharaListUI.eMode.Evolution && !EditUtility.CanEvolutionListup(charas[i].MngID))
+				{
+					continue;
+				}
+				if (m_OtherMemberMngIDs.Contains(charas[i].MngID))
 				{
 					continue;
 				}

@@ -55,7 +55,7 @@ namespace Star.UI.CharaList
 		public void Open(long[] charaMngIDs, int memberIdx)
 		{
 			m_SelectCharaMngID = charaMngIDs[memberIdx];
-			m_Scroll.SetViewMode();
+			m_Scroll.SetViewMode(charaMngIDs, memberIdx);
 			Open();
 		}
 

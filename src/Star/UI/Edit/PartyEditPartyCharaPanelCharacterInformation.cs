@@ -90,9 +90,13 @@ namespace Star.UI.Edit
 			SetCharaInfoTitleCost( cdc );
 		}
 
-		/** キャラクターがとれていないとき. 処理を作っていないので基底クラスはなにもしないように.（ - NoneExist ）. */
+		/** キャラクターがとれていないとき. 開いたときの空き枠と同じく, 前のキャラの名前, レベル, コスト, ステータスを出さない. */
 		protected virtual void ApplyParameterNoExist( EquipWeaponCharacterDataController cdc )
 		{
+			foreach ( Text text in GetComponentsInChildren<Text>( true ) )
+			{
+				text.text = string.Empty ;
+			}
 		}
 	}
 }
