@@ -51,6 +51,38 @@ public class EditPartyTests
 		Assert.Equal(new[] { "Beth" }, Names());
 	}
 
+	// 予定の枠のキャラ一覧は, ほかの枠にいるキャラを出さない: 1枠目に入れたキャラは 2枠目の一覧にいない.
+	[Fact]
+	public void TheScheduleListLeavesOutTheCharacterOfAnotherRow()
+	{
+		const string ROW = "TownUI/m_ScheduleWindow/m_CharaCloner{0}/m_Prefab(Clone)/m_Button", LIST = "TownUI/m_ScheduleWindow/m_CharaListWindow";
+		GameServerFixture.SignUpAndLogIn("Alice");
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Town);
+		GameServerFixture.RunUntil(() => Object.FindObjectOfType<Star.UI.LoginBonus.LoginBonusUI>() != null);
+		// the day's log-in bonus shows over the town: its skip, tapped until it closes
+		GameServerFixture.RunUntil(() => !GameServerFixture.IsReady("LoginBonusUI/m_SkipButton") || Tapped("LoginBonusUI/m_SkipButton"));
+		var window = GameServerFixture.Find("TownUI/m_ScheduleWindow").GetComponent<Star.UI.Schedule.ScheduleWindow>();
+		var list = window.GetComponentInChildren<Star.UI.CharaList.CharaListWindow>(true);
+		GameServerFixture.Tap("TownUI/m_ScheduleButton");
+		GameServerFixture.RunUntil(() => window.IsIdle());
+		GameServerFixture.Tap(string.Format(ROW, 0));
+		GameServerFixture.RunUntil(() => list.IsIdle());
+		GameServerFixture.Tap(LIST + "/m_Scroll/m_Content/CharaItem(Clone)");
+		GameServerFixture.RunUntil(() => window.IsIdle() && window.LiveCharaMngIDs[0] != -1);
+
+		GameServerFixture.Tap(string.Format(ROW, 1));
+		GameServerFixture.RunUntil(() => list.IsIdle());
+		var items = list.GetComponentInChildren<Star.UI.ScrollViewBase>().GetDataList();
+		Assert.Equal(GameSystem.Inst.UserDataMng.UserCharaDatas.Count - 1, items.Count);
+		Assert.DoesNotContain(items, d => ((Star.UI.CharaList.CharaListScrollItemData)d).m_CharaMngID == window.LiveCharaMngIDs[0]);
+	}
+
+	private static bool Tapped(string path)
+	{
+		GameServerFixture.Tap(path);
+		return false;
+	}
+
 	private static string[] Names()
 	{
 		return GameServerFixture.Find("PartyEditUI/m_MainGroupEx/m_Scroll/m_Content").GetComponentsInChildren<Text>()
