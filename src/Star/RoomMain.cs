@@ -562,7 +562,7 @@ namespace Star
                     break;
                 case eStep.StoreConfirm:    // 片づけているかの確認（アイテムボックスに持っているかどうか）
                     this.m_UI.CloseSelectWindow();
-                    this.m_UI.SetEnableInput(false);
+                    this.m_UI.SetEnableInput(true);
                     this.m_UI.SetEnableObjInput(false);
                     this.m_UI.OpenObjConfirmWindow2(this.m_Builder.SelectingObj.ObjCategory, this.m_Builder.SelectingObj.ObjID, Star.UI.Room.RoomObjConfirmWindow.eMode.Store, OnClosedWindow_ConfirmPutAway );
                     break;

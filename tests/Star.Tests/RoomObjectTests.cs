@@ -115,4 +115,40 @@ public class RoomObjectTests
 
 		Assert.Empty(Object.FindObjectsOfType<RoomObjectCtrlChara>());
 	}
+
+	// 部屋のチュートリアルで机を買って置いた同じ訪問で片づける: 片づけ確認 (購入結果と同じウインドウ) の Yes が押せ, 机が片づく
+	[Fact]
+	public void APutAwayAfterABuyInTheSameVisitTakesItsYes()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		TownBuildTests.EnterTown();
+		GameSystem.Inst.SceneLoader.TransitSceneAsync(SceneDefine.eSceneID.Room);
+		const string tip = "GameSystem/m_TutorialTipsUI/m_CloseButton", buy = "RoomUI/m_SelectWindow/m_BuyGroup/m_BuyButton";
+		const string footer = "RoomUI/m_ObjConfirmWindow/m_CustomWindowPrefab(Clone)/m_FooterButtonParent/m_FooterButtonPrefab(Clone)/m_ButtonPrefab(Clone)";
+		void TapWhenOn(params string[] paths)
+		{
+			foreach (string path in paths)
+			{
+				GameServerFixture.RunUntil(() => GameServerFixture.IsReady(path) && GameServerFixture.Find(path).GetComponent<Star.UI.CustomButton>() is var b && b.IsEnableInput && b.Interactable, path);
+				GameServerFixture.Tap(path);
+			}
+		}
+
+		TapWhenOn(tip, "RoomUI/m_SlideButton", "RoomUI/m_ShopButton", "RoomShopListUI/m_ObjListGroup/m_Scroll/m_Content/ObjItem(Clone)/m_BuyButton", "RoomShopListUI/m_ConfirmGroup/m_PlacementButton");
+		GameServerFixture.RunUntilShown(buy);
+		GameServerFixture.Touch("RoomMain/RoomBuilder/FloorMain/HitTileGroup/F_1_0");
+		TapWhenOn(buy, "RoomUI/m_ObjBuyWindow/m_YesButton", footer, tip, tip);
+		GameServerFixture.RunUntil(() => !GameServerFixture.IsReady(tip));
+		// a finger held on the desk for a second selects it
+		Vector3 p = Camera.main.WorldToScreenPoint(GameServerFixture.Find("RoomMain/RoomBuilder/FloorMain/Desk_1/Desk_1(Clone)").GetComponentInChildren<Collider>().bounds.center);
+		foreach (TouchPhase phase in new[] { TouchPhase.Began }.Concat(Enumerable.Repeat(TouchPhase.Stationary, 40)).Append(TouchPhase.Ended))
+		{
+			Input.SetTouches(new Touch { fingerId = 0, position = p, phase = phase });
+			EngineLoop.Step();
+		}
+		Input.SetTouches();
+		TapWhenOn("RoomUI/m_SelectWindow/m_InfoGroup/m_PutAwayButton", footer + "#2");
+
+		GameServerFixture.RunUntil(() => UserRoomUtil.GetUserRoomObjData(eRoomObjectCategory.Desk, 1).RemainNum == 1);
+	}
 }
