@@ -105,8 +105,12 @@ public static class GameServerFixture
 	{
 		EngineLoop.Reset();
 		EngineLoop.DataFolder = dataFolder;
-		// a new process: no mission manager yet
+		// a new process: no mission manager yet, and no bundle load or download under way
 		MissionManager.Inst = null;
+		foreach (string counter in new[] { "m_currentLoadCount", "m_currentDownloadCount" })
+		{
+			typeof(Galvitia.AssetBundles.AssetBundleWWW).GetField(counter, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+		}
 		Start();
 		// the Player's scenes, and GameSystem and the billing with what the title scene file holds for them
 		PlayerProgram("RegisterScenes");
