@@ -117,7 +117,10 @@ public static class Program
 			}
 			catch (Exception e)
 			{
-				Console.WriteLine("error: " + e.Message);
+				// the Player's own refusals by their message; what a tapped or called callback threw with its stack trace, as the log shows it
+				Exception thrown = e is System.Reflection.TargetInvocationException && e.InnerException != null ? e.InnerException : e;
+				bool own = new System.Diagnostics.StackTrace(thrown).GetFrames().All(f => f.GetMethod()?.DeclaringType == null || f.GetMethod().DeclaringType.Assembly == typeof(Program).Assembly || f.GetMethod().DeclaringType.Assembly == typeof(object).Assembly);
+				Console.WriteLine("error: " + (own ? thrown.Message : thrown.ToString()));
 			}
 		}
 		return 0;
