@@ -55,26 +55,87 @@ public class EditPartyTests
 	[Fact]
 	public void TheScheduleListLeavesOutTheCharacterOfAnotherRow()
 	{
-		const string ROW = "TownUI/m_ScheduleWindow/m_CharaCloner{0}/m_Prefab(Clone)/m_Button", LIST = "TownUI/m_ScheduleWindow/m_CharaListWindow";
 		GameServerFixture.SignUpAndLogIn("Alice");
-		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Town);
-		GameServerFixture.RunUntil(() => Object.FindObjectOfType<Star.UI.LoginBonus.LoginBonusUI>() != null);
-		// the day's log-in bonus shows over the town: its skip, tapped until it closes
-		GameServerFixture.RunUntil(() => !GameServerFixture.IsReady("LoginBonusUI/m_SkipButton") || Tapped("LoginBonusUI/m_SkipButton"));
-		var window = GameServerFixture.Find("TownUI/m_ScheduleWindow").GetComponent<Star.UI.Schedule.ScheduleWindow>();
-		var list = window.GetComponentInChildren<Star.UI.CharaList.CharaListWindow>(true);
-		GameServerFixture.Tap("TownUI/m_ScheduleButton");
-		GameServerFixture.RunUntil(() => window.IsIdle());
-		GameServerFixture.Tap(string.Format(ROW, 0));
-		GameServerFixture.RunUntil(() => list.IsIdle());
+		var window = OpenTownSchedule();
+		TapRow(window, 0);
 		GameServerFixture.Tap(LIST + "/m_Scroll/m_Content/CharaItem(Clone)");
 		GameServerFixture.RunUntil(() => window.IsIdle() && window.LiveCharaMngIDs[0] != -1);
 
-		GameServerFixture.Tap(string.Format(ROW, 1));
-		GameServerFixture.RunUntil(() => list.IsIdle());
+		var list = TapRow(window, 1);
 		var items = list.GetComponentInChildren<Star.UI.ScrollViewBase>().GetDataList();
 		Assert.Equal(GameSystem.Inst.UserDataMng.UserCharaDatas.Count - 1, items.Count);
 		Assert.DoesNotContain(items, d => ((Star.UI.CharaList.CharaListScrollItemData)d).m_CharaMngID == window.LiveCharaMngIDs[0]);
+	}
+
+	// 埋まった予定の枠に一覧の最後のキャラ (スクロールして出す) を選ぶと入れ替えの確認が出る: 取消は何も変えず, 決定でその枠に入り, 次の起動でもそのまま.
+	[Fact]
+	public void APickForAFilledScheduleRowSwapsTheTwo()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		// the tutorial draw kept makes the field party of four and leaves more characters than the list shows at once
+		GameSystem.Inst.TutorialMng.SetTutoarialSeq(eTutorialSeq.ADVGachaPrevPlayed_NextIsGachaPlay);
+		bool done = false;
+		GameSystem.Inst.Gacha.Request_GachaGetAll((w, r) => GameSystem.Inst.Gacha.Request_GachaPlay(1, GachaDefine.ePlayType.Gem10, (r2, m) => GameSystem.Inst.TutorialMng.Request_TutorialPartySet(() => done = true)));
+		GameServerFixture.RunUntil(() => done);
+		var window = OpenTownSchedule();
+		var swap = window.GetComponentInChildren<Star.UI.Schedule.ScheduleCharaSwapGroup>(true);
+		long first = window.LiveCharaMngIDs[0];
+		var list = TapRow(window, 0);
+		GameServerFixture.Tap(LIST + "/m_Scroll/m_Content/CharaItem(Clone)");
+		GameServerFixture.RunUntil(() => swap.IsIdle());
+		GameServerFixture.Tap("TownUI/m_ScheduleWindow/m_SwapGroup/m_CancelButton");
+		GameServerFixture.RunUntil(() => !swap.IsOpen() && list.IsIdle());
+		Assert.Equal(first, window.LiveCharaMngIDs[0]);
+
+		var last = (Star.UI.CharaList.CharaListScrollItemData)list.GetComponentInChildren<Star.UI.ScrollViewBase>().GetDataList().Last();
+		GameServerFixture.Call(LIST + "/m_Scroll", "SetScrollValueFromIdx " + GameSystem.Inst.UserDataMng.UserCharaDatas.Count);
+		GameServerFixture.Tap(LIST + "/m_Scroll/m_Content/CharaItem(Clone)");
+		GameServerFixture.RunUntil(() => swap.IsIdle());
+		GameServerFixture.Tap("TownUI/m_ScheduleWindow/m_SwapGroup/m_DecideButton");
+		GameServerFixture.RunUntil(() => window.IsIdle() && window.LiveCharaMngIDs[0] == last.m_CharaMngID);
+
+		GameServerFixture.LogInAgain(EngineLoop.DataFolder);
+		Assert.Equal(last.m_CharaMngID, GameSystem.Inst.UserDataMng.UserFieldChara.GetRoomInCharaManageID()[0]);
+	}
+
+	// 予定のキャラ一覧で戻るボタンを押すと一覧が閉じて予定の画面に戻り, そこから枠を押すとまた選べる.
+	[Fact]
+	public void BackFromTheScheduleListReturnsToTheScheduleWindow()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		var window = OpenTownSchedule();
+		var list = TapRow(window, 0);
+
+		GameServerFixture.Tap(BACK);
+		GameServerFixture.RunUntil(() => window.IsIdle());
+		Assert.False(list.IsOpen());
+		TapRow(window, 0);
+		GameServerFixture.Tap(LIST + "/m_Scroll/m_Content/CharaItem(Clone)");
+		GameServerFixture.RunUntil(() => window.IsIdle() && window.LiveCharaMngIDs[0] != -1);
+	}
+
+	private const string ROW = "TownUI/m_ScheduleWindow/m_CharaCloner{0}/m_Prefab(Clone)/m_Button", LIST = "TownUI/m_ScheduleWindow/m_CharaListWindow";
+	private const string BACK = "GameSystem/m_GlobalUI/m_MainGroup/m_BackButton";
+
+	/// <summary>町に入り, 予定の画面を開いて操作できるまで待つ.</summary>
+	private static Star.UI.Schedule.ScheduleWindow OpenTownSchedule()
+	{
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Town);
+		// the day's log-in bonus shows over the town: its skip, tapped until the town starts with the global back button
+		GameServerFixture.RunUntil(() => GameServerFixture.IsReady(BACK) || GameServerFixture.IsReady("LoginBonusUI/m_SkipButton") && Tapped("LoginBonusUI/m_SkipButton"));
+		var window = GameServerFixture.Find("TownUI/m_ScheduleWindow").GetComponent<Star.UI.Schedule.ScheduleWindow>();
+		GameServerFixture.Tap("TownUI/m_ScheduleButton");
+		GameServerFixture.RunUntil(() => window.IsIdle());
+		return window;
+	}
+
+	/// <summary>予定の画面の枠を押し, キャラ一覧が操作できるまで待つ.</summary>
+	private static Star.UI.CharaList.CharaListWindow TapRow(Star.UI.Schedule.ScheduleWindow window, int row)
+	{
+		var list = window.GetComponentInChildren<Star.UI.CharaList.CharaListWindow>(true);
+		GameServerFixture.Tap(string.Format(ROW, row));
+		GameServerFixture.RunUntil(() => list.IsIdle());
+		return list;
 	}
 
 	private static bool Tapped(string path)

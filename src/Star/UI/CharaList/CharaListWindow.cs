@@ -17,6 +17,11 @@ namespace Star.UI.CharaList
 		private bool m_IsCanceled = true;
 
 		/// <summary>
+		/// 開いている間に差し替えた戻るボタンの元の処理. 閉じるときに戻す.
+		/// </summary>
+		private System.Action<bool> m_SavedBackButtonCallBack;
+
+		/// <summary>
 		/// キャラを押したとき.
 		/// </summary>
 		public event System.Action<long> OnClickChara;
@@ -56,7 +61,27 @@ namespace Star.UI.CharaList
 		{
 			m_SelectCharaMngID = charaMngIDs[memberIdx];
 			m_Scroll.SetViewMode(charaMngIDs, memberIdx);
+			m_SavedBackButtonCallBack = GameSystem.Inst.GlobalUI.GetBackButtonCallBack();
+			GameSystem.Inst.GlobalUI.SetBackButtonCallBack(OnClickBackButtonCallBack);
 			Open();
+		}
+
+		public override void Close()
+		{
+			if (m_SavedBackButtonCallBack != null)
+			{
+				GameSystem.Inst.GlobalUI.SetBackButtonCallBack(m_SavedBackButtonCallBack);
+				m_SavedBackButtonCallBack = null;
+			}
+			base.Close();
+		}
+
+		/// <summary>
+		/// 戻るボタン. 確定せずに閉じる.
+		/// </summary>
+		private void OnClickBackButtonCallBack(bool isCallFromShortCut)
+		{
+			Close();
 		}
 
 		/// <summary>
