@@ -426,6 +426,7 @@ namespace Star {
 				fstate = Inst.m_BuildMap.GetFieldBuildState(fupcom.m_ManageID);
 				if(fstate != null && fstate.m_Callback != null){
 					fstate.m_Callback(eCallBackType.CompBuild,fstate,false);		//完了のコールバック処理
+					fstate.m_Callback(eCallBackType.LevelUp,fstate,false);		//上がったレベルのモデルへ
 				}
 
 				fupcom.CheckCallback(true);

@@ -292,6 +292,8 @@ namespace Star
 					break;
 				case (int)MainCommandID.Complete:
 					FieldMapManager.ActiveBuildObject(((TownComComplete)pcmd).m_ManageID);
+					// 開いたままの選択窓は終わる前のレベルを示す: 閉じて, 続く UI コマンドで開き直させる
+					m_UI.GetSelectWindow().Close();
 					RefreshTutorialStep();
 					break;
 				case (int)MainCommandID.TutorialComplete:

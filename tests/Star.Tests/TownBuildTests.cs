@@ -1,3 +1,4 @@
+using System.Linq;
 using Star;
 using UnityEngine;
 using Xunit;
@@ -90,5 +91,94 @@ public class TownBuildTests
 
 		StartGame(data);
 		Assert.Equal(level + 1, UserTownUtil.GetTownObjData(id).Lv);
+	}
+
+	private const string FIELD = "TownMain/TownBuilder/TownField/Field(Clone)/Area1", MINE = FIELD + "/Area1Buf2/Buf_{0}(Clone)";
+	private const string OK = "GameSystem/m_CommonMessageWindow/m_OKButton", TIP = "GameSystem/m_TutorialTipsUI/m_CloseButton";
+
+	// A level-up finished by a touch shows the new level's model and, in the select window that the touch opens, its name, with no new visit.
+	[Fact]
+	public void AFinishedLevelUpShowsTheNewLevelsModelAndItsNameInTheTown()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		// the town's tips seen, as the town's tutorial leaves them
+		foreach (eTutorialTipsListDB tip in new[] { eTutorialTipsListDB.Town_001, eTutorialTipsListDB.Town_002, eTutorialTipsListDB.Town_003, eTutorialTipsListDB.Town_004 })
+		{
+			bool opened = false, seen = false;
+			GameSystem.Inst.TutorialMng.OpenTipsWindow(tip, () => seen = true, () => opened = true);
+			GameServerFixture.RunUntil(() => opened);
+			GameServerFixture.Tap(TIP);
+			GameServerFixture.RunUntil(() => seen);
+		}
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Town);
+		GameServerFixture.RunUntil(() => GameServerFixture.IsReady("GameSystem/m_GlobalUI/m_MainGroup/m_BackButton") || GameServerFixture.IsReady("LoginBonusUI/m_SkipButton") && Tapped("LoginBonusUI/m_SkipButton"));
+		UserTownData town = GameSystem.Inst.UserDataMng.UserTownData;
+		// an area on Area1, then a Gold Mine on its second point, finished by a touch when its build time is over
+		Build(0, "TownUI/m_ContentAreaWindow/m_Scroll/m_Content/AreaItem(Clone)/m_CustomButton", FIELD, () => town.GetBuildObjectDataAtBuildPointIndex(TownUtility.MakeBuildContentID(TownUtility.MakeBuildAreaID(1, 0))) != null);
+		Build(1, "TownUI/m_BuildListWindow/m_Scroll/m_Content/BuildItem(Clone)/m_BuildButton", FIELD + "/Area1Buf2", () => Shown(string.Format(MINE, "10100")));
+		UserTownData.BuildObjectData mine = Enumerable.Range(0, town.GetBuildObjectDataNum()).Select(town.GetBuildObjectDataAt).Single(b => b.m_ObjID == 101);
+		GameServerFixture.RunUntil(() => mine.m_IsOpen || Touched(string.Format(MINE, "10100")));
+		var window = GameServerFixture.Find("TownUI/m_SelectWindow").GetComponent<Star.UI.Town.TownObjSelectWindow>();
+		foreach (int level in new[] { 2, 3 })
+		{
+			// the touch opens the select window, or collects the gold made meanwhile
+			GameServerFixture.RunUntil(() => Shown("TownUI/m_SelectWindow/m_LvUp/m_LevelUpButton") || Touched(string.Format(MINE, "1010" + (level - 2))));
+			GameServerFixture.Tap("TownUI/m_SelectWindow/m_LvUp/m_LevelUpButton");
+			GameServerFixture.RunUntil(() => Shown("TownUI/m_ConfirmWindow/m_YesButton"));
+			GameServerFixture.Tap("TownUI/m_ConfirmWindow/m_YesButton");
+			// a touch when the wait is over finishes it
+			GameServerFixture.RunUntil(() => mine.m_Lv == level || Touched(string.Format(MINE, "1010" + (level - 2))));
+			GameServerFixture.RunUntil(() => Shown(string.Format(MINE, "1010" + (level - 1))) && window.IsIdle());
+			Assert.Equal("Gold Mine(Lv." + level + ")", GameServerFixture.Find("TownUI/m_SelectWindow/m_NameTextObj").GetComponent<UnityEngine.UI.Text>().text);
+		}
+	}
+
+	/// <summary>建築の窓から一覧の N 番目を選び, 確認のあと空きポイントに触れて建てる.</summary>
+	private static void Build(int list, string item, string point, System.Func<bool> built)
+	{
+		GameServerFixture.Call("TownUI", "OnClickBuildButtonCallBack");
+		GameServerFixture.RunUntil(() => GameServerFixture.Find("TownUI").GetComponent<Star.UI.Town.TownUI>().GetComponentInChildren<Star.UI.Town.BuildTopWindow>(true).IsIdle());
+		GameServerFixture.Call("TownUI/m_BuildTopWindow", "OnButtonCallBack " + list);
+		GameServerFixture.RunUntil(() => Shown(item));
+		GameServerFixture.Tap(item);
+		GameServerFixture.RunUntil(() => Shown("TownUI/m_ConfirmWindow/m_YesButton"));
+		GameServerFixture.Tap("TownUI/m_ConfirmWindow/m_YesButton");
+		GameServerFixture.RunUntil(() => built() || Touched(point));
+	}
+
+	// a touch on what is at the path, or the OK of the window that the gold collected meanwhile opened
+	private static bool Touched(string path)
+	{
+		if (Shown(OK))
+		{
+			GameServerFixture.Tap(OK);
+		}
+		else if (Shown(path) && System.Array.Exists(GameServerFixture.Find(path).GetComponentsInChildren<Collider>(), c => c.enabled))
+		{
+			GameServerFixture.Touch(path);
+		}
+		return false;
+	}
+
+	// on, and the window it is in opened: the town's windows are not the global input check's menus
+	private static bool Shown(string path)
+	{
+		GameObject go;
+		try
+		{
+			go = GameServerFixture.Find(path);
+		}
+		catch (System.ArgumentException)
+		{
+			return false;
+		}
+		Star.UI.UIGroup window = go.GetComponentInParent<Star.UI.UIGroup>();
+		return window == null || window.IsIdle();
+	}
+
+	private static bool Tapped(string path)
+	{
+		GameServerFixture.Tap(path);
+		return false;
 	}
 }
