@@ -123,7 +123,7 @@ public class EditPartyTests
 		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Town);
 		// the day's log-in bonus shows over the town: its skip, tapped until the town starts with the global back button
 		GameServerFixture.RunUntil(() => GameServerFixture.IsReady(BACK) || GameServerFixture.IsReady("LoginBonusUI/m_SkipButton") && Tapped("LoginBonusUI/m_SkipButton"));
-		var window = GameServerFixture.Find("TownUI/m_ScheduleWindow").GetComponent<Star.UI.Schedule.ScheduleWindow>();
+		var window = GameServerFixture.Find("TownUI").GetComponentInChildren<Star.UI.Schedule.ScheduleWindow>(true);
 		GameServerFixture.Tap("TownUI/m_ScheduleButton");
 		GameServerFixture.RunUntil(() => window.IsIdle());
 		return window;

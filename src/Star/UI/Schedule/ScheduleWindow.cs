@@ -124,6 +124,9 @@ namespace Star.UI.Schedule
             }
 
             ApplyRoomChangeButton();
+
+            // Not shown until Open; it stays active in Hide (its chara list is a child), so it is switched off here and on a real close.
+            GameObject.SetActive(false);
         }
 
         //================================================================================
@@ -404,6 +407,10 @@ namespace Star.UI.Schedule
             if (m_MemberIdx != -1)
             {
                 m_CharaListWindow.Open(m_CharaMngIDs, m_MemberIdx);
+            }
+            else
+            {
+                GameObject.SetActive(false);
             }
         }
 
