@@ -125,7 +125,8 @@ namespace Star.UI.Schedule
 
             ApplyRoomChangeButton();
 
-            // Not shown until Open; it stays active in Hide (its chara list is a child), so it is switched off here and on a real close.
+            // Not shown until Open: it stays active in Hide for its child chara list, so it is
+            // switched off here and again on a real close (OnFinishFinalize).
             GameObject.SetActive(false);
         }
 
