@@ -124,6 +124,10 @@ namespace Star.UI.Schedule
             }
 
             ApplyRoomChangeButton();
+
+            // Not shown until Open: it stays active in Hide for its child chara list, so it is
+            // switched off here and again on a real close (OnFinishFinalize).
+            GameObject.SetActive(false);
         }
 
         //================================================================================
@@ -404,6 +408,10 @@ namespace Star.UI.Schedule
             if (m_MemberIdx != -1)
             {
                 m_CharaListWindow.Open(m_CharaMngIDs, m_MemberIdx);
+            }
+            else
+            {
+                GameObject.SetActive(false);
             }
         }
 
