@@ -55,7 +55,7 @@ public static class Program
 	// second too. Each line of SceneData/SCENE.txt, "PATH A .f .g=P .h>P.M", adds the component A to the object at PATH (made
 	// if missing), sets its still empty field f (or a field of a field, "f.x") to a new child as the
 	// engine fills nearer references, points field g at the object at path P instead of the engine's
-	// stand-in child (or sets it to a value such as false, a JSON value such as [1,2] for an array of
+	// stand-in child (or sets it to a value such as false, a JSON value, read as Unity reads its fields, such as [1,2] for an array of
 	// data, the objects at paths "P1,P2" for an array of components or GameObjects, or N blank pictures for "=N"), sets a property of an engine component ("f.clip=NAME") to a blank asset of that name, sets the object's tag with ".tag=T" (its name with ".name=N"), and
 	// wires the event h to the public method M of the object at P (a persistent call, kept in copies).
 	private static readonly string[][] COMPANIONS =
@@ -308,7 +308,7 @@ public static class Program
 				GameObject child;
 				if (word.Contains('=') && !typeof(UnityEngine.Object).IsAssignableFrom(type))
 				{
-					found.f.SetValue(found.mb, "[{".Contains(parts[1][0]) ? Newtonsoft.Json.JsonConvert.DeserializeObject(parts[1], type) : type.IsEnum ? Enum.Parse(type, parts[1]) : Convert.ChangeType(parts[1], type));
+					found.f.SetValue(found.mb, "[{".Contains(parts[1][0]) ? JsonUtility.FromJson(parts[1], type) : type.IsEnum ? Enum.Parse(type, parts[1]) : Convert.ChangeType(parts[1], type));
 					continue;
 				}
 				if (word.Contains('='))

@@ -51,6 +51,27 @@ public class EditPartyTests
 		Assert.Equal(new[] { "Beth" }, Names());
 	}
 
+	// キャラ詳細のステータス詳細は開いて閉じ, ボイス一覧の一行をタップするとその声が鳴る (音の代役がログに記録する).
+	[Fact]
+	public void TheDetailsStateDetailOpensAndAVoiceOfItsListPlays()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		var started = new System.Collections.Generic.List<string>();
+		Application.LogCallback record = (text, trace, type) => started.Add(text);
+		Application.logMessageReceived += record;
+		GameSystem.Inst.GlobalUI.Open();
+		Star.UI.CharaDetailPlayer.Inst.Open(GameSystem.Inst.UserDataMng.UserCharaDatas[0].Param.MngID);
+		GameServerFixture.RunUntilShown("CharaDetailUI");
+		GameServerFixture.Call("CharaDetailUI", "OnClickOpenStateDetailCallback");
+		GameServerFixture.RunUntilShown("CharaDetailUI/m_StateDetailGroup/m_CharaInfoPanel");
+		GameServerFixture.Call("CharaDetailUI", "OnClickCloseStateDetailCallback");
+		GameServerFixture.RunUntil(() => !GameServerFixture.IsReady("CharaDetailUI/m_StateDetailGroup"));
+
+		GameServerFixture.Tap("CharaDetailUI/m_CharaInfoPanel/m_VoiceList/m_ScrollView/m_Content/VoiceItem(Clone)");
+		GameServerFixture.RunUntil(() => started.Contains("CriAtomExPlayer.Start voice_000"));
+		Application.logMessageReceived -= record;
+	}
+
 	// 予定の枠のキャラ一覧は, ほかの枠にいるキャラを出さない: 1枠目に入れたキャラは 2枠目の一覧にいない.
 	[Fact]
 	public void TheScheduleListLeavesOutTheCharacterOfAnotherRow()

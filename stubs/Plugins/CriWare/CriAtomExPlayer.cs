@@ -1,4 +1,4 @@
-// Stand-in for CriWare's CriAtomExPlayer: keeps the cue and parameters and hands out playbacks; outputs no sound.
+// Stand-in for CriWare's CriAtomExPlayer: keeps the cue and parameters and hands out playbacks; outputs no sound, and logs each cue started.
 using System.Collections.Generic;
 
 public class CriAtomExPlayer
@@ -47,6 +47,8 @@ public class CriAtomExPlayer
 
 	public CriAtomExPlayback Start()
 	{
+		// the log records each cue started, as it would be heard
+		UnityEngine.Debug.Log("CriAtomExPlayer.Start " + m_CueName);
 		return Begin(false);
 	}
 

@@ -9,5 +9,10 @@ namespace UnityEngine
 		{
 			return JsonConvert.DeserializeObject<T>(json, UnityJsonContract.Settings);
 		}
+
+		public static object FromJson(string json, System.Type type)
+		{
+			return JsonConvert.DeserializeObject(json, type, UnityJsonContract.Settings);
+		}
 	}
 }
