@@ -72,6 +72,35 @@ public class EditPartyTests
 		Application.logMessageReceived -= record;
 	}
 
+	// クリア済みクエストの出発パネルでストーリースキップのトグルを切ると, その設定が保存され, パネルを開き直しても切れたまま.
+	[Fact]
+	public void TheStorySkipToggleTappedOffStaysOffWhenThePanelReopens()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		GameServerFixture.ClearQuest(1100010);
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Quest);
+		GameServerFixture.RunUntilShown("RewardUI/m_MainGroup/m_CloseButton");
+		GameServerFixture.Tap("RewardUI/m_MainGroup/m_CloseButton");
+		GameServerFixture.RunUntilShown("QuestSelectUI");
+		GameServerFixture.Call("QuestSelectUI/m_Scroll", "OnTapButton 0");
+		GameServerFixture.RunUntilShown("PartyEditUI/m_MainGroupEx/m_StandardControlPanel/m_DecideButton");
+		GameServerFixture.Tap("PartyEditUI/m_MainGroupEx/m_StandardControlPanel/m_DecideButton");
+		GameServerFixture.RunUntilShown("QuestFriendSelectUI");
+		GameServerFixture.Call("QuestFriendSelectUI", "OnClickNoFriendButtonCallBack");
+		GameServerFixture.RunUntilShown(TOGGLE + "/m_OffButton");
+		Assert.True(GameServerFixture.Find(TOGGLE).GetComponent<Star.UI.ToggleSwitch>().IsOn());
+
+		GameServerFixture.Tap(TOGGLE + "/m_OffButton");
+		Assert.False(LocalSaveData.Inst.ADVSkipOnBattle);
+		GameServerFixture.Tap("GameSystem/m_GlobalUI/m_MainGroup/m_BackButton");
+		GameServerFixture.RunUntilShown("QuestFriendSelectUI");
+		GameServerFixture.Call("QuestFriendSelectUI", "OnClickNoFriendButtonCallBack");
+		GameServerFixture.RunUntilShown(TOGGLE + "/m_OffButton");
+		Assert.False(GameServerFixture.Find(TOGGLE).GetComponent<Star.UI.ToggleSwitch>().IsOn());
+	}
+
+	private const string TOGGLE = "PartyEditUI/m_MainGroupEx/m_QuestStartControlPanel/m_ADVSkipToggleButton";
+
 	// 予定の枠のキャラ一覧は, ほかの枠にいるキャラを出さない: 1枠目に入れたキャラは 2枠目の一覧にいない.
 	[Fact]
 	public void TheScheduleListLeavesOutTheCharacterOfAnotherRow()

@@ -96,6 +96,21 @@ public static class GameServerFixture
 		return UnityEngine.Object.FindObjectOfType<BattleSystem>();
 	}
 
+	/// <summary>The quest won as its battle leaves it: its log added, then its success sent with the first party.</summary>
+	public static void ClearQuest(int questID)
+	{
+		QuestManager quests = GameSystem.Inst.QuestMng;
+		long partyMngID = GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0].MngID;
+		QuestDefine.eReturnLogAdd? added = null;
+		quests.Request_QuestLogAdd(false, questID, -1, partyMngID, -1, (r, message) => added = r);
+		RunUntil(() => added != null);
+		quests.GetResult().m_QuestID = questID;
+		quests.GetResult().m_ClearRank = QuestDefine.eClearRank.Star1;
+		bool cleared = false;
+		quests.Request_QuestSuccess(new BattlePartyData(BattleDefine.ePartyType.Player, new[] { 0, 1, 2 }) { PartyMngID = partyMngID }, (p, r) => cleared = true);
+		RunUntil(() => cleared);
+	}
+
 	private static string AccessSaveFile()
 	{
 		return (string)typeof(AccessSaveData).GetField("SaveFile", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);

@@ -9,17 +9,9 @@ public class QuestRewardTests
 	{
 		GameServerFixture.SignUpAndLogIn("Quester");
 		QuestManager quests = GameSystem.Inst.QuestMng;
-		long partyMngID = GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0].MngID;
-		QuestDefine.eReturnLogAdd? added = null;
-		quests.Request_QuestLogAdd(false, 1100010, -1, partyMngID, -1, (r, message) => added = r);
-		GameServerFixture.RunUntil(() => added != null);
 		long gems = GameSystem.Inst.UserDataMng.UserData.Gem;
 		// the battle's result as BattleSystem leaves it for the quest
-		quests.GetResult().m_QuestID = 1100010;
-		quests.GetResult().m_ClearRank = QuestDefine.eClearRank.Star1;
-		bool cleared = false;
-		quests.Request_QuestSuccess(new BattlePartyData(BattleDefine.ePartyType.Player, new[] { 0, 1, 2 }) { PartyMngID = partyMngID }, (p, r) => cleared = true);
-		GameServerFixture.RunUntil(() => cleared);
+		GameServerFixture.ClearQuest(1100010);
 
 		// the quest scene, as the battle's result leads back to it: the first clear's 10 gems, then the quests
 		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Quest);
