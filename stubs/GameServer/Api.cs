@@ -619,7 +619,7 @@ namespace GameServer
 				s.Give((int)pr["type"], (int)pr["objectId"], (int)pr["amount"]);
 				s.Presents.Remove(pr);
 				pr["receivedAt"] = DateTime.Now;
-				s.Received.Add(pr);
+				s.Received.Insert(0, pr);
 				got.Add(pr);
 			}
 			// チュートリアルの受け取りだけがステップを送る

@@ -28,4 +28,31 @@ public class MenuPresentTests
 		Assert.Equal(300 + 100, user.LimitedGem);
 		Assert.Equal(0, GameSystem.Inst.UserDataMng.NoticePresentCount);
 	}
+
+	// 一つずつ受け取ると履歴は新しいものが先で, 次の起動でも同じ順.
+	[Fact]
+	public void TheHistoryListsTheNewestFirstAfterARestart()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		string save = UnityEngine.EngineLoop.DataFolder;
+		PresentManager presents = GameSystem.Inst.PresentMng;
+		bool done = false;
+		presents.Request_GetPresentList(e => done = true);
+		GameServerFixture.RunUntil(() => done);
+		List<long> ids = presents.GetPresentList().Select(p => p.m_MngID).ToList();
+		foreach (long id in ids)
+		{
+			done = false;
+			presents.Request_Get(new List<long> { id }, e => done = true);
+			GameServerFixture.RunUntil(() => done);
+		}
+		ids.Reverse();
+		Assert.Equal(ids, presents.GetHistoryList().Select(p => p.m_MngID));
+
+		GameServerFixture.LogInAgain(save);
+		done = false;
+		GameSystem.Inst.PresentMng.Request_GetPresentList(e => done = true);
+		GameServerFixture.RunUntil(() => done);
+		Assert.Equal(ids, GameSystem.Inst.PresentMng.GetHistoryList().Select(p => p.m_MngID));
+	}
 }
