@@ -1050,7 +1050,7 @@ namespace GameServer
 
 		private JObject FacilityGemLevelUp(PlayerState s, JObject p)
 		{
-			s.SpendGem(Math.Max(1, L(p, "remainingTime") / 60000 + 1));
+			s.SpendGem(Master.QuickGem);
 			FacilityLevel(s, p);
 			return PlayerOnly(s);
 		}

@@ -169,6 +169,8 @@ namespace GameServer
 		{
 			{ 1, (1, 1, 1) }, { 0, (2, 1, 1) },
 		};
+		// 建築・レベルアップの待ちを終える石の数 (StarDefineDB ReduceBuildTimeTownFacilityAmount、確認に出る数)
+		public const long QuickGem = 10;
 		public const long LimitAddGem = 50;
 		public const int LimitAddNum = 5;
 		// スタミナ回復: ジェムでの全回復の石の数 (StarDefineDB StaminaAdditiveAmount)、回復アイテム ID -> 最大値の割合 (ItemListDB 種類2 の m_TypeArgs[0])

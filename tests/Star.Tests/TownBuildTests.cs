@@ -100,6 +100,25 @@ public class TownBuildTests
 	[Fact]
 	public void AFinishedLevelUpShowsTheNewLevelsModelAndItsNameInTheTown()
 	{
+		UserTownData.BuildObjectData mine = TownWithAGoldMine();
+		var window = GameServerFixture.Find("TownUI/m_SelectWindow").GetComponent<Star.UI.Town.TownObjSelectWindow>();
+		foreach (int level in new[] { 2, 3 })
+		{
+			// the touch opens the select window, or collects the gold made meanwhile
+			GameServerFixture.RunUntil(() => Shown("TownUI/m_SelectWindow/m_LvUp/m_LevelUpButton") || Touched(string.Format(MINE, "1010" + (level - 2))));
+			GameServerFixture.Tap("TownUI/m_SelectWindow/m_LvUp/m_LevelUpButton");
+			GameServerFixture.RunUntil(() => Shown("TownUI/m_ConfirmWindow/m_YesButton"));
+			GameServerFixture.Tap("TownUI/m_ConfirmWindow/m_YesButton");
+			// a touch when the wait is over finishes it
+			GameServerFixture.RunUntil(() => mine.m_Lv == level || Touched(string.Format(MINE, "1010" + (level - 2))));
+			GameServerFixture.RunUntil(() => Shown(string.Format(MINE, "1010" + (level - 1))) && window.IsIdle());
+			Assert.Equal("Gold Mine(Lv." + level + ")", GameServerFixture.Find("TownUI/m_SelectWindow/m_NameTextObj").GetComponent<UnityEngine.UI.Text>().text);
+		}
+	}
+
+	/// <summary>サインアップからチュートリアルの Tips を見た街へ: Area1 のエリアと, その2つめのポイントに建ち終わった Gold Mine.</summary>
+	private static UserTownData.BuildObjectData TownWithAGoldMine()
+	{
 		GameServerFixture.SignUpAndLogIn("Alice");
 		// the town's tips seen, as the town's tutorial leaves them
 		foreach (eTutorialTipsListDB tip in new[] { eTutorialTipsListDB.Town_001, eTutorialTipsListDB.Town_002, eTutorialTipsListDB.Town_003, eTutorialTipsListDB.Town_004 })
@@ -117,20 +136,104 @@ public class TownBuildTests
 		Build(0, "TownUI/m_ContentAreaWindow/m_Scroll/m_Content/AreaItem(Clone)/m_CustomButton", FIELD, () => town.GetBuildObjectDataAtBuildPointIndex(TownUtility.MakeBuildContentID(TownUtility.MakeBuildAreaID(1, 0))) != null);
 		Build(1, "TownUI/m_BuildListWindow/m_Scroll/m_Content/BuildItem(Clone)/m_BuildButton", FIELD + "/Area1Buf2", () => Shown(string.Format(MINE, "10100")));
 		UserTownData.BuildObjectData mine = Enumerable.Range(0, town.GetBuildObjectDataNum()).Select(town.GetBuildObjectDataAt).Single(b => b.m_ObjID == 101);
+		GameObject building = GameServerFixture.Find(string.Format(MINE, "10100"));
 		GameServerFixture.RunUntil(() => mine.m_IsOpen || Touched(string.Format(MINE, "10100")));
-		var window = GameServerFixture.Find("TownUI/m_SelectWindow").GetComponent<Star.UI.Town.TownObjSelectWindow>();
-		foreach (int level in new[] { 2, 3 })
+		// the finish's change of model played out: a new model in place of the building one
+		GameServerFixture.RunUntil(() => Shown(string.Format(MINE, "10100")) && GameServerFixture.Find(string.Format(MINE, "10100")) != building);
+		return mine;
+	}
+
+	private const string STORE = "TownUI/m_SelectWindow/m_Store/m_BuffStoreButton", MOVE = "TownUI/m_SelectWindow/m_Move/m_BuffMoveButton";
+	private const string YES = "GameSystem/m_CommonMessageWindow/m_YesButton", STOCK = "TownUI/m_BuildListWindow/m_Scroll/m_Content/BuildItem(Clone)/m_StoreObj/";
+
+	// A Gold Mine stored from its window waits in the build list's stock, its placement puts it on another point, and stored again it is sold there for the server's price.
+	[Fact]
+	public void AStoredGoldMineIsPlacedBackFromTheStockAndSoldThereForTheServersPrice()
+	{
+		UserTownData.BuildObjectData mine = TownWithAGoldMine();
+		UserTownData town = GameSystem.Inst.UserDataMng.UserTownData;
+		string third = FIELD + "/Area1Buf3/Buf_10100(Clone)";
+		Store(string.Format(MINE, "10100"), mine.m_ManageID);
+		OpenStock(STOCK + "m_PlacementButton");
+		GameServerFixture.RunUntil(() => Shown("TownUI/m_ConfirmWindow/m_YesButton"));
+		GameServerFixture.Tap("TownUI/m_ConfirmWindow/m_YesButton");
+		GameServerFixture.RunUntil(() => Shown(third) || Touched(FIELD + "/Area1Buf3"));
+		Assert.Equal(TownUtility.MakeBuildPointID(1, 4), town.GetBuildObjectDataAtBuildMngID(mine.m_ManageID).m_BuildPointIndex);
+
+		Store(third, mine.m_ManageID);
+		long gold = GameSystem.Inst.UserDataMng.UserData.Gold;
+		OpenStock(STOCK + "m_SellButton");
+		GameServerFixture.RunUntil(() => Shown("TownUI/m_ConfirmWindow/m_YesButton"));
+		GameServerFixture.Tap("TownUI/m_ConfirmWindow/m_YesButton");
+		GameServerFixture.RunUntil(() => UserTownUtil.GetTownObjData(mine.m_ManageID) == null);
+		Assert.Equal(gold + GameServer.Master.FacilitySalePrice, GameSystem.Inst.UserDataMng.UserData.Gold);
+	}
+
+	// A tapped cancel during a move leaves the Gold Mine where it was; a tapped Move and a touch on a free point put it there.
+	[Fact]
+	public void ACancelledMoveLeavesTheGoldMineAndAMovePutsItOnTheTouchedPoint()
+	{
+		UserTownData.BuildObjectData mine = TownWithAGoldMine();
+		int second = mine.m_BuildPointIndex;
+		const string CANCEL = "TownUI/m_BuildPointGroup/m_BuildPointCancelButton";
+		foreach (bool cancel in new[] { true, false })
 		{
-			// the touch opens the select window, or collects the gold made meanwhile
-			GameServerFixture.RunUntil(() => Shown("TownUI/m_SelectWindow/m_LvUp/m_LevelUpButton") || Touched(string.Format(MINE, "1010" + (level - 2))));
-			GameServerFixture.Tap("TownUI/m_SelectWindow/m_LvUp/m_LevelUpButton");
-			GameServerFixture.RunUntil(() => Shown("TownUI/m_ConfirmWindow/m_YesButton"));
-			GameServerFixture.Tap("TownUI/m_ConfirmWindow/m_YesButton");
-			// a touch when the wait is over finishes it
-			GameServerFixture.RunUntil(() => mine.m_Lv == level || Touched(string.Format(MINE, "1010" + (level - 2))));
-			GameServerFixture.RunUntil(() => Shown(string.Format(MINE, "1010" + (level - 1))) && window.IsIdle());
-			Assert.Equal("Gold Mine(Lv." + level + ")", GameServerFixture.Find("TownUI/m_SelectWindow/m_NameTextObj").GetComponent<UnityEngine.UI.Text>().text);
+			GameServerFixture.RunUntil(() => Shown(MOVE) || Touched(string.Format(MINE, "10100")));
+			GameServerFixture.Tap(MOVE);
+			GameServerFixture.RunUntil(() => Shown(CANCEL));
+			if (cancel)
+			{
+				GameServerFixture.Tap(CANCEL);
+				GameServerFixture.RunUntil(() => !Shown(CANCEL));
+				Assert.Equal(second, GameSystem.Inst.UserDataMng.UserTownData.GetBuildObjectDataAtBuildMngID(mine.m_ManageID).m_BuildPointIndex);
+			}
 		}
+		GameServerFixture.RunUntil(() => Shown(FIELD + "/Area1Buf3/Buf_10100(Clone)") || Touched(FIELD + "/Area1Buf3"));
+		Assert.Equal(TownUtility.MakeBuildPointID(1, 4), GameSystem.Inst.UserDataMng.UserTownData.GetBuildObjectDataAtBuildMngID(mine.m_ManageID).m_BuildPointIndex);
+	}
+
+	// Quick on a level-up's wait spends the gems that its last confirm shows, and the window names the new level at once.
+	[Fact]
+	public void AQuickFinishSpendsTheGemsShownAndTheWindowNamesTheNewLevelAtOnce()
+	{
+		UserTownData.BuildObjectData mine = TownWithAGoldMine();
+		GameServerFixture.RunUntil(() => Shown("TownUI/m_SelectWindow/m_LvUp/m_LevelUpButton") || Touched(string.Format(MINE, "10100")));
+		GameServerFixture.Tap("TownUI/m_SelectWindow/m_LvUp/m_LevelUpButton");
+		GameServerFixture.RunUntil(() => Shown("TownUI/m_ConfirmWindow/m_YesButton"));
+		GameServerFixture.Tap("TownUI/m_ConfirmWindow/m_YesButton");
+		GameServerFixture.RunUntil(() => Shown("TownUI/m_SelectWindow/m_Quick/m_QuickButton"));
+		GameServerFixture.Tap("TownUI/m_SelectWindow/m_Quick/m_QuickButton");
+		GameServerFixture.RunUntil(() => Shown("TownUI/m_ConfirmWindow/m_YesButton"));
+		GameServerFixture.Tap("TownUI/m_ConfirmWindow/m_YesButton");
+		GameServerFixture.RunUntil(() => Shown(YES));
+		long gem = GameSystem.Inst.UserDataMng.UserData.Gem;
+		string shown = GameServerFixture.Find("GameSystem/m_CommonMessageWindow/m_MessageText").GetComponent<UnityEngine.UI.Text>().text;
+		GameServerFixture.Tap(YES);
+		var window = GameServerFixture.Find("TownUI/m_SelectWindow").GetComponent<Star.UI.Town.TownObjSelectWindow>();
+		GameServerFixture.RunUntil(() => GameSystem.Inst.UserDataMng.UserData.Gem != gem && window.IsIdle() && Shown("TownUI/m_SelectWindow/m_NameTextObj"));
+		Assert.Contains(" " + (gem - GameSystem.Inst.UserDataMng.UserData.Gem) + " gems", shown);
+		Assert.Equal("Gold Mine(Lv.2)", GameServerFixture.Find("TownUI/m_SelectWindow/m_NameTextObj").GetComponent<UnityEngine.UI.Text>().text);
+	}
+
+	/// <summary>選択窓を開き, 倉庫へ送って確かめる (その間に出たゴールドは受け取る).</summary>
+	private static void Store(string path, long id)
+	{
+		GameServerFixture.RunUntil(() => Shown(STORE) || Touched(path));
+		GameServerFixture.Tap(STORE);
+		GameServerFixture.RunUntil(() => Shown(YES));
+		Assert.Equal("Store", GameServerFixture.Find("GameSystem/m_CommonMessageWindow/m_TitleText").GetComponent<UnityEngine.UI.Text>().text);
+		GameServerFixture.Tap(YES);
+		GameServerFixture.RunUntil(() => !Shown(path) && GameSystem.Inst.UserDataMng.UserTownData.GetBuildObjectDataAtBuildMngID(id) == null);
+	}
+
+	/// <summary>建築の窓の保管一覧を開き, その品のボタンを押す.</summary>
+	private static void OpenStock(string button)
+	{
+		GameServerFixture.Call("TownUI", "OnClickBuildButtonCallBack");
+		GameServerFixture.RunUntil(() => GameServerFixture.Find("TownUI").GetComponent<Star.UI.Town.TownUI>().GetComponentInChildren<Star.UI.Town.BuildTopWindow>(true).IsIdle());
+		GameServerFixture.Call("TownUI/m_BuildTopWindow", "OnButtonCallBack 3");
+		GameServerFixture.RunUntil(() => Shown(button));
+		GameServerFixture.Tap(button);
 	}
 
 	/// <summary>建築の窓から一覧の N 番目を選び, 確認のあと空きポイントに触れて建てる.</summary>

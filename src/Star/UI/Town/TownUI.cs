@@ -752,6 +752,8 @@ namespace Star.UI.Town
 			{
 				Action_Ext.Call(OnExecuteQuick);
 
+				// 開いたままの選択窓は短縮前のレベルを示す: 閉じてから開き直す
+				m_SelectWindow.Close();
 				OpenSelectWindow();
 			}
 		}
