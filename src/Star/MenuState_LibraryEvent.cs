@@ -117,6 +117,8 @@ namespace Star
 									param.SetAdvParam(m_UI.SelectADVID, SceneDefine.eSceneID.Menu, false);
 									m_Owner.NextTransitSceneID = SceneDefine.eSceneID.ADV;
 								}
+								// 戻ったらライブラリから始める
+								SingletonMonoBehaviour<GameSystem>.Inst.GlobalParam.IsMenuLibraryStart = true;
 								m_NextState = 2147483646;
 							}
 							else {
