@@ -84,4 +84,25 @@ public class AdvTests
 		GameServerFixture.Tap("ADVStandPicViewer/m_ToggleWindow");
 		GameServerFixture.RunUntil(() => !player.TalkWindow.IsOpen());
 	}
+
+	[Fact]
+	public void AutoFromTheSystemPanelPlaysTheStoryOnAndStopsWhenTurnedOff()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		Star.GameSystem.Inst.GlobalParam.SetAdvParam(1, Star.SceneDefine.eSceneID.Town, false);
+		Star.SceneLoader.Inst.TransitSceneAsync(Star.SceneDefine.eSceneID.ADV);
+		const string TEXT = "ADVPlayer/m_TalkWindow/m_CustomWindowPrefab(Clone)/m_TextObj";
+		GameServerFixture.RunUntil(() => GameServerFixture.IsReady(TEXT) && GameServerFixture.Find(TEXT).GetComponent<Text>().text != "");
+		string first = GameServerFixture.Find(TEXT).GetComponent<Text>().text;
+		ADVPlayer player = Object.FindObjectOfType<ADVPlayer>();
+
+		GameServerFixture.Tap("ADVPlayer/m_SystemPanel/m_ToggleButton");
+		GameServerFixture.Tap("ADVPlayer/m_SystemPanel/m_AutoButton");
+		Assert.True(player.IsEnableAuto);
+		// the next line comes with no tap
+		GameServerFixture.RunUntil(() => GameServerFixture.Find(TEXT).GetComponent<Text>().text != first);
+
+		GameServerFixture.Tap("ADVPlayer/m_SystemPanel/m_AutoButton");
+		Assert.False(player.IsEnableAuto);
+	}
 }
