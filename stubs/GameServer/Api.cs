@@ -492,15 +492,28 @@ namespace GameServer
 
 		private static int Wave(int[] waves, int i) => i < waves.Length ? waves[i] : -1;
 
-		// type があるのはクエスト一覧 (QuestRequest)、無いのはプレイヤーのクエスト (PlayerRequest)
+		// type があるのはクエスト一覧 (QuestRequest)、無いのはプレイヤーのクエスト (PlayerRequest)。チャプター 0 のクエストはイベントの中で送る
 		private JObject QuestGetAll(PlayerState s, JObject p)
 		{
+			var story = Master.Quests.Where(q => q.chapter > 0);
 			if (p["type"] != null)
 			{
-				return new JObject { ["quests"] = new JArray(Master.Quests.Select(Quest)), ["eventQuests"] = new JArray() };
+				return new JObject { ["quests"] = new JArray(story.Select(Quest)), ["eventQuests"] = new JArray(Master.EventQuests.Select(EventQuest)) };
 			}
-			var quests = Master.Quests.Select(q => new JObject { ["quest"] = Quest(q), ["clearRank"] = s.QuestClearRanks.TryGetValue(q.id, out int r) ? r : 0 });
-			return new JObject { ["quests"] = new JArray(quests), ["eventQuests"] = new JArray() };
+			var quests = story.Select(q => new JObject { ["quest"] = Quest(q), ["clearRank"] = s.QuestClearRanks.TryGetValue(q.id, out int r) ? r : 0 });
+			var events = Master.EventQuests.Select(e => new JObject { ["eventQuest"] = EventQuest(e), ["clearRank"] = s.QuestClearRanks.GetValueOrDefault(e.questId) });
+			return new JObject { ["quests"] = new JArray(quests), ["eventQuests"] = new JArray(events) };
+		}
+
+		// 開催中 (ガチャと同じ前後1年)。条件 (exId1-3, 称号, 名前, レア) は -1 で無し
+		private static JObject EventQuest((int id, int groupId, string groupName, int eventType, int questId) e)
+		{
+			return new JObject
+			{
+				["id"] = e.id, ["groupId"] = e.groupId, ["eventType"] = e.eventType, ["groupName"] = e.groupName, ["quest"] = Quest(Master.Quests.First(q => q.id == e.questId)),
+				["startAt"] = DateTime.Today.AddYears(-1), ["endAt"] = DateTime.Today.AddYears(1),
+				["exId1"] = -1, ["exId2"] = -1, ["exId3"] = "-1", ["exTitle"] = -1, ["exName"] = -1, ["exRarity"] = -1,
+			};
 		}
 
 		private static JArray Chapters(int chapterId)
@@ -514,7 +527,9 @@ namespace GameServer
 
 		private JObject QuestLogAdd(PlayerState s, JObject p)
 		{
-			var q = Master.Quests.FirstOrDefault(e => e.id == I(p, "questId"));
+			// type 2 (イベント) の questId はイベントID
+			int id = I(p, "type") == 2 ? Master.EventQuests.FirstOrDefault(e => e.id == I(p, "questId")).questId : I(p, "questId");
+			var q = Master.Quests.FirstOrDefault(e => e.id == id);
 			if (q.id == 0)
 			{
 				throw new ApiError(Codes.INVALID_PARAMETERS);

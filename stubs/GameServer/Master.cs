@@ -98,7 +98,10 @@ namespace GameServer
 		{
 			(1100010, 1, 0, 100, 10, 50, new[] { 1 }), (1100020, 1, 5, 150, 15, 60, new[] { 1, 2 }), (1200010, 2, 8, 200, 20, 80, new[] { 2, 3 }),
 			(1100030, 1, 0, 50, 5, 0, new int[0]), (1100040, 1, 5, 300, 30, 100, new[] { 4 }),
+			(2000010, 0, 5, 150, 15, 60, new[] { 1 }),
 		};
+		// イベントクエスト: イベントID, グループID, グループ名, 種類 (eEventQuestType), クエストID (Quests のチャプター 0 のもの、ウェーブは 1100010 と同じ)
+		public static readonly (int id, int groupId, string groupName, int eventType, int questId)[] EventQuests = { (1, 1, "イベント", 0, 2000010) };
 		// お話だけのクエスト: クエストID, ADVListDB の ADV ID
 		public static readonly (int questId, int advId)[] AdvOnlyQuests = { (1100030, 1) };
 		public static readonly (int id, string name)[] Chapters = { (1, "第1章"), (2, "第2章") };
