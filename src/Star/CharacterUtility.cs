@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace Star
 {
@@ -11,6 +12,8 @@ namespace Star
 		// Battle モードで使う共通アニメ (CharacterResourceManager の常駐パック).
 		private const string BATTLE_ANIM_PACK_PATH = "anim/player/common_battle_body.muast";
 		private static readonly string[] BATTLE_ANIM_KEYS = { "idle", "battle_in", "battle_out", "battle_run", "damage", "dead", "abnormal", "win_st_0", "win_lp_0", "attack", "class_skill_0", "skill_0" };
+		// 味方はキラりんジャンプ (BattleDorrivikJumpScene) の並び順のアニメも持つ.
+		private static readonly string[] PLAYER_BATTLE_ANIM_KEYS = BATTLE_ANIM_KEYS.Concat(new[] { "kirarajump_0", "kirarajump_1", "kirarajump_2" }).ToArray();
 
 		/// <summary>
 		/// 表とレベルから能力値を求めて書く. スキルは呼び出し側が設定する.
@@ -226,9 +229,10 @@ namespace Star
 				return list;
 			}
 			// バトルのアニメは向きを持たない (向きは ChangeDir で反転). 左向きのクリップを使う.
-			for (int i = 0; i < BATTLE_ANIM_KEYS.Length; i++)
+			string[] keys = resourceType == eCharaResourceType.Player ? PLAYER_BATTLE_ANIM_KEYS : BATTLE_ANIM_KEYS;
+			for (int i = 0; i < keys.Length; i++)
 			{
-				string key = BATTLE_ANIM_KEYS[i];
+				string key = keys[i];
 				if (resourceType == eCharaResourceType.Player && setsIdx == (int)CharacterDefine.eModelPartsIndex.Body)
 				{
 					list.Add(new AnimSettings(key, BATTLE_ANIM_PACK_PATH, "GalvitiaAC_Common_body@" + key + "_L"));

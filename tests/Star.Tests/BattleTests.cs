@@ -25,4 +25,30 @@ public class BattleTests
 		Assert.Equal(recvID, quests.WorkRecvID);
 		Assert.True(quests.IsExistSaveResponse());
 	}
+
+	[Fact]
+	public void TheJointAttackOfTwoPickedMembersFellsTheLastEnemy()
+	{
+		// One attack fells an enemy and fills the gauge; with the option's skip off, the tapped together button opens the
+		// select, two members are picked and decided, and the cut-in and the joint attack fell the other enemy.
+		BattleSystem battle = GameServerFixture.StartBattle(1100010);
+		GameServerFixture.RunUntilCommandInput();
+		GameServerFixture.RunUntil(() =>
+		{
+			// the first command, pressed until the battle takes it
+			GameServerFixture.Call(GameServerFixture.COMMAND, "OnPointerDownCallBack");
+			GameServerFixture.Call(GameServerFixture.COMMAND, "OnPointerClickCallBack");
+			return !GameServerFixture.IsCommandInput();
+		});
+		GameServerFixture.RunUntilCommandInput();
+		battle.Option.SetIsSkipTogetherAttackInput(false);
+
+		GameServerFixture.Tap("BattleUI/m_TogetherButton/m_Button");
+		GameServerFixture.RunUntilShown("BattleUI/m_TogetherSelect/m_CutInButton1/m_Button");
+		GameServerFixture.Tap("BattleUI/m_TogetherSelect/m_CutInButton0/m_Button");
+		GameServerFixture.Tap("BattleUI/m_TogetherSelect/m_CutInButton1/m_Button");
+		GameServerFixture.Tap("BattleUI/m_TogetherSelect/m_DecideButton");
+
+		GameServerFixture.RunUntil(() => battle.EnemyParty.CheckDeadAll());
+	}
 }
