@@ -92,9 +92,10 @@ namespace Star.UI
 			m_Step = eStep.Hide;
 		}
 
+		/// <summary>None も含めどのカテゴリでも流す (カテゴリ0のヒントは全カテゴリ共通).</summary>
 		protected virtual bool IsOpenTips()
 		{
-			return m_TipsCategory != eTipsCategory.None;
+			return true;
 		}
 	}
 }
