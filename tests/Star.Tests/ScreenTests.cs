@@ -25,4 +25,16 @@ public class ScreenTests
 		GameServerFixture.Tap(TIPS);
 		GameServerFixture.RunUntil(() => TextAt(TIPS + "/m_Text") != first);
 	}
+
+	[Fact]
+	public void EnemyViewerPlaysTheShownEffect()
+	{
+		GameServerFixture.SignUpAndLogIn("Viewer");
+		GameServerFixture.LogInAgain(EngineLoop.DataFolder, "EnemyViewer");
+		GameServerFixture.RunUntil(() => TextAt("EnemyViewerMain/m_EffectIDText") != "");
+		string effect = TextAt("EnemyViewerMain/m_EffectIDText");
+
+		GameServerFixture.Call("EnemyViewerMain", "OnClickEffectPlayButton");
+		Assert.Contains(Object.FindObjectsOfType<EffectHandler>(), h => h.EffectID == effect && h.IsPlaying());
+	}
 }
