@@ -27,6 +27,37 @@ public class ScreenTests
 	}
 
 	[Fact]
+	public void FriendsSortButtonReversesTheRequestList()
+	{
+		GameServerFixture.SignUpAndLogIn("Bob");
+		string bob = GameSystem.Inst.UserDataMng.UserData.MyCode;
+		GameServerFixture.SignUpAndLogIn("Cara");
+		string cara = GameSystem.Inst.UserDataMng.UserData.MyCode;
+		GameServerFixture.SignUpAndLogIn("Alice");
+		foreach (string code in new[] { bob, cara })
+		{
+			bool done = false;
+			GameSystem.Inst.FriendMng.Request_Search(code, e => done = true);
+			GameServerFixture.RunUntil(() => done);
+			done = false;
+			GameSystem.Inst.FriendMng.Request_Propose(GameSystem.Inst.FriendMng.SearchedFriendData.m_ID, e => done = true);
+			GameServerFixture.RunUntil(() => done);
+		}
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Menu);
+		GameServerFixture.RunUntilShown("MenuTopUI");
+		GameServerFixture.Call("MenuTopUI", "OnClickButtonCallBack 2");
+		GameServerFixture.RunUntilShown("MenuFriendUI/m_TabGroup/m_ButtonParent/m_TabButtonPrefab(Clone)/m_Button#1");
+		GameServerFixture.Tap("MenuFriendUI/m_TabGroup/m_ButtonParent/m_TabButtonPrefab(Clone)/m_Button#1");
+		const string NAME = "MenuFriendUI/m_PendingListView/m_Content/PendingItem(Clone)/m_UserName";
+		GameServerFixture.RunUntil(() => GameServerFixture.IsReady(NAME + "#2"));
+		string[] shown = { TextAt(NAME + "#1"), TextAt(NAME + "#2") };
+
+		GameServerFixture.Tap("MenuFriendUI/m_SortButton");
+		GameServerFixture.RunUntil(() => TextAt(NAME + "#1") == shown[1]);
+		Assert.Equal(shown[0], TextAt(NAME + "#2"));
+	}
+
+	[Fact]
 	public void EnemyViewerPlaysTheShownEffect()
 	{
 		GameServerFixture.SignUpAndLogIn("Viewer");
@@ -36,5 +67,21 @@ public class ScreenTests
 
 		GameServerFixture.Call("EnemyViewerMain", "OnClickEffectPlayButton");
 		Assert.Contains(Object.FindObjectsOfType<EffectHandler>(), h => h.EffectID == effect && h.IsPlaying());
+	}
+
+	[Fact]
+	public void GemShopPagesOpenUnderTheirTitles()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		Star.UI.GemShopPlayer.Inst.Open(0, null);
+		GameServerFixture.RunUntilShown("GemShopUI");
+		GameServerFixture.Call("GemShopUI", "OnClickAgeButton 2");
+		GameServerFixture.RunUntilShown("GemShopUI/m_Scroll/m_Content/m_RecipeItem(Clone)");
+		string[] titles = { "Commercial transactions notice", "Payment services notice" };
+		for (int page = 0; page < titles.Length; page++)
+		{
+			GameServerFixture.Call("GemShopUI", "OnClickURLButton " + page);
+			Assert.Equal(titles[page], TextAt("GameSystem/m_WebViewWindow/m_TitleText"));
+		}
 	}
 }
