@@ -1,0 +1,87 @@
+using System.Linq;
+using Star;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ScreenTests
+{
+	private static string TextAt(string path)
+	{
+		return GameServerFixture.Find(path).GetComponent<Text>().text;
+	}
+
+	[Fact]
+	public void LoadingScreenShowsATipAndATapShowsTheNext()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		GameSystem.Inst.LoadingUI.Open();
+		const string TIPS = "GameSystem/m_LoadingUI/m_Body/m_TipsWindow";
+		// shown and come in (a tap while it comes in only ends its coming in)
+		GameServerFixture.RunUntil(() => GameServerFixture.IsReady(TIPS) && GameServerFixture.Find(TIPS).GetComponent<Star.UI.LoadingUITipsWindow>().GetState() == Star.UI.LoadingUITipsWindow.eState.Idle);
+		string first = TextAt(TIPS + "/m_Text");
+		Assert.Contains(first, GameSystem.Inst.DbMng.TipsLoadingDB.m_Params.Select(p => p.m_Text));
+
+		GameServerFixture.Tap(TIPS);
+		GameServerFixture.RunUntil(() => TextAt(TIPS + "/m_Text") != first);
+	}
+
+	[Fact]
+	public void FriendsSortButtonReversesTheRequestList()
+	{
+		GameServerFixture.SignUpAndLogIn("Bob");
+		string bob = GameSystem.Inst.UserDataMng.UserData.MyCode;
+		GameServerFixture.SignUpAndLogIn("Cara");
+		string cara = GameSystem.Inst.UserDataMng.UserData.MyCode;
+		GameServerFixture.SignUpAndLogIn("Alice");
+		foreach (string code in new[] { bob, cara })
+		{
+			bool done = false;
+			GameSystem.Inst.FriendMng.Request_Search(code, e => done = true);
+			GameServerFixture.RunUntil(() => done);
+			done = false;
+			GameSystem.Inst.FriendMng.Request_Propose(GameSystem.Inst.FriendMng.SearchedFriendData.m_ID, e => done = true);
+			GameServerFixture.RunUntil(() => done);
+		}
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Menu);
+		GameServerFixture.RunUntilShown("MenuTopUI");
+		GameServerFixture.Call("MenuTopUI", "OnClickButtonCallBack 2");
+		GameServerFixture.RunUntilShown("MenuFriendUI/m_TabGroup/m_ButtonParent/m_TabButtonPrefab(Clone)/m_Button#1");
+		GameServerFixture.Tap("MenuFriendUI/m_TabGroup/m_ButtonParent/m_TabButtonPrefab(Clone)/m_Button#1");
+		const string NAME = "MenuFriendUI/m_PendingListView/m_Content/PendingItem(Clone)/m_UserName";
+		GameServerFixture.RunUntil(() => GameServerFixture.IsReady(NAME + "#2"));
+		string[] shown = { TextAt(NAME + "#1"), TextAt(NAME + "#2") };
+
+		GameServerFixture.Tap("MenuFriendUI/m_SortButton");
+		GameServerFixture.RunUntil(() => TextAt(NAME + "#1") == shown[1]);
+		Assert.Equal(shown[0], TextAt(NAME + "#2"));
+	}
+
+	[Fact]
+	public void EnemyViewerPlaysTheShownEffect()
+	{
+		GameServerFixture.SignUpAndLogIn("Viewer");
+		GameServerFixture.LogInAgain(EngineLoop.DataFolder, "EnemyViewer");
+		GameServerFixture.RunUntil(() => TextAt("EnemyViewerMain/m_EffectIDText") != "");
+		string effect = TextAt("EnemyViewerMain/m_EffectIDText");
+
+		GameServerFixture.Call("EnemyViewerMain", "OnClickEffectPlayButton");
+		Assert.Contains(Object.FindObjectsOfType<EffectHandler>(), h => h.EffectID == effect && h.IsPlaying());
+	}
+
+	[Fact]
+	public void GemShopPagesOpenUnderTheirTitles()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		Star.UI.GemShopPlayer.Inst.Open(0, null);
+		GameServerFixture.RunUntilShown("GemShopUI");
+		GameServerFixture.Call("GemShopUI", "OnClickAgeButton 2");
+		GameServerFixture.RunUntilShown("GemShopUI/m_Scroll/m_Content/m_RecipeItem(Clone)");
+		string[] titles = { "Commercial transactions notice", "Payment services notice" };
+		for (int page = 0; page < titles.Length; page++)
+		{
+			GameServerFixture.Call("GemShopUI", "OnClickURLButton " + page);
+			Assert.Equal(titles[page], TextAt("GameSystem/m_WebViewWindow/m_TitleText"));
+		}
+	}
+}
