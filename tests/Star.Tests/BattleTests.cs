@@ -51,4 +51,19 @@ public class BattleTests
 
 		GameServerFixture.RunUntil(() => battle.EnemyParty.CheckDeadAll());
 	}
+
+	[Fact]
+	public void AutoChosenFromTheMenuMarksTheButtonAndThePartyWinsAlone()
+	{
+		BattleSystem battle = GameServerFixture.StartBattle(1100010);
+		GameServerFixture.RunUntilCommandInput();
+		// the menu button's callback (the debug scene leaves the button unwired)
+		GameServerFixture.Call("BattleUI", "OnClickMenuButtonCallBack");
+		GameServerFixture.RunUntilShown("BattleUI/m_BattleMenuWindow");
+		GameServerFixture.Call("BattleUI/m_BattleMenuWindow", "OnClickAutoButtonCallBack");
+
+		Assert.True(GameServerFixture.Find("BattleUI/m_AutoButton").GetComponent<Star.UI.CustomButton>().IsDecided);
+		GameServerFixture.Call("BattleUI/m_BattleMenuWindow", "OnClickCancelButtonCallBack");
+		GameServerFixture.RunUntil(() => battle.EnemyParty.CheckDeadAll());
+	}
 }

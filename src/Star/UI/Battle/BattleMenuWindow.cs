@@ -7,6 +7,7 @@ namespace Star.UI.Battle
 	{
 		private BattleOption m_Option;
 
+		public event Action OnAuto;
 		public event Action OnCancel;
 		public event Action OnRetire;
 
@@ -22,7 +23,7 @@ namespace Star.UI.Battle
 
 		public void OnClickAutoButtonCallBack()
 		{
-			m_Option.ToggleAuto();
+			OnAuto.Call();
 		}
 
 		public void OnClickCancelButtonCallBack()

@@ -224,6 +224,7 @@ namespace Star.UI.Battle
             m_InterruptFriendJoinSelect.Setup();
 
             m_BattleMenuWindow.Setup(m_System.Option);
+            m_BattleMenuWindow.OnAuto += OnClickAutoButtonCallBack;
             m_BattleMenuWindow.OnCancel += OnCancelBattleMenuWindowCallBack;
             m_BattleMenuWindow.OnRetire += OnClickRetireButtonCallBack;
 
