@@ -713,7 +713,7 @@ namespace Star
 		public override void SetUpRoomCharacter()
 		{
 			int i, cnt;
-			RoomFriendFieldCharaIO target = gameObject.GetComponent<RoomFriendFieldCharaIO>();
+			RoomFriendFieldCharaIO target = gameObject.GetComponentInParent<RoomFriendFieldCharaIO>();
 			if( target != null ){
 				cnt = target.m_ListUp.GetRoomInCharaNum();
 				for( i = 0; i < cnt; i++ ){

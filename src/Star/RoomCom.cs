@@ -441,8 +441,8 @@ namespace Star
 					
 			    case eComStep.FriendPartyGet:
 					// Adds the component that receives the friend's field party.
-					// RoomFriendCharaManager.SetUpRoomCharacter later looks it up on its own
-					// object.
+					// RoomFriendCharaManager.SetUpRoomCharacter later looks it up from its own
+					// object up.
 					RoomFriendFieldCharaIO pfieldchara = base.gameObject.AddComponent< RoomFriendFieldCharaIO >();
 					AddModule(new RoomComPlayerFieldParty( m_EditPlayerId, pfieldchara ));
 					loop = false;

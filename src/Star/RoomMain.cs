@@ -712,8 +712,11 @@ namespace Star
         /// </summary>
         public void InitializeBuilder()
         {
-            this.m_Builder.Initialize();
+            // 訪ねる部屋の持ち主 (-1は自分の部屋). 読んだら戻し、次に入る部屋は自分の部屋. ビルダーは初期化でオーナーのPlayerIDを読む
+            this.m_PlayerID = GameSystem.Inst.GlobalParam.RoomPlayerID;
+            GameSystem.Inst.GlobalParam.RoomPlayerID = -1;
             this.m_Builder.SetOwner(this);
+            this.m_Builder.Initialize();
             this.m_Builder.OnEventSend += this.OnComEvent;
             this.m_Builder.OnSelectObject += this.OnSelectObject;
             this.m_Builder.OnUnSelectObject += this.OnUnSelectObject;
@@ -832,6 +835,7 @@ namespace Star
             this.m_ShopUI.Setup( this.m_RoomObjShopList );
             this.m_UI.OnClickTownButton += this.OnClickBackButton;
             this.m_UI.OnClickBackButton_Selecting += this.OnClickBackButton_Selecting;
+            this.m_UI.OnClickPlaceCancelButton += this.OnClickPlaceCancel;
             this.m_UI.OnCloseGreet += this.OnCloseGreet;
             this.m_UI.OnCancelSelectBed += this.OnCancelSelectBed;
             this.m_UI.OnDecideLiveCharas += this.OnDecideLiveChara;
@@ -1129,9 +1133,28 @@ namespace Star
         // 移動先選択モードは左上のボタンで、選択状態に戻る＝保存はしない
         private void OnClickBackButton_Selecting()
         {
-            // Only windows change; the step and the builder's selection are left as they were.
-            this.m_UI.CloseSelectWindow();
-            this.m_UI.OpenMainWindow();
+            // As the select window's Cancel: a move is undone and the room goes back to Idle.
+            this.m_Builder.RequestCancelEditMode();
+            this.ChangeStep(eStep.Idle);
+        }
+
+        // 設置中の戻る: 出していた物を下げる (一覧はUIが開き直す)
+        private void OnClickPlaceCancel()
+        {
+            this.m_Builder.RequestCancelEditMode();
+        }
+
+        /// <summary>戻るボタン: 選択・移動・設置の間はそのステップの戻りへ. 受けたらtrue</summary>
+        public bool OnClickBackButtonInStep()
+        {
+            switch (this.m_Step)
+            {
+                case eStep.Selecting:
+                case eStep.MovePlaceSelect: this.m_UI.OnClickBackButtonCallBack_Selecting(); return true;
+                case eStep.PutPlaceSelect: this.m_UI.OnClickBackButtonCallBack_StoreEdit(); return true;
+                case eStep.BuyPlaceSelect: this.m_UI.OnClickBackButtonCallBack_ShopEdit(); return true;
+            }
+            return false;
         }
 
         // ルームに遊びに来たキャラの「挨拶を見る」ボタンが閉じられた

@@ -52,13 +52,17 @@ namespace Star
 			return -1;
 		}
 
-		/// <summary>戻るボタンはショップの一覧が開いていればそれを閉じ、でなければ街へ(ショートカットなら行き先はショートカット側が決める)</summary>
+		/// <summary>戻るボタンはショップの一覧が開いていればそれを閉じ、家具の選択・移動・設置中はそれをやめ、でなければ街へ(ショートカットなら行き先はショートカット側が決める)</summary>
 		protected override void OnClickBackButton(bool isCallFromShortCut)
 		{
 			Star.UI.Room.RoomObjListWindow shopList = m_Owner.ShopUI.gameObject.GetComponentInChildren<Star.UI.Room.RoomObjListWindow>(true);
 			if (!isCallFromShortCut && shopList.IsOpenOrIn())
 			{
 				shopList.OnClickCloseButtonCallBack();
+				return;
+			}
+			if (!isCallFromShortCut && m_Owner.OnClickBackButtonInStep())
+			{
 				return;
 			}
 			if (!isCallFromShortCut)

@@ -77,7 +77,7 @@ namespace GameServer
 				["room_object/get_all"] = (s, p) => new JObject { ["roomObjects"] = new JArray(Master.RoomObjects.Select(id => new JObject { ["id"] = id })) },
 				["player/room_object/limit/add"] = (s, p) => LimitAdd(s, p, "roomObjectLimit", "roomObjectLimitCount"),
 				["player/room/set"] = RoomSet,
-				["player/room/get_all"] = (s, p) => new JObject { ["managedRooms"] = Arr(Other(s, p).Rooms) },
+				["player/room/get_all"] = (s, p) => { PlayerState o = Other(s, p); JArray rooms = Arr(o.Rooms); foreach (JObject r in rooms) r["active"] = (long)r["managedRoomId"] == o.ActiveRoomId ? 1 : 0; return new JObject { ["managedRooms"] = rooms }; },
 				["player/room/remove"] = (s, p) => { s.Rooms.Remove(PlayerState.Find(s.Rooms, "managedRoomId", L(p, "managedRoomId"))); return null; },
 				["player/room/active/set"] = (s, p) => { s.ActiveRoomId = PlayerState.Find(s.Rooms, "managedRoomId", L(p, "managedRoomId")).Value<long>("managedRoomId"); return null; },
 				["player/room/active/get"] = (s, p) => new JObject { ["managedRoomId"] = s.ActiveRoomId },

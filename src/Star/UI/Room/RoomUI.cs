@@ -890,17 +890,17 @@ namespace Star.UI.Room
         public void OnClickBackButtonCallBack_StoreEdit()
         {
             Action_Ext.Call(OnClickPlaceCancelButton);
-            m_ShopUI.PlayIn();
+            OnClickHaveButtonCallBack();
         }
         public void OnClickBackButtonCallBack_ShopEdit()
         {
             Action_Ext.Call(OnClickPlaceCancelButton);
-            m_ShopUI.PlayIn();
+            OnClickShopButtonCallBack();
         }
 
         public void OpenFriendListWindow()
         {
-            m_FriendListWindow.Open();
+            m_FriendListWindow.Open(true);
         }
 
         public void OnRoomChangeCallBack()
