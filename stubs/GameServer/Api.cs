@@ -484,7 +484,7 @@ namespace GameServer
 			return new JObject
 			{
 				["id"] = q.id, ["name"] = "クエスト" + q.id, ["stamina"] = q.stamina, ["rewardMoney"] = q.gold, ["rewardUserExp"] = q.userExp,
-				["rewardCharacterExp"] = q.charaExp, ["rewardMasterOrbExp"] = q.charaExp, ["rewardFriendshipExp"] = 1,
+				["rewardCharacterExp"] = q.charaExp, ["rewardMasterOrbExp"] = q.charaExp, ["rewardFriendshipExp"] = q.charaExp,
 				["waveId1"] = Wave(q.waves, 0), ["waveId2"] = Wave(q.waves, 1), ["waveId3"] = Wave(q.waves, 2), ["waveId4"] = Wave(q.waves, 3), ["waveId5"] = Wave(q.waves, 4),
 				["advId1"] = adv > 0 ? adv : -1, ["advOnly"] = adv > 0 ? 1 : 0, ["advId2"] = -1, ["advId3"] = -1, ["cpuId"] = -1, ["cpuWeaponId"] = -1, ["itemDropCharacters"] = new JArray(),
 			};
@@ -575,6 +575,18 @@ namespace GameServer
 				{
 					c["exp"] = (long)c["exp"] + q.charaExp;
 					c["level"] = (int)Math.Min((int)c["levelLimit"], 1 + (long)c["exp"] / Master.ExpPerLevel);
+				}
+				// 仲良し度: パーティの名前付きタイプごとにクエストの経験値、レベルは NamedFriendshipExpDB の累計で
+				foreach (int namedType in charas.Select(c => Master.CharaNamedType[(int)c["characterId"]]).Distinct())
+				{
+					JObject named = s.Named(namedType);
+					named["exp"] = (long)named["exp"] + q.charaExp;
+					int lv = 1;
+					for (long rest = (long)named["exp"]; lv < Master.FriendshipLimitLevel && rest >= Master.FriendshipNextExp(lv); lv++)
+					{
+						rest -= Master.FriendshipNextExp(lv);
+					}
+					named["level"] = lv;
 				}
 				if (first)
 				{

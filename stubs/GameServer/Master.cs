@@ -74,6 +74,9 @@ namespace GameServer
 		// MasterOrbExpDB: レベル lv から次までの経験値, MasterOrbListDB のレベル上限
 		public static long MasterOrbNextExp(int lv) => 100L * lv;
 		public const int MasterOrbLimitLevel = 10;
+		// NamedFriendshipExpDB (表0): 仲良し度 lv から次までの経験値, 最大の仲良し度
+		public static long FriendshipNextExp(int lv) => 100L * lv;
+		public const int FriendshipLimitLevel = 5;
 
 		// ガチャ: id, 名前, 1回(ジェム), 10回(ジェム), 排出キャラ
 		public static readonly (int id, string name, int gem1, int gem10, int[] pool)[] Gachas =
