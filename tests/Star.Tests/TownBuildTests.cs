@@ -117,9 +117,17 @@ public class TownBuildTests
 	}
 
 	/// <summary>サインアップからチュートリアルの Tips を見た街へ: Area1 のエリアと, その2つめのポイントに建ち終わった Gold Mine.</summary>
-	private static UserTownData.BuildObjectData TownWithAGoldMine()
+	private static UserTownData.BuildObjectData TownWithAGoldMine(bool party = false)
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
+		if (party)
+		{
+			// the tutorial's draw kept: its characters are the field party, out in the town
+			bool done = false;
+			GameSystem.Inst.TutorialMng.SetTutoarialSeq(eTutorialSeq.ADVGachaPrevPlayed_NextIsGachaPlay);
+			GameSystem.Inst.Gacha.Request_GachaGetAll((w, r) => GameSystem.Inst.Gacha.Request_GachaPlay(1, GachaDefine.ePlayType.Gem10, (p, m) => GameSystem.Inst.TutorialMng.Request_TutorialPartySet(() => done = true)));
+			GameServerFixture.RunUntil(() => done);
+		}
 		// the town's tips seen, as the town's tutorial leaves them
 		foreach (eTutorialTipsListDB tip in new[] { eTutorialTipsListDB.Town_001, eTutorialTipsListDB.Town_002, eTutorialTipsListDB.Town_003, eTutorialTipsListDB.Town_004 })
 		{
@@ -213,6 +221,30 @@ public class TownBuildTests
 		GameServerFixture.RunUntil(() => GameSystem.Inst.UserDataMng.UserData.Gem != gem && window.IsIdle() && Shown("TownUI/m_SelectWindow/m_NameTextObj"));
 		Assert.Contains(" " + (gem - GameSystem.Inst.UserDataMng.UserData.Gem) + " gems", shown);
 		Assert.Equal("Gold Mine(Lv.2)", GameServerFixture.Find("TownUI/m_SelectWindow/m_NameTextObj").GetComponent<UnityEngine.UI.Text>().text);
+	}
+
+	// A touched town character shows its words in a balloon: a line of its tweet list, named by its schedule.
+	[Fact]
+	public void ATouchedTownCharacterShowsItsWords()
+	{
+		TownWithAGoldMine(true);
+		TownObjHandleChara chara = null;
+		GameServerFixture.RunUntil(() => (chara = Object.FindObjectOfType<TownObjHandleChara>()) != null);
+		TownBuilder builder = GameServerFixture.Find("TownMain/TownBuilder").GetComponent<TownBuilder>();
+		UnityEngine.UI.Text words = null;
+		// the end of a touch on it, until its balloon shows (a first touch collects what it holds)
+		GameServerFixture.RunUntil(() => (words = chara.GetComponentInChildren<UnityEngine.UI.Text>()) != null || !chara.CalcTouchEvent(ITownObjectHandler.eTouchState.End, builder));
+		Assert.StartsWith("Hello from ", words.text);
+	}
+
+	// The Info window of a buff building shows each of its buffs at the level's value (the Training Hall: attack +1% at Lv.1).
+	[Fact]
+	public void TheInfoOfABuffBuildingShowsItsBuffs()
+	{
+		TownWithAGoldMine();
+		Star.UI.Town.TownObjInfo info = GameServerFixture.Find("TownUI").GetComponentInChildren<Star.UI.Town.TownObjInfo>(true);
+		info.Apply(102, 1);
+		Assert.Equal("+1%", info.transform.Find("m_BuffObj/m_Atk/m_Value").GetComponent<UnityEngine.UI.Text>().text);
 	}
 
 	/// <summary>選択窓を開き, 倉庫へ送って確かめる (その間に出たゴールドは受け取る).</summary>

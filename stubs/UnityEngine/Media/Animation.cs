@@ -8,6 +8,8 @@ namespace UnityEngine
 	{
 		private List<AnimationState> m_States = new List<AnimationState>();
 		private AnimationClip m_Clip;
+		// The clips a prefab's Animation holds (Unity's serialized list): each becomes a state when the states are first asked for.
+		[SerializeField] private AnimationClip[] m_Animations;
 		private float m_LastTime = -1f;
 
 		public bool playAutomatically { get; set; } = true;
@@ -131,6 +133,7 @@ namespace UnityEngine
 
 		public int GetClipCount()
 		{
+			Sync();
 			return m_States.Count;
 		}
 
@@ -147,6 +150,12 @@ namespace UnityEngine
 		// Brings every state up to the current frame's time (the engine loop does not call components that are not MonoBehaviours).
 		internal void Sync()
 		{
+			AnimationClip[] clips = m_Animations;
+			m_Animations = null;
+			foreach (AnimationClip held in clips ?? new AnimationClip[0])
+			{
+				AddClip(held, held.name);
+			}
 			float now = Time.time;
 			float dt = m_LastTime < 0f ? 0f : now - m_LastTime;
 			m_LastTime = now;

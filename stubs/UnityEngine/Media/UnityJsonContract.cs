@@ -31,6 +31,12 @@ namespace UnityEngine
 			return members;
 		}
 
+		// A component is filled field by field, also one that can be enumerated (an Animation's states).
+		protected override JsonContract CreateContract(Type objectType)
+		{
+			return typeof(Component).IsAssignableFrom(objectType) ? CreateObjectContract(objectType) : base.CreateContract(objectType);
+		}
+
 		protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
 		{
 			JsonProperty property = base.CreateProperty(member, memberSerialization);
