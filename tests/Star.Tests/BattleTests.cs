@@ -66,4 +66,18 @@ public class BattleTests
 		GameServerFixture.Call("BattleUI/m_BattleMenuWindow", "OnClickCancelButtonCallBack");
 		GameServerFixture.RunUntil(() => battle.EnemyParty.CheckDeadAll());
 	}
+
+	[Fact]
+	public void TheMemberChangeShowsTheOrbsSkillAndClosesBackToTheCommands()
+	{
+		// The flick of the master's portrait starts the member change (the sign-up's party of three has no bench member).
+		GameServerFixture.StartBattle(1100010);
+		GameServerFixture.RunUntilCommandInput();
+		GameServerFixture.Call("BattleUI", "StartMemberChange");
+		GameServerFixture.RunUntilShown("BattleUI/m_MemberChange/m_MasterSkillPanel0/m_CustomButton");
+
+		Assert.Equal("Heal All", GameServerFixture.Find("BattleUI/m_MemberChange/m_MasterSkillPanel0/m_NameTextObj").GetComponent<UnityEngine.UI.Text>().text);
+		GameServerFixture.Tap("BattleUI/m_MemberChange/m_BackButton");
+		GameServerFixture.RunUntilCommandInput();
+	}
 }
