@@ -1,0 +1,120 @@
+using Star;
+using UnityEngine;
+using Xunit;
+
+public class RoomVisitTests
+{
+	const string BACK = "GameSystem/m_GlobalUI/m_MainGroup/m_BackButton", ROW = "RoomShopListUI/m_ObjListGroup/m_Scroll/m_Content/ObjItem(Clone)";
+
+	// 一覧の行は出ていれば押せる (一覧の画面は入力の可否を持たない)
+	static bool Shown(string path)
+	{
+		try
+		{
+			return GameServerFixture.Find(path) != null;
+		}
+		catch (System.ArgumentException)
+		{
+			return false;
+		}
+	}
+
+	// ボタンが押せるようになってから押す
+	static void TapWhenOn(string path)
+	{
+		GameServerFixture.RunUntil(() => Shown(path) && GameServerFixture.Find(path).GetComponent<Star.UI.CustomButton>() is var b && b.IsEnableInput && b.Interactable, path);
+		GameServerFixture.Tap(path);
+	}
+
+	// 部屋のチュートリアル (Tips Room_001..003) を終えた人が自分の部屋に入る
+	static RoomMain EnterRoomPastItsTutorial()
+	{
+		PassTheRoomTutorial();
+		TownBuildTests.EnterTown();
+		GameSystem.Inst.SceneLoader.TransitSceneAsync(SceneDefine.eSceneID.Room);
+		GameServerFixture.RunUntil(() => Object.FindObjectOfType<RoomMain>() is RoomMain m && m.RoomUI != null && m.IsIdleStep() && GameServerFixture.IsReady(BACK)
+			&& Object.FindObjectOfType<Star.UI.Room.RoomMainWindow>().IsOpen());
+		return Object.FindObjectOfType<RoomMain>();
+	}
+
+	static void PassTheRoomTutorial()
+	{
+		foreach (eTutorialTipsListDB tip in new[] { eTutorialTipsListDB.Room_001, eTutorialTipsListDB.Room_002, eTutorialTipsListDB.Room_003 })
+		{
+			GameSystem.Inst.TutorialMng.OpenTipsWindow(tip);
+			GameServerFixture.RunUntil(() => GameSystem.Inst.TutorialTipsUI.IsIdle());
+			GameServerFixture.Tap("GameSystem/m_TutorialTipsUI/m_CloseButton");
+			GameServerFixture.RunUntil(() => GameSystem.Inst.TutorialMng.IsOccurredTips(tip));
+		}
+	}
+
+	// フレンドの部屋: メニューのフレンド一覧の部屋ボタンで入ると彼女の名前と戻るボタンが出て, 編集のボタンはない
+	[Fact]
+	public void AFriendsRoomOpensFromTheMenusFriendList()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		string aliceSave = EngineLoop.DataFolder;
+		string aliceCode = GameSystem.Inst.UserDataMng.UserData.MyCode;
+		EnterRoomPastItsTutorial();
+		GameServerFixture.SignUpAndLogIn("Bob");
+		string bobSave = EngineLoop.DataFolder;
+		bool done = false;
+		GameSystem.Inst.FriendMng.Request_Search(aliceCode, e => GameSystem.Inst.FriendMng.Request_Propose(GameSystem.Inst.FriendMng.SearchedFriendData.m_ID, e2 => done = true));
+		GameServerFixture.RunUntil(() => done);
+		GameServerFixture.LogInAgain(aliceSave);
+		done = false;
+		GameSystem.Inst.FriendMng.Request_GetAll(FriendDefine.eGetAllType.Friend, e => GameSystem.Inst.FriendMng.Request_Accept(GameSystem.Inst.FriendMng.GetFriendDataAt(0).m_MngFriendID, e2 => done = true));
+		GameServerFixture.RunUntil(() => done);
+		GameServerFixture.LogInAgain(bobSave);
+		const string NAME = "RoomUI/m_FriendInfo/m_NameText";
+		bool InAlicesRoom() => GameServerFixture.IsReady(NAME) && GameServerFixture.Find(NAME).GetComponent<UnityEngine.UI.Text>().text == "Alice" && GameServerFixture.IsReady("RoomUI/m_ReturnButton");
+
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Menu);
+		GameServerFixture.RunUntilShown("MenuTopUI");
+		GameServerFixture.Call("MenuTopUI", "OnClickButtonCallBack 2");
+		GameServerFixture.RunUntilShown("MenuFriendUI/m_ListView/m_Content/FriendItem(Clone)");
+		GameServerFixture.Call("MenuFriendUI/m_ListView/m_Content/FriendItem(Clone)", "OnCallbackButton 0");
+		GameServerFixture.RunUntil(InAlicesRoom);
+		Assert.False(GameServerFixture.IsReady("RoomUI/m_SlideMenu/m_ShopButton"));
+	}
+
+	// 戻るボタンは仕舞った物を出して置く途中なら, それを下げてその一覧に戻る (数はそのまま). 一覧は仕舞った物には置くボタンだけ, ショップには買うボタンだけ
+	[Fact]
+	public void BackWhilePlacingFromTheStockTakesTheObjectAwayAndReopensItsList()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		long id = 0;
+		new Star.UI.Room.RoomObjShopList().ExecuteBuy(eRoomObjectCategory.Desk, 2, 1, m => id = m);
+		GameServerFixture.RunUntil(() => id != 0);
+		RoomMain room = EnterRoomPastItsTutorial();
+
+		TapWhenOn("RoomUI/m_SlideMenu/m_HaveButton");
+		GameServerFixture.RunUntil(() => Shown(ROW + "/m_HaveObj/m_PlacementButton"));
+		Assert.False(Shown(ROW + "/m_ShopObj/m_BuyButton"));
+		TapWhenOn(ROW + "/m_HaveObj/m_PlacementButton");
+		Star.UI.Room.RoomObjListWindow list = room.ShopUI.GetComponentInChildren<Star.UI.Room.RoomObjListWindow>(true);
+		GameServerFixture.RunUntil(() => GameServerFixture.IsReady("RoomMain/RoomBuilder/FloorMain/Desk_2") && !list.IsOpenOrIn());
+		TapWhenOn(BACK);
+		GameServerFixture.RunUntil(() => Shown(ROW + "/m_HaveObj/m_PlacementButton"));
+		Assert.False(GameServerFixture.IsReady("RoomMain/RoomBuilder/FloorMain/Desk_2"));
+		Assert.Equal(1, UserRoomUtil.GetUserRoomObjData(eRoomObjectCategory.Desk, 2).RemainNum);
+		TapWhenOn(BACK);
+		GameServerFixture.RunUntil(() => room.IsIdleStep());
+		TapWhenOn("RoomUI/m_SlideMenu/m_ShopButton");
+		GameServerFixture.RunUntil(() => Shown(ROW + "/m_ShopObj/m_BuyButton"));
+		Assert.False(Shown(ROW + "/m_HaveObj/m_PlacementButton"));
+	}
+
+	// 隠すボタンは部屋のUIと共通のボタンを隠し, 画面へのタッチで戻す
+	[Fact]
+	public void TheHideButtonHidesTheRoomsUIUntilATouch()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		RoomMain room = EnterRoomPastItsTutorial();
+
+		TapWhenOn("RoomUI/m_MainWindow/m_HideButton");
+		GameServerFixture.RunUntil(() => room.RoomUI.IsUIHide() && !GameServerFixture.IsReady(BACK) && !GameServerFixture.IsReady("RoomUI/m_MainWindow/m_HideButton"));
+		GameServerFixture.RunUntil(() => { GameServerFixture.TouchScreen(); return !room.RoomUI.IsUIHide(); });
+		GameServerFixture.RunUntil(() => GameServerFixture.IsReady(BACK) && GameServerFixture.IsReady("RoomUI/m_MainWindow/m_HideButton"));
+	}
+}
