@@ -35,7 +35,8 @@ namespace Star
 			int type = TownUtility.GetPointToBuildType(m_BuildPointID);
 			if (!m_FixModel || type == TownUtility.POINT_MENU)
 			{
-				pbuilder.BuildToPoint(this, m_FixModel);
+				// 保存されたメニュー施設も建てたときと同じくメニューのハンドラで建てる
+				pbuilder.BuildToPoint(TownUtility.GetResourceCategory(m_ObjID) == eTownObjectCategory.Menu ? new TownBuildUpBufParam(m_BuildPointID, m_ManageID, m_ObjID, false, m_EventCall) : this, m_FixModel);
 				m_Enable = false;
 			}
 			else if (type == TownUtility.POINT_CONTENT)

@@ -247,6 +247,17 @@ public class TownBuildTests
 		Assert.Equal("+1%", info.transform.Find("m_BuffObj/m_Atk/m_Value").GetComponent<UnityEngine.UI.Text>().text);
 	}
 
+	// The icon over the saved training building, tapped, leads to the training scene.
+	[Fact]
+	public void TheTappedTrainingIconLeadsToTheTrainingScene()
+	{
+		TownWithAGoldMine();
+		string icon = "TownMain/TownBuilder/TownField/Field(Clone)/Menu5/m_TraningIcon(Clone)";
+		GameServerFixture.RunUntil(() => GameServerFixture.IsReady(icon));
+		GameServerFixture.Tap(icon);
+		GameServerFixture.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Training");
+	}
+
 	/// <summary>選択窓を開き, 倉庫へ送って確かめる (その間に出たゴールドは受け取る).</summary>
 	private static void Store(string path, long id)
 	{
