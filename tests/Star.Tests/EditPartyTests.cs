@@ -62,9 +62,9 @@ public class EditPartyTests
 		GameSystem.Inst.GlobalUI.Open();
 		Star.UI.CharaDetailPlayer.Inst.Open(GameSystem.Inst.UserDataMng.UserCharaDatas[0].Param.MngID);
 		GameServerFixture.RunUntilShown("CharaDetailUI");
-		GameServerFixture.Call("CharaDetailUI", "OnClickOpenStateDetailCallback");
+		GameServerFixture.Tap("CharaDetailUI/m_MainGroupWindowBody/m_StatusInfo/m_StateDetailButton");
 		GameServerFixture.RunUntilShown("CharaDetailUI/m_StateDetailGroup/m_CharaInfoPanel");
-		GameServerFixture.Call("CharaDetailUI", "OnClickCloseStateDetailCallback");
+		GameServerFixture.Tap("CharaDetailUI/m_StateDetailGroup/m_CloseButton");
 		GameServerFixture.RunUntil(() => !GameServerFixture.IsReady("CharaDetailUI/m_StateDetailGroup"));
 
 		GameServerFixture.Tap("CharaDetailUI/m_CharaInfoPanel/m_VoiceList/m_ScrollView/m_Content/VoiceItem(Clone)");
