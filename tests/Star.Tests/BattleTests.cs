@@ -57,13 +57,12 @@ public class BattleTests
 	{
 		BattleSystem battle = GameServerFixture.StartBattle(1100010);
 		GameServerFixture.RunUntilCommandInput();
-		// the menu button's callback (the debug scene leaves the button unwired)
-		GameServerFixture.Call("BattleUI", "OnClickMenuButtonCallBack");
-		GameServerFixture.RunUntilShown("BattleUI/m_BattleMenuWindow");
-		GameServerFixture.Call("BattleUI/m_BattleMenuWindow", "OnClickAutoButtonCallBack");
+		GameServerFixture.Tap("BattleUI/m_MenuButton");
+		GameServerFixture.RunUntilShown("BattleUI/m_BattleMenuWindow/m_AutoButton");
+		GameServerFixture.Tap("BattleUI/m_BattleMenuWindow/m_AutoButton");
 
 		Assert.True(GameServerFixture.Find("BattleUI/m_AutoButton").GetComponent<Star.UI.CustomButton>().IsDecided);
-		GameServerFixture.Call("BattleUI/m_BattleMenuWindow", "OnClickCancelButtonCallBack");
+		GameServerFixture.Tap("BattleUI/m_BattleMenuWindow/m_CancelButton");
 		GameServerFixture.RunUntil(() => battle.EnemyParty.CheckDeadAll());
 	}
 
