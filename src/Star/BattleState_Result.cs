@@ -18,6 +18,7 @@ namespace Star
 			DestroyUI_Wait,
 			LoadUI_Wait,
 			Main,
+			Propose_Wait,
 			UnloadUI_Wait,
 		}
 
@@ -104,6 +105,19 @@ namespace Star
 
 				case eStep.Main:
 					if (m_UI.IsMenuEnd())
+					{
+						// フレンドでないサポートならフレンド申請を勧める.
+						FriendManager.FriendData friendData = GameSystem.Inst.GlobalParam.QuestFriendData;
+						if (friendData != null && friendData.m_Type == FriendDefine.eType.Guest)
+						{
+							m_UI.ProposeGroup.Open(friendData);
+						}
+						m_Step = eStep.Propose_Wait;
+					}
+					break;
+
+				case eStep.Propose_Wait:
+					if (!m_UI.ProposeGroup.IsOpen())
 					{
 						SceneLoader.Inst.UnloadChildSceneAsync(CHILD_SCENE_ID);
 						m_Step = eStep.UnloadUI_Wait;

@@ -80,4 +80,47 @@ public class BattleTests
 		GameServerFixture.Tap("BattleUI/m_MemberChange/m_BackButton");
 		GameServerFixture.RunUntilCommandInput();
 	}
+
+	[Fact]
+	public void AWinWithAGuestsSupportProposesHerAndYesSendsTheRequest()
+	{
+		// another player signed up, so that the guests (players who are no friends) are never none
+		GameServerFixture.SignUpAndLogIn("Bob");
+		GameServerFixture.SignUpAndLogIn("Alice");
+
+		// a guest's support, as the quest's friend select leaves it, and the quest started with it
+		GameGlobalParameter param = GameSystem.Inst.GlobalParam;
+		bool done = false;
+		GameSystem.Inst.FriendMng.Request_GetAll(FriendDefine.eGetAllType.Both, e => done = true);
+		GameServerFixture.RunUntil(() => done);
+		FriendManager.FriendData guest = GameSystem.Inst.FriendMng.GetFriendDataAt(GameSystem.Inst.FriendMng.GetFriendListNum() - 1);
+		Assert.Equal(FriendDefine.eType.Guest, guest.m_Type);
+		param.QuestFriendData = guest;
+		param.QuestUserSupportData = param.QuestFriendData.m_LeaderCharaData;
+		QuestDefine.eReturnLogAdd? added = null;
+		GameSystem.Inst.QuestMng.Request_QuestLogAdd(false, 1100010, -1, GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0].MngID, param.QuestUserSupportData.MngID, (r, message) => added = r);
+		GameServerFixture.RunUntil(() => added != null);
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Battle);
+		GameServerFixture.RunUntilCommandInput();
+		GameServerFixture.Tap("BattleUI/m_AutoButton");
+
+		// the result's pages, then the proposal naming the guest; its Yes sends the request
+		GameServerFixture.RunUntilShown("BattleResultUI/m_Button");
+		Star.UI.Battle.BattleResultUI result = UnityEngine.Object.FindObjectOfType<Star.UI.Battle.BattleResultUI>();
+		GameServerFixture.RunUntil(() =>
+		{
+			GameServerFixture.Call("BattleResultUI", "OnTapNext");
+			GameServerFixture.Call("BattleResultUI", "OnClickNextButtonCallBack");
+			return result.ProposeGroup.IsIdle();
+		});
+		Assert.Equal(guest.m_Name, GameServerFixture.Find("BattleResultUI/m_ProposeGroup/m_Item/m_UserName").GetComponent<UnityEngine.UI.Text>().text);
+		GameServerFixture.Tap("BattleResultUI/m_ProposeGroup/m_YesButton");
+		GameServerFixture.RunUntil(() => UnityEngine.Object.FindObjectOfType<Star.UI.Battle.BattleResultUI>() == null);
+
+		// the GameServer keeps it: fetched again, the guest is one whom Alice has asked
+		done = false;
+		GameSystem.Inst.FriendMng.Request_GetAll(FriendDefine.eGetAllType.Both, e => done = true);
+		GameServerFixture.RunUntil(() => done);
+		Assert.Equal(FriendDefine.eType.SelfPropose, GameSystem.Inst.FriendMng.GetFriendData(guest.m_ID).m_Type);
+	}
 }
