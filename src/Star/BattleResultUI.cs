@@ -336,6 +336,7 @@ namespace Star
                                         m_Button.gameObject.SetActive(false);
 
                                         MissionManager.SetPopUpActive(eXlsPopupTiming.PopChara, true);
+                                        GameSystem.Inst.CharaUnlockWindow.OpenStackPop();
                                     }
                                     break;
                                 // 2.アイテムの報酬
