@@ -71,7 +71,6 @@ public class QuestRewardTests
 		const string CLOSE = "GameSystem/m_CharaUnlockWindow/m_UnlockButtonObj/m_CloseButton";
 		const string PLAY = "GameSystem/m_CharaUnlockWindow/m_ADVButtonObj/m_ADVButton";
 		GameServerFixture.SignUpAndLogIn("Quester");
-		QuestManager quests = GameSystem.Inst.QuestMng;
 		long partyMngID = GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0].MngID;
 		GameServerFixture.ClearQuest(1100010);
 		Assert.Equal(1, GameSystem.Inst.UserDataMng.GetUserNamedData((eCharaNamedType)0).FriendShip);
