@@ -200,6 +200,7 @@ namespace Star
 			m_UI.OnExecuteQuick += () => FieldMapManager.ActiveBuildObject(m_BuildReqData.m_MngID, true);
 			m_UI.OnExecuteSell += OnExecuteSell;
 			m_UI.OnExecuteStore += () => FieldMapManager.RemoveTownBuildObject(m_BuildReqData.m_MngID, m_BuildReqData.m_BuildPoint, null);
+			m_UI.OnExecuteSwapArea += () => FieldMapManager.ChangeTownBuildObject(m_BuildReqData.m_BuildPoint, m_BuildReqData.m_ObjID, m_BuildReqData.m_MngID);
 			m_UI.OnClickBuildPointCancelButton += EndPointSelect;
 			m_UI.OnClickMovePointCancelButton += EndPointSelect;
 			m_UI.OnDecideLiveCharas += ids => m_Builder.RefreshIcon(UserFieldCharaData.CreateSetUpData(ids));
@@ -353,6 +354,16 @@ namespace Star
 			{
 			case eTownUICategory.FreeArea:
 			case eTownUICategory.FreeBuf:
+				// 建ったエリアの中身(コンテンツポイントに置かれたエリア)に触れたら、その選択窓へ
+				UserTownData.BuildObjectData content = GameSystem.Inst.UserDataMng.UserTownData.GetBuildObjectDataAtBuildPointIndex(pui.m_BuildPoint);
+				if (m_Step == eStep.Idle && content != null && TownUtility.GetPointToBuildType(pui.m_BuildPoint) == TownUtility.POINT_CONTENT)
+				{
+					m_BuildReqData.m_BuildPoint = pui.m_BuildPoint;
+					m_BuildReqData.m_MngID = content.m_ManageID;
+					m_BuildReqData.m_ObjID = content.m_ObjID;
+					m_UI.OpenSelectWindow();
+					break;
+				}
 				DecidePoint(pui.m_BuildPoint);
 				break;
 			case eTownUICategory.Area:

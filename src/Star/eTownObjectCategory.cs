@@ -11,12 +11,13 @@ namespace Star
 		Contents,
 		Num,
 		// 建築ポイントの種別ごとに置ける区分の別名(UserTownUtil.CheckPointToBuilding): バッファポイントは生産・バフ施設、
-		// メニューポイントはメニュー施設、エリアポイントはエリア、コンテンツポイントはコンテンツ施設
+		// メニューポイントはメニュー施設、エリアポイントはエリア、コンテンツポイントはエリア(建てたエリアはその中身としてそこに置かれる:
+		// FieldBuildMap.AddTownBuildInMakeID)
 		SPOT = Item,
 		ACTION = Money,
 		PERSHER_BODY = Area,
 		BUILD_WAKU = Menu,
 		IREGULAR = Buf,
-		MUSIUM = Contents,
+		MUSIUM = Area,
 	}
 }

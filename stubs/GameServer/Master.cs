@@ -164,7 +164,7 @@ namespace GameServer
 		// 街の施設: 施設ID -> レベルアップ表 (TownObjListDB m_LevelUpListID)、表 -> レベル1から順のゴールド (TownObjLvUpDB m_ExtensionKey)
 		public static readonly Dictionary<int, int> FacilityLevelUpList = new Dictionary<int, int>
 		{
-			{ 1, 3 }, { 2, 3 }, { 3, 3 }, { 4, 3 }, { 5, 3 }, { 6, 3 }, { 7, 3 }, { 101, 1 }, { 102, 2 }, { 103, 3 }, { 104, 4 }, { 201, 3 },
+			{ 1, 3 }, { 2, 3 }, { 3, 3 }, { 4, 3 }, { 5, 3 }, { 6, 3 }, { 7, 3 }, { 101, 1 }, { 102, 2 }, { 103, 3 }, { 104, 4 }, { 201, 3 }, { 202, 3 },
 		};
 		public static readonly Dictionary<int, long[]> FacilityLevelGold = new Dictionary<int, long[]>
 		{

@@ -258,6 +258,28 @@ public class TownBuildTests
 		GameServerFixture.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Training");
 	}
 
+	// A content area's tapped Swap, the other area chosen from its list and Yes put that area in its place, the first in the stock; the next start reads both back.
+	[Fact]
+	public void AContentAreasSwapPutsTheChosenAreaInItsPlaceKeptOverARestart()
+	{
+		TownWithAGoldMine();
+		string data = EngineLoop.DataFolder, swap = "TownUI/m_SelectWindow/m_Swap/m_SwapButton", other = "TownUI/m_ContentAreaWindow/m_Scroll/m_Content/AreaItem(Clone)/m_CustomButton#2";
+		int content = TownUtility.MakeBuildContentID(TownUtility.MakeBuildAreaID(1, 0));
+		GameServerFixture.RunUntil(() => Shown(swap) || Touched(FIELD));
+		Assert.Equal("Star Shrine(Lv.1)", GameServerFixture.Find("TownUI/m_SelectWindow/m_NameTextObj").GetComponent<UnityEngine.UI.Text>().text);
+		GameServerFixture.Tap(swap);
+		GameServerFixture.RunUntil(() => Shown(other));
+		GameServerFixture.Tap(other);
+		GameServerFixture.RunUntil(() => Shown("TownUI/m_ConfirmWindow/m_YesButton"));
+		GameServerFixture.Tap("TownUI/m_ConfirmWindow/m_YesButton");
+		// the build map takes the new area in once the town layout with it has been stored
+		GameServerFixture.RunUntil(() => GameSystem.Inst.UserDataMng.UserTownData.GetBuildObjectDataAtBuildPointIndex(content) is { m_ObjID: 202 } area && FieldMapManager.GetBuildState(area.m_ManageID) != null);
+
+		UserDataManager user = StartGame(data);
+		Assert.Equal(202, user.UserTownData.GetBuildObjectDataAtBuildPointIndex(content).m_ObjID);
+		Assert.Equal(-1, UserTownUtil.GetTownObjData(UserTownUtil.GetStoreTownObj(201)).BuildPoint);
+	}
+
 	/// <summary>選択窓を開き, 倉庫へ送って確かめる (その間に出たゴールドは受け取る).</summary>
 	private static void Store(string path, long id)
 	{

@@ -125,6 +125,11 @@ namespace Star.UI.Town
 		public event System.Action OnExecuteStore;
 
 		/// <summary>
+		/// エリア入れ替え決定
+		/// </summary>
+		public event System.Action OnExecuteSwapArea;
+
+		/// <summary>
 		/// 配置キャンセルボタン.
 		/// </summary>
 		public event System.Action OnClickBuildPointCancelButton;
@@ -729,6 +734,9 @@ namespace Star.UI.Town
 					break;
 				case TownObjConfirmWindow.eMode.Sell:
 					Action_Ext.Call(OnExecuteSell);
+					break;
+				case TownObjConfirmWindow.eMode.SwapArea:
+					Action_Ext.Call(OnExecuteSwapArea);
 					break;
 				}
 
