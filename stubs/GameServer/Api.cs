@@ -77,7 +77,7 @@ namespace GameServer
 				["room_object/get_all"] = (s, p) => new JObject { ["roomObjects"] = new JArray(Master.RoomObjects.Select(id => new JObject { ["id"] = id })) },
 				["player/room_object/limit/add"] = (s, p) => LimitAdd(s, p, "roomObjectLimit", "roomObjectLimitCount"),
 				["player/room/set"] = RoomSet,
-				["player/room/get_all"] = (s, p) => { PlayerState o = Other(s, p); JArray rooms = Arr(o.Rooms); foreach (JObject r in rooms) r["active"] = (long)r["managedRoomId"] == o.ActiveRoomId ? 1 : 0; return new JObject { ["managedRooms"] = rooms }; },
+				["player/room/get_all"] = (s, p) => new JObject { ["managedRooms"] = Rooms(Other(s, p)) },
 				["player/room/remove"] = (s, p) => { s.Rooms.Remove(PlayerState.Find(s.Rooms, "managedRoomId", L(p, "managedRoomId"))); return null; },
 				["player/room/active/set"] = (s, p) => { s.ActiveRoomId = PlayerState.Find(s.Rooms, "managedRoomId", L(p, "managedRoomId")).Value<long>("managedRoomId"); return null; },
 				["player/room/active/get"] = (s, p) => new JObject { ["managedRoomId"] = s.ActiveRoomId },
@@ -160,6 +160,8 @@ namespace GameServer
 		private static JArray Arr(IEnumerable<JObject> list) => new JArray(list.Select(o => o.DeepClone()));
 		private static JObject Empty(PlayerState s, JObject p) => null;
 		private static JObject PlayerOnly(PlayerState s) => new JObject { ["player"] = s.Player.DeepClone() };
+		// 部屋の一覧: 今いる部屋に active 1
+		private static JArray Rooms(PlayerState o) { JArray rooms = Arr(o.Rooms); foreach (JObject r in rooms) r["active"] = (long)r["managedRoomId"] == o.ActiveRoomId ? 1 : 0; return rooms; }
 		private static JObject PlayerItems(PlayerState s) => new JObject { ["player"] = s.Player.DeepClone(), ["itemSummary"] = s.ItemSummary() };
 
 		private PlayerState Other(PlayerState s, JObject p)
@@ -255,7 +257,7 @@ namespace GameServer
 			r["managedFieldPartyMembers"] = Arr(s.FieldParty);
 			r["managedTowns"] = Arr(s.Towns);
 			r["managedTownFacilities"] = Arr(s.TownFacilities);
-			r["managedRooms"] = Arr(s.Rooms);
+			r["managedRooms"] = Rooms(s);
 			r["managedRoomObjects"] = Arr(s.RoomObjects);
 			r["supportCharacters"] = Arr(s.Supports);
 			r["advIds"] = new JArray(s.AdvIds);

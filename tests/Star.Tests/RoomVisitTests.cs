@@ -30,6 +30,11 @@ public class RoomVisitTests
 	static RoomMain EnterRoomPastItsTutorial()
 	{
 		PassTheRoomTutorial();
+		return EnterRoom();
+	}
+
+	static RoomMain EnterRoom()
+	{
 		TownBuildTests.EnterTown();
 		GameSystem.Inst.SceneLoader.TransitSceneAsync(SceneDefine.eSceneID.Room);
 		GameServerFixture.RunUntil(() => Object.FindObjectOfType<RoomMain>() is RoomMain m && m.RoomUI != null && m.IsIdleStep() && GameServerFixture.IsReady(BACK)
@@ -76,6 +81,28 @@ public class RoomVisitTests
 		GameServerFixture.Call("MenuFriendUI/m_ListView/m_Content/FriendItem(Clone)", "OnCallbackButton 0");
 		GameServerFixture.RunUntil(InAlicesRoom);
 		Assert.False(GameServerFixture.IsReady("RoomUI/m_SlideMenu/m_ShopButton"));
+	}
+
+	// 二つ目の部屋を持つと, 次のログインから予定の画面の部屋ボタンが押せ, 押すと二つ目の部屋の枠に変わる
+	[Fact]
+	public void TheScheduleWindowsSecondRoomButtonIsOnFromTheLogInAfterASecondRoomIsMade()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		string save = EngineLoop.DataFolder;
+		EnterRoomPastItsTutorial();
+		new RoomComUnlockDefault(1).PlaySend();
+		GameServerFixture.RunUntil(() => UserRoomUtil.GetManageIDToUserRoomData(-1) == null && UserRoomUtil.IsHaveSubRoom(GameSystem.Inst.UserDataMng.UserData.ID));
+		GameServerFixture.LogInAgain(save);
+		Assert.True(UserRoomUtil.IsHaveSubRoom(GameSystem.Inst.UserDataMng.UserData.ID));
+		Star.UI.Schedule.ScheduleWindow window = EnterRoom().RoomUI.GetComponentInChildren<Star.UI.Schedule.ScheduleWindow>(true);
+		TapWhenOn("RoomUI/m_SlideMenu/m_ScheduleButton");
+		GameServerFixture.RunUntil(() => window.IsIdle());
+		const string SUB = "RoomUI/m_ScheduleWindow/m_SubRoomButton";
+		Assert.True(GameServerFixture.Find(SUB).GetComponent<Star.UI.CustomButton>().Interactable);
+		Assert.Equal("Second Room", GameServerFixture.Find(SUB + "/Text").GetComponent<UnityEngine.UI.Text>().text);
+		GameServerFixture.Tap(SUB);
+		Assert.Equal(1, window.m_RoomIdx);
+		Assert.Equal("Main Room", GameServerFixture.Find(SUB + "/Text").GetComponent<UnityEngine.UI.Text>().text);
 	}
 
 	// 戻るボタンは仕舞った物を出して置く途中なら, それを下げてその一覧に戻る (数はそのまま). 一覧は仕舞った物には置くボタンだけ, ショップには買うボタンだけ
