@@ -53,9 +53,9 @@ public class RoomVisitTests
 		}
 	}
 
-	// フレンドの部屋: メニューのフレンド一覧の部屋ボタンで入ると彼女の名前と戻るボタンが出て, 編集のボタンはない
+	// フレンドの部屋: メニューのフレンド一覧と部屋のフレンド一覧の部屋ボタンで入ると彼女の名前と戻るボタンが出て, 編集のボタンはない. 戻るボタンで自分の部屋に戻る
 	[Fact]
-	public void AFriendsRoomOpensFromTheMenusFriendList()
+	public void AFriendsRoomOpensFromTheMenusAndTheRoomsFriendListAndItsReturnButtonBringsBackTheOwnRoom()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
 		string aliceSave = EngineLoop.DataFolder;
@@ -71,6 +71,7 @@ public class RoomVisitTests
 		GameSystem.Inst.FriendMng.Request_GetAll(FriendDefine.eGetAllType.Friend, e => GameSystem.Inst.FriendMng.Request_Accept(GameSystem.Inst.FriendMng.GetFriendDataAt(0).m_MngFriendID, e2 => done = true));
 		GameServerFixture.RunUntil(() => done);
 		GameServerFixture.LogInAgain(bobSave);
+		EnterRoomPastItsTutorial();
 		const string NAME = "RoomUI/m_FriendInfo/m_NameText";
 		bool InAlicesRoom() => GameServerFixture.IsReady(NAME) && GameServerFixture.Find(NAME).GetComponent<UnityEngine.UI.Text>().text == "Alice" && GameServerFixture.IsReady("RoomUI/m_ReturnButton");
 
@@ -78,9 +79,16 @@ public class RoomVisitTests
 		GameServerFixture.RunUntilShown("MenuTopUI");
 		GameServerFixture.Call("MenuTopUI", "OnClickButtonCallBack 2");
 		GameServerFixture.RunUntilShown("MenuFriendUI/m_ListView/m_Content/FriendItem(Clone)");
-		GameServerFixture.Call("MenuFriendUI/m_ListView/m_Content/FriendItem(Clone)", "OnCallbackButton 0");
-		GameServerFixture.RunUntil(InAlicesRoom);
-		Assert.False(GameServerFixture.IsReady("RoomUI/m_SlideMenu/m_ShopButton"));
+		const string ROOM_ROW = "RoomUI/m_FriendListWindow/m_Scroll/m_Content/FriendItem(Clone)";
+		foreach (System.Action enter in new System.Action[] { () => GameServerFixture.Call("MenuFriendUI/m_ListView/m_Content/FriendItem(Clone)", "OnCallbackButton 0"),
+			() => { TapWhenOn("RoomUI/m_FriendListButton"); GameServerFixture.RunUntil(() => Shown(ROOM_ROW + "/m_UserName") && GameServerFixture.Find(ROOM_ROW + "/m_UserName").GetComponent<UnityEngine.UI.Text>().text == "Alice"); GameServerFixture.Call(ROOM_ROW, "OnCallbackButton 0"); } })
+		{
+			enter();
+			GameServerFixture.RunUntil(InAlicesRoom);
+			Assert.False(GameServerFixture.IsReady("RoomUI/m_SlideMenu/m_ShopButton"));
+			TapWhenOn("RoomUI/m_ReturnButton");
+			GameServerFixture.RunUntil(() => GameServerFixture.IsReady("RoomUI/m_SlideMenu/m_ShopButton") && !Shown(NAME));
+		}
 	}
 
 	// 二つ目の部屋を持つと, 次のログインから予定の画面の部屋ボタンが押せ, 押すと二つ目の部屋の枠に変わる
