@@ -30,6 +30,11 @@ public class RoomVisitTests
 	static RoomMain EnterRoomPastItsTutorial()
 	{
 		PassTheRoomTutorial();
+		return EnterRoom();
+	}
+
+	static RoomMain EnterRoom()
+	{
 		TownBuildTests.EnterTown();
 		GameSystem.Inst.SceneLoader.TransitSceneAsync(SceneDefine.eSceneID.Room);
 		GameServerFixture.RunUntil(() => Object.FindObjectOfType<RoomMain>() is RoomMain m && m.RoomUI != null && m.IsIdleStep() && GameServerFixture.IsReady(BACK)
@@ -48,9 +53,9 @@ public class RoomVisitTests
 		}
 	}
 
-	// フレンドの部屋: メニューのフレンド一覧の部屋ボタンで入ると彼女の名前と戻るボタンが出て, 編集のボタンはない
+	// フレンドの部屋: メニューのフレンド一覧と部屋のフレンド一覧の部屋ボタンで入ると彼女の名前と戻るボタンが出て, 編集のボタンはない. 戻るボタンで自分の部屋に戻る
 	[Fact]
-	public void AFriendsRoomOpensFromTheMenusFriendList()
+	public void AFriendsRoomOpensFromTheMenusAndTheRoomsFriendListAndItsReturnButtonBringsBackTheOwnRoom()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
 		string aliceSave = EngineLoop.DataFolder;
@@ -66,6 +71,7 @@ public class RoomVisitTests
 		GameSystem.Inst.FriendMng.Request_GetAll(FriendDefine.eGetAllType.Friend, e => GameSystem.Inst.FriendMng.Request_Accept(GameSystem.Inst.FriendMng.GetFriendDataAt(0).m_MngFriendID, e2 => done = true));
 		GameServerFixture.RunUntil(() => done);
 		GameServerFixture.LogInAgain(bobSave);
+		EnterRoomPastItsTutorial();
 		const string NAME = "RoomUI/m_FriendInfo/m_NameText";
 		bool InAlicesRoom() => GameServerFixture.IsReady(NAME) && GameServerFixture.Find(NAME).GetComponent<UnityEngine.UI.Text>().text == "Alice" && GameServerFixture.IsReady("RoomUI/m_ReturnButton");
 
@@ -73,9 +79,38 @@ public class RoomVisitTests
 		GameServerFixture.RunUntilShown("MenuTopUI");
 		GameServerFixture.Call("MenuTopUI", "OnClickButtonCallBack 2");
 		GameServerFixture.RunUntilShown("MenuFriendUI/m_ListView/m_Content/FriendItem(Clone)");
-		GameServerFixture.Call("MenuFriendUI/m_ListView/m_Content/FriendItem(Clone)", "OnCallbackButton 0");
-		GameServerFixture.RunUntil(InAlicesRoom);
-		Assert.False(GameServerFixture.IsReady("RoomUI/m_SlideMenu/m_ShopButton"));
+		const string ROOM_ROW = "RoomUI/m_FriendListWindow/m_Scroll/m_Content/FriendItem(Clone)";
+		foreach (System.Action enter in new System.Action[] { () => GameServerFixture.Call("MenuFriendUI/m_ListView/m_Content/FriendItem(Clone)", "OnCallbackButton 0"),
+			() => { TapWhenOn("RoomUI/m_FriendListButton"); GameServerFixture.RunUntil(() => Shown(ROOM_ROW + "/m_UserName") && GameServerFixture.Find(ROOM_ROW + "/m_UserName").GetComponent<UnityEngine.UI.Text>().text == "Alice"); GameServerFixture.Call(ROOM_ROW, "OnCallbackButton 0"); } })
+		{
+			enter();
+			GameServerFixture.RunUntil(InAlicesRoom);
+			Assert.False(GameServerFixture.IsReady("RoomUI/m_SlideMenu/m_ShopButton"));
+			TapWhenOn("RoomUI/m_ReturnButton");
+			GameServerFixture.RunUntil(() => GameServerFixture.IsReady("RoomUI/m_SlideMenu/m_ShopButton") && !Shown(NAME));
+		}
+	}
+
+	// 二つ目の部屋を持つと, 次のログインから予定の画面の部屋ボタンが押せ, 押すと二つ目の部屋の枠に変わる
+	[Fact]
+	public void TheScheduleWindowsSecondRoomButtonIsOnFromTheLogInAfterASecondRoomIsMade()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		string save = EngineLoop.DataFolder;
+		EnterRoomPastItsTutorial();
+		new RoomComUnlockDefault(1).PlaySend();
+		GameServerFixture.RunUntil(() => UserRoomUtil.GetManageIDToUserRoomData(-1) == null && UserRoomUtil.IsHaveSubRoom(GameSystem.Inst.UserDataMng.UserData.ID));
+		GameServerFixture.LogInAgain(save);
+		Assert.True(UserRoomUtil.IsHaveSubRoom(GameSystem.Inst.UserDataMng.UserData.ID));
+		Star.UI.Schedule.ScheduleWindow window = EnterRoom().RoomUI.GetComponentInChildren<Star.UI.Schedule.ScheduleWindow>(true);
+		TapWhenOn("RoomUI/m_SlideMenu/m_ScheduleButton");
+		GameServerFixture.RunUntil(() => window.IsIdle());
+		const string SUB = "RoomUI/m_ScheduleWindow/m_SubRoomButton";
+		Assert.True(GameServerFixture.Find(SUB).GetComponent<Star.UI.CustomButton>().Interactable);
+		Assert.Equal("Second Room", GameServerFixture.Find(SUB + "/Text").GetComponent<UnityEngine.UI.Text>().text);
+		GameServerFixture.Tap(SUB);
+		Assert.Equal(1, window.m_RoomIdx);
+		Assert.Equal("Main Room", GameServerFixture.Find(SUB + "/Text").GetComponent<UnityEngine.UI.Text>().text);
 	}
 
 	// 戻るボタンは仕舞った物を出して置く途中なら, それを下げてその一覧に戻る (数はそのまま). 一覧は仕舞った物には置くボタンだけ, ショップには買うボタンだけ
