@@ -254,6 +254,8 @@ public class TownBuildTests
 		TownWithAGoldMine();
 		string icon = "TownMain/TownBuilder/TownField/Field(Clone)/Menu5/m_TraningIcon(Clone)";
 		GameServerFixture.RunUntil(() => GameServerFixture.IsReady(icon));
+		// the template that the building's icon is cloned from is not on the screen
+		Assert.False(GameServerFixture.Find("TownMain/TownBuilder").GetComponent<TownBuilder>().m_TraningIcon.activeInHierarchy);
 		GameServerFixture.Tap(icon);
 		GameServerFixture.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Training");
 	}
