@@ -142,7 +142,7 @@ public class TownBuildTests
 		UserTownData town = GameSystem.Inst.UserDataMng.UserTownData;
 		// an area on Area1, then a Gold Mine on its second point, finished by a touch when its build time is over
 		Build(0, "TownUI/m_ContentAreaWindow/m_Scroll/m_Content/AreaItem(Clone)/m_CustomButton", FIELD, () => town.GetBuildObjectDataAtBuildPointIndex(TownUtility.MakeBuildContentID(TownUtility.MakeBuildAreaID(1, 0))) != null);
-		Build(1, "TownUI/m_BuildListWindow/m_Scroll/m_Content/BuildItem(Clone)/m_BuildButton", FIELD + "/Area1Buf2", () => Shown(string.Format(MINE, "10100")));
+		Build(1, "TownUI/m_BuildListWindow/m_Scroll/m_Content/BuildItem(Clone)/m_BuildObj/m_BuildButton", FIELD + "/Area1Buf2", () => Shown(string.Format(MINE, "10100")));
 		UserTownData.BuildObjectData mine = Enumerable.Range(0, town.GetBuildObjectDataNum()).Select(town.GetBuildObjectDataAt).Single(b => b.m_ObjID == 101);
 		GameObject building = GameServerFixture.Find(string.Format(MINE, "10100"));
 		GameServerFixture.RunUntil(() => mine.m_IsOpen || Touched(string.Format(MINE, "10100")));
@@ -278,6 +278,8 @@ public class TownBuildTests
 		GameServerFixture.RunUntil(() => GameServerFixture.Find("TownUI").GetComponent<Star.UI.Town.TownUI>().GetComponentInChildren<Star.UI.Town.BuildTopWindow>(true).IsIdle());
 		GameServerFixture.Call("TownUI/m_BuildTopWindow", "OnButtonCallBack 3");
 		GameServerFixture.RunUntil(() => Shown(button));
+		// the stock's row shows its placement and sell buttons, not the build one
+		Assert.Equal(new[] { "m_PlacementButton", "m_SellButton" }, GameServerFixture.Find(STOCK.TrimEnd('/')).transform.parent.GetComponentsInChildren<Star.UI.CustomButton>().Select(b => b.name).OrderBy(n => n));
 		GameServerFixture.Tap(button);
 	}
 
