@@ -1043,7 +1043,8 @@ namespace GameServer
 			{
 				JObject f = s.AddTownFacility((int)b["facilityId"]);
 				f["buildPointIndex"] = b["buildPointIndex"];
-				f["level"] = b["nextLevel"];
+				// 建設中 (開いていない) の施設はレベル0のまま: 建設が終わると level_up が nextLevel を送る
+				f["level"] = (int)b["openState"] == 1 ? (int)b["nextLevel"] : (int)b["nextLevel"] - 1;
 				f["openState"] = b["openState"];
 				f["buildTime"] = b["buildTime"];
 				f["actionTime"] = b["actionTime"];
