@@ -72,4 +72,27 @@ public class ShopWeaponTests
 		GameServerFixture.RunUntil(() => done);
 		Assert.Equal(1, shop.GetTradeData(1).m_TotalTradeCount);
 	}
+
+	// 交換の一覧: 行が開く確認は交換のあとも開いたままで, その間一覧の行は隠れる. 戻るボタンは確認, 一覧, 交換のトップ, ショップのトップの順に戻り, 町に出る
+	[Fact]
+	public void TheTradesBackButtonLeadsFromItsConfirmThroughTheShopToTheTown()
+	{
+		const string BACK = "GameSystem/m_GlobalUI/m_MainGroup/m_BackButton", ROW = "ShopTradeListUI/m_MainGroup/m_Scroll/m_Content/m_TradeItem(Clone)/m_Button", EXEC = "ShopTradeListUI/m_ConfirmGroup/m_Src0/m_ExecButton";
+		GameServerFixture.SignUpAndLogIn("Alice");
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Shop);
+		foreach (string path in new[] { "ShopTopUI/m_TradeButton", "ShopTradeTopUI/m_TradeButton", ROW, EXEC, "GameSystem/m_CommonMessageWindow/m_YesButton", "GameSystem/m_CommonMessageWindow/m_OKButton" })
+		{
+			GameServerFixture.RunUntilShown(path);
+			GameServerFixture.Tap(path);
+		}
+		GameServerFixture.RunUntil(() => GameSystem.Inst.UserDataMng.GetItemNum(1) == 5 && GameServerFixture.IsReady(EXEC));
+		Assert.False(GameServerFixture.IsReady(ROW));
+		foreach (string screen in new[] { ROW, "ShopTradeTopUI/m_TradeButton", "ShopTopUI/m_TradeButton" })
+		{
+			GameServerFixture.Tap(BACK);
+			GameServerFixture.RunUntil(() => GameServerFixture.IsReady(screen) && GameServerFixture.IsReady(BACK), screen);
+		}
+		GameServerFixture.Tap(BACK);
+		GameServerFixture.RunUntil(() => UnityEngine.Object.FindObjectOfType<TownMain>() != null);
+	}
 }
