@@ -591,6 +591,7 @@ namespace Star
 			UserFieldCharaData.RoomInCharaData	pdat = UserCharaUtil.GetRoomChara( m_ManageID);
 			// Converts seconds to 100-nanosecond ticks: 1000 * 1000 * 10 = 10,000,000 per second.
 			pdat.m_Schedule.m_DayListUp[0].m_ChangeStateTime = fsystemtime * 1000L * 1000L * 10L;
+			m_LastChangePlayTagTime = fsystemtime;
 		}
 		public void		SetScheduleTime(long fuptime)
 		{

@@ -384,7 +384,7 @@ namespace Star
 		// コールバックで呼ばせる
 		public void FeedBackCharaCallBack( eCallBackType ftype, FieldObjHandleChara punit )
 		{
-			if( ftype == eCallBackType.UpdateSchedule ){
+			if( ftype == eCallBackType.StayChange ){
 				switch( punit.GetStayScene() ){
 				case eCharaStay.Sleep:
 					// A repeat Sleep update while already asleep does nothing, so the sleep slot
