@@ -429,6 +429,8 @@ namespace Star {
 					fstate.m_Callback(eCallBackType.LevelUp,fstate,false);		//上がったレベルのモデルへ
 				}
 
+				UserTownData.BuildObjectData fdata = UserTownUtil.GetTownBuildData(fupcom.m_ManageID);
+				BuildUpOptionCode(fdata.m_ObjID,fdata.m_Lv);		//上がったレベルの機能拡張
 				fupcom.CheckCallback(true);
 				m_ComQue.RemoveQue(typeof(FieldBuildCmdLevelUp));		//キューから削除
 			}

@@ -439,6 +439,13 @@ namespace Star
 				}
 
 				if ( isother == true ) {
+					// 待ち時間を終えたレベルアップはこのタッチで完了する
+					if( UserTownUtil.IsManageIDToPreComplete(m_ManageID) == true ) {
+						TownComComplete pevent = new TownComComplete(TownUtility.eResCategory.Content);
+						pevent.m_BuildPoint = m_BuildAccessID;
+						pevent.m_ManageID = m_ManageID;
+						pbuilder.StackEventQue( pevent );
+					}
 					comui = new TownComUI(true);
 					comui.m_SelectHandle = this;
 					comui.m_BuildPoint = GetBuildAccessID();
