@@ -91,15 +91,22 @@ public class RoomVisitTests
 		}
 	}
 
-	// 二つ目の部屋を持つと, 次のログインから予定の画面の部屋ボタンが押せ, 押すと二つ目の部屋の枠に変わる
+	// 部屋の建物の Lv.2 へのレベルアップが待ちのあとのタッチで終わると二つ目の部屋ができ, 次のログインから予定の画面の部屋ボタンが押せ, 押すと二つ目の部屋の枠に変わる
 	[Fact]
-	public void TheScheduleWindowsSecondRoomButtonIsOnFromTheLogInAfterASecondRoomIsMade()
+	public void TheRoomBuildingsLevelUpMakesASecondRoomAndTheScheduleWindowsSecondRoomButtonIsOnFromTheNextLogIn()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
 		string save = EngineLoop.DataFolder;
+		TownBuildTests.ToTownPastItsTips();
 		EnterRoomPastItsTutorial();
-		new RoomComUnlockDefault(1).PlaySend();
-		GameServerFixture.RunUntil(() => UserRoomUtil.GetManageIDToUserRoomData(-1) == null && UserRoomUtil.IsHaveSubRoom(GameSystem.Inst.UserDataMng.UserData.ID));
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Town);
+		const string ROOM = "TownMain/TownBuilder/TownField/Field(Clone)/Room", LVUP = "TownUI/m_SelectWindow/m_LvUp/m_LevelUpButton";
+		GameServerFixture.RunUntil(() => TownBuildTests.Shown(LVUP) || TownBuildTests.Touched(ROOM));
+		GameServerFixture.Tap(LVUP);
+		GameServerFixture.RunUntil(() => TownBuildTests.Shown("TownUI/m_ConfirmWindow/m_YesButton"));
+		GameServerFixture.Tap("TownUI/m_ConfirmWindow/m_YesButton");
+		UserTownData.BuildObjectData room = UserTownUtil.GetTownBuildData(TownDefine.ROOM_ACCESS_MNG_ID);
+		GameServerFixture.RunUntil(() => room.m_Lv == 2 && UserRoomUtil.GetManageIDToUserRoomData(-1) == null && UserRoomUtil.IsHaveSubRoom(GameSystem.Inst.UserDataMng.UserData.ID) || TownBuildTests.Touched(ROOM));
 		GameServerFixture.LogInAgain(save);
 		Assert.True(UserRoomUtil.IsHaveSubRoom(GameSystem.Inst.UserDataMng.UserData.ID));
 		Star.UI.Schedule.ScheduleWindow window = EnterRoom().RoomUI.GetComponentInChildren<Star.UI.Schedule.ScheduleWindow>(true);

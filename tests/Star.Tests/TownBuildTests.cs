@@ -128,17 +128,7 @@ public class TownBuildTests
 			GameSystem.Inst.Gacha.Request_GachaGetAll((w, r) => GameSystem.Inst.Gacha.Request_GachaPlay(1, GachaDefine.ePlayType.Gem10, (p, m) => GameSystem.Inst.TutorialMng.Request_TutorialPartySet(() => done = true)));
 			GameServerFixture.RunUntil(() => done);
 		}
-		// the town's tips seen, as the town's tutorial leaves them
-		foreach (eTutorialTipsListDB tip in new[] { eTutorialTipsListDB.Town_001, eTutorialTipsListDB.Town_002, eTutorialTipsListDB.Town_003, eTutorialTipsListDB.Town_004 })
-		{
-			bool opened = false, seen = false;
-			GameSystem.Inst.TutorialMng.OpenTipsWindow(tip, () => seen = true, () => opened = true);
-			GameServerFixture.RunUntil(() => opened);
-			GameServerFixture.Tap(TIP);
-			GameServerFixture.RunUntil(() => seen);
-		}
-		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Town);
-		GameServerFixture.RunUntil(() => GameServerFixture.IsReady("GameSystem/m_GlobalUI/m_MainGroup/m_BackButton") || GameServerFixture.IsReady("LoginBonusUI/m_SkipButton") && Tapped("LoginBonusUI/m_SkipButton"));
+		ToTownPastItsTips();
 		UserTownData town = GameSystem.Inst.UserDataMng.UserTownData;
 		// an area on Area1, then a Gold Mine on its second point, finished by a touch when its build time is over
 		Build(0, "TownUI/m_ContentAreaWindow/m_Scroll/m_Content/AreaItem(Clone)/m_CustomButton", FIELD, () => town.GetBuildObjectDataAtBuildPointIndex(TownUtility.MakeBuildContentID(TownUtility.MakeBuildAreaID(1, 0))) != null);
@@ -301,6 +291,22 @@ public class TownBuildTests
 		GameServerFixture.Tap(button);
 	}
 
+	/// <summary>街の Tips を見終えた(街のチュートリアルが残す)人が街に入る.</summary>
+	internal static void ToTownPastItsTips()
+	{
+		// the town's tips seen, as the town's tutorial leaves them
+		foreach (eTutorialTipsListDB tip in new[] { eTutorialTipsListDB.Town_001, eTutorialTipsListDB.Town_002, eTutorialTipsListDB.Town_003, eTutorialTipsListDB.Town_004 })
+		{
+			bool opened = false, seen = false;
+			GameSystem.Inst.TutorialMng.OpenTipsWindow(tip, () => seen = true, () => opened = true);
+			GameServerFixture.RunUntil(() => opened);
+			GameServerFixture.Tap(TIP);
+			GameServerFixture.RunUntil(() => seen);
+		}
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Town);
+		GameServerFixture.RunUntil(() => GameServerFixture.IsReady("GameSystem/m_GlobalUI/m_MainGroup/m_BackButton") || GameServerFixture.IsReady("LoginBonusUI/m_SkipButton") && Tapped("LoginBonusUI/m_SkipButton"));
+	}
+
 	/// <summary>建築の窓から一覧の N 番目を選び, 確認のあと空きポイントに触れて建てる.</summary>
 	private static void Build(int list, string item, string point, System.Func<bool> built)
 	{
@@ -315,7 +321,7 @@ public class TownBuildTests
 	}
 
 	// a touch on what is at the path, or the OK of the window that the gold collected meanwhile opened
-	private static bool Touched(string path)
+	internal static bool Touched(string path)
 	{
 		if (Shown(OK))
 		{
@@ -329,7 +335,7 @@ public class TownBuildTests
 	}
 
 	// on, and the window it is in opened: the town's windows are not the global input check's menus
-	private static bool Shown(string path)
+	internal static bool Shown(string path)
 	{
 		GameObject go;
 		try
