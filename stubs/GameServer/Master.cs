@@ -164,11 +164,11 @@ namespace GameServer
 		// 街の施設: 施設ID -> レベルアップ表 (TownObjListDB m_LevelUpListID)、表 -> レベル1から順のゴールド (TownObjLvUpDB m_ExtensionKey)
 		public static readonly Dictionary<int, int> FacilityLevelUpList = new Dictionary<int, int>
 		{
-			{ 1, 3 }, { 2, 3 }, { 3, 3 }, { 4, 3 }, { 5, 3 }, { 6, 3 }, { 7, 3 }, { 101, 1 }, { 102, 2 }, { 103, 3 }, { 104, 4 }, { 201, 3 }, { 202, 3 },
+			{ 1, 3 }, { 2, 3 }, { 3, 3 }, { 4, 3 }, { 5, 3 }, { 6, 3 }, { 7, 5 }, { 101, 1 }, { 102, 2 }, { 103, 3 }, { 104, 4 }, { 201, 3 }, { 202, 3 },
 		};
 		public static readonly Dictionary<int, long[]> FacilityLevelGold = new Dictionary<int, long[]>
 		{
-			{ 1, new[] { 100L, 200, 300 } }, { 2, new[] { 20000L, 200, 300 } }, { 3, new[] { 100L, 200, 300 } }, { 4, new[] { 100L, 200, 300 } },
+			{ 1, new[] { 100L, 200, 300 } }, { 2, new[] { 20000L, 200, 300 } }, { 3, new[] { 100L, 200, 300 } }, { 4, new[] { 100L, 200, 300 } }, { 5, new[] { 100L, 200 } },
 		};
 		// 施設の収穫: 番号 -> 種類 (1 ゴールド, 2 アイテム), アイテムID, 1回の数 (FieldItemDropListDB)
 		public static readonly Dictionary<int, (int category, int objectId, int num)> FacilityDrops = new Dictionary<int, (int, int, int)>
