@@ -1072,6 +1072,11 @@ namespace GameServer
 		private JObject FacilityPrepareLevelUp(PlayerState s, JObject p)
 		{
 			JObject f = Facility(s, p);
+			// レベルアップ待ち (OnWait 4) の施設はもう一度レベルアップできない (部屋の建物のボタンは待ちの間も押せる)
+			if ((int)f["openState"] == 4)
+			{
+				throw new ApiError(Codes.INVALID_PARAMETERS);
+			}
 			s.SpendGold(FacilityGold((int)f["facilityId"], I(p, "nextLevel")));
 			f["openState"] = I(p, "openState");
 			f["buildTime"] = L(p, "buildTime");

@@ -93,6 +93,25 @@ public class TownBuildTests
 		Assert.Equal(level + 1, UserTownUtil.GetTownObjData(id).Lv);
 	}
 
+	// The room building's level-up button stays on during its wait: a second level-up then is refused (the error window) and charges nothing.
+	[Fact]
+	public void ASecondLevelUpOfTheRoomBuildingDuringItsWaitIsRefusedAndChargesNothing()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		string data = EngineLoop.DataFolder;
+		ToTownPastItsTips();
+		UserDataManager user = GameSystem.Inst.UserDataMng;
+		long gold = user.UserData.Gold, shown = TownUtility.GetTownObjectLevelUpConfirm(7, 2, TownDefine.eTownLevelUpConditionCategory.Gold);
+		UserTownData.BuildObjectData room = UserTownUtil.GetTownBuildData(TownDefine.ROOM_ACCESS_MNG_ID);
+		FieldMapManager.ChangeTownBuildLevelWait(room.m_BuildPointIndex, room.m_ManageID, false);
+		GameServerFixture.RunUntil(() => user.UserData.Gold == gold - shown);
+		FieldMapManager.ChangeTownBuildLevelWait(room.m_BuildPointIndex, room.m_ManageID, false);
+		GameServerFixture.RunUntil(() => Shown(OK) || user.UserData.Gold != gold - shown);
+
+		GameServerFixture.LogInAgain(data);
+		Assert.Equal(gold - shown, GameSystem.Inst.UserDataMng.UserData.Gold);
+	}
+
 	private const string FIELD = "TownMain/TownBuilder/TownField/Field(Clone)/Area1", MINE = FIELD + "/Area1Buf2/Buf_{0}(Clone)";
 	private const string OK = "GameSystem/m_CommonMessageWindow/m_OKButton", TIP = "GameSystem/m_TutorialTipsUI/m_CloseButton";
 
