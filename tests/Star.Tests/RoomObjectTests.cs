@@ -116,6 +116,45 @@ public class RoomObjectTests
 		Assert.Empty(Object.FindObjectsOfType<RoomObjectCtrlChara>());
 	}
 
+	// 部屋で時計が 16 時 (街へ散歩) を過ぎると, 場のパーティの各キャラが「いってきます」を一度ずつ言って部屋を去る
+	[Fact]
+	public void EachOfThePartyGreetsOnceOnGoingToTown()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		GameSystem gs = GameSystem.Inst;
+		gs.TutorialMng.SetTutoarialSeq(eTutorialSeq.ADVGachaPrevPlayed_NextIsGachaPlay);
+		bool done = false;
+		gs.Gacha.Request_GachaGetAll((w, r) => gs.Gacha.Request_GachaPlay(1, GachaDefine.ePlayType.Gem10, (r2, m) => gs.TutorialMng.Request_TutorialPartySet(() => done = true)));
+		GameServerFixture.RunUntil(() => done);
+		GameServerFixture.LogInAgain(EngineLoop.DataFolder);
+		var greets = new System.Collections.Generic.List<string>();
+		Application.LogCallback log = (text, trace, type) => { if (text.StartsWith("RequestGreet")) greets.Add(text); };
+		Application.logMessageReceived += log;
+		try
+		{
+			UserDataUtil.LinkUpUtil();
+			GameSystem.Inst.SceneLoader.TransitSceneAsync(SceneDefine.eSceneID.Room);
+			long[] party = UserDataUtil.FieldChara.GetRoomInCharaManageID().Where(id => id != -1).ToArray();
+			GameServerFixture.RunUntil(() => Object.FindObjectsOfType<RoomObjectCtrlChara>().Length >= party.Length);
+			// the town debug window's clock put on to two seconds before 16:00 (the walk); each frame waits out its own 1/30 s,
+			// so a server reply, which sets the clock to the server's time, never takes it back over 16:00
+			ScheduleTimeUtil.SetDebugMode(true);
+			GameServerFixture.RunUntil(() => ScheduleTimeUtil.m_MainDebug && !FldComPartyScript.IsExistWaitCmd(FldComPartyScript.eCmd.ChangeSchedule));
+			ScheduleTimeUtil.m_DebugDeltaTime += (new System.TimeSpan(16, 0, -2) - ScheduleTimeUtil.GetManageUnixTime().TimeOfDay).Ticks;
+			GameServerFixture.RunUntil(() => { System.Threading.Thread.Sleep(34); return party.All(id => greets.Contains("RequestGreet" + id + " Category=GoTown")); });
+			// gone from the room, the walk sent, and the clock on past 16:00:05 (a walk played again greets again each second)
+			GameServerFixture.RunUntil(() => { System.Threading.Thread.Sleep(34); return !FldComPartyScript.IsExistWaitCmd(FldComPartyScript.eCmd.ChangeSchedule) && !Object.FindObjectsOfType<RoomObjectCtrlChara>().Any(c => c.name.StartsWith("CHARA_")) && ScheduleTimeUtil.GetManageUnixTime().TimeOfDay >= new System.TimeSpan(16, 0, 5); });
+			Assert.Equal(party.Select(id => "RequestGreet" + id + " Category=GoTown"), greets);
+		}
+		finally
+		{
+			Application.logMessageReceived -= log;
+			ScheduleTimeUtil.SetDebugMode(false);
+			ScheduleTimeUtil.m_MainDebug = false;
+			ScheduleTimeUtil.ms_BackTimeKey = 0;
+		}
+	}
+
 	// 部屋のチュートリアルで机を買って置いた同じ訪問で片づける: 片づけ確認 (購入結果と同じウインドウ) の Yes が押せ, 机が片づく
 	[Fact]
 	public void APutAwayAfterABuyInTheSameVisitTakesItsYes()
