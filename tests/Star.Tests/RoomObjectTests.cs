@@ -94,18 +94,23 @@ public class RoomObjectTests
 		Assert.Equal(1, UserRoomUtil.GetUserRoomObjData(eRoomObjectCategory.Desk, 1).RemainNum);
 	}
 
-	// 部屋を出る (RoomMain の後始末が RoomBuilder.Destroy を呼ぶ) と部屋のキャラも消え, 放された床や動きのデータで動き続けない
-	[Fact]
-	public void LeavingTheRoomTakesItsCharactersAway()
+	// the tutorial draw kept makes the field party, whose members live in the room
+	private static void SignUpWithParty()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
-		// the tutorial draw kept makes the field party, whose members live in the room
 		GameSystem gs = GameSystem.Inst;
 		gs.TutorialMng.SetTutoarialSeq(eTutorialSeq.ADVGachaPrevPlayed_NextIsGachaPlay);
 		bool done = false;
 		gs.Gacha.Request_GachaGetAll((w, r) => gs.Gacha.Request_GachaPlay(1, GachaDefine.ePlayType.Gem10, (r2, m) => gs.TutorialMng.Request_TutorialPartySet(() => done = true)));
 		GameServerFixture.RunUntil(() => done);
 		GameServerFixture.LogInAgain(EngineLoop.DataFolder);
+	}
+
+	// 部屋を出る (RoomMain の後始末が RoomBuilder.Destroy を呼ぶ) と部屋のキャラも消え, 放された床や動きのデータで動き続けない
+	[Fact]
+	public void LeavingTheRoomTakesItsCharactersAway()
+	{
+		SignUpWithParty();
 		// the town first, then the room
 		TownBuildTests.EnterTown();
 		GameSystem.Inst.SceneLoader.TransitSceneAsync(SceneDefine.eSceneID.Room);
@@ -120,13 +125,7 @@ public class RoomObjectTests
 	[Fact]
 	public void EachOfThePartyGreetsOnceOnGoingToTown()
 	{
-		GameServerFixture.SignUpAndLogIn("Alice");
-		GameSystem gs = GameSystem.Inst;
-		gs.TutorialMng.SetTutoarialSeq(eTutorialSeq.ADVGachaPrevPlayed_NextIsGachaPlay);
-		bool done = false;
-		gs.Gacha.Request_GachaGetAll((w, r) => gs.Gacha.Request_GachaPlay(1, GachaDefine.ePlayType.Gem10, (r2, m) => gs.TutorialMng.Request_TutorialPartySet(() => done = true)));
-		GameServerFixture.RunUntil(() => done);
-		GameServerFixture.LogInAgain(EngineLoop.DataFolder);
+		SignUpWithParty();
 		var greets = new System.Collections.Generic.List<string>();
 		Application.LogCallback log = (text, trace, type) => { if (text.StartsWith("RequestGreet")) greets.Add(text); };
 		Application.logMessageReceived += log;
