@@ -120,8 +120,13 @@ public static class GameServerFixture
 	{
 		EngineLoop.Reset();
 		EngineLoop.DataFolder = dataFolder;
-		// a new process: no mission manager yet, and no bundle load or download under way
+		// a new process: no mission manager yet, no party command awaiting its reply, the schedule clock not in debug,
+		// and no bundle load or download under way
 		MissionManager.Inst = null;
+		typeof(FldComPartyScript).GetField("m_CmdRefCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new int[(int)FldComPartyScript.eCmd.Max]);
+		ScheduleTimeUtil.m_DebugSetUp = ScheduleTimeUtil.m_MainDebug = false;
+		ScheduleTimeUtil.m_DebugSpeed = 1f;
+		ScheduleTimeUtil.ms_BackTimeKey = 0;
 		foreach (string counter in new[] { "m_currentLoadCount", "m_currentDownloadCount" })
 		{
 			typeof(Galvitia.AssetBundles.AssetBundleWWW).GetField(counter, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
