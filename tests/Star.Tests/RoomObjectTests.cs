@@ -103,7 +103,6 @@ public class RoomObjectTests
 		bool done = false;
 		gs.Gacha.Request_GachaGetAll((w, r) => gs.Gacha.Request_GachaPlay(1, GachaDefine.ePlayType.Gem10, (r2, m) => gs.TutorialMng.Request_TutorialPartySet(() => done = true)));
 		GameServerFixture.RunUntil(() => done);
-		GameServerFixture.LogInAgain(EngineLoop.DataFolder);
 	}
 
 	// 部屋を出る (RoomMain の後始末が RoomBuilder.Destroy を呼ぶ) と部屋のキャラも消え, 放された床や動きのデータで動き続けない
@@ -121,36 +120,42 @@ public class RoomObjectTests
 		Assert.Empty(Object.FindObjectsOfType<RoomObjectCtrlChara>());
 	}
 
-	// 部屋で時計が 16 時 (街へ散歩) を過ぎると, 場のパーティの各キャラが「いってきます」を一度ずつ言って部屋を去る
+	// 部屋で時計が 16 時 (街へ散歩) を過ぎると場のパーティの各キャラが「いってきます」を, 18 時に帰って「ただいま」を一度ずつ言う.
+	// README の道筋: 町の部屋の建物に触れ, デバッグ窓の時計を 13 時台へ進めて 600 倍にし, 部屋に入る
 	[Fact]
-	public void EachOfThePartyGreetsOnceOnGoingToTown()
+	public void EachOfThePartyGreetsOnceOnGoingToTownAndOnComingHome()
 	{
 		SignUpWithParty();
 		var greets = new System.Collections.Generic.List<string>();
-		Application.LogCallback log = (text, trace, type) => { if (text.StartsWith("RequestGreet")) greets.Add(text); };
+		Application.LogCallback log = (text, trace, type) => { if (text.StartsWith("RequestGreet") && text.Contains("Category=Go")) greets.Add(text); };
 		Application.logMessageReceived += log;
 		try
 		{
-			UserDataUtil.LinkUpUtil();
-			GameSystem.Inst.SceneLoader.TransitSceneAsync(SceneDefine.eSceneID.Room);
+			TownBuildTests.ToTownPastItsTips();
 			long[] party = UserDataUtil.FieldChara.GetRoomInCharaManageID().Where(id => id != -1).ToArray();
-			GameServerFixture.RunUntil(() => Object.FindObjectsOfType<RoomObjectCtrlChara>().Length >= party.Length);
-			// the town debug window's clock put on to two seconds before 16:00 (the walk); each frame waits out its own 1/30 s,
-			// so a server reply, which sets the clock to the server's time, never takes it back over 16:00
-			ScheduleTimeUtil.SetDebugMode(true);
-			GameServerFixture.RunUntil(() => ScheduleTimeUtil.m_MainDebug && !FldComPartyScript.IsExistWaitCmd(FldComPartyScript.eCmd.ChangeSchedule));
-			ScheduleTimeUtil.m_DebugDeltaTime += (new System.TimeSpan(16, 0, -2) - ScheduleTimeUtil.GetManageUnixTime().TimeOfDay).Ticks;
-			GameServerFixture.RunUntil(() => { System.Threading.Thread.Sleep(34); return party.All(id => greets.Contains("RequestGreet" + id + " Category=GoTown")); });
-			// gone from the room, the walk sent, and the clock on past 16:00:05 (a walk played again greets again each second)
-			GameServerFixture.RunUntil(() => { System.Threading.Thread.Sleep(34); return !FldComPartyScript.IsExistWaitCmd(FldComPartyScript.eCmd.ChangeSchedule) && !Object.FindObjectsOfType<RoomObjectCtrlChara>().Any(c => c.name.StartsWith("CHARA_")) && ScheduleTimeUtil.GetManageUnixTime().TimeOfDay >= new System.TimeSpan(16, 0, 5); });
-			Assert.Equal(party.Select(id => "RequestGreet" + id + " Category=GoTown"), greets);
+			const string ROOMIN = "TownUI/m_SelectWindow/m_Room/m_RoomInButton", TIMEUP = "TownDebugCmdWindow(Clone)/BG/TimeUp";
+			GameServerFixture.RunUntil(() => TownBuildTests.Shown(ROOMIN) || TownBuildTests.Touched("TownMain/TownBuilder/TownField/Field(Clone)/Room"));
+			GameServerFixture.Call("TownMain/DebugCmd", "OpenCheck");
+			GameServerFixture.RunUntilShown(TIMEUP);
+			// the first TimeUp turns the clock on, each further one puts it an hour on: to 13 o'clock (the next day's from 14 o'clock on),
+			// from where 16:00 comes once the room is in
+			GameServerFixture.Tap(TIMEUP);
+			GameServerFixture.RunUntil(() => ScheduleTimeUtil.m_MainDebug);
+			for (int n = (37 - ScheduleTimeUtil.GetManageUnixTime().Hour) % 24; n > 0; n--)
+			{
+				GameServerFixture.Tap(TIMEUP);
+			}
+			GameServerFixture.Call("TownDebugCmdWindow(Clone)", "OnTimeValueChanged 2");
+			GameServerFixture.Tap("TownDebugCmdWindow(Clone)/BG/Close");
+			GameServerFixture.Tap(ROOMIN);
+			// frames at no more than 30 a second of wall-clock time, as on a device: a server reply, which sets the clock to the
+			// server's time, then never takes it back (600 times as far) over an hour already passed
+			GameServerFixture.RunUntil(() => { System.Threading.Thread.Sleep(34); return party.All(id => greets.Contains("RequestGreet" + id + " Category=GoHome")); });
+			Assert.Equal(party.Select(id => "RequestGreet" + id + " Category=GoTown").Concat(party.Select(id => "RequestGreet" + id + " Category=GoHome")), greets);
 		}
 		finally
 		{
 			Application.logMessageReceived -= log;
-			ScheduleTimeUtil.SetDebugMode(false);
-			ScheduleTimeUtil.m_MainDebug = false;
-			ScheduleTimeUtil.ms_BackTimeKey = 0;
 		}
 	}
 
