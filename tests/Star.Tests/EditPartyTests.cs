@@ -148,13 +148,14 @@ public class EditPartyTests
 		Assert.Equal(last.m_CharaMngID, GameSystem.Inst.UserDataMng.UserFieldChara.GetRoomInCharaManageID()[0]);
 	}
 
-	// 予定のキャラ一覧で戻るボタンを押すと一覧が閉じて予定の画面に戻り, そこから枠を押すとまた選べる.
+	// 予定のキャラ一覧が開いている間は予定の枠が隠れて押せず, 戻るボタンで一覧が閉じて予定の画面に戻り, そこから枠を押すとまた選べる.
 	[Fact]
 	public void BackFromTheScheduleListReturnsToTheScheduleWindow()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
 		var window = OpenTownSchedule();
 		var list = TapRow(window, 0);
+		Assert.Throws<System.ArgumentException>(() => GameServerFixture.Find(string.Format(ROW, 1)));
 
 		GameServerFixture.Tap(BACK);
 		GameServerFixture.RunUntil(() => window.IsIdle());
