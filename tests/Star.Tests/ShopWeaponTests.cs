@@ -95,4 +95,26 @@ public class ShopWeaponTests
 		GameServerFixture.Tap(BACK);
 		GameServerFixture.RunUntil(() => UnityEngine.Object.FindObjectOfType<TownMain>() != null);
 	}
+
+	// 建設のトップ: ショップのトップの建設ボタンから開き, ルームオブジェクトの上限の拡張は確認に出るとおり石10個で10増え, 記録される
+	[Fact]
+	public void TheBuildButtonsRoomObjectLimitExtensionIsStoredAsItsConfirmShows()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		string save = UnityEngine.EngineLoop.DataFolder;
+		UserData user = GameSystem.Inst.UserDataMng.UserData;
+		long gem = user.Gem;
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Shop);
+		foreach (string path in new[] { "ShopTopUI/m_BuildButton", "ShopBuildTopUI/m_LimitExtendButton", "GameSystem/m_CommonMessageWindow/m_YesButton" })
+		{
+			GameServerFixture.RunUntilShown(path);
+			GameServerFixture.Tap(path);
+		}
+		GameServerFixture.RunUntil(() => user.RoomObjectLimit == 60);
+		Assert.Equal(gem - 10, user.Gem);
+
+		GameServerFixture.LogInAgain(save);
+		Assert.Equal(60, GameSystem.Inst.UserDataMng.UserData.RoomObjectLimit);
+		Assert.Equal(gem - 10, GameSystem.Inst.UserDataMng.UserData.Gem);
+	}
 }
