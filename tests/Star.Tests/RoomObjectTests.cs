@@ -60,7 +60,7 @@ public class RoomObjectTests
 		Assert.Equal(30, RoomObjectListUtil.GetObjectParam(eRoomObjectCategory.Desk, 2).m_SellAmount);
 	}
 
-	// 一日の予定: 空き時間は部屋 (名前 Room, 種類 Room)、16-18 時は街の散歩 (Walk, Town)
+	// 一日の予定: 0-7 時は眠り (名前 Sleep, 種類 Sleep)、空き時間は部屋 (Room, Room)、16-18 時は街の散歩 (Walk, Town)
 	[Fact]
 	public void ADaysScheduleIsRoomTimeAndAWalkInTheTownByName()
 	{
@@ -73,7 +73,7 @@ public class RoomObjectTests
 		var pack = new UserScheduleData.ListPack();
 		ScheduleDataBase.GetScheduleSetUpDB().CreateList(GameSystem.Inst.UserDataMng.UserCharaDatas[0].MngID, ScheduleTimeUtil.GetSystemTimeSec(), ref pack, false);
 
-		Assert.Equal(new[] { "Room Room 0", "Walk Town 16", "Room Room 18", "Room End 24" },
+		Assert.Equal(new[] { "Sleep Sleep 0", "Room Room 7", "Walk Town 16", "Room Room 18", "Room End 24" },
 			pack.m_Table.Select(t => ScheduleNameUtil.GetScheduleNameTag(t.m_TagNameID).m_DisplayName + " " + t.m_Type + " " + t.m_WakeTime / 3600));
 	}
 
