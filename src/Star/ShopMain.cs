@@ -60,6 +60,7 @@ namespace Star
 				case ShopState.eMainState.WeaponSale:		return new ShopState_WeaponSale(this);
 				case ShopState.eMainState.BuildTop:			return new ShopState_BuildTop(this);
 				case ShopState.eMainState.BuildShopSale:	return new ShopState_BuildSale(this);
+				case ShopState.eMainState.BuildShopBuy:		return new ShopState_BuildBuy(this);
 				case ShopState.eMainState.GoToCommon:		return new CommonState_Final(this);
 			}
 			return null;

@@ -133,13 +133,18 @@ namespace Star
                 return false;
             }
 			// The mode is set before Setup, so the list is built in Have mode, showing owned
-			// objects.
-			m_UI.SetMode(Star.UI.Room.RoomObjListWindow.eMode.Have);
+			// objects (the buy list's state sets Shop mode).
+			m_UI.SetMode(GetListMode());
 			m_UI.Setup(this.m_RoomObjShopList); 
 			SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.SetBackButtonCallBack(OnClickBackButton);
 			m_UI.PlayIn();
 
             return true;
+        }
+
+        protected virtual Star.UI.Room.RoomObjListWindow.eMode GetListMode()
+        {
+            return Star.UI.Room.RoomObjListWindow.eMode.Have;
         }
 
         protected override void OnClickBackButton(bool isCallFromShortCut)

@@ -117,4 +117,34 @@ public class ShopWeaponTests
 		Assert.Equal(60, GameSystem.Inst.UserDataMng.UserData.RoomObjectLimit);
 		Assert.Equal(gem - 10, GameSystem.Inst.UserDataMng.UserData.Gem);
 	}
+	// 建設の購入: 部屋のチュートリアルの後, 建設ボタンの購入一覧で Round Table (Desk 2) をしまう分に買うと, マスターデータの価格が引かれ, 戻ると建設の画面
+	[Fact]
+	public void TheBuildShopsBuyListStoresARoundTableAtItsPrice()
+	{
+		const string BACK = "GameSystem/m_GlobalUI/m_MainGroup/m_BackButton";
+		GameServerFixture.SignUpAndLogIn("Alice");
+		string save = UnityEngine.EngineLoop.DataFolder;
+		UserData user = GameSystem.Inst.UserDataMng.UserData;
+		foreach (eTutorialTipsListDB tip in new[] { eTutorialTipsListDB.Room_001, eTutorialTipsListDB.Room_002, eTutorialTipsListDB.Room_003 })
+		{
+			GameSystem.Inst.TutorialMng.OpenTipsWindow(tip);
+			GameServerFixture.RunUntil(() => GameSystem.Inst.TutorialTipsUI.IsIdle());
+			GameServerFixture.Tap("GameSystem/m_TutorialTipsUI/m_CloseButton");
+			GameServerFixture.RunUntil(() => GameSystem.Inst.TutorialMng.IsOccurredTips(tip));
+		}
+		long gold = user.Gold;
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Shop);
+		foreach (string path in new[] { "ShopTopUI/m_BuildButton", "ShopBuildTopUI/m_BuyButton", "RoomShopListUI/m_ObjListGroup/m_Scroll/m_Content/ObjItem(Clone)/m_ShopObj/m_BuyButton#2", "RoomShopListUI/m_ConfirmGroup/m_StoreButton", "RoomShopListUI/m_BuyWindow/m_YesButton" })
+		{
+			GameServerFixture.RunUntilShown(path);
+			GameServerFixture.Tap(path);
+		}
+		GameServerFixture.RunUntil(() => user.Gold == gold - RoomObjectListUtil.GetObjectParam(eRoomObjectCategory.Desk, 2).m_BuyAmount);
+		GameServerFixture.RunUntil(() => GameServerFixture.IsReady(BACK));
+		GameServerFixture.Tap(BACK);
+		GameServerFixture.RunUntil(() => GameServerFixture.IsReady("ShopBuildTopUI/m_BuyButton"));
+
+		GameServerFixture.LogInAgain(save);
+		Assert.Single(UserRoomUtil.GetUserRoomObjData(eRoomObjectCategory.Desk, 2).m_MngIDList);
+	}
 }
