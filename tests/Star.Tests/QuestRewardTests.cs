@@ -101,7 +101,7 @@ public class QuestRewardTests
 			{
 				GameServerFixture.Call("BattleResultUI", "OnClickNextButtonCallBack");
 			}
-			return window.IsOpen() && GameServerFixture.IsReady(PLAY);
+			return window.IsOpen() && GameServerFixture.IsReady(PLAY) && GameServerFixture.Find(PLAY).GetComponent<CustomButton>().IsEnableInput;
 		});
 		GameServerFixture.Tap(PLAY);
 		GameServerFixture.RunUntil(() =>
