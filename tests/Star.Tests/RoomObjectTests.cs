@@ -177,7 +177,7 @@ public class RoomObjectTests
 			}
 		}
 
-		TapWhenOn(tip, "RoomUI/m_SlideButton", "RoomUI/m_SlideMenu/m_ShopButton", "RoomShopListUI/m_ObjListGroup/m_Scroll/m_Content/ObjItem(Clone)/m_ShopObj/m_BuyButton", "RoomShopListUI/m_ConfirmGroup/m_PlacementButton");
+		TapWhenOn(tip, "RoomUI/m_MainWindow/m_SlideMenu/m_SlideButton", "RoomUI/m_MainWindow/m_SlideMenu/m_ShopButton", "RoomShopListUI/m_ObjListGroup/m_Scroll/m_Content/ObjItem(Clone)/m_ShopObj/m_BuyButton", "RoomShopListUI/m_ConfirmGroup/m_PlacementButton");
 		GameServerFixture.RunUntilShown(buy);
 		GameServerFixture.Touch("RoomMain/RoomBuilder/FloorMain/HitTileGroup/F_1_0");
 		TapWhenOn(buy, "RoomUI/m_ObjBuyWindow/m_YesButton", footer, tip, tip);

@@ -73,7 +73,7 @@ public class RoomVisitTests
 		GameServerFixture.LogInAgain(bobSave);
 		EnterRoomPastItsTutorial();
 		const string NAME = "RoomUI/m_FriendInfo/m_NameText";
-		bool InAlicesRoom() => GameServerFixture.IsReady(NAME) && GameServerFixture.Find(NAME).GetComponent<UnityEngine.UI.Text>().text == "Alice" && GameServerFixture.IsReady("RoomUI/m_ReturnButton");
+		bool InAlicesRoom() => GameServerFixture.IsReady(NAME) && GameServerFixture.Find(NAME).GetComponent<UnityEngine.UI.Text>().text == "Alice" && GameServerFixture.IsReady("RoomUI/m_MainWindow/m_ReturnButton");
 
 		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Menu);
 		GameServerFixture.RunUntilShown("MenuTopUI");
@@ -81,13 +81,13 @@ public class RoomVisitTests
 		GameServerFixture.RunUntilShown("MenuFriendUI/m_ListView/m_Content/FriendItem(Clone)");
 		const string ROOM_ROW = "RoomUI/m_FriendListWindow/m_Scroll/m_Content/FriendItem(Clone)";
 		foreach (System.Action enter in new System.Action[] { () => GameServerFixture.Call("MenuFriendUI/m_ListView/m_Content/FriendItem(Clone)", "OnCallbackButton 0"),
-			() => { TapWhenOn("RoomUI/m_FriendListButton"); GameServerFixture.RunUntil(() => Shown(ROOM_ROW + "/m_UserName") && GameServerFixture.Find(ROOM_ROW + "/m_UserName").GetComponent<UnityEngine.UI.Text>().text == "Alice"); GameServerFixture.Call(ROOM_ROW, "OnCallbackButton 0"); } })
+			() => { TapWhenOn("RoomUI/m_MainWindow/m_FriendListButton"); GameServerFixture.RunUntil(() => Shown(ROOM_ROW + "/m_UserName") && GameServerFixture.Find(ROOM_ROW + "/m_UserName").GetComponent<UnityEngine.UI.Text>().text == "Alice"); GameServerFixture.Call(ROOM_ROW, "OnCallbackButton 0"); } })
 		{
 			enter();
 			GameServerFixture.RunUntil(InAlicesRoom);
-			Assert.False(GameServerFixture.IsReady("RoomUI/m_SlideMenu/m_ShopButton"));
-			TapWhenOn("RoomUI/m_ReturnButton");
-			GameServerFixture.RunUntil(() => GameServerFixture.IsReady("RoomUI/m_SlideMenu/m_ShopButton") && !Shown(NAME));
+			Assert.False(Shown("RoomUI/m_MainWindow/m_SlideMenu/m_ShopButton") || Shown("RoomUI/m_MainWindow/m_SlideMenu/m_SlideButton"));
+			TapWhenOn("RoomUI/m_MainWindow/m_ReturnButton");
+			GameServerFixture.RunUntil(() => GameServerFixture.IsReady("RoomUI/m_MainWindow/m_SlideMenu/m_ShopButton") && !Shown(NAME));
 		}
 	}
 
@@ -110,7 +110,7 @@ public class RoomVisitTests
 		GameServerFixture.LogInAgain(save);
 		Assert.True(UserRoomUtil.IsHaveSubRoom(GameSystem.Inst.UserDataMng.UserData.ID));
 		Star.UI.Schedule.ScheduleWindow window = EnterRoom().RoomUI.GetComponentInChildren<Star.UI.Schedule.ScheduleWindow>(true);
-		TapWhenOn("RoomUI/m_SlideMenu/m_ScheduleButton");
+		TapWhenOn("RoomUI/m_MainWindow/m_SlideMenu/m_ScheduleButton");
 		GameServerFixture.RunUntil(() => window.IsIdle());
 		const string SUB = "RoomUI/m_ScheduleWindow/m_SubRoomButton";
 		Assert.True(GameServerFixture.Find(SUB).GetComponent<Star.UI.CustomButton>().Interactable);
@@ -130,7 +130,7 @@ public class RoomVisitTests
 		GameServerFixture.RunUntil(() => id != 0);
 		RoomMain room = EnterRoomPastItsTutorial();
 
-		TapWhenOn("RoomUI/m_SlideMenu/m_HaveButton");
+		TapWhenOn("RoomUI/m_MainWindow/m_SlideMenu/m_HaveButton");
 		GameServerFixture.RunUntil(() => Shown(ROW + "/m_HaveObj/m_PlacementButton"));
 		Assert.False(Shown(ROW + "/m_ShopObj/m_BuyButton"));
 		TapWhenOn(ROW + "/m_HaveObj/m_PlacementButton");
@@ -142,21 +142,22 @@ public class RoomVisitTests
 		Assert.Equal(1, UserRoomUtil.GetUserRoomObjData(eRoomObjectCategory.Desk, 2).RemainNum);
 		TapWhenOn(BACK);
 		GameServerFixture.RunUntil(() => room.IsIdleStep());
-		TapWhenOn("RoomUI/m_SlideMenu/m_ShopButton");
+		TapWhenOn("RoomUI/m_MainWindow/m_SlideMenu/m_ShopButton");
 		GameServerFixture.RunUntil(() => Shown(ROW + "/m_ShopObj/m_BuyButton"));
 		Assert.False(Shown(ROW + "/m_HaveObj/m_PlacementButton"));
 	}
 
-	// 隠すボタンは部屋のUIと共通のボタンを隠し, 画面へのタッチで戻す
+	// 隠すボタンは部屋のUIのボタン (スライドメニュー, フレンド一覧, 部屋の切り替えも) と共通のボタンを隠し, 画面へのタッチで戻す
 	[Fact]
 	public void TheHideButtonHidesTheRoomsUIUntilATouch()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
 		RoomMain room = EnterRoomPastItsTutorial();
 
+		string[] buttons = { BACK, "RoomUI/m_MainWindow/m_HideButton", "RoomUI/m_MainWindow/m_SlideMenu/m_SlideButton", "RoomUI/m_MainWindow/m_SlideMenu/m_ShopButton", "RoomUI/m_MainWindow/m_FriendListButton", "RoomUI/m_MainWindow/m_RoomChangeButton" };
 		TapWhenOn("RoomUI/m_MainWindow/m_HideButton");
-		GameServerFixture.RunUntil(() => room.RoomUI.IsUIHide() && !GameServerFixture.IsReady(BACK) && !GameServerFixture.IsReady("RoomUI/m_MainWindow/m_HideButton"));
+		GameServerFixture.RunUntil(() => room.RoomUI.IsUIHide() && !System.Array.Exists(buttons, Shown));
 		GameServerFixture.RunUntil(() => { GameServerFixture.TouchScreen(); return !room.RoomUI.IsUIHide(); });
-		GameServerFixture.RunUntil(() => GameServerFixture.IsReady(BACK) && GameServerFixture.IsReady("RoomUI/m_MainWindow/m_HideButton"));
+		GameServerFixture.RunUntil(() => System.Array.TrueForAll(buttons, GameServerFixture.IsReady));
 	}
 }
