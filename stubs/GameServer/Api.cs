@@ -38,7 +38,7 @@ namespace GameServer
 				["player/adv/add"] = (s, p) => { if (!s.AdvIds.Contains(I(p, "advId"))) s.AdvIds.Add(I(p, "advId")); return null; },
 				["player/item/sale"] = ItemSale,
 				["player/weapon/make"] = WeaponMake, ["player/weapon/upgrade"] = WeaponUpgrade, ["player/weapon/sale"] = WeaponSale,
-				["player/weapon/limit/add"] = (s, p) => LimitAdd(s, p, "weaponLimit", "weaponLimitCount", Master.WeaponLimitAdd),
+				["player/weapon/limit/add"] = (s, p) => LimitAdd(s, p, "weaponLimit", "weaponLimitCount", Master.WeaponLimitAdd, Codes.WEAPON_EXT_LIMIT),
 				["player/character/set_shown"] = (s, p) => { Chara(s, p)["shown"] = I(p, "shown"); return null; },
 				["player/character/limitBreak"] = CharaLimitBreak, ["player/character/upgrade"] = CharaUpgrade, ["player/character/evolution"] = CharaEvolution,
 				["player/battle_party/set_name"] = (s, p) => { PlayerState.Find(s.BattleParties, "managedBattlePartyId", L(p, "managedBattlePartyId"))["name"] = S(p, "name"); return null; },
@@ -75,7 +75,7 @@ namespace GameServer
 				["player/room_object/remove"] = (s, p) => { s.RoomObjects.Remove(PlayerState.Find(s.RoomObjects, "managedRoomObjectId", L(p, "managedRoomObjectId"))); return null; },
 				["player/room_object/sale"] = RoomObjectSale,
 				["room_object/get_all"] = (s, p) => new JObject { ["roomObjects"] = new JArray(Master.RoomObjects.Select(id => new JObject { ["id"] = id })) },
-				["player/room_object/limit/add"] = (s, p) => LimitAdd(s, p, "roomObjectLimit", "roomObjectLimitCount", Master.RoomObjectLimitAdd),
+				["player/room_object/limit/add"] = (s, p) => LimitAdd(s, p, "roomObjectLimit", "roomObjectLimitCount", Master.RoomObjectLimitAdd, Codes.ROOM_OBJECT_EXT_LIMIT),
 				["player/room/set"] = RoomSet,
 				["player/room/get_all"] = (s, p) => new JObject { ["managedRooms"] = Rooms(Other(s, p)) },
 				["player/room/remove"] = (s, p) => { s.Rooms.Remove(PlayerState.Find(s.Rooms, "managedRoomId", L(p, "managedRoomId"))); return null; },
@@ -100,7 +100,7 @@ namespace GameServer
 				["player/town_facility/item_up"] = FacilityItemUp,
 				["player/town_facility/get_all"] = (s, p) => new JObject { ["managedTownFacilities"] = Arr(s.TownFacilities) },
 				["player/town_facility/sale"] = FacilitySale,
-				["player/town_facility/limit/add"] = (s, p) => LimitAdd(s, p, "facilityLimit", "facilityLimitCount", Master.FacilityLimitAdd),
+				["player/town_facility/limit/add"] = (s, p) => LimitAdd(s, p, "facilityLimit", "facilityLimitCount", Master.FacilityLimitAdd, Codes.FACILITY_EXT_LIMIT),
 				["player/town_facility/remove"] = (s, p) => { s.TownFacilities.Remove(Facility(s, p)); return null; },
 				["player/town/set"] = TownSet,
 				["player/town/get_all"] = (s, p) => new JObject { ["managedTowns"] = Arr(Other(s, p).Towns) },
@@ -324,9 +324,13 @@ namespace GameServer
 			return PlayerItems(s);
 		}
 
-		private static JObject LimitAdd(PlayerState s, JObject p, string limit, string count, (long gem, int num) add)
+		private static JObject LimitAdd(PlayerState s, JObject p, string limit, string count, (long gem, int num, int max) add, int refused)
 		{
 			int num = Math.Max(1, I(p, "num"));
+			if ((int)s.Player[count] + num > add.max)
+			{
+				throw new ApiError(refused);
+			}
 			s.SpendGem(add.gem * num);
 			s.Player[limit] = (int)s.Player[limit] + add.num * num;
 			s.Player[count] = (int)s.Player[count] + num;

@@ -15,6 +15,9 @@ namespace GameServer
 		public const int ITEM_IS_SHORT = 303;
 		public const int STAMINA_IS_SHORT = 304;
 		public const int WEAPON_LIMIT = 400;
+		public const int WEAPON_EXT_LIMIT = 401;
+		public const int FACILITY_EXT_LIMIT = 405;
+		public const int ROOM_OBJECT_EXT_LIMIT = 406;
 		public const int STORE_ITEM_NOT_FOUND = 800;
 		public const int GOOGLE_PLAY_INVALID_STATUS = 821;
 	}

@@ -177,8 +177,8 @@ namespace GameServer
 		};
 		// 建築・レベルアップの待ちを終える石の数 (StarDefineDB ReduceBuildTimeTownFacilityAmount、確認に出る数)
 		public const long QuickGem = 10;
-		// 上限の拡張の石の数と増える数 (StarDefineDB 14・13 武器、17・16 ルームオブジェクト、26・25 施設)
-		public static readonly (long gem, int num) WeaponLimitAdd = (10, 10), RoomObjectLimitAdd = (10, 10), FacilityLimitAdd = (1, 5);
+		// 上限の拡張の石の数、増える数と拡張の回数の最大 (StarDefineDB 14・13・15 武器、17・16・18 ルームオブジェクト、26・25・27 施設)
+		public static readonly (long gem, int num, int max) WeaponLimitAdd = (10, 10, 200), RoomObjectLimitAdd = (10, 10, 200), FacilityLimitAdd = (1, 5, 10);
 		// スタミナ回復: ジェムでの全回復の石の数 (StarDefineDB StaminaAdditiveAmount)、回復アイテム ID -> 最大値の割合 (ItemListDB 種類2 の m_TypeArgs[0])
 		public const long StaminaAddGem = 10;
 		public static readonly Dictionary<int, int> StaminaItemPercent = new Dictionary<int, int> { { 3, 50 } };

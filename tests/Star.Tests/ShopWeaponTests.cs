@@ -117,6 +117,52 @@ public class ShopWeaponTests
 		Assert.Equal(60, GameSystem.Inst.UserDataMng.UserData.RoomObjectLimit);
 		Assert.Equal(gem - 10, GameSystem.Inst.UserDataMng.UserData.Gem);
 	}
+	// 上限の拡張の文言: 武器の上限の拡張は確認と結果に文言が出て, マスターデータの石10個で10増える. 施設の上限の拡張は10回で最大に達し, 断りの文言が出る
+	[Fact]
+	public void TheLimitExtensionsShowTheirTexts()
+	{
+		const string YES = "GameSystem/m_CommonMessageWindow/m_YesButton", OK = "GameSystem/m_CommonMessageWindow/m_OKButton", TOWN = "ShopBuildTopUI/m_LimitExtendTownButton";
+		GameServerFixture.SignUpAndLogIn("Alice");
+		UserData user = GameSystem.Inst.UserDataMng.UserData;
+		long gem = user.Gem;
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Shop);
+		GameServerFixture.RunUntilShown("ShopTopUI/m_WeaponButton");
+		GameServerFixture.Tap("ShopTopUI/m_WeaponButton");
+		GameServerFixture.RunUntilShown("ShopWeaponTopUI");
+		GameServerFixture.Call("ShopWeaponTopUI", "OnClickMainButtonCallBack 3");
+		GameServerFixture.RunUntilShown(YES);
+		Assert.Equal("Spend 10 to hold 10 more weapons?", Message());
+		GameServerFixture.Tap(YES);
+		GameServerFixture.RunUntil(() => user.WeaponLimit == 60 && GameServerFixture.IsReady(OK));
+		Assert.Equal("The weapon limit was raised.", Message());
+		Assert.Equal(gem - 10, user.Gem);
+		GameServerFixture.Tap(OK);
+		GameServerFixture.RunUntilShown("GameSystem/m_GlobalUI/m_MainGroup/m_BackButton");
+		GameServerFixture.Tap("GameSystem/m_GlobalUI/m_MainGroup/m_BackButton");
+		GameServerFixture.RunUntilShown("ShopTopUI/m_BuildButton");
+		GameServerFixture.Tap("ShopTopUI/m_BuildButton");
+		for (int i = 1; i <= 10; i++)
+		{
+			foreach (string path in new[] { TOWN, YES })
+			{
+				GameServerFixture.RunUntilShown(path);
+				GameServerFixture.Tap(path);
+			}
+			GameServerFixture.RunUntil(() => user.FacilityLimitCount == i && GameServerFixture.IsReady(OK));
+			GameServerFixture.Tap(OK);
+		}
+		GameServerFixture.RunUntilShown(TOWN);
+		GameServerFixture.Tap(TOWN);
+		GameServerFixture.RunUntilShown(OK);
+		Assert.Equal("The facility limit cannot be raised any further.", Message());
+		Assert.Equal(100, user.FacilityLimit);
+	}
+
+	private static string Message()
+	{
+		return GameServerFixture.Find("GameSystem/m_CommonMessageWindow/m_MessageText").GetComponent<UnityEngine.UI.Text>().text;
+	}
+
 	// 建設の購入: 部屋のチュートリアルの後, 建設ボタンの購入一覧で Round Table (Desk 2) をしまう分に買うと, マスターデータの価格が引かれ, 戻ると建設の画面
 	[Fact]
 	public void TheBuildShopsBuyListStoresARoundTableAtItsPrice()
