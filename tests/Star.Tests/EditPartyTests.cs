@@ -51,9 +51,9 @@ public class EditPartyTests
 		Assert.Equal(new[] { "Beth" }, Names());
 	}
 
-	// キャラ詳細のステータス詳細は開いて閉じ, ボイス一覧の一行をタップするとその声が鳴る (音の代役がログに記録する).
+	// キャラ詳細のステータス詳細は本体のパネルと同じステータス (武器, 親密度, タウンの分も) を示して閉じ, ボイス一覧の一行 (雛形は出ない) をタップするとその声が鳴る (音の代役がログに記録する).
 	[Fact]
-	public void TheDetailsStateDetailOpensAndAVoiceOfItsListPlays()
+	public void TheDetailsStateDetailShowsTheMainPanelsStatusAndAVoiceOfItsListPlays()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
 		var started = new System.Collections.Generic.List<string>();
@@ -62,11 +62,16 @@ public class EditPartyTests
 		GameSystem.Inst.GlobalUI.Open();
 		Star.UI.CharaDetailPlayer.Inst.Open(GameSystem.Inst.UserDataMng.UserCharaDatas[0].Param.MngID);
 		GameServerFixture.RunUntilShown("CharaDetailUI");
+		string[] status = new[] { "m_StatusDisplay", "m_StatusDisplayAfter", "m_StatusDisplayWeapon", "m_StatusFriendship", "m_StatusDisplayTown" }
+			.SelectMany(d => new[] { "Hp", "Atk", "Mgc", "Def", "MDef", "Spd" }.Select(s => "m_CharaInfoPanel/m_InfoState/" + d + "/" + s)).ToArray();
+		string[] shown = status.Select(p => GameServerFixture.Find("CharaDetailUI/" + p).GetComponent<Text>().text).ToArray();
 		GameServerFixture.Tap("CharaDetailUI/m_MainGroupWindowBody/m_StatusInfo/m_StateDetailButton");
 		GameServerFixture.RunUntilShown("CharaDetailUI/m_StateDetailGroup/m_CharaInfoPanel");
+		Assert.Equal(shown, status.Select(p => GameServerFixture.Find("CharaDetailUI/m_StateDetailGroup/" + p).GetComponent<Text>().text));
 		GameServerFixture.Tap("CharaDetailUI/m_StateDetailGroup/m_CloseButton");
 		GameServerFixture.RunUntil(() => !GameServerFixture.IsReady("CharaDetailUI/m_StateDetailGroup"));
 
+		Assert.False(GameServerFixture.IsReady("CharaDetailUI/m_CharaInfoPanel/m_VoiceList/m_ScrollView/VoiceItem"));
 		GameServerFixture.Tap("CharaDetailUI/m_CharaInfoPanel/m_VoiceList/m_ScrollView/m_Content/VoiceItem(Clone)");
 		GameServerFixture.RunUntil(() => started.Contains("CriAtomExPlayer.Start voice_000"));
 		Application.logMessageReceived -= record;
