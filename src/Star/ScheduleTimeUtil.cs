@@ -52,8 +52,9 @@ namespace Star
                 m_MainDebug = true;
             }
             fdelta = 0;
-            // The first sample adds no elapsed time because there is no earlier time to subtract.
-            if (ms_BackTimeKey != 0)
+            // The first sample adds no elapsed time because there is no earlier time to subtract, and
+            // a server time set back by a reply adds none either, so the debug clock never runs back.
+            if (ms_BackTimeKey != 0 && fnow > ms_BackTimeKey)
             {
                 fdelta = (fnow - ms_BackTimeKey);
             }

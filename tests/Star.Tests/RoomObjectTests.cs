@@ -120,14 +120,14 @@ public class RoomObjectTests
 		Assert.Empty(Object.FindObjectsOfType<RoomObjectCtrlChara>());
 	}
 
-	// 部屋で時計が 16 時 (街へ散歩) を過ぎると場のパーティの各キャラが「いってきます」を, 18 時に帰って「ただいま」を一度ずつ言う.
+	// 部屋で時計が 16 時 (街へ散歩) を過ぎると場のパーティの各キャラが「いってきます」を, 18 時に帰って「ただいま」を一度ずつ言い, 0 時には「おやすみ」だけを言う.
 	// README の道筋: 町の部屋の建物に触れ, デバッグ窓の時計を 13 時台へ進めて 600 倍にし, 部屋に入る
 	[Fact]
 	public void EachOfThePartyGreetsOnceOnGoingToTownAndOnComingHome()
 	{
 		SignUpWithParty();
 		var greets = new System.Collections.Generic.List<string>();
-		Application.LogCallback log = (text, trace, type) => { if (text.StartsWith("RequestGreet") && text.Contains("Category=Go")) greets.Add(text); };
+		Application.LogCallback log = (text, trace, type) => { if (text.StartsWith("RequestGreet")) greets.Add(text); };
 		Application.logMessageReceived += log;
 		try
 		{
@@ -151,7 +151,15 @@ public class RoomObjectTests
 			// frames at no more than 30 a second of wall-clock time, as on a device: a server reply, which sets the clock to the
 			// server's time, then never takes it back (600 times as far) over an hour already passed
 			GameServerFixture.RunUntil(() => { System.Threading.Thread.Sleep(34); return party.All(id => greets.Contains("RequestGreet" + id + " Category=GoHome")); });
-			Assert.Equal(party.Select(id => "RequestGreet" + id + " Category=GoTown").Concat(party.Select(id => "RequestGreet" + id + " Category=GoHome")), greets);
+			Assert.Equal(party.Select(id => "RequestGreet" + id + " Category=GoTown").Concat(party.Select(id => "RequestGreet" + id + " Category=GoHome")), greets.Where(g => g.Contains("Category=Go")));
+			// from 23:00 to 02:00 each only goes to bed ("おやすみ"), also when a reply stamped a moment before the clock that runs on
+			// (as a device's may be) sets it back over midnight, 600 times as far
+			GameServerFixture.RunUntil(() => { System.Threading.Thread.Sleep(34); return ScheduleTimeUtil.GetManageUnixTime().Hour == 23; });
+			greets.Clear();
+			GameServerFixture.RunUntil(() => { System.Threading.Thread.Sleep(34); return ScheduleTimeUtil.GetManageUnixTime().Hour == 0; });
+			GameSystem.Inst.ServerTime = GameSystem.Inst.ServerTime.AddSeconds(-0.1);
+			GameServerFixture.RunUntil(() => { System.Threading.Thread.Sleep(34); return ScheduleTimeUtil.GetManageUnixTime().Hour == 2; });
+			Assert.Equal(party.Select(id => "RequestGreet" + id + " Category=Sleep"), greets.Where(g => party.Any(id => g.StartsWith("RequestGreet" + id + " "))));
 		}
 		finally
 		{
