@@ -16,6 +16,7 @@ namespace Star
 
 		private void Start()
 		{
+			SingletonMonoBehaviour<GameSystem>.Inst.GlobalUI.Close();
 			SetNextState(STATE_MAIN);
 		}
 
