@@ -122,4 +122,48 @@ public class BattleTests
 		GameServerFixture.RunUntil(() => done);
 		Assert.Equal(FriendDefine.eType.SelfPropose, GameSystem.Inst.FriendMng.GetFriendData(guest.m_ID).m_Type);
 	}
+
+	[Fact]
+	public void TheBattleOffersNoGlobalButtonsAndTheJointAttackShowsTwoCutInSlots()
+	{
+		// the quest list offers the global buttons, its battle and the result none
+		GameServerFixture.SignUpAndLogIn("Alice");
+		const string BACK = "GameSystem/m_GlobalUI/m_MainGroup/m_BackButton";
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Quest);
+		GameServerFixture.RunUntilShown(BACK);
+		QuestDefine.eReturnLogAdd? added = null;
+		GameSystem.Inst.QuestMng.Request_QuestLogAdd(false, 1100010, -1, GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0].MngID, -1, (r, message) => added = r);
+		GameServerFixture.RunUntil(() => added != null);
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Battle);
+		GameServerFixture.RunUntilCommandInput();
+		Assert.False(GameServerFixture.IsReady(BACK));
+
+		// one attack fills the gauge; the joint attack's cut-in shows the two members who join, and no third slot
+		GameServerFixture.RunUntil(() =>
+		{
+			GameServerFixture.Call(GameServerFixture.COMMAND, "OnPointerDownCallBack");
+			GameServerFixture.Call(GameServerFixture.COMMAND, "OnPointerClickCallBack");
+			return !GameServerFixture.IsCommandInput();
+		});
+		GameServerFixture.RunUntilCommandInput();
+		GameServerFixture.Tap("BattleUI/m_TogetherButton/m_Button");
+		const string CHARA = "BattleUI/m_TogetherCutIn/m_CharaObj/m_Chara";
+		GameServerFixture.RunUntil(() => Shown(CHARA + "1"));
+		GameServerFixture.RunUntil(() => !Shown(CHARA + "1") || Shown(CHARA + "2"));
+		Assert.False(Shown(CHARA + "2"));
+		GameServerFixture.RunUntilShown("BattleResultUI/m_Button");
+		Assert.False(GameServerFixture.IsReady(BACK));
+	}
+
+	private static bool Shown(string path)
+	{
+		try
+		{
+			return GameServerFixture.Find(path) != null;
+		}
+		catch (System.ArgumentException)
+		{
+			return false;
+		}
+	}
 }
