@@ -43,26 +43,10 @@ namespace Star
 			}
 		}
 
-		/// <summary>タグの起動グループ(建物ID)に建物が含まれていれば行ける. グループが空ならどこでも</summary>
+		/// <summary>建物が立っていれば行ける (タグの m_GroupWakeUp はタッチ報酬の重みで, 建物の指定ではない)</summary>
 		public static bool IsAccessSearchBuild(ref BuildCheckDataBase pbuild, int ftagnameid)
 		{
-			if (pbuild.m_ObjID < 0)
-			{
-				return false;
-			}
-			int[] group = ScheduleNameUtil.GetScheduleNameTag(ftagnameid).m_GroupWakeUp;
-			if (group == null || group.Length == 0)
-			{
-				return true;
-			}
-			for (int i = 0; i < group.Length; i++)
-			{
-				if (group[i] == pbuild.m_ObjID)
-				{
-					return true;
-				}
-			}
-			return false;
+			return pbuild.m_ObjID >= 0;
 		}
 
 		/// <summary>キャラ付き: 作品(タイトル)つきの建物は同じタイトルのキャラだけ</summary>

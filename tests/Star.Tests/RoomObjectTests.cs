@@ -167,6 +167,28 @@ public class RoomObjectTests
 		}
 	}
 
+	// My Room の Lv.2 へのレベルアップ (2つめの部屋を作る) を始めても, 場のパーティの各キャラの街の散歩 (16 時) は残る:
+	// 散歩の行き先は強化ポイント (Area1Buf..) に建つ建物, README の道筋では街のチュートリアルの Gold Mine. 16 時より前に走らせること.
+	[Fact]
+	public void ThePartyKeepsItsWalkThroughMyRoomsLevelUp()
+	{
+		SignUpWithParty();
+		TownBuildTests.ToTownPastItsTips();
+		UserTownData town = GameSystem.Inst.UserDataMng.UserTownData;
+		int point = TownUtility.MakeBuildPointID(1, 1);
+		FieldMapManager.AddTownBuildObject(point, 101, -1);
+		GameServerFixture.RunUntil(() => town.GetBuildObjectDataAtBuildPointIndex(point) is { } mine && FieldMapManager.GetBuildState(mine.m_ManageID) != null);
+		bool open = false;
+		FieldMapManager.ActiveBuildObject(town.GetBuildObjectDataAtBuildPointIndex(point).m_ManageID, false, ok => open = true);
+		GameServerFixture.RunUntil(() => open);
+		long gold = GameSystem.Inst.UserDataMng.UserData.Gold;
+		UserTownData.BuildObjectData room = UserTownUtil.GetTownBuildData(TownDefine.ROOM_ACCESS_MNG_ID);
+		FieldMapManager.ChangeTownBuildLevelWait(room.m_BuildPointIndex, room.m_ManageID, false);
+		GameServerFixture.RunUntil(() => GameSystem.Inst.UserDataMng.UserData.Gold != gold && !FldComPartyScript.IsExistWaitCmd(FldComPartyScript.eCmd.ChangeSchedule));
+
+		Assert.All(UserDataUtil.FieldChara.GetRoomInCharaManageID().Where(id => id != -1), id => Assert.Contains(FieldMapManager.GetCharaManageIDToScheduleUIData(id).m_Table, t => t.m_Type == eScheduleTypeUIType.Town));
+	}
+
 	// 部屋のチュートリアルで机を買って置いた同じ訪問で片づける: 片づけ確認 (購入結果と同じウインドウ) の Yes が押せ, 机が片づく
 	[Fact]
 	public void APutAwayAfterABuyInTheSameVisitTakesItsYes()
