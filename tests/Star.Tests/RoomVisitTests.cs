@@ -87,7 +87,7 @@ public class RoomVisitTests
 			GameServerFixture.RunUntil(InAlicesRoom);
 			Assert.False(Shown("RoomUI/m_MainWindow/m_SlideMenu/m_ShopButton") || Shown("RoomUI/m_MainWindow/m_SlideMenu/m_SlideButton"));
 			TapWhenOn("RoomUI/m_MainWindow/m_ReturnButton");
-			GameServerFixture.RunUntil(() => GameServerFixture.IsReady("RoomUI/m_MainWindow/m_SlideMenu/m_ShopButton") && !Shown(NAME));
+			GameServerFixture.RunUntil(() => GameServerFixture.IsReady("RoomUI/m_MainWindow/m_SlideMenu/m_SlideButton") && !Shown(NAME));
 		}
 	}
 
@@ -110,6 +110,7 @@ public class RoomVisitTests
 		GameServerFixture.LogInAgain(save);
 		Assert.True(UserRoomUtil.IsHaveSubRoom(GameSystem.Inst.UserDataMng.UserData.ID));
 		Star.UI.Schedule.ScheduleWindow window = EnterRoom().RoomUI.GetComponentInChildren<Star.UI.Schedule.ScheduleWindow>(true);
+		TapWhenOn("RoomUI/m_MainWindow/m_SlideMenu/m_SlideButton");
 		TapWhenOn("RoomUI/m_MainWindow/m_SlideMenu/m_ScheduleButton");
 		GameServerFixture.RunUntil(() => window.IsIdle());
 		const string SUB = "RoomUI/m_ScheduleWindow/m_SubRoomButton";
@@ -130,6 +131,7 @@ public class RoomVisitTests
 		GameServerFixture.RunUntil(() => id != 0);
 		RoomMain room = EnterRoomPastItsTutorial();
 
+		TapWhenOn("RoomUI/m_MainWindow/m_SlideMenu/m_SlideButton");
 		TapWhenOn("RoomUI/m_MainWindow/m_SlideMenu/m_HaveButton");
 		GameServerFixture.RunUntil(() => Shown(ROW + "/m_HaveObj/m_PlacementButton"));
 		Assert.False(Shown(ROW + "/m_ShopObj/m_BuyButton"));
@@ -147,7 +149,7 @@ public class RoomVisitTests
 		Assert.False(Shown(ROW + "/m_HaveObj/m_PlacementButton"));
 	}
 
-	// 隠すボタンは部屋のUIのボタン (スライドメニュー, フレンド一覧, 部屋の切り替えも) と共通のボタンを隠し, 画面へのタッチで戻す
+	// 店のボタンはスライドボタンでスライドメニューを開くまで出ない. 隠すボタンは部屋のUIのボタン (スライドメニュー, フレンド一覧, 部屋の切り替えも) と共通のボタンを隠し, 画面へのタッチで戻す
 	[Fact]
 	public void TheHideButtonHidesTheRoomsUIUntilATouch()
 	{
@@ -155,6 +157,8 @@ public class RoomVisitTests
 		RoomMain room = EnterRoomPastItsTutorial();
 
 		string[] buttons = { BACK, "RoomUI/m_MainWindow/m_HideButton", "RoomUI/m_MainWindow/m_SlideMenu/m_SlideButton", "RoomUI/m_MainWindow/m_SlideMenu/m_ShopButton", "RoomUI/m_MainWindow/m_FriendListButton", "RoomUI/m_MainWindow/m_RoomChangeButton" };
+		Assert.False(Shown("RoomUI/m_MainWindow/m_SlideMenu/m_ShopButton"));
+		TapWhenOn("RoomUI/m_MainWindow/m_SlideMenu/m_SlideButton");
 		TapWhenOn("RoomUI/m_MainWindow/m_HideButton");
 		GameServerFixture.RunUntil(() => room.RoomUI.IsUIHide() && !System.Array.Exists(buttons, Shown));
 		GameServerFixture.RunUntil(() => { GameServerFixture.TouchScreen(); return !room.RoomUI.IsUIHide(); });
