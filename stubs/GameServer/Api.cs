@@ -1037,8 +1037,10 @@ namespace GameServer
 		{
 			var ids = new List<string>();
 			// エリアの地面 (エリアのビルドポイントに置くもの) には値段が無く、選んだ施設のレベル1の値段を払う (街のチュートリアルの間はただ)
+			// 施設の建っている場所に買うものはエリアの入れ替え (ChangeTownBuildObject): 確認は値段を見せず、ただ
 			bool tutorial = !Master.TownTutorialTips.All(s.TipIds.Contains);
-			s.SpendGold(A(p, "townFacilityBuyStates").Cast<JObject>().Where(b => !tutorial && ((int)b["buildPointIndex"] & 0x70000000) != 0).Sum(b => FacilityGold((int)b["facilityId"], 1)));
+			s.SpendGold(A(p, "townFacilityBuyStates").Cast<JObject>().Where(b => !tutorial && ((int)b["buildPointIndex"] & 0x70000000) != 0
+				&& !s.TownFacilities.Any(f => (int)f["buildPointIndex"] == (int)b["buildPointIndex"])).Sum(b => FacilityGold((int)b["facilityId"], 1)));
 			foreach (JObject b in A(p, "townFacilityBuyStates"))
 			{
 				JObject f = s.AddTownFacility((int)b["facilityId"]);
