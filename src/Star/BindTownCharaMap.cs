@@ -16,6 +16,7 @@ namespace Star
 		private Transform m_LinkTrs;
 		private int m_LayerID;
 		private float m_MakerPos;
+		private bool m_ViewActive = true;
 
 		public BindTownCharaMap(long fmanageid, TownBuilder pbuilder)
 		{
@@ -42,6 +43,7 @@ namespace Star
 			{
 				m_CharaList.Add(pchara);
 			}
+			pchara.SetEnableRender(m_ViewActive);
 			CalcCharaPopIconPos(m_ManageID, m_LayerID, m_MakerPos);
 		}
 
@@ -70,8 +72,10 @@ namespace Star
 			}
 		}
 
+		/// <summary>後から並ぶキャラにも同じ表示を (町のモードは街に入った時に一度だけ届く)</summary>
 		public void SetViewActive(bool factive)
 		{
+			m_ViewActive = factive;
 			for (int i = 0; i < m_CharaList.Count; i++)
 			{
 				m_CharaList[i].SetEnableRender(factive);
