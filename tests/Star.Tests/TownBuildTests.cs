@@ -232,13 +232,22 @@ public class TownBuildTests
 		Assert.Equal("Gold Mine(Lv.2)", GameServerFixture.Find("TownUI/m_SelectWindow/m_NameTextObj").GetComponent<UnityEngine.UI.Text>().text);
 	}
 
-	// A touched town character shows its words in a balloon: a line of its tweet list, named by its schedule.
+	// A touched town character shows its words in a balloon: a line of its tweet list, named by its schedule; also when the
+	// town is entered again from the training scene, where the characters are built after the town has started.
 	[Fact]
-	public void ATouchedTownCharacterShowsItsWords()
+	public void ATouchedTownCharacterShowsItsWordsAlsoAfterAReturnToTheTown()
 	{
 		TownWithAGoldMine(true);
+		string icon = "TownMain/TownBuilder/TownField/Field(Clone)/Menu5/m_TraningIcon(Clone)";
+		GameServerFixture.RunUntil(() => GameServerFixture.IsReady(icon));
+		GameServerFixture.Tap(icon);
+		// the training scene's back button leads back once the scene has started and its group has opened
+		GameServerFixture.RunUntil(() => GameSystem.Inst.GlobalUI.GetBackButtonCallBack()?.Target is TrainingState_Main && Shown("GameSystem/m_GlobalUI/m_MainGroup/m_BackButton"));
+		GameServerFixture.Tap("GameSystem/m_GlobalUI/m_MainGroup/m_BackButton");
 		TownObjHandleChara chara = null;
-		GameServerFixture.RunUntil(() => (chara = Object.FindObjectOfType<TownObjHandleChara>()) != null);
+		GameServerFixture.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Town" && (chara = Object.FindObjectOfType<TownObjHandleChara>()) != null);
+		// its model shows, its hit area on
+		GameServerFixture.RunUntil(() => chara.GetComponentInChildren<SphereCollider>() != null);
 		TownBuilder builder = GameServerFixture.Find("TownMain/TownBuilder").GetComponent<TownBuilder>();
 		UnityEngine.UI.Text words = null;
 		// the end of a touch on it, until its balloon shows (a first touch collects what it holds)
@@ -269,9 +278,9 @@ public class TownBuildTests
 		GameServerFixture.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Training");
 	}
 
-	// A content area's tapped Swap, the other area chosen from its list and Yes put that area in its place, the first in the stock; the next start reads both back.
+	// A content area's tapped Swap, the other area chosen from its list and Yes put that area in its place, the first in the stock, at the cost its confirm shows (none); the next start reads both back.
 	[Fact]
-	public void AContentAreasSwapPutsTheChosenAreaInItsPlaceKeptOverARestart()
+	public void AContentAreasSwapPutsTheChosenAreaInItsPlaceFreeAsShownKeptOverARestart()
 	{
 		TownWithAGoldMine();
 		string data = EngineLoop.DataFolder, swap = "TownUI/m_SelectWindow/m_Swap/m_SwapButton", other = "TownUI/m_ContentAreaWindow/m_Scroll/m_Content/AreaItem(Clone)/m_CustomButton#2";
@@ -282,6 +291,9 @@ public class TownBuildTests
 		GameServerFixture.RunUntil(() => Shown(other));
 		GameServerFixture.Tap(other);
 		GameServerFixture.RunUntil(() => Shown("TownUI/m_ConfirmWindow/m_YesButton"));
+		// its confirm shows no price, and the swap costs none
+		Assert.Equal("Swap this area with the chosen one?", GameServerFixture.Find("TownUI/m_ConfirmWindow/m_MessageTextObj").GetComponent<UnityEngine.UI.Text>().text);
+		long gold = GameSystem.Inst.UserDataMng.UserData.Gold;
 		GameServerFixture.Tap("TownUI/m_ConfirmWindow/m_YesButton");
 		// the build map takes the new area in once the town layout with it has been stored
 		GameServerFixture.RunUntil(() => GameSystem.Inst.UserDataMng.UserTownData.GetBuildObjectDataAtBuildPointIndex(content) is { m_ObjID: 202 } area && FieldMapManager.GetBuildState(area.m_ManageID) != null);
@@ -289,6 +301,7 @@ public class TownBuildTests
 		UserDataManager user = StartGame(data);
 		Assert.Equal(202, user.UserTownData.GetBuildObjectDataAtBuildPointIndex(content).m_ObjID);
 		Assert.Equal(-1, UserTownUtil.GetTownObjData(UserTownUtil.GetStoreTownObj(201)).BuildPoint);
+		Assert.Equal(gold, user.UserData.Gold);
 	}
 
 	/// <summary>選択窓を開き, 倉庫へ送って確かめる (その間に出たゴールドは受け取る).</summary>
