@@ -73,9 +73,9 @@ public class BattleTests
 		GameServerFixture.StartBattle(1100010);
 		GameServerFixture.RunUntilCommandInput();
 		GameServerFixture.Call("BattleUI", "StartMemberChange");
-		GameServerFixture.RunUntilShown("BattleUI/m_MemberChange/m_MasterSkillPanel0/m_CustomButton");
+		GameServerFixture.RunUntilShown("BattleUI/m_MemberChange/m_MainGroup/m_MasterSkillPanel0/m_CustomButton");
 
-		Assert.Equal("Heal All", GameServerFixture.Find("BattleUI/m_MemberChange/m_MasterSkillPanel0/m_NameTextObj").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("Heal All", GameServerFixture.Find("BattleUI/m_MemberChange/m_MainGroup/m_MasterSkillPanel0/m_NameTextObj").GetComponent<UnityEngine.UI.Text>().text);
 		GameServerFixture.Tap("BattleUI/m_MemberChange/m_BackButton");
 		GameServerFixture.RunUntilCommandInput();
 	}
