@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Star;
 using UnityEngine;
 using UnityEngine.UI;
@@ -24,6 +26,23 @@ public class ScreenTests
 
 		GameServerFixture.Tap(TIPS);
 		GameServerFixture.RunUntil(() => TextAt(TIPS + "/m_Text") != first);
+	}
+
+	// every text row that src/ names by eText_CommonDB or eText_MessageDB, and the week's days (offsets from Sunday), is
+	// in the master data as the game loads it
+	[Fact]
+	public void EveryTextRowTheCodeNamesIsInTheLoadedMasterData()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		DatabaseManager db = GameSystem.Inst.DbMng;
+		string root = System.AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(root, "Star.sln"))) { root = Path.GetDirectoryName(root); }
+		var blank = Directory.GetFiles(Path.Combine(root, "src"), "*.cs", SearchOption.AllDirectories)
+			.SelectMany(f => Regex.Matches(File.ReadAllText(f), @"eText_(Common|Message)DB\.(\w+)"))
+			.Where(m => (m.Groups[1].Value == "Common" ? db.GetTextCommon(System.Enum.Parse<eText_CommonDB>(m.Groups[2].Value)) : db.GetTextMessage(System.Enum.Parse<eText_MessageDB>(m.Groups[2].Value))) == string.Empty)
+			.Select(m => m.Value).Distinct();
+		Assert.Empty(blank);
+		Assert.All(System.Enum.GetValues<System.DayOfWeek>(), d => Assert.NotEmpty(UIUtility.GetDayOfWeek(d)));
 	}
 
 	[Fact]
