@@ -53,14 +53,20 @@ public class RoomVisitTests
 		}
 	}
 
-	// フレンドの部屋: メニューのフレンド一覧と部屋のフレンド一覧の部屋ボタンで入ると彼女の名前と戻るボタンが出て, 編集のボタンはない. 戻るボタンで自分の部屋に戻る
-	[Fact]
-	public void AFriendsRoomOpensFromTheMenusAndTheRoomsFriendListAndItsReturnButtonBringsBackTheOwnRoom()
+	const string NAME = "RoomUI/m_FriendInfo/m_NameText", FRIEND = "MenuFriendUI/m_ListView/m_Content/FriendItem(Clone)";
+
+	static bool InAlicesRoom() => GameServerFixture.IsReady(NAME) && GameServerFixture.Find(NAME).GetComponent<UnityEngine.UI.Text>().text == "Alice" && GameServerFixture.IsReady("RoomUI/m_MainWindow/m_ReturnButton");
+
+	// Bob が Alice にフレンドを申し込み, Alice が受ける (二人とも先に自分の部屋に入るか, 入らずに街から). Bob でログインしてメニューのフレンド一覧を開く
+	static void BobBefriendsAliceAndOpensHisFriendList(bool aliceEntersHerRoom)
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
 		string aliceSave = EngineLoop.DataFolder;
 		string aliceCode = GameSystem.Inst.UserDataMng.UserData.MyCode;
-		EnterRoomPastItsTutorial();
+		if (aliceEntersHerRoom)
+		{
+			EnterRoomPastItsTutorial();
+		}
 		GameServerFixture.SignUpAndLogIn("Bob");
 		string bobSave = EngineLoop.DataFolder;
 		bool done = false;
@@ -71,16 +77,27 @@ public class RoomVisitTests
 		GameSystem.Inst.FriendMng.Request_GetAll(FriendDefine.eGetAllType.Friend, e => GameSystem.Inst.FriendMng.Request_Accept(GameSystem.Inst.FriendMng.GetFriendDataAt(0).m_MngFriendID, e2 => done = true));
 		GameServerFixture.RunUntil(() => done);
 		GameServerFixture.LogInAgain(bobSave);
-		EnterRoomPastItsTutorial();
-		const string NAME = "RoomUI/m_FriendInfo/m_NameText";
-		bool InAlicesRoom() => GameServerFixture.IsReady(NAME) && GameServerFixture.Find(NAME).GetComponent<UnityEngine.UI.Text>().text == "Alice" && GameServerFixture.IsReady("RoomUI/m_MainWindow/m_ReturnButton");
-
+		if (aliceEntersHerRoom)
+		{
+			EnterRoomPastItsTutorial();
+		}
+		else
+		{
+			TownBuildTests.EnterTown();
+		}
 		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Menu);
 		GameServerFixture.RunUntilShown("MenuTopUI");
 		GameServerFixture.Call("MenuTopUI", "OnClickButtonCallBack 2");
-		GameServerFixture.RunUntilShown("MenuFriendUI/m_ListView/m_Content/FriendItem(Clone)");
+		GameServerFixture.RunUntilShown(FRIEND);
+	}
+
+	// フレンドの部屋: メニューのフレンド一覧と部屋のフレンド一覧の部屋ボタンで入ると彼女の名前と戻るボタンが出て, 編集のボタンはない. 戻るボタンで自分の部屋に戻る
+	[Fact]
+	public void AFriendsRoomOpensFromTheMenusAndTheRoomsFriendListAndItsReturnButtonBringsBackTheOwnRoom()
+	{
+		BobBefriendsAliceAndOpensHisFriendList(true);
 		const string ROOM_ROW = "RoomUI/m_FriendListWindow/m_Scroll/m_Content/FriendItem(Clone)";
-		foreach (System.Action enter in new System.Action[] { () => GameServerFixture.Call("MenuFriendUI/m_ListView/m_Content/FriendItem(Clone)", "OnCallbackButton 0"),
+		foreach (System.Action enter in new System.Action[] { () => GameServerFixture.Call(FRIEND, "OnCallbackButton 0"),
 			() => { TapWhenOn("RoomUI/m_MainWindow/m_FriendListButton"); GameServerFixture.RunUntil(() => Shown(ROOM_ROW + "/m_UserName") && GameServerFixture.Find(ROOM_ROW + "/m_UserName").GetComponent<UnityEngine.UI.Text>().text == "Alice"); GameServerFixture.Call(ROOM_ROW, "OnCallbackButton 0"); } })
 		{
 			enter();
@@ -89,6 +106,17 @@ public class RoomVisitTests
 			TapWhenOn("RoomUI/m_MainWindow/m_ReturnButton");
 			GameServerFixture.RunUntil(() => GameServerFixture.IsReady("RoomUI/m_MainWindow/m_SlideMenu/m_SlideButton") && !Shown(NAME));
 		}
+	}
+
+	// 一度も部屋に入っていない人の部屋は, 初めて入ったときに作られる部屋 (床, 壁, ベッド) で開き, 彼女の名前が出て, 戻るボタンで自分の部屋に戻る
+	[Fact]
+	public void AFriendsRoomThatSheNeverEnteredOpensAsHerFirstRoom()
+	{
+		BobBefriendsAliceAndOpensHisFriendList(false);
+		GameServerFixture.Call(FRIEND, "OnCallbackButton 0");
+		GameServerFixture.RunUntil(() => InAlicesRoom() && GameServerFixture.IsReady("RoomMain/RoomBuilder/FloorSleep/Bedding_1"));
+		TapWhenOn("RoomUI/m_MainWindow/m_ReturnButton");
+		GameServerFixture.RunUntil(() => GameServerFixture.IsReady("RoomUI/m_MainWindow/m_SlideMenu/m_SlideButton") && !Shown(NAME));
 	}
 
 	// 部屋の建物の Lv.2 へのレベルアップが待ちのあとのタッチで終わると二つ目の部屋ができ, 次のログインから予定の画面の部屋ボタンが押せ, 押すと二つ目の部屋の枠に変わる
