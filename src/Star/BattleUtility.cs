@@ -14,9 +14,23 @@ namespace Star
 		// 中断データは [Serializable] の型のフィールドをそのまま保存する([NonSerialized] は除く).
 		private static readonly JsonSerializerSettings SAVE_SETTINGS = new JsonSerializerSettings
 		{
-			ContractResolver = new DefaultContractResolver { IgnoreSerializableAttribute = false },
+			ContractResolver = new SaveContractResolver { IgnoreSerializableAttribute = false },
 			ObjectCreationHandling = ObjectCreationHandling.Replace,
 		};
+
+		// Json.NET は [Serializable] の型を初期化子なしで作るので、既定のコンストラクタで作る([NonSerialized] の初期値を残す).
+		private class SaveContractResolver : DefaultContractResolver
+		{
+			protected override JsonObjectContract CreateObjectContract(System.Type objectType)
+			{
+				JsonObjectContract contract = base.CreateObjectContract(objectType);
+				if (!objectType.IsAbstract && objectType.GetConstructor(System.Type.EmptyTypes) != null)
+				{
+					contract.DefaultCreator = () => System.Activator.CreateInstance(objectType);
+				}
+				return contract;
+			}
+		}
 
 		public static float DefVal(eBattleDefineDB id)
 		{

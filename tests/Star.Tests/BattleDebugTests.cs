@@ -8,10 +8,13 @@ public class BattleDebugTests
 	public void TheStartedQuestAndItsPartyComeBackAtLogInForTheDebugBattle()
 	{
 		GameServerFixture.SignUpAndLogIn("Debugger");
+		bool done = false;
+		GameSystem.Inst.TutorialMng.Request_TutorialFinish(() => done = true);
+		GameServerFixture.RunUntil(() => done);
 		string save = EngineLoop.DataFolder;
 		long partyMngID = GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0].MngID;
 		QuestDefine.eReturnLogAdd? added = null;
-		GameSystem.Inst.QuestMng.Request_QuestLogAdd(false, 1100020, -1, partyMngID, -1, (r, message) => added = r);
+		GameSystem.Inst.QuestMng.Request_QuestLogAdd(false, 1100010, -1, partyMngID, -1, (r, message) => added = r);
 		GameServerFixture.RunUntil(() => added != null);
 		long recvID = GameSystem.Inst.QuestMng.WorkRecvID;
 
@@ -20,8 +23,27 @@ public class BattleDebugTests
 		BattleSystem battle = Object.FindObjectOfType<BattleSystem>();
 		GameServerFixture.RunUntil(() => battle.PlayerParty != null);
 
-		Assert.Equal(1100020, battle.BSD.QuestID);
+		Assert.Equal(1100010, battle.BSD.QuestID);
 		Assert.Equal(recvID, battle.BSD.RecvID);
 		Assert.Equal(partyMngID, battle.BSD.PtyMngID);
+
+		// the wave's save holds the party's commands (past the tutorial); rebuilt from it, the class skill and the joint attack act
+		GameServerFixture.RunUntilCommandInput();
+		GameServerFixture.RunUntil(() => !GameSystem.Inst.QuestMng.IsRequestingSaveBSD);
+		GameServerFixture.LogInAgain(save, "BattleDebug");
+		battle = Object.FindObjectOfType<BattleSystem>();
+		GameServerFixture.RunUntilCommandInput();
+		// the first button picks the class skill, which then stands second, as the picked command does
+		GameServerFixture.Call("BattleUI/m_CommandSet/m_Parent/m_CommandButtonPrefab(Clone)#1", "OnPointerDownCallBack");
+		GameServerFixture.RunUntil(() =>
+		{
+			GameServerFixture.Call(GameServerFixture.COMMAND, "OnPointerDownCallBack");
+			GameServerFixture.Call(GameServerFixture.COMMAND, "OnPointerClickCallBack");
+			return !GameServerFixture.IsCommandInput();
+		});
+		GameServerFixture.RunUntilCommandInput();
+		GameServerFixture.Tap("BattleUI/m_TogetherButton/m_Button");
+		GameServerFixture.RunUntil(() => battle.IsBattleFinished());
+		Assert.Equal(BattleResult.eStatus.Clear, battle.QuestResult.m_Status);
 	}
 }
