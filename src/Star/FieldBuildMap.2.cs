@@ -883,6 +883,8 @@ namespace Star
 						}else{
 							//レベルアップ待機
 							rsript.StackSendCmd(FldComBuildScript.eCmd.LevelUpWait, fmanageid,0,0, null);
+							// 街の配置にも待ちの始まりを記録する: ログイン時は配置の時刻が施設の buildTime に代わる
+							rsript.StackSendCmd(FldComBuildScript.eCmd.ChangeBuild, fmanageid,0,0, null);
 						}
 						rsript.PlaySend();
 						break;

@@ -358,6 +358,12 @@ namespace Star
 				UserTownData.BuildObjectData content = GameSystem.Inst.UserDataMng.UserTownData.GetBuildObjectDataAtBuildPointIndex(pui.m_BuildPoint);
 				if (m_Step == eStep.Idle && content != null && TownUtility.GetPointToBuildType(pui.m_BuildPoint) == TownUtility.POINT_CONTENT)
 				{
+					// 待ち時間を終えたレベルアップはこのタッチで完了する(部屋のタッチと同じ): 終わる前のレベルを示す窓は閉じて開き直す
+					if (UserTownUtil.IsManageIDToPreComplete(content.m_ManageID))
+					{
+						FieldMapManager.ActiveBuildObject(content.m_ManageID);
+						m_UI.GetSelectWindow().Close();
+					}
 					m_BuildReqData.m_BuildPoint = pui.m_BuildPoint;
 					m_BuildReqData.m_MngID = content.m_ManageID;
 					m_BuildReqData.m_ObjID = content.m_ObjID;
