@@ -168,12 +168,16 @@ public class RoomObjectTests
 	}
 
 	// My Room の Lv.2 へのレベルアップ (2つめの部屋を作る) を始めても, 場のパーティの各キャラの街の散歩 (16 時) は残る:
-	// 散歩の行き先は強化ポイント (Area1Buf..) に建つ建物, README の道筋では街のチュートリアルの Gold Mine. 16 時より前に走らせること.
+	// 散歩の行き先は強化ポイント (Area1Buf..) に建つ建物, README の道筋では街のチュートリアルの Gold Mine. 時計は 16 時より前の 13 時に.
 	[Fact]
 	public void ThePartyKeepsItsWalkThroughMyRoomsLevelUp()
 	{
 		SignUpWithParty();
 		TownBuildTests.ToTownPastItsTips();
+		// the game's clock to 13 o'clock, as the debug window's TimeUp puts it on (the greetings test above): the walk is still to come
+		ScheduleTimeUtil.SetDebugMode(true);
+		GameServerFixture.RunUntil(() => ScheduleTimeUtil.m_MainDebug);
+		ScheduleTimeUtil.SetDebugAddTime(0, (37 - ScheduleTimeUtil.GetManageUnixTime().Hour) % 24, 0);
 		UserTownData town = GameSystem.Inst.UserDataMng.UserTownData;
 		int point = TownUtility.MakeBuildPointID(1, 1);
 		FieldMapManager.AddTownBuildObject(point, 101, -1);

@@ -304,6 +304,30 @@ public class TownBuildTests
 		Assert.Equal(gold, user.UserData.Gold);
 	}
 
+	// A content area's level-up charges the price its confirm shows, and the touch after its wait finishes it: the window names the new level, also on the next start.
+	[Fact]
+	public void AContentAreasLevelUpIsChargedAsShownAndFinishedByTheTouchAfterItsWait()
+	{
+		TownWithAGoldMine();
+		string data = EngineLoop.DataFolder, lvup = "TownUI/m_SelectWindow/m_LvUp/m_LevelUpButton", name = "TownUI/m_SelectWindow/m_NameTextObj";
+		UserTownData.BuildObjectData area = GameSystem.Inst.UserDataMng.UserTownData.GetBuildObjectDataAtBuildPointIndex(TownUtility.MakeBuildContentID(TownUtility.MakeBuildAreaID(1, 0)));
+		string Name() => GameServerFixture.Find(name).GetComponent<UnityEngine.UI.Text>().text;
+		// the Gold Mine's window, open from its build, closes at the first touch
+		GameServerFixture.RunUntil(() => Shown(lvup) && Name() == "Star Shrine(Lv.1)" || Touched(FIELD));
+		long gold = GameSystem.Inst.UserDataMng.UserData.Gold, shown = TownUtility.GetTownObjectLevelUpConfirm(area.m_ObjID, 2, TownDefine.eTownLevelUpConditionCategory.Gold);
+		GameServerFixture.Tap(lvup);
+		GameServerFixture.RunUntil(() => Shown("TownUI/m_ConfirmWindow/m_YesButton"));
+		Assert.Equal("Level this up for " + shown + " gold?", GameServerFixture.Find("TownUI/m_ConfirmWindow/m_MessageTextObj").GetComponent<UnityEngine.UI.Text>().text);
+		GameServerFixture.Tap("TownUI/m_ConfirmWindow/m_YesButton");
+		// its wait begun (the confirm closed), a touch when it is over finishes it
+		GameServerFixture.RunUntil(() => !area.m_IsOpen);
+		GameServerFixture.RunUntil(() => area.m_Lv == 2 || Touched(FIELD));
+		GameServerFixture.RunUntil(() => Shown(name) && Name() == "Star Shrine(Lv.2)");
+		Assert.Equal(gold - shown, GameSystem.Inst.UserDataMng.UserData.Gold);
+
+		Assert.Equal(2, StartGame(data).UserTownData.GetBuildObjectDataAtBuildMngID(area.m_ManageID).m_Lv);
+	}
+
 	/// <summary>選択窓を開き, 倉庫へ送って確かめる (その間に出たゴールドは受け取る).</summary>
 	private static void Store(string path, long id)
 	{
