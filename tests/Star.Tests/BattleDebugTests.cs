@@ -35,13 +35,7 @@ public class BattleDebugTests
 		GameServerFixture.RunUntilCommandInput();
 		// the first button picks the class skill, which then stands second, as the picked command does
 		GameServerFixture.Call("BattleUI/m_CommandSet/m_Parent/m_CommandButtonPrefab(Clone)#1", "OnPointerDownCallBack");
-		GameServerFixture.RunUntil(() =>
-		{
-			GameServerFixture.Call(GameServerFixture.COMMAND, "OnPointerDownCallBack");
-			GameServerFixture.Call(GameServerFixture.COMMAND, "OnPointerClickCallBack");
-			return !GameServerFixture.IsCommandInput();
-		});
-		GameServerFixture.RunUntilCommandInput();
+		GameServerFixture.UseCommand();
 		GameServerFixture.Tap("BattleUI/m_TogetherButton/m_Button");
 		GameServerFixture.RunUntil(() => battle.IsBattleFinished());
 		Assert.Equal(BattleResult.eStatus.Clear, battle.QuestResult.m_Status);

@@ -33,14 +33,7 @@ public class BattleTests
 		// select, two members are picked and decided, and the cut-in and the joint attack fell the other enemy.
 		BattleSystem battle = GameServerFixture.StartBattle(1100010);
 		GameServerFixture.RunUntilCommandInput();
-		GameServerFixture.RunUntil(() =>
-		{
-			// the first command, pressed until the battle takes it
-			GameServerFixture.Call(GameServerFixture.COMMAND, "OnPointerDownCallBack");
-			GameServerFixture.Call(GameServerFixture.COMMAND, "OnPointerClickCallBack");
-			return !GameServerFixture.IsCommandInput();
-		});
-		GameServerFixture.RunUntilCommandInput();
+		GameServerFixture.UseCommand();
 		battle.Option.SetIsSkipTogetherAttackInput(false);
 
 		GameServerFixture.Tap("BattleUI/m_TogetherButton/m_Button");
@@ -139,13 +132,7 @@ public class BattleTests
 		Assert.False(GameServerFixture.IsReady(BACK));
 
 		// one attack fills the gauge; the joint attack's cut-in shows the two members who join, and no third slot
-		GameServerFixture.RunUntil(() =>
-		{
-			GameServerFixture.Call(GameServerFixture.COMMAND, "OnPointerDownCallBack");
-			GameServerFixture.Call(GameServerFixture.COMMAND, "OnPointerClickCallBack");
-			return !GameServerFixture.IsCommandInput();
-		});
-		GameServerFixture.RunUntilCommandInput();
+		GameServerFixture.UseCommand();
 		GameServerFixture.Tap("BattleUI/m_TogetherButton/m_Button");
 		const string CHARA = "BattleUI/m_TogetherCutIn/m_CharaObj/m_Chara";
 		GameServerFixture.RunUntil(() => Shown(CHARA + "1"));

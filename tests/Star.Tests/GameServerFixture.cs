@@ -191,6 +191,18 @@ public static class GameServerFixture
 		RunUntil(IsCommandInput, "the battle's command input");
 	}
 
+	/// <summary>The command at COMMAND, pressed until the battle takes it, then the next command input.</summary>
+	public static void UseCommand()
+	{
+		RunUntil(() =>
+		{
+			Call(COMMAND, "OnPointerDownCallBack");
+			Call(COMMAND, "OnPointerClickCallBack");
+			return !IsCommandInput();
+		});
+		RunUntilCommandInput();
+	}
+
 	/// <summary>The active object at the path ("PATH#N": the Nth of those sharing it), as the Player's commands find it.</summary>
 	public static GameObject Find(string path)
 	{
