@@ -47,8 +47,9 @@ namespace Star.UI.Town
 			int cost = isTutorial ? 0 : TownUtility.GetTownObjectLevelUpConfirm(objID, 1, TownDefine.eTownLevelUpConditionCategory.Gold);
 			if (isTutorial)
 			{
-				// 建てる窓の張ったチュートリアルの幕はここで下ろす: この確認と続く場所のタッチを覆わない
+				// 建てる窓の張ったチュートリアルの幕と矢印はここで下ろす: この確認と続く場所のタッチを覆わない
 				GameSystem.Inst.TutorialMessage.SetEnableDark(false);
+				GameSystem.Inst.TutorialMessage.SetEnableArrow(false);
 			}
 			Setup(eMode.Build, objID, 1, eText_CommonDB.TownConfirmBuildTitle, eText_CommonDB.TownConfirmBuildText, cost);
 		}
