@@ -265,6 +265,34 @@ public class TownBuildTests
 		Assert.Equal("+1%", info.transform.Find("m_BuffObj/m_Atk/m_Value").GetComponent<UnityEngine.UI.Text>().text);
 	}
 
+	// The main group's effects button opens the town's effects, a row each (the area's title buff) and no template beside them; closed, the main group is back, and opened again the rows are not doubled.
+	[Fact]
+	public void TheTownEffectsWindowListsTheTownsBuffsOnceEachTimeItOpens()
+	{
+		TownWithAGoldMine();
+		const string BUTTON = "TownUI/m_MainGroup/m_TownBufButton", CLOSE = "TownUI/m_TownBufWindow/m_CloseButton", BUILD = "TownUI/m_MainGroup/m_BuildButton";
+		// the Gold Mine's window, open from its build, closes at a touch on open ground (the screen's middle)
+		GameServerFixture.RunUntil(() =>
+		{
+			if (!Shown(BUTTON))
+			{
+				GameServerFixture.Touch("");
+			}
+			return Shown(BUTTON);
+		});
+		foreach (int i in new[] { 0, 1 })
+		{
+			GameServerFixture.RunUntil(() => Shown(BUTTON));
+			GameServerFixture.Tap(BUTTON);
+			GameServerFixture.RunUntil(() => Shown(CLOSE));
+			Assert.Equal(new[] { "By title", "Star Story up", "Sun耐性+1%" }, GameServerFixture.Find("TownUI/m_TownBufWindow").GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text));
+			GameServerFixture.Tap(CLOSE);
+		}
+		GameServerFixture.RunUntil(() => Shown(BUILD));
+		GameServerFixture.Tap(BUILD);
+		GameServerFixture.RunUntil(() => Shown("TownUI/m_BuildTopWindow/m_CancelButton"));
+	}
+
 	// The icon over the saved training building, tapped, leads to the training scene.
 	[Fact]
 	public void TheTappedTrainingIconLeadsToTheTrainingScene()
