@@ -131,6 +131,12 @@ namespace Star
 							m_BuyButton.Interactable = true;
 						}
 
+                        // チュートリアルでは先頭の行の購入ボタンを指す
+                        if( m_Scroll.GetDataList()[0] == m_Data )
+                        {
+                            SetAttachCanvas();
+                        }
+
                         // Pickup takes priority: an item that is both on sale and picked up shows
                         // only the pickup icon.
                         m_SaleIconObj.SetActive( data.m_IsSale && !data.m_IsPickup );
