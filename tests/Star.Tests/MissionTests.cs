@@ -40,6 +40,11 @@ public class MissionTests
 		GameServerFixture.RunUntil(() => !GameSystem.Inst.InputBlock.IsBlockInput());
 		// the selected first tab is listed last: #2 is the third
 		GameServerFixture.Tap(TAB);
+		// the row shows its reward count, and its bar full (under the rate, which the claim's marks replace)
+		UnityEngine.Transform row = GameServerFixture.Find("MissionUI/m_ScrollDay/m_Content/MissionItem(Clone)").transform;
+		Assert.Equal("x3", row.Find("Reward/RewardNum").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.True(row.Find("Rate/Bar").gameObject.activeSelf);
+		Assert.Equal(256f, ((UnityEngine.RectTransform)row.Find("Rate/Bar")).sizeDelta.x);
 		GameServerFixture.Tap(CLAIM);
 		GameServerFixture.RunUntil(() => GameSystem.Inst.UserDataMng.NoticePresentCount == 3);
 

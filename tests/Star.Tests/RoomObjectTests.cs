@@ -211,7 +211,14 @@ public class RoomObjectTests
 			}
 		}
 
-		TapWhenOn(tip, "RoomUI/m_MainWindow/m_SlideMenu/m_SlideButton", "RoomUI/m_MainWindow/m_SlideMenu/m_ShopButton", "RoomShopListUI/m_ObjListGroup/m_Scroll/m_Content/ObjItem(Clone)/m_ShopObj/m_BuyButton", "RoomShopListUI/m_ConfirmGroup/m_PlacementButton");
+		const string row = "RoomShopListUI/m_ObjListGroup/m_Scroll/m_Content/ObjItem(Clone)/m_ShopObj/m_BuyButton", message = "GameSystem/m_TutorialMessage/m_MessageWindow/ROOM_OPENSHOP", arrow = "GameSystem/m_TutorialMessage/m_Arrow";
+		TapWhenOn(tip);
+		// the tutorial's message says where to go, and in the shop its arrow points at the first row's buy
+		GameServerFixture.RunUntilShown(message);
+		Assert.Equal("Open the slide menu, then the shop.", GameServerFixture.Find(message).GetComponent<UnityEngine.UI.Text>().text.Replace('\u00a0', ' '));
+		TapWhenOn("RoomUI/m_MainWindow/m_SlideMenu/m_SlideButton", "RoomUI/m_MainWindow/m_SlideMenu/m_ShopButton");
+		GameServerFixture.RunUntil(() => GameServerFixture.IsReady(row) && GameServerFixture.IsReady(arrow) && GameServerFixture.Find(arrow).transform.position == GameServerFixture.Find(row).transform.position);
+		TapWhenOn(row, "RoomShopListUI/m_ConfirmGroup/m_PlacementButton");
 		GameServerFixture.RunUntilShown(buy);
 		GameServerFixture.Touch("RoomMain/RoomBuilder/FloorMain/HitTileGroup/F_1_0");
 		TapWhenOn(buy, "RoomUI/m_ObjBuyWindow/m_YesButton", footer, tip, tip);
