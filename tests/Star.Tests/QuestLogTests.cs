@@ -42,7 +42,7 @@ public class QuestLogTests
 		GameServerFixture.RunUntil(() => done);
 		Assert.Equal(QuestDefine.eClearRank.StarMax, quests.GetQuestData(1100020).m_ClearRank);
 
-		// the quest screen: three stars on each cleared quest, none on the story quest, and the chapter's 6 of 12 points
+		// the quest screen: three stars on each cleared quest, none on the story quest, and the chapter's 6 of 9 points
 		const string PANEL = "QuestSelectUI/m_Scroll/m_ScrollRect/m_Content/m_StageSelectPanelPrefab(Clone)";
 		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Quest);
 		GameServerFixture.RunUntilShown(PANEL + "/m_NameText");
@@ -51,6 +51,46 @@ public class QuestLogTests
 		GameServerFixture.Call("QuestSelectUI", "OnClickChapterButtonCallBack");
 		// a new player's first chapter select plays the chapter's opening over its panel, once the panel is filled
 		GameServerFixture.RunUntil(() => Object.FindObjectOfType<Star.UI.Quest.ChapterOpenAnim>()?.IsPlaying() == true);
-		Assert.Equal(" 50%", GameServerFixture.Find("QuestChapterSelectUI/m_Scroll/m_ScrollRect/m_Content/m_ChapterPanelPrefab(Clone)/m_DifficultyObj0/m_ClearPerText0").GetComponent<Text>().text);
+		Assert.Equal(" 66%", GameServerFixture.Find("QuestChapterSelectUI/m_Scroll/m_ScrollRect/m_Content/m_ChapterPanelPrefab(Clone)/m_DifficultyObj0/m_ClearPerText0").GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void ANewPlayerWhoWinsChapterOneTapsBetweenItAndChapterTwoAndOpensChapterTwo()
+	{
+		GameServerFixture.SignUpAndLogIn("Quester");
+		foreach (int questID in new[] { 1100010, 1100020, 1100030 })
+		{
+			GameServerFixture.ClearQuest(questID);
+		}
+		bool done = false;
+		GameSystem.Inst.QuestMng.Request_QuestGetAll(() => done = true);
+		GameServerFixture.RunUntil(() => done);
+		Assert.Equal(1, GameSystem.Inst.QuestMng.GetLastChapterIndex());
+
+		// the quests (after the last first clear's reward), their chapter button, chapter 2's opening, then left, right and chapter 2's panel
+		const string SCROLL = "QuestChapterSelectUI/m_Scroll/";
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Quest);
+		GameServerFixture.RunUntilShown("RewardUI/m_MainGroup/m_CloseButton");
+		GameServerFixture.Tap("RewardUI/m_MainGroup/m_CloseButton");
+		GameServerFixture.RunUntilShown("QuestSelectUI/m_ChapterButton");
+		GameServerFixture.Tap("QuestSelectUI/m_ChapterButton");
+		Star.UI.Quest.ChapterOpenAnim opening = null;
+		GameServerFixture.RunUntil(() => (opening = Object.FindObjectOfType<Star.UI.Quest.ChapterOpenAnim>())?.IsPlaying() == true);
+		// its screen, shown while the opening plays, ends it with a tap once it waits for one
+		GameServerFixture.RunUntil(() =>
+		{
+			if (opening.transform.Find("m_ScreenObj").gameObject.activeSelf)
+			{
+				GameServerFixture.Tap("QuestChapterSelectUI/m_ChapterOpenAnim/m_ScreenObj");
+			}
+			return !opening.IsPlaying();
+		});
+		GameServerFixture.RunUntilShown(SCROLL + "m_LButton");
+		GameServerFixture.Tap(SCROLL + "m_LButton");
+		GameServerFixture.RunUntilShown(SCROLL + "m_RButton");
+		GameServerFixture.Tap(SCROLL + "m_RButton");
+		GameServerFixture.RunUntilShown(SCROLL + "m_LButton");
+		GameServerFixture.Tap(SCROLL + "m_ScrollRect/m_Content/m_ChapterPanelPrefab(Clone)#2");
+		GameServerFixture.RunUntil(() => GameServerFixture.IsReady("QuestSelectUI/m_TitleText") && GameServerFixture.Find("QuestSelectUI/m_TitleText").GetComponent<Text>().text == "第2章");
 	}
 }
