@@ -33,8 +33,16 @@ public class BattleDebugTests
 		GameServerFixture.LogInAgain(save, "BattleDebug");
 		battle = Object.FindObjectOfType<BattleSystem>();
 		GameServerFixture.RunUntilCommandInput();
-		// the first button picks the class skill, which then stands second, as the picked command does
-		GameServerFixture.Call("BattleUI/m_CommandSet/m_Parent/m_CommandButtonPrefab(Clone)#1", "OnPointerDownCallBack");
+		// the first button picks the class skill, which then stands second, as the picked command does: Guard Up raises its
+		// user's defence, hurts no enemy, and the turn passes; the next member's attack fells an enemy and fills the gauge
+		GameServerFixture.RunUntil(() =>
+		{
+			GameServerFixture.Call("BattleUI/m_CommandSet/m_Parent/m_CommandButtonPrefab(Clone)#1", "OnPointerDownCallBack");
+			return GameServerFixture.Find("BattleUI/m_Description/m_Text").GetComponent<UnityEngine.UI.Text>().text == "Guard Up.";
+		});
+		GameServerFixture.UseCommand();
+		Assert.Single(battle.PlayerParty.GetJoinMembers(true), c => c.CharaBattle.Param.GetStatusBuffFlags()[(int)BattleDefine.eStatus.Def] > 0);
+		Assert.All(battle.EnemyParty.GetJoinMembers(true), c => Assert.Equal(c.CharaBattle.Param.FixedMaxHp(), c.CharaBattle.Param.GetHp()));
 		GameServerFixture.UseCommand();
 		GameServerFixture.Tap("BattleUI/m_TogetherButton/m_Button");
 		GameServerFixture.RunUntil(() => battle.IsBattleFinished());

@@ -1,3 +1,4 @@
+using System.Linq;
 using Star;
 using Xunit;
 
@@ -60,15 +61,39 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void TheMemberChangeShowsTheOrbsSkillAndClosesBackToTheCommands()
+	public void TheOrbsHealAllRaisesThePartysHpOnceAndItsCancelUsesNothing()
 	{
-		// The flick of the master's portrait starts the member change (the sign-up's party of three has no bench member).
-		GameServerFixture.StartBattle(1100010);
+		// The flick of the master's portrait starts the member change (the sign-up's party of three has no bench member), with
+		// the party's HP lowered as enemies' attacks leave it.
+		const string PANEL = "BattleUI/m_MemberChange/m_MainGroup/m_MasterSkillPanel0/m_CustomButton";
+		const string CONFIRM = "BattleUI/m_MemberChange/m_ConfirmGroup/";
+		BattleSystem battle = GameServerFixture.StartBattle(1100010);
 		GameServerFixture.RunUntilCommandInput();
-		GameServerFixture.Call("BattleUI", "StartMemberChange");
-		GameServerFixture.RunUntilShown("BattleUI/m_MemberChange/m_MainGroup/m_MasterSkillPanel0/m_CustomButton");
-
+		// the first turn's command input has begun once its command is described
+		GameServerFixture.RunUntil(() => GameServerFixture.Find("BattleUI/m_Description/m_Text").GetComponent<UnityEngine.UI.Text>().text != "");
+		CharacterBattleParam[] party = battle.PlayerParty.GetJoinMembers(true).Select(c => c.CharaBattle.Param).ToArray();
+		foreach (CharacterBattleParam p in party)
+		{
+			p.CalcHp(-200);
+		}
+		int[] hurt = party.Select(p => p.GetHp()).ToArray();
+		OpenMemberChange();
 		Assert.Equal("Heal All", GameServerFixture.Find("BattleUI/m_MemberChange/m_MainGroup/m_MasterSkillPanel0/m_NameTextObj").GetComponent<UnityEngine.UI.Text>().text);
+
+		// its confirm's cancel uses nothing, and the panel opens the confirm again, whose button uses it
+		GameServerFixture.RunUntil(() => { GameServerFixture.Tap(PANEL); return Takes(CONFIRM + "m_CancelButton"); });
+		GameServerFixture.Tap(CONFIRM + "m_CancelButton");
+		GameServerFixture.RunUntil(() => { GameServerFixture.Tap(PANEL); return Takes(CONFIRM + "m_ExecuteSkillButton"); });
+		Assert.Equal(0, battle.BSD.MstSkillCount);
+		Assert.Equal(hurt, party.Select(p => p.GetHp()));
+		GameServerFixture.Tap(CONFIRM + "m_ExecuteSkillButton");
+		GameServerFixture.RunUntil(() => battle.BSD.MstSkillCount == 1 && GameServerFixture.IsCommandInput());
+		Assert.All(party.Zip(hurt), e => Assert.True(e.First.GetHp() > e.Second));
+
+		// used once, its panel is off for the rest of the battle: after the next turn too
+		GameServerFixture.UseCommand();
+		OpenMemberChange();
+		Assert.False(GameServerFixture.Find(PANEL).GetComponent<Star.UI.CustomButton>().Interactable);
 		GameServerFixture.Tap("BattleUI/m_MemberChange/m_BackButton");
 		GameServerFixture.RunUntilCommandInput();
 	}
@@ -140,6 +165,19 @@ public class BattleTests
 		Assert.False(Shown(CHARA + "2"));
 		GameServerFixture.RunUntilShown("BattleResultUI/m_Button");
 		Assert.False(GameServerFixture.IsReady(BACK));
+	}
+
+	// The member change, opened: it takes touches once its in-animation and the orb's cut-in are ready.
+	private static void OpenMemberChange()
+	{
+		GameServerFixture.Call("BattleUI", "StartMemberChange");
+		GameServerFixture.RunUntil(() => Shown("BattleUI/m_MemberChange") && GameServerFixture.Find("BattleUI/m_MemberChange").GetComponent<UnityEngine.CanvasGroup>().blocksRaycasts);
+	}
+
+	// a button of a window that has opened: its group takes input
+	private static bool Takes(string path)
+	{
+		return Shown(path) && GameServerFixture.Find(path).GetComponent<Star.UI.CustomButton>().IsEnableInput;
 	}
 
 	private static bool Shown(string path)
