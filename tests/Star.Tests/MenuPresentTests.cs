@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Star;
+using Star.UI;
+using UnityEngine.UI;
 using Xunit;
 
 public class MenuPresentTests
@@ -54,5 +56,38 @@ public class MenuPresentTests
 		GameSystem.Inst.PresentMng.Request_GetPresentList(e => done = true);
 		GameServerFixture.RunUntil(() => done);
 		Assert.Equal(ids, GameSystem.Inst.PresentMng.GetHistoryList().Select(p => p.m_MngID));
+	}
+
+	// 未受取の行は期限だけを, 履歴の行は配布日と受取日だけを見せる.
+	[Fact]
+	public void AnUnreceivedRowShowsItsDeadlineAndAHistoryRowBothItsDates()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		PresentManager presents = GameSystem.Inst.PresentMng;
+		bool done = false;
+		GameSystem.Inst.TutorialMng.Request_TutorialFinish(() => done = true);
+		GameServerFixture.RunUntil(() => done);
+		done = false;
+		presents.Request_GetPresentList(e => done = true);
+		GameServerFixture.RunUntil(() => done);
+		done = false;
+		presents.Request_Get(new List<long> { presents.GetPresentList()[0].m_MngID }, e => done = true);
+		GameServerFixture.RunUntil(() => done);
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Present);
+		GameServerFixture.RunUntilShown("PresentUI/m_PresentWindow/m_NormalObj/m_HistoryButton");
+		ScrollViewBase list = GameServerFixture.Find("PresentUI/m_PresentWindow/m_Scroll").GetComponent<ScrollViewBase>();
+		GameServerFixture.RunUntil(() => list.GetDataList().Count == 2);
+		Assert.Equal(new[] { "m_DeadLineText" }, DatesShown());
+
+		GameServerFixture.Tap("PresentUI/m_PresentWindow/m_NormalObj/m_HistoryButton");
+		GameServerFixture.RunUntilShown("PresentUI/m_PresentWindow/m_HistoryObj/m_ReturnButton");
+		GameServerFixture.RunUntil(() => list.GetDataList().Count == 1);
+		Assert.Equal(new[] { "m_CreatedText", "m_ReceivedText" }, DatesShown());
+	}
+
+	private static IEnumerable<string> DatesShown()
+	{
+		Text[] shown = GameServerFixture.Find("PresentUI/m_PresentWindow/m_Scroll/m_Content/PresentItem(Clone)").GetComponentsInChildren<Text>();
+		return new[] { "m_DeadLineText", "m_CreatedText", "m_ReceivedText" }.Where(n => shown.Any(t => t.name == n));
 	}
 }
