@@ -76,12 +76,12 @@ public class MenuPresentTests
 		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Present);
 		GameServerFixture.RunUntilShown("PresentUI/m_PresentWindow/m_NormalObj/m_HistoryButton");
 		ScrollViewBase list = GameServerFixture.Find("PresentUI/m_PresentWindow/m_Scroll").GetComponent<ScrollViewBase>();
-		GameServerFixture.RunUntil(() => list.GetDataList().Count == 2);
+		GameServerFixture.RunUntil(() => list.GetDataList().Count > 0 && list.GetDataList().Count == presents.GetPresentList().Count);
 		Assert.Equal(new[] { "m_DeadLineText" }, DatesShown());
 
 		GameServerFixture.Tap("PresentUI/m_PresentWindow/m_NormalObj/m_HistoryButton");
 		GameServerFixture.RunUntilShown("PresentUI/m_PresentWindow/m_HistoryObj/m_ReturnButton");
-		GameServerFixture.RunUntil(() => list.GetDataList().Count == 1);
+		GameServerFixture.RunUntil(() => list.GetDataList().Count > 0 && list.GetDataList().Count == presents.GetHistoryList().Count);
 		Assert.Equal(new[] { "m_CreatedText", "m_ReceivedText" }, DatesShown());
 	}
 
