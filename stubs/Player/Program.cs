@@ -169,7 +169,15 @@ public static class Program
 
 	private static void Build(string scene, string[] mains)
 	{
-		EngineLoop.AfterFill = () => AddSceneData(scene);
+		// a debug scene's own GameSystem is the title's, with what the title's scene file holds for it
+		EngineLoop.AfterFill = () =>
+		{
+			if (scene != "Title" && mains.Contains("GameSystem"))
+			{
+				AddSceneData("Title");
+			}
+			AddSceneData(scene);
+		};
 		foreach (string main in mains)
 		{
 			System.Type type = FindType(main);
