@@ -54,4 +54,30 @@ public class DataMoveTests
 		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Quest);
 		GameServerFixture.RunUntilShown("QuestSelectUI");
 	}
+
+	[Fact]
+	public void TheTitlesMoveFormShowsOnlyOnceChosenAndItsCancelHidesIt()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		GameServerFixture.LogInAgain(EngineLoop.DataFolder, "Title");
+		GameServerFixture.RunUntilShown("TitleMain/m_UI/m_MainGroup/DataInheritanceButton");
+		GameServerFixture.Tap("TitleMain/m_UI/m_MainGroup/DataInheritanceButton");
+		GameServerFixture.RunUntilShown(CHOICE);
+		GameObject form = GameServerFixture.Find(GROUP + "/m_DataInheritenceWindow").transform.Find("Content").gameObject;
+		Assert.False(form.activeInHierarchy);
+
+		// the choice takes taps once the choices have come in
+		GameServerFixture.RunUntil(() =>
+		{
+			GameServerFixture.Tap(CHOICE);
+			return form.activeInHierarchy;
+		});
+		GameServerFixture.RunUntilShown(GROUP + "/m_DataInheritenceWindow/Content/CancelButtonCloner/Button(Clone)");
+		GameServerFixture.Tap(GROUP + "/m_DataInheritenceWindow/Content/CancelButtonCloner/Button(Clone)");
+		GameServerFixture.RunUntilShown(CHOICE);
+		Assert.False(form.activeInHierarchy);
+	}
+
+	private const string GROUP = "TitleMain/m_UI/m_DataInheritanceWindowGroup";
+	private const string CHOICE = GROUP + "/m_DataInheritenceSelectWindow/Body/IDAndPasswordButton";
 }

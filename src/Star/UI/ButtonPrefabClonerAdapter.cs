@@ -41,9 +41,9 @@ namespace Star.UI
 				m_Button = this.GetInst<global::Star.UI.CustomButton>();
 				if(m_Button != null){
 					// The label is read from the common text table, looked up by casting the
-					// serialized id.
-					m_Button.gameObject.GetComponentInChildren<Text>().text = GameSystem.Inst.DbMng.GetTextCommon( (eText_CommonDB)m_ButtonTextCommonId );
-					m_Button.gameObject.GetComponentInChildren<Text>().fontSize = m_ButtonTextFontSize;
+					// serialized id. The button may be set up while its window is still hidden.
+					m_Button.gameObject.GetComponentInChildren<Text>(true).text = GameSystem.Inst.DbMng.GetTextCommon( (eText_CommonDB)m_ButtonTextCommonId );
+					m_Button.gameObject.GetComponentInChildren<Text>(true).fontSize = m_ButtonTextFontSize;
 					m_Button.m_OnClick.AddListener( OnClickButton );
 				}
 			}
