@@ -20,6 +20,9 @@ public class NewDeviceAttribute : BeforeAfterTestAttribute
 		UnityEngine.EngineLoop.DataFolder = System.IO.Directory.CreateTempSubdirectory().FullName;
 		AccessSaveData.Inst.Reset();
 		AccessSaveData.Inst.Save();
+		// ResetSave keeps the lists' filters and sorts; a new device has none
+		LocalSaveData.Inst.UIFilterParams = null;
+		LocalSaveData.Inst.UISortParams = null;
 		LocalSaveData.Inst.ResetSave();
 		PreviewLabs.PlayerPrefs.DeleteKey("LocalNotificationIds");
 	}
