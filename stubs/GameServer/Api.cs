@@ -506,7 +506,17 @@ namespace GameServer
 			{
 				return new JObject { ["quests"] = new JArray(story.Select(Quest)), ["eventQuests"] = new JArray(Master.EventQuests.Select(EventQuest)) };
 			}
-			var quests = story.Select(q => new JObject { ["quest"] = Quest(q), ["clearRank"] = s.QuestClearRanks.TryGetValue(q.id, out int r) ? r : 0 });
+			// プレイヤーのクエストはチャプター順に、まだクリアしていない最初のクエストまで開く
+			var open = new List<int>();
+			foreach (var q in Master.Chapters.SelectMany(c => story.Where(q => q.chapter == c.id)))
+			{
+				open.Add(q.id);
+				if (!s.QuestClearRanks.ContainsKey(q.id))
+				{
+					break;
+				}
+			}
+			var quests = story.Where(q => open.Contains(q.id)).Select(q => new JObject { ["quest"] = Quest(q), ["clearRank"] = s.QuestClearRanks.TryGetValue(q.id, out int r) ? r : 0 });
 			var events = Master.EventQuests.Select(e => new JObject { ["eventQuest"] = EventQuest(e), ["clearRank"] = s.QuestClearRanks.GetValueOrDefault(e.questId) });
 			return new JObject { ["quests"] = new JArray(quests), ["eventQuests"] = new JArray(events) };
 		}
