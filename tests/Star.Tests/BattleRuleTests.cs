@@ -19,7 +19,7 @@ public class BattleRuleTests
 	[Fact]
 	public void TheTargetMarkerShowsTheElementCompatibilityOfTheCommand()
 	{
-		BattleSystem battle = GameServerFixture.StartBattle(1100020);
+		BattleSystem battle = GameServerFixture.StartBattle(1100020, 1100010);
 
 		// a turn takes input once the chosen attack's marker is on its target; the fire member's attacks go first, until the water member's turn
 		GameServerFixture.RunUntilCommandInput();

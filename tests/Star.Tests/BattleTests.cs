@@ -11,9 +11,9 @@ public class BattleTests
 		QuestManager quests = GameSystem.Inst.QuestMng;
 		UserData user = GameSystem.Inst.UserDataMng.UserData;
 
-		// the quest whose enemies beat a new party, then Yes in the retry window (StarDefineDB BattleContinueAmount: 5 gems)
+		// a new player's quest, then Yes in the retry window that a wipe opens (StarDefineDB BattleContinueAmount: 5 gems)
 		QuestDefine.eReturnLogAdd? added = null;
-		quests.Request_QuestLogAdd(false, 1100040, -1, GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0].MngID, -1, (r, message) => added = r);
+		quests.Request_QuestLogAdd(false, 1100010, -1, GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0].MngID, -1, (r, message) => added = r);
 		GameServerFixture.RunUntil(() => added != null);
 		long recvID = quests.WorkRecvID;
 		long gems = user.Gem;

@@ -84,11 +84,16 @@ public static class GameServerFixture
 		RunUntil(() => gameSystem.IsAvailable());
 	}
 
-	/// <summary>A new player's save with the quest open, as the quest building's start leaves it, and the battle debug scene that fights it.</summary>
-	public static BattleSystem StartBattle(int questID)
+	/// <summary>A new player's save with the quest open, as the quest building's start leaves it (the quests before it won first), and the battle debug scene that fights it.</summary>
+	public static BattleSystem StartBattle(int questID, params int[] won)
 	{
 		SignUpAndLogIn("Alice");
 		string save = EngineLoop.DataFolder;
+		foreach (int id in won)
+		{
+			ClearQuest(id);
+		}
+		FetchQuests();
 		QuestDefine.eReturnLogAdd? added = null;
 		GameSystem.Inst.QuestMng.Request_QuestLogAdd(false, questID, -1, GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0].MngID, -1, (r, message) => added = r);
 		RunUntil(() => added != null);
@@ -96,11 +101,12 @@ public static class GameServerFixture
 		return UnityEngine.Object.FindObjectOfType<BattleSystem>();
 	}
 
-	/// <summary>The quest won as its battle leaves it: its log added, then its success sent with the first party.</summary>
+	/// <summary>The quest won as its battle leaves it: the quests fetched as the quest screen lists them, its log added, then its success sent with the first party.</summary>
 	public static void ClearQuest(int questID)
 	{
 		QuestManager quests = GameSystem.Inst.QuestMng;
 		long partyMngID = GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0].MngID;
+		FetchQuests();
 		QuestDefine.eReturnLogAdd? added = null;
 		quests.Request_QuestLogAdd(false, questID, -1, partyMngID, -1, (r, message) => added = r);
 		RunUntil(() => added != null);
@@ -109,6 +115,14 @@ public static class GameServerFixture
 		bool cleared = false;
 		quests.Request_QuestSuccess(new BattlePartyData(BattleDefine.ePartyType.Player, new[] { 0, 1, 2 }) { PartyMngID = partyMngID }, (p, r) => cleared = true);
 		RunUntil(() => cleared);
+	}
+
+	// the player's quests fetched as the quest screen lists them, those that the wins so far open
+	private static void FetchQuests()
+	{
+		bool done = false;
+		GameSystem.Inst.QuestMng.Request_QuestGetAll(() => done = true);
+		RunUntil(() => done);
 	}
 
 	private static string AccessSaveFile()

@@ -15,6 +15,8 @@ public class QuestLogTests
 		long partyMngID = GameSystem.Inst.UserDataMng.UserBattlePartyDatas[0].MngID;
 		int stamina = user.Stamina.GetValue();
 
+		// a new player's chapter 1 opens its first quest alone
+		Assert.Null(quests.GetQuestData(1100020));
 		// the tutorial's quest (50 orb EXP, no stamina), then 1100020 (60): the orb reaches the 100 that MasterOrbExpDB puts Lv 2 at
 		foreach (int questID in new[] { 1100010, 1100020 })
 		{
@@ -28,6 +30,11 @@ public class QuestLogTests
 			bool cleared = false;
 			quests.Request_QuestSuccess(new BattlePartyData(BattleDefine.ePartyType.Player, new[] { 0, 1, 2 }) { PartyMngID = partyMngID }, (p, r) => cleared = true);
 			GameServerFixture.RunUntil(() => cleared);
+
+			// the quest list as the quest scene loads it again: the win opens the next quest
+			bool done = false;
+			quests.Request_QuestGetAll(() => done = true);
+			GameServerFixture.RunUntil(() => done);
 		}
 		Assert.True(user.Stamina.GetValue() < stamina);
 		Assert.Equal(25L, user.Exp);
@@ -35,11 +42,6 @@ public class QuestLogTests
 		Assert.Equal(1, quests.GetResult().m_BeforeMasterOrbLv);
 		Assert.Equal(2, quests.GetResult().m_AfterMasterOrbLv);
 		Assert.Equal(2, GameSystem.Inst.UserDataMng.UserMasterOrbDatas.Single(o => o.IsEquip).Lv);
-
-		// the quest list as the quest scene loads it again
-		bool done = false;
-		quests.Request_QuestGetAll(() => done = true);
-		GameServerFixture.RunUntil(() => done);
 		Assert.Equal(QuestDefine.eClearRank.StarMax, quests.GetQuestData(1100020).m_ClearRank);
 
 		// the quest screen: three stars on each cleared quest, none on the story quest, and the chapter's 6 of 9 points
