@@ -14,6 +14,8 @@ namespace Star
 		private static readonly string[] BATTLE_ANIM_KEYS = { "idle", "battle_in", "battle_out", "battle_run", "damage", "dead", "abnormal", "win_st_0", "win_lp_0", "attack", "class_skill_0", "skill_0" };
 		// 味方はキラりんジャンプ (BattleDorrivikJumpScene) の並び順のアニメも持つ.
 		private static readonly string[] PLAYER_BATTLE_ANIM_KEYS = BATTLE_ANIM_KEYS.Concat(new[] { "kirarajump_0", "kirarajump_1", "kirarajump_2" }).ToArray();
+		// 敵はボスの技 (BattleCommandData) の charge_skill も持つ.
+		private static readonly string[] ENEMY_BATTLE_ANIM_KEYS = BATTLE_ANIM_KEYS.Concat(new[] { "charge_skill" }).ToArray();
 
 		/// <summary>
 		/// 表とレベルから能力値を求めて書く. スキルは呼び出し側が設定する.
@@ -229,7 +231,7 @@ namespace Star
 				return list;
 			}
 			// バトルのアニメは向きを持たない (向きは ChangeDir で反転). 左向きのクリップを使う.
-			string[] keys = resourceType == eCharaResourceType.Player ? PLAYER_BATTLE_ANIM_KEYS : BATTLE_ANIM_KEYS;
+			string[] keys = resourceType == eCharaResourceType.Player ? PLAYER_BATTLE_ANIM_KEYS : ENEMY_BATTLE_ANIM_KEYS;
 			for (int i = 0; i < keys.Length; i++)
 			{
 				string key = keys[i];
