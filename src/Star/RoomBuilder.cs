@@ -322,17 +322,17 @@ namespace Star
 
 		public void Destroy()
 		{
+			for (int i = 0; i < m_Objects.Count; i++)
+			{
+				m_Objects[i].Destroy();
+			}
+			m_Objects.Clear();
 			if (m_CharaManager != null)
 			{
 				m_CharaManager.DeleteChara();
 				m_CharaManager.BackLinkManager();
 				m_CharaManager = null;
 			}
-			for (int i = 0; i < m_Objects.Count; i++)
-			{
-				m_Objects[i].Destroy();
-			}
-			m_Objects.Clear();
 			if (m_BG != null)
 			{
 				m_BG.Destroy();

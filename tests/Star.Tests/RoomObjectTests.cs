@@ -120,6 +120,24 @@ public class RoomObjectTests
 		Assert.Empty(Object.FindObjectsOfType<RoomObjectCtrlChara>());
 	}
 
+	// 0-7 時はパーティが部屋のベッドで眠る: 眠るうちに部屋を出ても, ベッドが起こすキャラはまだ消えていない
+	[Fact]
+	public void LeavingTheRoomWhileItsPartySleepsTakesItsCharactersAway()
+	{
+		SignUpWithParty();
+		TownBuildTests.EnterTown();
+		// the game's clock to 2 o'clock, as the town debug window's TimeUp puts it on
+		ScheduleTimeUtil.SetDebugMode(true);
+		GameServerFixture.RunUntil(() => ScheduleTimeUtil.m_MainDebug);
+		ScheduleTimeUtil.SetDebugAddTime(0, (26 - ScheduleTimeUtil.GetManageUnixTime().Hour) % 24, 0);
+		GameSystem.Inst.SceneLoader.TransitSceneAsync(SceneDefine.eSceneID.Room);
+		GameServerFixture.RunUntil(() => Object.FindObjectsOfType<RoomObjectCtrlChara>().Any(c => c.GetActMode() == RoomCharaActMode.eMode.Sleep));
+
+		GameServerFixture.Call("RoomMain/RoomBuilder", "Destroy");
+
+		Assert.Empty(Object.FindObjectsOfType<RoomObjectCtrlChara>());
+	}
+
 	// 部屋で時計が 16 時 (街へ散歩) を過ぎると場のパーティの各キャラが「いってきます」を, 18 時に帰って「ただいま」を一度ずつ言い, 0 時には「おやすみ」だけを言う.
 	// README の道筋: 町の部屋の建物に触れ, デバッグ窓の時計を 13 時台へ進めて 600 倍にし, 部屋に入る
 	[Fact]
