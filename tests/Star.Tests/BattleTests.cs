@@ -99,7 +99,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void AWinWithAGuestsSupportProposesHerAndYesSendsTheRequest()
+	public void AGuestsJoinWindowClosesByItsBackAndAWinProposesHerAndYesSendsTheRequest()
 	{
 		// another player signed up, so that the guests (players who are no friends) are never none
 		GameServerFixture.SignUpAndLogIn("Bob");
@@ -119,6 +119,18 @@ public class BattleTests
 		GameServerFixture.RunUntil(() => added != null);
 		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Battle);
 		GameServerFixture.RunUntilCommandInput();
+
+		// her join window (the friend button pressed until the battle takes it), once open, closes by its back button to the
+		// commands, and the friend button opens it again
+		const string JOIN = "BattleUI/m_InterruptFriendJoinSelect";
+		for (int i = 0; i < 2; i++)
+		{
+			GameServerFixture.RunUntil(() => { GameServerFixture.Tap("BattleUI/m_BattleFriendButton/m_Button"); return Shown(JOIN); });
+			GameServerFixture.RunUntil(() => GameServerFixture.Find(JOIN).GetComponent<UnityEngine.CanvasGroup>().blocksRaycasts);
+			GameServerFixture.Tap(JOIN + "/m_BackButton");
+			GameServerFixture.RunUntilCommandInput();
+		}
+		Assert.False(Shown(JOIN));
 		GameServerFixture.Tap("BattleUI/m_AutoButton");
 
 		// the result's pages, then the proposal naming the guest; its Yes sends the request
