@@ -120,16 +120,21 @@ public class RoomObjectTests
 		Assert.Empty(Object.FindObjectsOfType<RoomObjectCtrlChara>());
 	}
 
+	// the game's clock to the hour, as the town debug window's TimeUp puts it on
+	static void ClockTo(int hour)
+	{
+		ScheduleTimeUtil.SetDebugMode(true);
+		GameServerFixture.RunUntil(() => ScheduleTimeUtil.m_MainDebug);
+		ScheduleTimeUtil.SetDebugAddTime(0, (24 + hour - ScheduleTimeUtil.GetManageUnixTime().Hour) % 24, 0);
+	}
+
 	// 0-7 時はパーティが部屋のベッドで眠る: 眠るうちに部屋を出ても, ベッドが起こすキャラはまだ消えていない
 	[Fact]
 	public void LeavingTheRoomWhileItsPartySleepsTakesItsCharactersAway()
 	{
 		SignUpWithParty();
 		TownBuildTests.EnterTown();
-		// the game's clock to 2 o'clock, as the town debug window's TimeUp puts it on
-		ScheduleTimeUtil.SetDebugMode(true);
-		GameServerFixture.RunUntil(() => ScheduleTimeUtil.m_MainDebug);
-		ScheduleTimeUtil.SetDebugAddTime(0, (26 - ScheduleTimeUtil.GetManageUnixTime().Hour) % 24, 0);
+		ClockTo(2);
 		GameSystem.Inst.SceneLoader.TransitSceneAsync(SceneDefine.eSceneID.Room);
 		GameServerFixture.RunUntil(() => Object.FindObjectsOfType<RoomObjectCtrlChara>().Any(c => c.GetActMode() == RoomCharaActMode.eMode.Sleep));
 
@@ -192,10 +197,8 @@ public class RoomObjectTests
 	{
 		SignUpWithParty();
 		TownBuildTests.ToTownPastItsTips();
-		// the game's clock to 13 o'clock, as the debug window's TimeUp puts it on (the greetings test above): the walk is still to come
-		ScheduleTimeUtil.SetDebugMode(true);
-		GameServerFixture.RunUntil(() => ScheduleTimeUtil.m_MainDebug);
-		ScheduleTimeUtil.SetDebugAddTime(0, (37 - ScheduleTimeUtil.GetManageUnixTime().Hour) % 24, 0);
+		// the walk is still to come
+		ClockTo(13);
 		UserTownData town = GameSystem.Inst.UserDataMng.UserTownData;
 		int point = TownUtility.MakeBuildPointID(1, 1);
 		FieldMapManager.AddTownBuildObject(point, 101, -1);
