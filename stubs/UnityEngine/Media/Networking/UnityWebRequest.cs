@@ -13,7 +13,8 @@ namespace UnityEngine.Networking
 {
 	public class UnityWebRequest : IDisposable
 	{
-		private static readonly HttpClient s_Client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
+		// idle connections are dropped before the GameServer's HttpListener closes them (15 s), so none is reused as it closes
+		private static readonly HttpClient s_Client = new HttpClient(new SocketsHttpHandler { PooledConnectionIdleTimeout = TimeSpan.FromSeconds(5) }) { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
 
 		private readonly List<KeyValuePair<string, string>> m_Headers = new List<KeyValuePair<string, string>>();
 		private readonly ConcurrentQueue<byte[]> m_Chunks = new ConcurrentQueue<byte[]>();
