@@ -397,8 +397,8 @@ namespace GameServer
 		private JObject CharaUpgrade(PlayerState s, JObject p)
 		{
 			JObject c = Chara(s, p);
-			int element = Master.CharaElement.GetValueOrDefault((int)c["characterId"]), lv = (int)c["level"], max = Math.Min(Master.CharaMaxLevel, (int)c["levelLimit"]);
-			long total = (long)c["exp"], spent = 0;
+			int element = Master.CharaElement.GetValueOrDefault((int)c["characterId"]), lv = (int)c["level"];
+			long total = (long)c["exp"];
 			var items = Pairs(p, "itemId");
 			s.Spend(items.Sum(x => Master.CharaUpgradeGold(lv) * x.amount), items);
 			foreach (var (id, n) in items)
@@ -406,16 +406,31 @@ namespace GameServer
 				var item = Master.UpgradeItems[id];
 				total += (long)(item.exp * n * (item.element == element ? Master.SameElementBonus : 1.0));
 			}
-			// 1 から積み直し, 上限で余りを捨てる (EditUtility.SimulateCharaLv と同じ)
-			for (lv = 1; lv < max && total - spent >= Master.CharaNextExp(lv); lv++)
-			{
-				spent += Master.CharaNextExp(lv);
-			}
-			c["level"] = lv;
-			c["exp"] = lv < max ? total : spent;
+			CharaLevel(c, total);
 			JObject r = CharaReply(s, c);
 			r["successType"] = 0;
 			return r;
+		}
+
+		// 累計経験値 total で 1 から積み直し, 上限で余りを捨てる (EditUtility.SimulateCharaLv と同じ)
+		private static void CharaLevel(JObject c, long total)
+		{
+			int max = Math.Min(Master.CharaMaxLevel, (int)c["levelLimit"]);
+			var (lv, spent) = Level(total, max, Master.CharaNextExp);
+			c["level"] = lv;
+			c["exp"] = lv < max ? total : spent;
+		}
+
+		// 累計経験値 exp で届くレベル (上限 max) と, そこまでに使う経験値。next はレベル lv から次までの経験値
+		private static (int lv, long spent) Level(long exp, int max, Func<int, long> next)
+		{
+			int lv = 1;
+			long spent = 0;
+			for (; lv < max && exp - spent >= next(lv); lv++)
+			{
+				spent += next(lv);
+			}
+			return (lv, spent);
 		}
 
 		private JObject CharaLimitBreak(PlayerState s, JObject p)
@@ -593,7 +608,7 @@ namespace GameServer
 				s.QuestClearRanks[q.id] = Math.Max(rank, first ? 0 : s.QuestClearRanks[q.id]);
 				s.Gold += q.gold;
 				s.Player["exp"] = (long)s.Player["exp"] + q.userExp;
-				s.Player["level"] = (int)(1 + (long)s.Player["exp"] / Master.ExpPerLevel);
+				s.Player["level"] = Level((long)s.Player["exp"], Master.RankMaxLevel, Master.RankNextExp).lv;
 				foreach (string drop in (S(p, "dropItems") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
 				{
 					string[] kv = drop.Split(':');
@@ -604,20 +619,14 @@ namespace GameServer
 				var charas = s.Characters.Where(c => members.Contains((long)c["managedCharacterId"])).ToList();
 				foreach (JObject c in charas)
 				{
-					c["exp"] = (long)c["exp"] + q.charaExp;
-					c["level"] = (int)Math.Min((int)c["levelLimit"], 1 + (long)c["exp"] / Master.ExpPerLevel);
+					CharaLevel(c, (long)c["exp"] + q.charaExp);
 				}
 				// 仲良し度: パーティの名前付きタイプごとにクエストの経験値、レベルは NamedFriendshipExpDB の累計で
 				foreach (int namedType in charas.Select(c => Master.CharaNamedType[(int)c["characterId"]]).Distinct())
 				{
 					JObject named = s.Named(namedType);
 					named["exp"] = (long)named["exp"] + q.charaExp;
-					int lv = 1;
-					for (long rest = (long)named["exp"]; lv < Master.FriendshipLimitLevel && rest >= Master.FriendshipNextExp(lv); lv++)
-					{
-						rest -= Master.FriendshipNextExp(lv);
-					}
-					named["level"] = lv;
+					named["level"] = Level((long)named["exp"], Master.FriendshipLimitLevel, Master.FriendshipNextExp).lv;
 				}
 				if (first)
 				{
@@ -631,12 +640,7 @@ namespace GameServer
 				if (orb != null)
 				{
 					orb["exp"] = (long)orb["exp"] + q.charaExp;
-					int lv = 1;
-					for (long rest = (long)orb["exp"]; lv < Master.MasterOrbLimitLevel && rest >= Master.MasterOrbNextExp(lv); lv++)
-					{
-						rest -= Master.MasterOrbNextExp(lv);
-					}
-					orb["level"] = lv;
+					orb["level"] = Level((long)orb["exp"], Master.MasterOrbLimitLevel, Master.MasterOrbNextExp).lv;
 					r["managedMasterOrb"] = orb.DeepClone();
 				}
 			}

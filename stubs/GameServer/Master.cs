@@ -51,8 +51,6 @@ namespace GameServer
 		public static readonly Dictionary<int, int> CharaLimitBreakRecipe = new Dictionary<int, int> { { 1002000, 1 } };
 		public const int LimitBreakItem = 4;
 
-		// クエスト報酬: 1レベルの経験値
-		public const long ExpPerLevel = 100;
 		public const int CharaInitLimitLevel = 30, CharaMaxLevel = 40, WeaponMaxLevel = 20;
 		// キャラ強化素材: アイテムID -> (属性, 経験値) (ItemListDB 種類0 の m_TypeArgs), 同属性の倍率 (StarDefineDB 0), キャラの属性 (CharaListDB)
 		public static readonly Dictionary<int, (int element, int exp)> UpgradeItems = new Dictionary<int, (int, int)> { { 1, (0, 100) } };
@@ -77,6 +75,9 @@ namespace GameServer
 		// NamedFriendshipExpDB (表0): 仲良し度 lv から次までの経験値, 最大の仲良し度
 		public static long FriendshipNextExp(int lv) => 100L * lv;
 		public const int FriendshipLimitLevel = 5;
+		// MasterRankDB: ランク lv から次までの経験値, 行数が最大のランク (UIUtility.GetMasterMaxLv)
+		public static long RankNextExp(int lv) => 100L * lv;
+		public const int RankMaxLevel = 30;
 
 		// ガチャ: id, 名前, 1回(ジェム), 10回(ジェム), 排出キャラ
 		public static readonly (int id, string name, int gem1, int gem10, int[] pool)[] Gachas =
