@@ -42,6 +42,24 @@ public class QuestRewardTests
 
 		Assert.True(GameServerFixture.IsReady(RESULT));
 	}
+	// Twenty wins of the tutorial quest (10 player exp, 50 character exp each): each character's level is what CharaExpDB
+	// gives for its exp (the party's 1000: Lv.6), and the player's rank is the one whose MasterRankDB step holds its 200 exp (Lv.2)
+	[Fact]
+	public void AfterWinsTheLevelsAreWhatTheExperienceTablesGive()
+	{
+		GameServerFixture.SignUpAndLogIn("Quester");
+		for (int i = 0; i < 20; i++)
+		{
+			GameServerFixture.ClearQuest(1100010);
+		}
+
+		UserDataManager user = GameSystem.Inst.UserDataMng;
+		Assert.Contains(user.UserCharaDatas, c => c.Param.Exp == 1000);
+		Assert.All(user.UserCharaDatas, c => Assert.Equal(EditUtility.SimulateCharaLvOnly(c.Param.CharaID, c.Param.MaxLv, c.Param.Exp), c.Param.Lv));
+		MasterRankDB ranks = GameSystem.Inst.DbMng.MasterRankDB;
+		Assert.InRange(ranks.GetCurrentExp(user.UserData.Lv, user.UserData.Exp), 0, ranks.GetNextExp(user.UserData.Lv) - 1);
+	}
+
 	[Fact]
 	public void AFirstClearShowsItsGemsAndTheQuestClearedWhenTheQuestSceneComesBack()
 	{
