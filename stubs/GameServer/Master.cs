@@ -1,4 +1,5 @@
 // Master-data ids and values the stand-in server hands out; keep them in step with assets/.
+using System;
 using System.Collections.Generic;
 
 namespace GameServer
@@ -59,9 +60,9 @@ namespace GameServer
 		{
 			{ 1000000, 0 }, { 1000001, 0 }, { 1001000, 1 }, { 1002000, 2 }, { 1002001, 2 }, { 1003000, 3 }, { 1004000, 4 },
 		};
-		// CharaExpDB: レベル lv から次までの経験値と, 素材1個あたりのゴールド
-		public static long CharaNextExp(int lv) => 50 + 50L * lv;
-		public static long CharaUpgradeGold(int lv) => 100L * lv;
+		// CharaExpDB: レベル lv から次までの経験値と, 素材1個あたりのゴールド (30 行, 越えるレベルは最後の行)
+		public static long CharaNextExp(int lv) => 50 + 50L * Math.Min(lv, 30);
+		public static long CharaUpgradeGold(int lv) => 100L * Math.Min(lv, 30);
 		// 武器強化素材: アイテムID -> 経験値 (ItemListDB 種類3 の m_TypeArgs[0]), ボーナス素材 (WeaponListDB m_BonusItemIDs) の倍率 (StarDefineDB 28)
 		public static readonly Dictionary<int, int> WeaponUpgradeItems = new Dictionary<int, int> { { 2, 300 } };
 		public static readonly int[] WeaponBonusItems = { 2 };
