@@ -47,9 +47,10 @@ public class ActionAggregationChildPlayInterfaceActionAdapter : ActionAggregatio
 	{
 		if (m_PlayInterface != null )
 		{
-			// Skip stops playback but does not set Finish, so the state stays where it was.
+			// Skip stops playback, then the base class moves the state on.
 			m_PlayInterface.Stop();
 		}
+		base.Skip();
 	}
 
 	/// <summary>
