@@ -26,7 +26,8 @@ public class CSVReader
 		Debug.Log(path + "\n");
 
 		FileInfo fileInfo = new FileInfo(path);
-		// When the file is missing m_strings stays null, so getRowSize and get throw later.
+		// When the file is missing m_strings is left empty, so getRowSize returns 0.
+		m_strings = new ArrayList();
 		if( fileInfo == null || fileInfo.Exists == false )
 		{
 			Debug.Log("[" + m_path + "] is not found");
