@@ -176,7 +176,7 @@ namespace Galvitia
 
 		/// <summary>
 		/// Returns true only when progress has not changed for longer than timeOutSec of
-		/// accumulated frame time; any progress change returns false without resetting the elapsed
+		/// accumulated frame time; any progress change returns false and resets the elapsed
 		/// time.
 		/// </summary>
 		public bool TimeoutCheckUpdate()
@@ -188,6 +188,7 @@ namespace Galvitia
 
 				if (m_www.downloadProgress != m_oldProgress) {
 					m_oldProgress = m_www.downloadProgress;
+					m_timeElapsed = 0.0f;
 					return false;
 				}
 
