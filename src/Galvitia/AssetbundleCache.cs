@@ -115,23 +115,26 @@ namespace Galvitia
 				string saveFile = GetFilePath();
 				if( System.IO.File.Exists( saveFile ) ){
 					// 同時アクセス禁止
-					while( m_accessLists.Contains( m_fileName ) ) yield return null;
+					while( IsAccessing( m_fileName ) ) yield return null;
 
-					m_accessLists.Add( m_fileName );
+					lock( m_accessLists ){ m_accessLists.Add( m_fileName ); }
 					Job job = new Job();
 					job.SetFunction( 
 						delegate(System.Object obj)
 						{
-							using( System.IO.FileStream fs = new System.IO.FileStream( saveFile, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite )){
-								m_bytes = new byte[fs.Length];
-								fs.Read( m_bytes, 0, m_bytes.Length );
+							try{
+								using( System.IO.FileStream fs = new System.IO.FileStream( saveFile, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite )){
+									m_bytes = new byte[fs.Length];
+									fs.Read( m_bytes, 0, m_bytes.Length );
+								}
+							}finally{
+								lock( m_accessLists ){ m_accessLists.Remove( m_fileName ); }
 							}
 						}
 					, null);
 					JobQueue.Enqueue(job);
 					while( !job.IsDone() ) yield return null;
 
-					m_accessLists.Remove( m_fileName );
 				}else{
 					DeleteVersion( m_fileName );
 				}
@@ -145,22 +148,31 @@ namespace Galvitia
 				}
 				
 				// 同時アクセス禁止
-				while( m_accessLists.Contains( m_fileName ) ) yield return null;
+				while( IsAccessing( m_fileName ) ) yield return null;
 				
-				m_accessLists.Add( m_fileName );
+				lock( m_accessLists ){ m_accessLists.Add( m_fileName ); }
 				Job job = new Job();
 				job.SetFunction( 
 					delegate(System.Object obj)
 					{
-						using( System.IO.FileStream fs = new System.IO.FileStream( saveFile, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.Write )){
-							fs.Write( bytes, 0, bytes.Length );
+						try{
+							using( System.IO.FileStream fs = new System.IO.FileStream( saveFile, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.Write )){
+								fs.Write( bytes, 0, bytes.Length );
+							}
+						}finally{
+							lock( m_accessLists ){ m_accessLists.Remove( m_fileName ); }
 						}
 					}
 				, null);
 				JobQueue.Enqueue(job);
 				while( !job.IsDone() ) yield return null;
 
-				m_accessLists.Remove( m_fileName );
+			}
+
+			private static bool IsAccessing( string fileName ){
+				lock( m_accessLists ){
+					return m_accessLists.Contains( fileName );
+				}
 			}
 
 			public string GetFilePath(){
