@@ -249,6 +249,7 @@ namespace Galvitia
 		 */
 		void Update()
 		{
+			if( m_GalvitiaAnimCtrl == null ){ return; }
 			// While active, Shot re-fires the effect each frame after it has been killed.
 			if( isActive ){ Shot(); }
 			if ( !isAlive){ return; }
