@@ -29,6 +29,7 @@ namespace Galvitia
 			{
 				m_MeshRenderer = this.gameObject.AddComponent<MeshRenderer>();
 				m_MeshRenderer.sortingOrder = m_SortingOrder;
+				m_MeshRenderer.material = m_Material;
 				m_MeshRenderer.enabled = m_isEnabled;
 			}
 
