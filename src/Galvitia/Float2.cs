@@ -152,7 +152,12 @@ namespace Galvitia
             {
                 return 0;
             }
-            return 1;
+            int c = x.CompareTo(target.x);
+            if (c != 0)
+            {
+                return c;
+            }
+            return y.CompareTo(target.y);
         }
         public override bool Equals(object obj)
         {
