@@ -165,7 +165,17 @@ namespace Galvitia
             {
                 return 0;
             }
-            return 1;
+            int c = x.CompareTo(target.m_Value.x);
+            if (c != 0)
+            {
+                return c;
+            }
+            c = y.CompareTo(target.m_Value.y);
+            if (c != 0)
+            {
+                return c;
+            }
+            return z.CompareTo(target.m_Value.z);
         }
         public override bool Equals(object obj)
         {
