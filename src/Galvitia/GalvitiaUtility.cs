@@ -53,7 +53,7 @@ public static partial class GalvitiaUtility
 				Helper.Break(false, "MakeFloatFromXmlNode ... XmlNode is not existed.");
 				return 0.0f;
 			}
-		return	float.Parse(xmlNode.InnerXml);
+		return	float.Parse(xmlNode.InnerXml, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	//////////////////////////////////////
@@ -74,7 +74,7 @@ public static partial class GalvitiaUtility
 		string[] wkStr = xmlNode.InnerXml.Split(":".ToCharArray());
 		string[] xy = wkStr[1].Split(",".ToCharArray());
 
-		return new Vector2(float.Parse(xy[0]), float.Parse(xy[1]));
+		return new Vector2(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture));
 	}
 	
 	//////////////////////////////////////
@@ -85,7 +85,7 @@ public static partial class GalvitiaUtility
 		string[] wkStr = xmlNode.InnerXml.Split(":".ToCharArray());
 		string[] xyzw = wkStr[1].Split(",".ToCharArray());
 
-		return new Vector4(float.Parse(xyzw[0]), float.Parse(xyzw[1]), float.Parse(xyzw[2]), float.Parse(xyzw[3]));
+		return new Vector4(float.Parse(xyzw[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xyzw[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xyzw[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xyzw[3], System.Globalization.CultureInfo.InvariantCulture));
 	}
 	
 	//////////////////////////////////////
