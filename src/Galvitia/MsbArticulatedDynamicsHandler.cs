@@ -575,11 +575,11 @@ namespace Galvitia
 							
 							float angle = Mathf.Acos( dif );
 						
-							if ( msbADJointChild.IsCollided() == false )
+							if ( msbADJointChild.IsCollided() == false || GetLimitationAngleMode() != eLimitationAngleMode.eLimitationAngleMode_Disable )
 							{
 								float tmpAngle = Mathf.Abs( angle );
 
-								// Limits apply only to non-collided children; acos gives 0 to pi,
+								// Collided children are limited unless the mode is Disable; acos gives 0 to pi,
 								// so the negative branch never runs.
 								if ( tmpAngle > GetLimitationAngle() )
 								{
