@@ -13,30 +13,24 @@ namespace Galvitia
         /// <summary>
         /// パーティクルの種類のパラメータを分けたので結合
         /// </summary>
-        [StructLayout(LayoutKind.Explicit)]
+        [StructLayout(LayoutKind.Sequential)]
         [Serializable]
         public struct ParticleTypeParam
         {
             /// <summary>
-            /// Every member starts at offset 0 and shares the same storage. Writing one kind
-            /// overwrites the others, so read only the member that matches m_particleType.
+            /// Every member has its own storage. Read only the member that matches
+            /// m_particleType.
             /// </summary>
-            [FieldOffset(0)]
             public Billboard m_billboard;
-            [FieldOffset(0)]
             public Point m_point;
-            [FieldOffset(0)]
             public Line m_line;
-            [FieldOffset(0)]
             public PolyLine m_polyLine;
-            [FieldOffset(0)]
             public Confetti m_confetti;
-            [FieldOffset(0)]
             public Ribbon m_ribbon;
 
             /// <summary>
             /// Quad dimensions for the billboard kind. Only meaningful while m_particleType selects
-            /// it, because it overlaps the other kinds.
+            /// it.
             /// </summary>
             [Serializable]
             public struct Billboard

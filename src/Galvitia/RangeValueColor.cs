@@ -1,8 +1,7 @@
 namespace Galvitia
 {
 	/// <summary>
-	/// A color with the range it may vary by. A struct, since ParticleUnit overlays it with the
-	/// other particle kinds' value fields.
+	/// A color with the range it may vary by.
 	/// </summary>
 	[System.Serializable]
 	public struct RangeValueColor
