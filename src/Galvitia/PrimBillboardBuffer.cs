@@ -400,6 +400,10 @@ namespace Galvitia
                     // 同じくカメラとエフェクトのXYが同じだった時とかに発生する可能性があります　真横から見ているとき回転がそのままになります
                     // 原因として、dirが負になるケースがあって不安定状態になり、再計算しても軸に垂直に向いている方向が取得できずに壊れてしまいます
                     // ビルボードには法線を使いましょう
+                    if (billboardBuffer.rotateType != eRotateType.X && billboardBuffer.rotateType != eRotateType.Y && billboardBuffer.rotateType != eRotateType.Z)
+                    {
+                        billboardBuffer.isDirtyRots = true;
+                    }
                     switch (billboardBuffer.rotateType)
                     {
                         case eRotateType.BillboardX:
