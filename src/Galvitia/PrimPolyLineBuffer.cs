@@ -268,7 +268,7 @@ namespace Galvitia
 						}
 
 						//　Positionの更新
-						if (drawLine.isDirtyPositions == true)
+						if (drawLine.isDirtyPositions == true || drawLine.outerElement == eOuterElement.Eye)
 						{
 							// Widths are only read here, so SetWidth alone, which sets
 							// isDirtyWidths, is not drawn until positions are also marked dirty.
