@@ -115,6 +115,10 @@ namespace Galvitia
         }
         public override bool Equals(object obj)
         {
+            if (obj is f32)
+            {
+                return Equals(((f32)obj).m_Value);
+            }
             float? target = obj as float?;
             if (target == null)
             {
