@@ -119,6 +119,14 @@ namespace Galvitia
         }
         public override bool Equals(object obj)
         {
+            if (obj is s32)
+            {
+                return this.m_Value == ((s32)obj).m_Value;
+            }
+            if (obj is int)
+            {
+                return this.m_Value == (int)obj;
+            }
             float? target = obj as float?;
             if (target == null)
             {
