@@ -114,6 +114,10 @@ namespace Galvitia
         }
         public override bool Equals(object obj)
         {
+            if (obj is u32)
+            {
+                return this.m_Value == ((u32)obj).m_Value;
+            }
             float? target = obj as float?;
             if (target == null)
             {
