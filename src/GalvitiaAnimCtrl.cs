@@ -222,11 +222,11 @@ public class GalvitiaAnimCtrl : MonoBehaviour
 			ClipTargetHandler		clipTgtCache	= m_CurAnim.m_ClipTargetHandlerList[i];
 			Animation				animTgt			= clipTgtCache.m_Target.GetAnimationTarget();
 
-			if (clipTgtCache.m_Clip.m_UnityAnimClip)
+			if (animTgt != null && clipTgtCache.m_Clip.m_UnityAnimClip)
 			{
 				Helper.InterpolateAnimation(animTgt, clipTgtCache.m_Clip.m_UnityAnimClip.name, blendSec, wrap);
 			}
-			else
+			else if (animTgt != null)
 			{
 				animTgt.Stop();
 			}
@@ -300,7 +300,7 @@ public class GalvitiaAnimCtrl : MonoBehaviour
 			ClipTargetHandler		clipTgtCache	= m_CurAnim.m_ClipTargetHandlerList[i];
 			float					normalizedTime	= -1.0f;
 
-			if (clipTgtCache.m_Clip.m_UnityAnimClip != null)
+			if (clipTgtCache.m_Clip.m_UnityAnimClip != null && clipTgtCache.m_Target.GetAnimationTarget() != null)
 			{
 				Animation unityAnimTgt		= clipTgtCache.m_Target.GetAnimationTarget();
 
@@ -346,7 +346,7 @@ public class GalvitiaAnimCtrl : MonoBehaviour
 			for (int i = 0; i < m_CurAnim.m_ClipTargetHandlerList.Count; ++i)
 			{
 				ClipTargetHandler clp	= m_CurAnim.m_ClipTargetHandlerList[i];
-				if (clp.m_Clip.m_UnityAnimClip != null && clp.m_Target.m_AnimationTarget[clp.m_Clip.m_UnityAnimClip.name] != null)
+				if (clp.m_Clip.m_UnityAnimClip != null && clp.m_Target.m_AnimationTarget != null && clp.m_Target.m_AnimationTarget[clp.m_Clip.m_UnityAnimClip.name] != null)
 				{
 					clp.m_Target.m_AnimationTarget[clp.m_Clip.m_UnityAnimClip.name].speed = 0;
 				}
@@ -410,5 +410,6 @@ public class GalvitiaAnimCtrl : MonoBehaviour
 				}
 			}
 		}
+		m_OldNormalizedPlayTime	= m_NormalizedPlayTime;
 	}
 }
