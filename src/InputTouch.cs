@@ -272,9 +272,6 @@ public sealed class InputTouch
 			if ( touch.phase == TouchPhase.Canceled ) { continue; }	//ja	このフェーズは、端末の状態が変化して、タッチが不正確になったときに発生
 			Vector2 rawTouchPos = touch.position;
 			int idx = SearchTouchInfo( touch.fingerId );
-			// Looked up before the phase switch so Ended can still find a window opened by an
-			// earlier Began on the same finger.
-			int dblIdx = SearchDoubleTouchInfo( touch.fingerId );
 			TouchPhase curT0uchPhase = touch.phase;
 			switch( touch.phase )
 			{
@@ -302,10 +299,9 @@ public sealed class InputTouch
 						MakeHandTouchInfo(eHandID.eRight, m_TouchInfo[idx], rawTouchPos);
 					}
 				}
-				// Each Began opens a new window in an empty slot. Because lookup returns the first
-				// slot with this finger ID, a second Began by the same ID starts its own window
-				// instead of adding to the first.
-				dblIdx = GetEmptyDoubleTouchInfo();
+				// Each Began opens a new window in an empty slot, so a second Began by the same ID
+				// starts its own window instead of adding to the first.
+				int dblIdx = GetEmptyDoubleTouchInfo();
 				if (dblIdx != INVALIDATE_IDX)
 				{
 					m_DblTouchInfo[dblIdx].Start( touch.fingerId, rawTouchPos );
@@ -319,7 +315,7 @@ public sealed class InputTouch
 					// A hand is released only after the finger crosses the centre line and moves
 					// at least THRESHOLD_SWITCH_HAND from that hand's position. It moves to the
 					// other hand only if that hand is free.
-					if (!IsThisTouchOnHand(rawTouchPos, eHandID.eLeft) && m_HandIdToIdx[(int)eHandID.eLeft] == idx && Mathf.Abs(rawTouchPos.x - m_HandTouchInfo[(int)eHandID.eLeft].m_CurrentPos.x) >= THRESHOLD_SWITCH_HAND)
+					if (!IsThisTouchOnHand(rawTouchPos, eHandID.eLeft) && m_HandIdToIdx[(int)eHandID.eLeft] == idx && Mathf.Abs(rawTouchPos.x - m_HandTouchInfo[(int)eHandID.eLeft].m_StartPos.x) >= THRESHOLD_SWITCH_HAND)
 					{
 						if (IsThisTouchOnHand(rawTouchPos, eHandID.eRight) && m_HandIdToIdx[(int)eHandID.eRight] == -1)
 						{	
@@ -328,7 +324,7 @@ public sealed class InputTouch
 						}
 						m_HandIdToIdx[(int)eHandID.eLeft] = -1;
 					}
-					else if (!IsThisTouchOnHand(rawTouchPos, eHandID.eRight) && m_HandIdToIdx[(int)eHandID.eRight] == idx && Mathf.Abs(rawTouchPos.x - m_HandTouchInfo[(int)eHandID.eRight].m_CurrentPos.x) >= THRESHOLD_SWITCH_HAND)
+					else if (!IsThisTouchOnHand(rawTouchPos, eHandID.eRight) && m_HandIdToIdx[(int)eHandID.eRight] == idx && Mathf.Abs(rawTouchPos.x - m_HandTouchInfo[(int)eHandID.eRight].m_StartPos.x) >= THRESHOLD_SWITCH_HAND)
 					{
 						if (IsThisTouchOnHand(rawTouchPos, eHandID.eLeft) && m_HandIdToIdx[(int)eHandID.eLeft] == -1)
 						{
@@ -360,9 +356,13 @@ public sealed class InputTouch
 						UpdateTouchInfo( ref m_HandTouchInfo[(int)eHandID.eRight], rawTouchPos, true );
 						}
 				}
-				if ( dblIdx != INVALIDATE_IDX )
+				for ( int d=0; d<TOUCH_MAX; ++d )
 				{
-					UpdateTouchCnt( dblIdx, rawTouchPos );
+					if ( m_DblTouchInfo[d].m_FingerID == touch.fingerId && MathFunc.Distance( ref rawTouchPos, ref m_DblTouchInfo[d].m_StartPos ) <= THRESHOLD_SAMEDBLTOUCH_PIX )
+					{
+						UpdateTouchCnt( d, rawTouchPos );
+						break;
+					}
 				}
 				break;
 			}
