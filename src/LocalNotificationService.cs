@@ -28,6 +28,7 @@ class LocalNotificationService : SingletonMonoBehaviour<LocalNotificationService
 	protected void Awake ()
 	{
 		LocalNotificationService.m_notificationIds = new List<int> ();
+		LoadPrefs ();
 	}
 
 	// Use this for initialization
