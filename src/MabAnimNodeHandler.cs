@@ -98,8 +98,18 @@ public class MabAnimNodeHandler
 
 			UpdateProcessIndex(keyframe);
 
-			// This uses the raw keyframe, not the wrapped one, so t can go outside 0..1 when the
-			// frame falls outside the key range.
+			// Wrap the frame the same way as the index search so t matches the chosen keys.
+			float lastFdelay = m_KeyDatas[m_KeyDatas.Length - 1].m_Frame;
+			while (keyframe < 0.0f)
+			{
+				keyframe += lastFdelay;
+			}
+			while (keyframe > lastFdelay)
+			{
+				keyframe -= lastFdelay;
+			}
+
+			// This uses the wrapped keyframe, the same one the key index came from.
 			MabKeyData pre = m_KeyDatas[m_ProcessIdx];
 			MabKeyData next = m_KeyDatas[m_ProcessIdx + 1];
 
