@@ -463,8 +463,8 @@ public static class MathFunc
     public static Vector2 BezierTangent(Vector2 st, Vector2 ed, Vector2 pt, float t)
     {
         Vector2 ret;
-        ret.x = 2f * st.x * (1f - t) + pt.x * (1f - 2f * t) + 2 * ed.x * t;
-        ret.y = 2f * st.y * (1f - t) + pt.y * (1f - 2f * t) + 2 * ed.y * t;
+        ret.x = -2f * st.x * (1f - t) + 2f * pt.x * (1f - 2f * t) + 2 * ed.x * t;
+        ret.y = -2f * st.y * (1f - t) + 2f * pt.y * (1f - 2f * t) + 2 * ed.y * t;
         return ret;
     }
 
@@ -634,7 +634,7 @@ public static class MathFunc
             // 交差点までの線分の長さ
             length = dotNumerator / dotDenominator;
             // The whole line is tested, in both directions from linePoint, not a bounded segment.
-            Vector3 vec = Vector3.Normalize(lineVec) * length;
+            Vector3 vec = lineVec * length;
 
             // 交差点を出力
             intersection = linePoint + vec;
