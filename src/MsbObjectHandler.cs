@@ -89,15 +89,15 @@ public class MsbObjectHandler
 				m_OutlineDepthOffset 		= -1.0f;						
 				m_OutlineColor 				= Color.white * -1.0f;						
 				m_OutlineType				= eOutlineType.eOutlineType_Invalid;	
-				// Fog history starts false, so a working value of false is never pushed on the
-				// first update and the material keeps whatever Init left.
+				// Fog history starts false; MsbObjectHandler.Init then sets each material's fog
+				// and stores the matching history.
 				m_bFogEnable				= false;						
 				m_LayerBlendMode           	= eLayerBlendMode.eLayerBlendMode_Invalid;		
 				m_LayerBlendModeAlpha      	= eLayerBlendMode.eLayerBlendMode_Invalid;		
 				m_BlendMode				   	= eBlendMode.eBlendMode_Invalid;	
-				// Alpha test history starts at 0, so a material whose threshold is 0 is never
-				// pushed by UpdateParam.
-				m_AlphaTestRefValue 		= 0.0f;						
+				// Alpha test history starts at -1, so the first UpdateParam always pushes the
+				// threshold.
+				m_AlphaTestRefValue 		= -1.0f;						
 			}
 		}
 	}
@@ -115,6 +115,7 @@ public class MsbObjectHandler
 	private Renderer           m_Renderer;						// 描画
 	private Material[]         m_MatArray;						// マテリアルパラメータ配列
 	private int[]              m_MatIndex;						// マテリアル名とマテリアルインデックスの対応表
+	private MsbObjectParam.History[] m_MatHistory;				// マテリアル毎の前フレームの情報
 	
 	
 	public Transform	transform { get { return m_Transfrom; } }
@@ -168,6 +169,7 @@ public class MsbObjectHandler
 			// materials named "(Instance)".
 			m_MatArray = m_Renderer.materials;
 			m_MatIndex = new int[m_Renderer.materials.Length];
+			m_MatHistory = new MsbObjectParam.History[m_MatArray.Length];
 			
 			for(int i=0; i<m_MatArray.Length; i++)
 			{
@@ -216,6 +218,9 @@ public class MsbObjectHandler
 				// Depth offset is scaled by the X world scale only; for example 0.01 at scale 3
 				// gives 0.03. Non-uniform scale on Y or Z is ignored.
 				GalvitiaShaderUtility.SetOutlineDepthOffset( mat, m_Src.m_OutlineDepthOffset * m_Transfrom.lossyScale.x );
+				GalvitiaShaderUtility.SetUsingFog( mat, m_Src.m_bFogEnable );
+				m_MatHistory[i].Init();
+				m_MatHistory[i].m_bFogEnable = m_Src.m_bFogEnable;
 			}
 		}
 		
@@ -277,6 +282,7 @@ public class MsbObjectHandler
 				}
                                 
 				Material matInst = m_MatArray[i];
+				m_Work.m_History = m_MatHistory[i];
 				// The owner's handler array must line up with the indices found in Init.
 				MsbMaterialHandler.MsbMaterialParam MsbMatHandleparam = m_Owner.m_MsbMaterialHandlerArray[m_MatIndex[i]].GetWork();
 				
@@ -295,8 +301,7 @@ public class MsbObjectHandler
 					m.b *= 2.0f;
 				}
 				
-				// One history is shared by every submesh of this object, so after the first
-				// submesh stores the value the later submeshes see no change and are skipped.
+				// Each submesh keeps its own history, loaded into m_History for this pass.
 				if( m_Work.m_History.m_MeshColor != m )
 				{
 					GalvitiaShaderUtility.SetMeshColor(matInst, m);
@@ -379,6 +384,7 @@ public class MsbObjectHandler
 					GalvitiaShaderUtility.SetAlphaTestRefValue(matInst, MsbMatHandleparam.m_AlphaTestRefValue);
 					m_Work.m_History.m_AlphaTestRefValue = MsbMatHandleparam.m_AlphaTestRefValue;
 				}
+				m_MatHistory[i] = m_Work.m_History;
 			}//サブメッシュ毎の設定
 			
 			// ビルボードならカメラの方を向く
