@@ -83,6 +83,17 @@ public class PixelCrashWrapper : MonoBehaviour
 		&& m_CrashTargetCamera.targetTexture == m_Texture ) {
 			m_CrashTargetCamera.targetTexture = null;
 		}
+
+		if ( m_Texture != null ) {
+			m_Texture.Release();
+			Destroy( m_Texture );
+			m_Texture = null;
+		}
+		// The material is only a copy made by Setup when m_GO is set.
+		if ( m_GO != null && m_PixelCrashMaterial != null ) {
+			Destroy( m_PixelCrashMaterial );
+			m_PixelCrashMaterial = null;
+		}
 	}
 
 	//-----------------------------------------------

@@ -35,5 +35,10 @@ namespace UnityEngine
 		{
 			return m_Created;
 		}
+
+		public void Release()
+		{
+			m_Created = false;
+		}
 	}
 }
