@@ -165,6 +165,10 @@ namespace Star
                 }
 
                 // ロード中・予約中のものも破棄してしまう。
+                foreach (ABResourceObjectHandler loadingHndl in m_LoadingResources.Values)
+                {
+                    loadingHndl.Destroy();
+                }
                 m_LoadingResources.Clear();
                 m_ReserveResources.Clear();
 
