@@ -56,6 +56,11 @@ namespace Star.ADV
 			/// </summary>
 			public void Remove()
 			{
+				if (m_PlayState == eEffectPlayState.Done)
+				{
+					return;
+				}
+
 				DestroyEffectHandler();
 
 				m_PlayState = eEffectPlayState.Done;
@@ -610,6 +615,7 @@ namespace Star.ADV
 					// Stop matches by effect ID, so every effect sharing that ID is removed, not
 					// just the one with this unique id.
 					Stop(this.GetEffect(argument.GetEffectUniqueId()).GetEffectId());
+					ReleaseRemovedEffect(argument.GetEffectUniqueId());
 				}
 
 				if (effectPlayState == eEffectPlayState.Done)
