@@ -57,7 +57,10 @@ namespace Star.ADV
 
 		public void Destroy()
 		{
-			MonoBehaviour.Destroy(m_Image.gameObject);
+			if (m_Image != null)
+			{
+				MonoBehaviour.Destroy(m_Image.gameObject);
+			}
 			m_Image = null;
 		}
 
