@@ -276,7 +276,7 @@ namespace Star.ADV
 			// スクリプトを取得.
 			if (this.m_ScriptDB == null)
 			{
-				if (this.m_HndlTextDB != null)
+				if (this.m_HndlScript != null)
 				{
 					if (this.m_HndlScript.IsDone() == true)
 					{
