@@ -413,8 +413,9 @@ namespace Star.ADV
             // ポーズのアンロード
             if (targetState != null)
             {
-                // Unloads one pose per call. m_IsLoaded is not cleared here.
+                // Unloads one pose per call and clears its m_IsLoaded flag.
                 GetStandPic(targetState.m_AdvCharaID).UnloadPose(targetState.m_PoseName);
+                targetState.m_IsLoaded = false;
             }
         }
 
