@@ -96,6 +96,12 @@ namespace Star
                     return true;
                 }
 
+                if (m_IsError)
+                {
+                    // エラー.
+                    return false;
+                }
+
                 if (m_Loader != null)
                 {
                     m_Loader.Update();
