@@ -146,6 +146,7 @@ namespace Star
 			}
 			catch( System.Exception )
 			{
+				throw;
 			}
 		}
 
