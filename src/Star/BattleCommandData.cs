@@ -229,9 +229,9 @@ namespace Star
                     m_SkillID = 0;
                     m_SkillParam = SkillListDB_Ext.GetParam( SkillListDB, m_SkillID );
                     m_RecastMax = 0;
-                    // Guard stores the recast lookup in LoadFactor, unlike the other types, which
-                    // use GetLoadFactorFromSkillLv.
-                    m_LoadFactor = SkillContentListDB_Ext.GetRecastFromSkillLv( ref m_SkillParam, m_SkillLv, BattleUtility.GetBorderFromSkillLvs());
+                    // Guard takes its LoadFactor from GetLoadFactorFromSkillLv, like the other
+                    // types.
+                    m_LoadFactor = SkillContentListDB_Ext.GetLoadFactorFromSkillLv( ref m_SkillParam, m_SkillLv, BattleUtility.GetBorderFromSkillLvs());
                     m_ActKey = string.Empty;
                     break;
 
