@@ -183,6 +183,11 @@ namespace Star
 		/// </summary>
 		public bool IsPlaying()
 		{
+			if(m_GalvitiaAnimCtrl == null)
+			{
+				return false;
+			}
+
 			WrapMode warpMode = m_GalvitiaAnimCtrl.m_WrapMode;
 			switch(warpMode)
 			{
