@@ -70,7 +70,7 @@ namespace Star
 
 		public bool IsCompltePrepare()
 		{
-			return m_Mode == eMode.Prepare && m_PrepareStep == ePrepareStep.End;
+			return m_Mode == eMode.Prepare && m_PrepareStep == ePrepareStep.End && m_Loader.IsCompleteUnloadAll();
 		}
 
 		public bool IsPrepareError()
@@ -417,7 +417,7 @@ namespace Star
 
 					m_DorrivikJumpObjectHandler.AttachCamera(m_Camera);
 
-					// The bundle is released after the instance is made; End waits for this unload
+					// The bundle is released after the instance is made; Play waits for this unload
 					// before Main starts.
 					if (m_LoadingHndl != null)
 					{
@@ -429,11 +429,7 @@ namespace Star
 					break;
 
 				case ePrepareStep.End:
-					if (!m_Loader.IsCompleteUnloadAll())
-					{
-						break;
-					}
-					return eMode.UpdateMain;
+					break;
 			}
 			return eMode.Prepare;
 		}
