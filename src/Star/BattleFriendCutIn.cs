@@ -138,6 +138,14 @@ namespace Star
 						}
 					}
 
+					if (m_IsDonePrepare)
+					{
+						m_Texture = m_SpriteHndl.Obj.texture;
+						ApplyCharaIllustTexture();
+						SetStep(eStep.Play);
+						break;
+					}
+
 					// Both lookups assume the bundle holds these names; a missing object leaves
 					// null and the code below throws.
 					GameObject prefab = m_LoadingHndl.FindObj(OBJ_MODEL_PATH, true) as GameObject;
@@ -232,11 +240,18 @@ namespace Star
 		public void Play(int charaID)
 		{
 			// The camera stays off until the Play step, so nothing is drawn while loading.
+			bool isCharaChanged = m_CharaID != charaID;
 			m_CharaID = charaID;
 			m_Camera.enabled = false;
 			if (!m_IsDonePrepare)
 			{
 				// 初回再生時は準備
+				SetStep(eStep.Prepare);
+			}
+			else if (isCharaChanged)
+			{
+				SingletonMonoBehaviour<GameSystem>.Inst.SpriteMng.Unload(m_SpriteHndl);
+				m_SpriteHndl = null;
 				SetStep(eStep.Prepare);
 			}
 			else
@@ -266,7 +281,6 @@ namespace Star
 			SingletonMonoBehaviour<GameSystem>.Inst.SpriteMng.Unload(m_SpriteHndl);
 			m_SpriteHndl = null;
 			m_BaseTransform = null;
-			m_GalvitiaAnimCtrl = null;
 			m_MsbHndl = null;
 			m_BodyObj = null;
 			m_Texture = null;
