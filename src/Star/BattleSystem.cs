@@ -878,7 +878,7 @@ namespace Star
 						}
 
 						++player_hit_cnt;
-						player_hit_val = charge_point_max;
+						player_hit_val += charge_point_max;
 					}
 					else {
 						// A target outside the player party means the player side attacked. The
@@ -915,7 +915,7 @@ namespace Star
 						}
 
 						++enemy_hit_cnt;
-						enemy_hit_val = charge_point_max;
+						enemy_hit_val += charge_point_max;
 					}
 				}
 
