@@ -175,9 +175,9 @@ namespace Star
 			{
 				pack.InsertSchedule( m_EntryCharaTable[i].GetScheduleList(), i );
 			}
-			// If no key is later than sttime, start_index stays 0 and playback starts from the
-			// first key.
-			int	start_index = 0;
+			// If no key is later than sttime, playback starts from the first key only when the
+			// window wraps past midnight; otherwise nothing is played.
+			int	start_index = ( edtime > sttime ) ? num_max : 0;
 			for( i = 0; i < num_max; i++ )
 			{
 				if( pack.m_Table[i].m_TimeKey > sttime ) {
