@@ -336,7 +336,7 @@ namespace Star
 				m_CharaModelHndl = null;
 			}
 
-			m_NeedPrepareFlgs[(int)ePrepareFlg.CharaModel] = true;
+			m_NeedPrepareFlgs[(int)ePrepareFlg.CharaModel] = ( m_CharaModelHndl != null );
 		}
 
 		/// <summary>
@@ -448,9 +448,9 @@ namespace Star
 				m_WeaponModelHndl = null;
 			}
 
-			// The flag is set even when the path is empty and the handle is null. In that case
-			// PostPrepareWeaponModel still runs and calls FindObj on the null handle.
-			m_NeedPrepareFlgs[(int)ePrepareFlg.WeaponModel] = true;
+			// The flag is set only when a handle was created. An empty path leaves it false,
+			// so PostPrepareWeaponModel does nothing.
+			m_NeedPrepareFlgs[(int)ePrepareFlg.WeaponModel] = ( m_WeaponModelHndl != null );
 		}
 
 		/// <summary>
