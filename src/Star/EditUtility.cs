@@ -1526,9 +1526,12 @@ namespace Star {
             int work_skillLv = 1;
             long work_skillUseNum = totalUseNum;
             while (work_skillUseNum > 0) {
-                // If the table gives a step of 0 or less, the count never falls, so the loop would
-                // spin.
+                // A step of 0 or less would never lower the count, so the loop exits here to
+                // avoid running forever.
                 var nextExp = (int)skillExpDB.GetNextExp(work_skillLv, expTableID);
+                if (nextExp <= 0) {
+                    break;
+                }
                 if (work_skillUseNum >= nextExp) {
                     work_skillUseNum -= nextExp;
                     work_skillLv += 1;
