@@ -160,9 +160,9 @@ namespace Star {
 		/// </summary>
 		public override long GetWeaponExp()
 		{
-			// Unlike the getters above this one has no null check, so it throws when nothing is
+			// Like the getters above this one returns -1 when nothing is
 			// equipped. The same holds for the two skill-level getters below.
-			long weaponCurrentExp = this.weaponData.Param.Exp;
+			long weaponCurrentExp = this.weaponData != null ? this.weaponData.Param.Exp : -1;
 			return weaponCurrentExp;
 		}
 
@@ -172,7 +172,7 @@ namespace Star {
 		/// <returns></returns>
 		public override int GetWeaponSkillLv()
 		{
-			int weaponSkillLv = this.weaponData.Param.SkillLearnData.SkillLv;
+			int weaponSkillLv = this.weaponData != null ? this.weaponData.Param.SkillLearnData.SkillLv : -1;
 			return weaponSkillLv;
 		}
 		
@@ -182,7 +182,7 @@ namespace Star {
 		/// <returns></returns>
 		public override int GetWeaponSkillMaxLv()
 		{
-			int weaponSkillMaxLv = this.weaponData.Param.SkillLearnData.SkillMaxLv;
+			int weaponSkillMaxLv = this.weaponData != null ? this.weaponData.Param.SkillLearnData.SkillMaxLv : -1;
 			return weaponSkillMaxLv;
 		}
 
