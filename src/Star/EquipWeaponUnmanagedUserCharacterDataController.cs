@@ -128,9 +128,13 @@ namespace Star
 		/// </summary>
 		public override long GetWeaponExp()
 		{
-			// No null check here: this throws when Setup was given no weapon. The same holds for
+			// Returns -1 when Setup was given no weapon. The same holds for
 			// the two skill-level getters below.
-			long weaponCurrentExp = this.weaponData.Param.Exp;
+			long weaponCurrentExp = -1;
+			if(this.weaponData != null)
+			{
+				weaponCurrentExp = this.weaponData.Param.Exp;
+			}
 			return weaponCurrentExp;
 		}
 
@@ -140,7 +144,11 @@ namespace Star
 		/// <returns></returns>
 		public override int GetWeaponSkillLv()
 		{
-			int weaponSkillLv = this.weaponData.Param.SkillLearnData.SkillLv;
+			int weaponSkillLv = -1;
+			if(this.weaponData != null)
+			{
+				weaponSkillLv = this.weaponData.Param.SkillLearnData.SkillLv;
+			}
 			return weaponSkillLv;
 		}
 		
@@ -150,7 +158,11 @@ namespace Star
 		/// <returns></returns>
 		public override int GetWeaponSkillMaxLv()
 		{
-			int weaponSkillMaxLv = this.weaponData.Param.SkillLearnData.SkillMaxLv;
+			int weaponSkillMaxLv = -1;
+			if(this.weaponData != null)
+			{
+				weaponSkillMaxLv = this.weaponData.Param.SkillLearnData.SkillMaxLv;
+			}
 			return weaponSkillMaxLv;
 		}
 
