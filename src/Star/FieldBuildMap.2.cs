@@ -441,13 +441,14 @@ namespace Star
 
 			}
 
-			// The add command is checked but not removed from the queue here.
+			// The add command is checked and then removed from the queue here.
 			FieldBuildCmdAdd rcom = this.m_ComQue.GetQue(typeof(FieldBuildCmdAdd)) as FieldBuildCmdAdd;
 
 			if(rcom != null)
 			{
 				//入れ替えシーケンス終了
 				rcom.CheckCallback(true);
+				this.m_ComQue.RemoveQue(typeof(FieldBuildCmdAdd));
 			}
 		}
 
