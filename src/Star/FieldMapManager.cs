@@ -194,7 +194,9 @@ namespace Star {
 						
 						// The reserved flag is cleared before the simulation runs, so a rebuild
 						// request is consumed once even if nothing is sent.
-						UserCharaUtil.GetRoomChara(fstate.m_ManageID).ClearReservedReCreateSchedule();
+						if(UserCharaUtil.GetRoomChara(fstate.m_ManageID) != null){
+							UserCharaUtil.GetRoomChara(fstate.m_ManageID).ClearReservedReCreateSchedule();
+						}
 						list.Add(fstate);
 					}
 				}
