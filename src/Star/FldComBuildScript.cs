@@ -206,6 +206,7 @@ namespace Star
 				}
 				else
 				{
+					m_Active=true;
 					trans=new TownComAPIObjbuildPointSetAll();
 					trans.townFacilitySetStates=new WWWTypes.TownFacilitySetState[chk.Count];
 
