@@ -154,12 +154,12 @@ namespace Star {
 
 		/// <summary>
 		/// Returns the first queued command of this kind that accepts more codes, after already
-		/// adding the code to it. A command already being sent at index 0 still matches.
+		/// adding the code to it. A command already being sent at index 0 is skipped.
 		/// </summary>
 		private StackScriptCommand FindComCode(eCmd fcalc, long fkeycode) {
 			{
 				int a,i=m_Table.Count;
-				for( a=0; a<i; a++ ) {
+				for( a=(m_Step == eStep.ComCheck ? 1 : 0); a<i; a++ ) {
 					if( m_Table[a].m_NextStep == fcalc ) {
 						if( m_Table[a].IsAddCode() ) {
 							m_Table[a].AddCode( fkeycode );
