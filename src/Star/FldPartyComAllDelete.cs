@@ -77,7 +77,7 @@ namespace Star {
 				case eStep.WaitCheck:
 					break;
 				// Entering SetUpCheck makes later updates match no case, so the module keeps
-				// running until the delete callback sets DeleteUp again.
+				// running until the delete callback sets End.
 				case eStep.DeleteUp:
 					m_Step = eStep.SetUpCheck;
 					if( !DefaultDeleteManage() ) {
@@ -103,8 +103,8 @@ namespace Star {
 		}
 
 		private void CallbackDeleteUp( INetComHandle phandle ) {
-			// Going back to DeleteUp sends the same ID list again on the next update.
-			m_Step = eStep.DeleteUp;
+			// Moving to End lets the next update finish the module.
+			m_Step = eStep.End;
 		}
 	}
 }
