@@ -365,7 +365,11 @@ namespace Star
         /// <returns></returns>
         public bool IsPlaying()
         {
-            // This assumes Setup succeeded; with no controller it throws NullReferenceException.
+            if (this.m_GalvitiaAnimCtrl == null)
+            {
+                return false;
+            }
+
             WrapMode wrapMode = this.m_GalvitiaAnimCtrl.m_WrapMode;
 
             switch (wrapMode)
@@ -430,7 +434,7 @@ namespace Star
             this.m_FadeTimer = 0.0f;
 
             // The start alpha is applied at once, so a zero or negative duration acts as an
-            // instant multiply with no animation.
+            // instant set with no animation.
             this.SetMeshAlpha(this.m_StartAlpha);
 
             if (this.m_FadeTime <= 0.0f)
@@ -459,7 +463,7 @@ namespace Star
             // 割合.
             float t = this.m_FadeTimer / this.m_FadeTime;
             // The ratio is clamped at 1, but m_IsUpdateMeshColor is never cleared here, so the end
-            // alpha keeps being multiplied in every frame after the fade ends.
+            // alpha keeps being applied every frame after the fade ends.
             if (t > 1.0f)
             {
                 t = 1.0f;
@@ -476,7 +480,7 @@ namespace Star
         public void ResetMeshColor()
         {
             // Fade updates are stopped before the color is reset, so the next Update does not
-            // multiply the white alpha down again.
+            // overwrite the white alpha again.
             this.m_IsUpdateMeshColor = false;
             this.SetMeshColor(UnityEngine.Color.white);
         }
@@ -518,11 +522,9 @@ namespace Star
                     if (msb.m_Name != BG_OBJ_NAME)
                     {
                         UnityEngine.Color color = msb.GetWork().m_MeshColor;
-                        // This multiplies the current alpha rather than setting it, so each frame
-                        // of a fade compounds on the last. Starting from alpha 1 with a fade of 1
-                        // to 0, after two frames at t=0.1 and t=0.2 the alpha is 0.9 * 0.8 = 0.72,
-                        // not 0.8.
-                        color.a *= a;
+                        // This sets the alpha directly, so each frame of a fade shows the
+                        // interpolated value.
+                        color.a = a;
                         msb.GetWork().m_MeshColor = color;
                     }
                 }
