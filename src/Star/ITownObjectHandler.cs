@@ -177,15 +177,18 @@ namespace Star
 		/// <param name="phandle"></param>
 		public static void CopyHandle( GameObject pobj, ITownObjectHandler phandle)
 		{
-			// GetFields() without flags returns only public instance fields. Every handler state
-			// field shown is protected, so none of them are copied.
+			// Public and non-public instance fields of the handler classes are read, so the
+			// protected handler state fields are copied as well; the engine's own fields stay.
 			Type TypeInfo = phandle.GetType();
 			Component tmpcomp = pobj.AddComponent(TypeInfo);
-			System.Reflection.FieldInfo[] Fields = TypeInfo.GetFields();
+			System.Reflection.FieldInfo[] Fields = TypeInfo.GetFields( System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic );
 			
 			for( int i=0;i<Fields.Length;i++)
 			{
-				Fields[i].SetValue( tmpcomp, Fields[i].GetValue(phandle) );
+				if( typeof(ITownObjectHandler).IsAssignableFrom( Fields[i].DeclaringType ) )
+				{
+					Fields[i].SetValue( tmpcomp, Fields[i].GetValue(phandle) );
+				}
 			}
 		}
 		
