@@ -260,7 +260,7 @@ namespace Star
                     case TouchPhase.Stationary:
                     case TouchPhase.Moved:
                         // Only a hand that is both off its side and moved THRESHOLD_SWITCH_HAND
-                        // away from its last hand position gives up its slot. It moves to the
+                        // away from where that hand was taken gives up its slot. It moves to the
                         // other hand only when that hand is free.
                         if (touchSearchIdx >= 0)
                         {
@@ -271,7 +271,7 @@ namespace Star
                             //左手に他の指でのタッチがきた時は入れ替えます ※この時、フリックは検知されないので、両手で同時に操作すると何も取れません
                             if (!IsThisTouchOnHand(newPos, eHandID.eLeft) && m_HandIdToIdx[(int)eHandID.eLeft] == touchSearchIdx)
                             {
-                                if (Mathf.Abs(newPos.x - m_HandTouchInfo[(int)eHandID.eLeft].m_CurrentPos.x) >= THRESHOLD_SWITCH_HAND)
+                                if (Mathf.Abs(newPos.x - m_HandTouchInfo[(int)eHandID.eLeft].m_StartPos.x) >= THRESHOLD_SWITCH_HAND)
                                 {
                                     if (IsThisTouchOnHand(newPos, eHandID.eRight)
                                         && m_HandIdToIdx[(int)eHandID.eRight] == INVALIDATE_IDX)
@@ -286,7 +286,7 @@ namespace Star
                             else if (!IsThisTouchOnHand(newPos, eHandID.eRight)
                                 && m_HandIdToIdx[(int)eHandID.eRight] == touchSearchIdx)
                             {
-                                if (Mathf.Abs(newPos.x - m_HandTouchInfo[(int)eHandID.eRight].m_CurrentPos.x) >= THRESHOLD_SWITCH_HAND)
+                                if (Mathf.Abs(newPos.x - m_HandTouchInfo[(int)eHandID.eRight].m_StartPos.x) >= THRESHOLD_SWITCH_HAND)
                                 {
                                     if (IsThisTouchOnHand(newPos, eHandID.eLeft)
                                         && m_HandIdToIdx[(int)eHandID.eLeft] == INVALIDATE_IDX)
@@ -332,9 +332,14 @@ namespace Star
                         }
                         // A second tap counts only if it ends within THRESHOLD_SAMEDBLTOUCH_PIX of
                         // the slot's start position while the slot has not timed out.
-                        if (dblTouchSearchIdx >= 0)
+                        for (int d = 0; d < TOUCH_MAX; d++)
                         {
-                            UpdateTouchCnt(dblTouchSearchIdx, newPos);
+                            if (m_DblTouchInfo[d].m_FingerID == tpInf.fingerId
+                                && Vector2.Distance(newPos, m_DblTouchInfo[d].m_StartPos) <= THRESHOLD_SAMEDBLTOUCH_PIX)
+                            {
+                                UpdateTouchCnt(d, newPos);
+                                break;
+                            }
                         }
                         break;
                 }
@@ -586,10 +591,8 @@ namespace Star
                 {
                     var spd = inf.m_RawPos - inf.m_StartPos;
                     float dis = spd.magnitude;
-                    // The pixel threshold is multiplied again by Screen.dpi, e.g. 1.08 * 400 = 432
-                    // pixels. Screen.dpi can be 0 on some devices, and then no tap is ever
-                    // reported.
-                    if (dis < THRESHOLD_SAMETOUCH_PIX * Screen.dpi)
+                    // The movement is compared against the pixel threshold directly.
+                    if (dis < THRESHOLD_SAMETOUCH_PIX)
                     {
                         pos = inf.m_RawPos;
                         // Ended positions outside the screen bounds are not reported as taps.
