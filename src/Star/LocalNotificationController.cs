@@ -32,9 +32,9 @@ namespace Star
         /// </summary>
         private void Awake()
         {
-            // The static list starts empty and is not loaded here. A SavePrefs call before any
-            // LoadPrefs writes only the ids added since this point.
+            // The static list starts empty and is then filled with the ids saved in earlier sessions.
             m_notificationIds = new List<int>();
+            LoadPrefs();
         }
 
         public static void RegisterForNotifications()
