@@ -491,6 +491,8 @@ namespace Star
 							m_CurrentGroup = eUIGroup.Summon;
 							m_Flavor.Close();
 							m_SummonGroup.Open();
+							m_NpcUI.PlayInNpc(NpcIllust.eNpc.Training);
+							m_FlavorSkipButtonObj.SetActive(false);
 							return false;
                     }
                     return false;
