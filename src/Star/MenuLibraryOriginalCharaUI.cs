@@ -290,6 +290,14 @@ namespace Star
 					// Clearing the sprites lets Update pick up the new ones once they have loaded.
 					m_Icon.sprite = null;
 					m_Illust.sprite = null;
+					if (m_SpriteHandler != null)
+					{
+						SingletonMonoBehaviour<GameSystem>.Inst.SpriteMng.Unload(m_SpriteHandler);
+					}
+					if (m_SpriteHandlerIllust != null)
+					{
+						SingletonMonoBehaviour<GameSystem>.Inst.SpriteMng.Unload(m_SpriteHandlerIllust);
+					}
 					m_SpriteHandler = SingletonMonoBehaviour<GameSystem>.Inst.SpriteMng.LoadAsyncLibraryOriginalCharaIcon(param.m_ID);
 					m_SpriteHandlerIllust = SingletonMonoBehaviour<GameSystem>.Inst.SpriteMng.LoadAsyncLibraryOriginalCharaIllust(param.m_ID);
 					m_DescriptText.text = param.m_Descript;
