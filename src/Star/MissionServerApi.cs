@@ -546,6 +546,9 @@ namespace Star
 			{
 				if (m_List[index2].m_ListUpID <= -1)
 				{
+					long removeid = m_List[index2].m_KeyManageID;
+					m_NewCompList.RemoveAll(id => id == removeid);
+					m_PreCompList.RemoveAll(id => id == removeid);
 					m_List.RemoveAt(index2);
 					all = m_List.Count;
 				}
@@ -834,7 +837,7 @@ namespace Star
 								// DialogType.None keeps the player's own call from showing a
 								// second dialog.
 								var result = ResponseCommon.Func<SGNFWWWTypes.CommonResponseTypes.CommonResponse>(wwwParam, ResponseCommon.DialogType.None);
-								if (result.GetResult() == SGNFWWWTypes.CommonResponseTypes.eResult.OK)
+								if (result != null && result.GetResult() == SGNFWWWTypes.CommonResponseTypes.eResult.OK)
 								{
 									UnlockAction((eXlsMissionSeg)m_ApiDataList[all].m_CheckSegmentType, (int)m_ApiDataList[all].m_ActionNo);
 								}
