@@ -203,6 +203,7 @@ namespace Star
 				{
 					m_Player.Prepare();
 					m_IsPrepared = true;
+					m_IsPrepareYet = false;
 				}
 			}
 
@@ -694,8 +695,9 @@ namespace Star
 			// ボリュームは事前にセットされているかも.
 			if (volume != null)
 			{
-				// Stored only; the player volume is applied in Play or SetVolume.
+				// Stored and applied to the player.
 				m_Volume = volume.m_Volume;
+				m_Player.SetVolume (m_Volume);
 			}
 
 			m_Player.Prepare ();
