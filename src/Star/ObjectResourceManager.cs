@@ -64,7 +64,7 @@ namespace Star
             if (phandle == null)
             {
                 phandle = GalvitiaResourceManager.LoadHandler(fchkname, GalvitiaResource.Option.ResourceKeep);
-                // A new entry always starts at a count of one, whatever step value is passed.
+                // A new entry starts at the count passed, here one.
                 Inst.AddReshandleRefCnt(phandle, fchkname, 1);
             }
             
@@ -87,9 +87,16 @@ namespace Star
             }
             else
             {
-                // For a cached handle the callback fires at once and synchronously, which can be
-                // before this method returns.
-                pcallback(phandle);
+                // For a cached handle that has finished loading the callback fires at once and
+                // synchronously, before this method returns; otherwise it fires once loading is done.
+                if (phandle.IsDone && !phandle.IsError)
+                {
+                    pcallback(phandle);
+                }
+                else
+                {
+                    Inst.StartCoroutine(Inst.WaitHandleCallback(phandle, pcallback));
+                }
             }
             return phandle;
         }
@@ -183,7 +190,7 @@ namespace Star
             if (!fset)
             {
                 GalvitiaHandleRefState pset = new GalvitiaHandleRefState();
-                pset.m_RefCnt = 1;
+                pset.m_RefCnt = fstep;
                 pset.m_Handle = phandle;
                 pset.m_Name = fchkname;
                 m_GalvitiaHandleTable.Add(pset);
@@ -240,6 +247,17 @@ namespace Star
                         GalvitiaResourceManager.UnloadHandler(m_ResMngTable[iCnt].m_Handle);
 
                         m_ResMngTable[iCnt] = null;
+                        int fw;
+                        int fq = 0;
+                        for (fw = 0; fw < m_WaitResMngNum; fw++)
+                        {
+                            if (m_WaitResMngTable[fw] != iCnt)
+                            {
+                                m_WaitResMngTable[fq] = m_WaitResMngTable[fw];
+                                fq++;
+                            }
+                        }
+                        m_WaitResMngNum = fq;
                         //あればunload
                         freturn = true;
                         break;
@@ -338,6 +356,7 @@ namespace Star
                     // previous one has finished.
                     if (m_WaitResNum != 0)
                     {
+                        m_ResUp = 1;
                         StartCoroutine(ResourceLoader(m_ResTable[m_WaitResTable[0]]));
                     }
                 }
@@ -396,6 +415,15 @@ namespace Star
             m_UncashPlay = false;
         }
 
+        private IEnumerator WaitHandleCallback(GalvitiaResource.Handler phandle, Action<GalvitiaResource.Handler> pcallback)
+        {
+            while (!phandle.IsDone || phandle.IsError)
+            {
+                yield return null;
+            }
+            pcallback(phandle);
+        }
+
         /// <summary>
         /// シーン切り替え時にリソースを開放する処理
         /// </summary>
@@ -417,6 +445,7 @@ namespace Star
                 // Once nulled with the size set to zero, later lookups skip this table.
                 m_ResMngTable = null;
                 m_ResMngMax = 0;
+                m_WaitResMngNum = 0;
             }
         }
 
