@@ -72,8 +72,8 @@ namespace Star
         {
             for (int i = 0; i < m_HistoryList.Count; i++)
             {
-                // Matches on m_ID, not m_MngID, and returns the first hit or null.
-                if (m_HistoryList[i].m_ID != mngID)
+                // Matches on m_MngID and returns the first hit or null.
+                if (m_HistoryList[i].m_MngID != mngID)
                 {
                     continue;
                 }
