@@ -455,16 +455,14 @@ namespace Star
 
                     for (int i = 0; i < m_DataList.Count; i++)
                     {
-                        // Gifts with an expiry are hidden unless the "no deadline" flag is on. The
-                        // flag names look swapped against the data flag, but this pairing is what
-                        // runs.
-                        if (!(GameSystem.Inst.UISettings.GetFilterFlagWithAll(UISettings.eUsingType_Filter.Present, UISettings.eFilterCategory.DeadLine, (int)UISettings.eFilterFlag_PresentDeadLine.NoDeadLine)) && m_DataList[i].m_IsExistDeadline == true)
+                        // Gifts without an expiry are hidden unless the "no deadline" flag is on.
+                        if (!(GameSystem.Inst.UISettings.GetFilterFlagWithAll(UISettings.eUsingType_Filter.Present, UISettings.eFilterCategory.DeadLine, (int)UISettings.eFilterFlag_PresentDeadLine.NoDeadLine)) && m_DataList[i].m_IsExistDeadline == false)
                         {
                             //NoDeadLineフィルターが選択されていなかったらスルー
                             continue;
                         }
 
-                        if (!(GameSystem.Inst.UISettings.GetFilterFlagWithAll(UISettings.eUsingType_Filter.Present, UISettings.eFilterCategory.DeadLine, (int)UISettings.eFilterFlag_PresentDeadLine.ExistDeadLine)) && m_DataList[i].m_IsExistDeadline == false)
+                        if (!(GameSystem.Inst.UISettings.GetFilterFlagWithAll(UISettings.eUsingType_Filter.Present, UISettings.eFilterCategory.DeadLine, (int)UISettings.eFilterFlag_PresentDeadLine.ExistDeadLine)) && m_DataList[i].m_IsExistDeadline == true)
                         {
                             //DeadLineフィルターが選択されていなかったらスルー
                             continue;
