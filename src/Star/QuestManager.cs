@@ -232,7 +232,7 @@ namespace Star
 				{
 					// Chapters that share an ID are merged into one 3-slot array indexed by
 					// difficulty; a slot the server never sends stays null.
-					if (this.m_ChapterDatas[dest_i][0].m_ChapterID == src.id) // 同じIDのチャプター.
+					if (Array.Exists(this.m_ChapterDatas[dest_i], c => c != null && c.m_ChapterID == src.id)) // 同じIDのチャプター.
 					{
 						chapterIdx = dest_i;
 						break;
@@ -393,9 +393,11 @@ namespace Star
 			int index = this.GetLastChapterIndex();
 			if (0 <= index && index < this.m_ChapterDatas.Count)
 			{
-				// Uses the Normal slot; that slot may be null here, since only the caller of
-				// GetLastChapterID checks for it.
 				ChapterData chapterData = this.m_ChapterDatas[index][0];
+				if (chapterData == null)
+				{
+					return -1;
+				}
 				for (int i = 0; i < chapterData.m_QuestIDs.Length; i++)
 				{
 					QuestData questData = GetQuestData(chapterData.m_QuestIDs[i]);
@@ -2112,7 +2114,7 @@ namespace Star
 		private static void wwwConvert(WWWTypes.EventQuest src, EventData dest)
 		{
 			dest.m_EventID = src.id;
-			dest.m_QuestID = src.quest.id;
+			dest.m_QuestID = (src.quest != null) ? src.quest.id : -1;
 			dest.m_FreqType = (eEventQuestFreqType)src.freq;
 			dest.m_StartAt = src.startAt;
 			dest.m_EndAt = src.endAt;
