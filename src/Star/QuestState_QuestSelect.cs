@@ -291,7 +291,8 @@ namespace Star
 			// stays on this screen.
 			if (ret != QuestDefine.eReturnLogAdd.SEEN_ADV_REGLET)
 			{
-				// m_IsAdvOnly and the ADV destination stay set after this error.
+				m_IsAdvOnly = false;
+				m_Owner.NextTransitSceneID = SceneDefine.eSceneID.None;
 				APIUtility.ShowErrorWindowOk(errorMessage, null);
 			}
 			else
