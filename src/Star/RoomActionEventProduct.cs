@@ -239,7 +239,7 @@ namespace Star {
 				}
 			}
 
-			return true;
+			return fcancel;
 		}
 
 		//	破棄要求
