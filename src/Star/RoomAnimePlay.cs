@@ -87,25 +87,29 @@ namespace Star
                         if( 0 < percnt[2] ) sccnt++;							
                         if( 0 < percnt[3] ) sccnt++;
                         actdata.m_Table = new RoomWakeUpKey[sccnt];
+                        sccnt = 0;
                         {
-                            // Slots are written at the pair's own index, so a zero weight ahead of
-                            // a positive one pushes the later pairs past the end of the shorter
-                            // table; positive weights must come first.
+                            // Positive-weight pairs are packed in order into the next free slot
+                            // of the table.
                             if( 0 < percnt[0] ) {
-                                actdata.m_Table[0].m_Percent = percnt[0];
-                                actdata.m_Table[0].m_Type 	= RoomCharaActMode.GetNameToMode( keys[0] );
+                                actdata.m_Table[sccnt].m_Percent = percnt[0];
+                                actdata.m_Table[sccnt].m_Type 	= RoomCharaActMode.GetNameToMode( keys[0] );
+                                sccnt++;
                             }
                             if( 0 < percnt[1] ) {
-                                actdata.m_Table[1].m_Percent = percnt[1];
-                                actdata.m_Table[1].m_Type 	= RoomCharaActMode.GetNameToMode( keys[1] );
+                                actdata.m_Table[sccnt].m_Percent = percnt[1];
+                                actdata.m_Table[sccnt].m_Type 	= RoomCharaActMode.GetNameToMode( keys[1] );
+                                sccnt++;
                             }
                             if( 0 < percnt[2] ) {
-                                actdata.m_Table[2].m_Percent = percnt[2];
-                                actdata.m_Table[2].m_Type 	= RoomCharaActMode.GetNameToMode( keys[2] );
+                                actdata.m_Table[sccnt].m_Percent = percnt[2];
+                                actdata.m_Table[sccnt].m_Type 	= RoomCharaActMode.GetNameToMode( keys[2] );
+                                sccnt++;
                             }
                             if( 0 < percnt[3] ) {
-                                actdata.m_Table[3].m_Percent = percnt[3];
-                                actdata.m_Table[3].m_Type 	= RoomCharaActMode.GetNameToMode( keys[3] );
+                                actdata.m_Table[sccnt].m_Percent = percnt[3];
+                                actdata.m_Table[sccnt].m_Type 	= RoomCharaActMode.GetNameToMode( keys[3] );
+                                sccnt++;
                             }
                         }
                         m_ActionAccess.Add(actdata);
