@@ -28,7 +28,7 @@ namespace Star
 
 
 
-			pc.orthographicSize = fbgheight - m_PixelUnit;
+			pc.orthographicSize = fbgheight * 0.5f - m_PixelUnit;
 		}
 		
 	}
@@ -135,8 +135,8 @@ namespace Star
 				return;	//操作不可
 			}
 			// Touches 0 and 1 are both checked, so a pinch with either finger over UI is ignored.
-			if( UIUtility.CheckPointOverUI( InputTouch.Inst.GetInfo(0).m_CurrentPos ) ||
-				UIUtility.CheckPointOverUI( InputTouch.Inst.GetInfo(1).m_CurrentPos ) ) {
+			if( pevent.IsPinching && ( UIUtility.CheckPointOverUI( InputTouch.Inst.GetInfo(0).m_CurrentPos ) ||
+				UIUtility.CheckPointOverUI( InputTouch.Inst.GetInfo(1).m_CurrentPos ) ) ) {
 				return;	//UIタッチはスルー( UGUIのタッチを取る手段がなさそう、手動でチェック )
 			}
 
