@@ -164,9 +164,9 @@ namespace Star
 			case eState.SetUp:
 				// 描画構築
 				SetUpRoomCharaObject(UserCharaUtil.GetCharaData(m_ManageID).Param, UserCharaUtil.GetCharaParam(m_ManageID).m_ResourceID, pbuilder.CacheTransform );
-				// Set again even when no handle was created; SetUpWait then reads m_Handle, so a
-				// failed instantiate is not guarded on this path.
-				m_State = eState.SetUpWait;
+				if( m_Handle != null ){
+					m_State = eState.SetUpWait;
+				}
 				break;
 			case eState.SetUpWait:
 				// 描画構築完了待ち
@@ -613,6 +613,7 @@ namespace Star
 		{
 			int i;
 			
+			m_EntryNum = 0;
 			for( i = 0; i < m_CharaTable.Length; i ++ ){
 				if( m_CharaTable[i] != null ){
 					m_CharaTable[i].Clear( m_Builder );
