@@ -576,6 +576,10 @@ namespace Star
 		/// </summary>
 		private void CheckSubMemberDropOut()
 		{
+			if (m_OutSubMemberRothe >= m_CharaTable.Length)
+			{
+				m_OutSubMemberRothe = m_CharaTable.Length - 1;
+			}
 			int i = m_OutSubMemberRothe;
 
 			// Round-robin scan starting after the last position used, so successive drop-outs
@@ -899,12 +903,14 @@ namespace Star
 				// next Update after End or Clear reset it to Non.
 				case eState.SetUp:
 					SetUpRoomCharaObject(pbuilder.CacheTransform);
-					m_State = eState.SetUpWait;
+					if (m_Handle != null)
+					{
+						m_State = eState.SetUpWait;
+					}
 					break;
 
 				case eState.SetUpWait:
-					// Waits for asset loading to finish before linking to the room; m_Handle is
-					// null here when creation failed.
+					// Waits for asset loading to finish before linking to the room.
 					if (m_Handle.IsPreparing() == false)
 						BuildLink(pbuilder);
 					break;
