@@ -301,13 +301,16 @@ namespace Star
 
         private void CallbackObjectSale(INetComHandle phandle)
         {
-            // The local object is released before the response is checked. When the response is
-            // not a Sale, output is null and the next line dereferences it.
-            UserRoomUtil.ReleaseUserRoomObjData( m_ManageID );
-
+            // The local object is released only once the response is a Sale. Either way the queue
+            // steps on.
             RoomObjectResponseTypes.Sale output = phandle.GetResponse() as RoomObjectResponseTypes.Sale;
 
-            APIUtility.wwwToUserData(output.player, GameSystem.Inst.UserDataMng.UserData);
+            if (output != null)
+            {
+                UserRoomUtil.ReleaseUserRoomObjData( m_ManageID );
+
+                APIUtility.wwwToUserData(output.player, GameSystem.Inst.UserDataMng.UserData);
+            }
 
             m_Step = eStep.ComEnd;
         }
