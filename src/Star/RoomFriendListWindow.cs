@@ -99,9 +99,9 @@ namespace Star
 						else
 						{
 							data.ApplyFriendData(friendMng.GetFriendData(data.m_PlayerID));
-							// The type here is read by list position in the manager, not by the
-							// row's player ID, so it relies on both lists sharing the same order.
-							switch (friendMng.GetFriendDataAt(i).m_Type)
+							// The type here is read by the row's player ID, so it does not
+							// rely on both lists sharing the same order.
+							switch (friendMng.GetFriendData(data.m_PlayerID).m_Type)
 							{
 								case FriendDefine.eType.Friend:
 									data.m_Select = IFriendUIData.eSelect.RoomBase;
