@@ -115,6 +115,7 @@ public class RoomPartsActionPakage
 			m_Table[i].PartsCancel();
 			m_Table[i] = null;
 		}
+		m_Num = 0;
 	}
 	//	最後にポインタをクリア
 	public void Release()
