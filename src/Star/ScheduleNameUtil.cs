@@ -100,10 +100,10 @@ namespace Star
 
 				if(setno >= 0){
 					resno = UnityEngine.Random.Range(0, 100);
-					// The loop runs to the longer of the two arrays, so both m_DropResultNo and
+					// The loop runs to the shorter of the two arrays, so both m_DropResultNo and
 					// m_DropWakeUp are read at every index up to that length.
 					k = ms_ScheduleNameDB.m_DB.m_Params[setno].m_DropResultNo.Length;
-					if(k < (int)ms_ScheduleNameDB.m_DB.m_Params[setno].m_DropWakeUp.Length){
+					if(k > (int)ms_ScheduleNameDB.m_DB.m_Params[setno].m_DropWakeUp.Length){
 						k = (int)ms_ScheduleNameDB.m_DB.m_Params[setno].m_DropWakeUp.Length;
 					}
 					for(j=0;j<k;j++){
