@@ -500,6 +500,10 @@ namespace Star
                         if (m_List[cnt].m_Priority < m_List[cnt + 1].m_Priority)
                         {
                             m_List[cnt + 1].m_WakeTime = m_List[cnt].m_WakeTime + m_List[cnt].m_UseTime;
+                            if ((m_List[cnt + 1].m_WakeTime + m_List[cnt + 1].m_UseTime) > 24)
+                            {
+                                m_List[cnt + 1].m_UseTime = 24 - m_List[cnt + 1].m_WakeTime;
+                            }
                         }
                         else
                         {
