@@ -212,7 +212,7 @@ namespace Star
                 fday = fnow.Day;
             }
 
-            DateTime ftimes = new DateTime(fnow.Year, fnow.Month, fnow.Day, fhour, fminute, fsec, DateTimeKind.Utc);
+            DateTime ftimes = new DateTime(fnow.Year, fmonth, fday, fhour, fminute, fsec, DateTimeKind.Utc);
             return (ftimes.Ticks - UnitBaseTime.Ticks) / ScheduleTimeUtil.BASE_TIME_SEC;
         }
 
