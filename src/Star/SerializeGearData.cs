@@ -121,7 +121,7 @@ namespace Star
         {
             // 文字列数とバイト列の変換...
             // サイズを確認する
-            int flen = System.BitConverter.ToInt16(m_Buffer, m_FilePoint);
+            int flen = System.BitConverter.ToInt32(m_Buffer, m_FilePoint);
             m_FilePoint += sizeof(int);
             fkey = new byte[flen];
             System.Buffer.BlockCopy(m_Buffer, m_FilePoint, fkey, 0, flen);
@@ -135,7 +135,7 @@ namespace Star
         {
             // 文字列数とバイト列の変換...
             // サイズを確認する
-            int flen = System.BitConverter.ToInt16(m_Buffer, m_FilePoint);
+            int flen = System.BitConverter.ToInt32(m_Buffer, m_FilePoint);
             m_FilePoint += sizeof(int);
             // The data is staged through a byte buffer before being copied into the short array.
             byte[] buf = new byte[flen * sizeof(short)];
@@ -152,7 +152,7 @@ namespace Star
         {
             // 文字列数とバイト列の変換...
             // サイズを確認する
-            int flen = System.BitConverter.ToInt16(m_Buffer, m_FilePoint);
+            int flen = System.BitConverter.ToInt32(m_Buffer, m_FilePoint);
             m_FilePoint += sizeof(int);
             byte[] buf = new byte[flen * sizeof(int)];
             System.Buffer.BlockCopy(m_Buffer, m_FilePoint, buf, 0, flen * sizeof(int));
@@ -378,9 +378,8 @@ namespace Star
                 byte[] ary = new byte[flen];
                 System.Buffer.BlockCopy(m_Buffer, m_FilePoint, ary, 0, flen);
                 fname = System.Text.Encoding.UTF8.GetString(ary);
-                // The pointer stops on the terminator instead of passing it, so a non-empty string
-                // leaves the zero byte unread; only the empty case advances by 1.
-                m_FilePoint += flen;
+                // The pointer passes the string and its terminator; the empty case advances by 1.
+                m_FilePoint += flen + 1;
             }
             else
             {
@@ -532,10 +531,10 @@ namespace Star
         {
             // The mark is set to the current size so that OffsetPoint measures from this point;
             // unlike the reader, the write position does not move.
-            m_MarkPoint = m_FileSize;
             // The stack holds 8 entries and has no overflow check.
-            m_StackPoint[m_StackNum] = m_FileSize;
+            m_StackPoint[m_StackNum] = m_MarkPoint;
             m_StackNum++;
+            m_MarkPoint = m_FileSize;
         }
     
         /// <summary>
@@ -648,7 +647,6 @@ namespace Star
         /// </summary>
         public override void ByteTable(ref byte[] fkey)
         {
-            // The count is written as 4 bytes, but the reader reads only its low 2 bytes.
             SetInt(fkey.Length, -1);
             SetByteTable(fkey, -1);
         }
