@@ -9,8 +9,8 @@ namespace Star
 	public class ShopState_TradeTop : ShopState
 	{
 		/// <summary>
-		/// Request_Wait holds the state until OnResponse_GetRecipe moves it to LoadStart; on a
-		/// failed request it stays there.
+		/// Request_Wait holds the state until OnResponse_GetRecipe moves it to LoadStart; a reply
+		/// with an error code moves it there as well.
 		/// </summary>
 		private enum eStep
 		{
@@ -248,15 +248,16 @@ namespace Star
 			{
 				case WWWTypes.ResultCode.SUCCESS:
 				{
-					// Loading only starts once recipes were fetched successfully.
+					// Loading starts once the recipes were fetched.
 					m_Step = eStep.LoadStart;
 				}
 				break;
 					
 				default:
 				{
-					// After an error the state stays in Request_Wait.
+					// After an error the screen still loads so that it can be left.
 					APIUtility.ShowErrorWindowOk( result.ToMessageString(), null);
+					m_Step = eStep.LoadStart;
 				}
 				break;
 			}
