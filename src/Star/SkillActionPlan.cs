@@ -108,7 +108,7 @@ namespace Star
 				{
 					if(m_CallbackDatas[i].m_evSolve != null){
 						for( int j = 0; j < m_CallbackDatas[i].m_evSolve.Count; j++ ){
-							if(m_CallbackDatas[i].m_evSolve[j] == null){
+							if(m_CallbackDatas[i].m_evSolve[j] == null || m_CallbackDatas[i].m_evSolve[j].m_DamageEffect == null){
 								continue;
 							}
 							string effectId = SkillActionUtility.ConvertDmgEffectID( m_CallbackDatas[i].m_evSolve[j].m_DamageEffect.TempEffectID, elementType, m_CallbackDatas[i].m_evSolve[j].m_DamageEffect.m_Grade, m_CallbackDatas[i].m_evSolve[j].m_DamageEffect.m_EffectType );
