@@ -299,8 +299,8 @@ namespace Star {
 			SingletonMonoBehaviour<GameSystem>.Inst.SoundMng.RemoveHndl(m_VoiceHndl, true);
 
 			eCharaNamedType namedType = (eCharaNamedType)((m_VoiceNamedDbIndex >= 0)? SingletonMonoBehaviour<GameSystem>.Inst.DbMng.NamedListDB.m_Params[m_VoiceNamedDbIndex].m_NamedType: -1);
-			// Nothing plays until a character has been picked, because the index starts at -1.
-			if(namedType != eCharaNamedType.None) {
+			// Nothing plays until a character and a voice cue have been picked, because both indices start at -1.
+			if(namedType != eCharaNamedType.None && m_DebugParam[2].m_Index >= 0) {
 				eSoundVoiceListDB voiceCueID = 
 					(eSoundVoiceListDB)m_SoundVoiceListDB.m_Params[m_DebugParam[2].m_Index].m_ID;
 

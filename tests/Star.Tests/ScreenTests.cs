@@ -89,6 +89,19 @@ public class ScreenTests
 	}
 
 	[Fact]
+	public void SoundDebugsVoicePlayWaitsForAVoiceAfterTheCharacterIsPicked()
+	{
+		GameServerFixture.SignUpAndLogIn("Viewer");
+		GameServerFixture.LogInAgain(EngineLoop.DataFolder, "SoundDebug");
+		GameServerFixture.RunUntil(() => { GameServerFixture.Call("SoundDebugMain", "OnDecideVOICECueSheet_R"); return TextAt("SoundDebugMain/m_VOICE_CueSheetNameText") == "Ann"; });
+
+		GameServerFixture.Call("SoundDebugMain", "OnDecideVOICE_Play");
+		GameServerFixture.Call("SoundDebugMain", "OnDecideVOICE_R");
+		GameServerFixture.Call("SoundDebugMain", "OnDecideVOICE_Play");
+		Assert.Equal("voice_000", TextAt("SoundDebugMain/m_VOICE_CueNameText"));
+	}
+
+	[Fact]
 	public void GemShopPagesOpenUnderTheirTitles()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
