@@ -44,7 +44,7 @@ namespace Star
 			/// </summary>
 			public void Open(int type, System.Action OnEnd)
 			{
-				if( m_UI != null && m_Step != eStep.Hide )
+				if( m_Step != eStep.Hide )
 				{
 					return;
 				}
