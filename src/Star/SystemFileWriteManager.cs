@@ -29,7 +29,17 @@ namespace Star
                     case 0:
                         // Opened with the async flag and a buffer as large as the data, so the
                         // whole write is issued in one call.
-                        m_File = new FileStream(m_Filename, FileMode.Create, FileAccess.Write, FileShare.Write, m_Data.Length, true);
+                        try
+                        {
+                            m_File = new FileStream(m_Filename, FileMode.Create, FileAccess.Write, FileShare.Write, m_Data.Length, true);
+                        }
+                        catch (Exception e)
+                        {
+                            Debug.LogException(e);
+                            m_Data = null;
+                            m_Step = 2;
+                            break;
+                        }
                         if (m_File != null)
                         {
                             // The step moves on before BeginWrite, so the callback can raise it to
@@ -54,8 +64,21 @@ namespace Star
             /// </summary>
             void CallbackWriteEnd(System.IAsyncResult pres)
             {
-                m_File.EndWrite(pres);
-                m_File.Close();
+                try
+                {
+                    try
+                    {
+                        m_File.EndWrite(pres);
+                    }
+                    finally
+                    {
+                        m_File.Close();
+                    }
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
                 m_File = null;
                 m_Data = null;
                 m_Step++;
