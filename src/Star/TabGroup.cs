@@ -207,6 +207,8 @@ namespace Star
 					buttonwidth = buttonWidth;
 				}
 
+				m_ButtonParent.sizeDelta = new Vector2(buttonwidth * m_TabButtonList.Count + MARGIN * 2f, m_ButtonParent.sizeDelta.y);
+
 				// Rebuilds the parent layout first so the viewport rect is up to date before it is
 				// measured.
 				LayoutGroup lg = GetComponentInParent<LayoutGroup>();
