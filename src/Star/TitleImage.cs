@@ -31,6 +31,7 @@ namespace Star
 					SingletonMonoBehaviour<GameSystem>.Inst.SpriteMng.Unload(m_SpriteHandler);
 				}
 				m_SpriteHandler = null;
+				m_TitleType = eTitleType.None;
 			}
 
 			private void Update()
