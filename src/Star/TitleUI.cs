@@ -35,7 +35,7 @@ namespace Star{
 				public event Action OnSuccessPlayerMoveCallback;
 				/// <summary>
 				/// This callback is private and is replaced each time OpenAgreement is called. It
-				/// gets false when the terms are declined, and true repeatedly while the Out step
+				/// gets false when the terms are declined, and true once when the Out step
 				/// runs after the terms are accepted.
 				/// </summary>
 				private event Action<bool> OnCloseAgreement;
@@ -199,10 +199,11 @@ namespace Star{
 									ChangeStep(eStep.End);
 								}
 								
-								// This runs on every Out frame while agreed, including the frame
-								// that moves to End, so the callback can fire more than once.
+								// This runs once, on the first Out frame after the terms are
+								// accepted.
 								if(m_IsAgreed == true)
 								{
+									m_IsAgreed = false;
 									Action_Ext.Call(OnCloseAgreement, true);
 								}
 							}
