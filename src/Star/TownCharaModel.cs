@@ -199,7 +199,7 @@ namespace Star
 					SetStarPos();
 				}
 				m_Star.transform.localScale = Vector3.one * m_StarTime;
-			}  else if (m_Handle.IsAvailable())
+			}  else if (!m_SetUp && m_Handle.IsAvailable())
 			{
 				SetUpModel(m_Handle.Obj, m_BaseSize, m_Center);
 				m_SetUp = true;
