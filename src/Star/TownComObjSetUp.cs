@@ -50,7 +50,7 @@ namespace Star
 
 				// The add response returns its ID as text; if it fails to parse, the facility is
 				// not recorded locally and the queue moves on.
-				if( long.TryParse( data.managedTownFacilityIds, out m_ManageID ) ){
+				if( ( data != null )&&( long.TryParse( data.managedTownFacilityIds, out m_ManageID ) ) ){
 					UserTownObjectData obj = new UserTownObjectData( m_ObjID, m_ManageID );
 					// Only entries flagged in the default table get a menu build point; others
 					// keep the default BuildPoint.
