@@ -77,8 +77,7 @@ namespace Star
         /// </summary>
         public override void SetupHandle(int objID, int buildPointIndex, long fmanageid, int sortingOrder, byte ftimekey, bool finitbuild)
 	    {
-            // data may be null here, but the level lookup below reads it without a check when bit
-            // 0 of m_Arg is clear.
+            // data may be null here, so the level lookup below checks it before reading the level.
             UserTownData.BuildObjectData data = UserTownUtil.GetTownBuildData(fmanageid);
 
             TownObjectListDB_Param param = SingletonMonoBehaviour<GameSystem>.Inst.DbMng.TownObjListDB.GetParam(objID);
@@ -98,7 +97,7 @@ namespace Star
             if ((param.m_Arg & 1) == 0 )
             {
                 // Level 0 is treated as level 1 and adds no offset.
-                if (data.m_Lv != 0)
+                if (data != null && data.m_Lv != 0)
                     m_ResourceID += data.m_Lv - 1;
             }
 
@@ -360,7 +359,7 @@ namespace Star
             if ((param.m_Arg & 1) == 0)
             {
                 UserTownData.BuildObjectData data = UserTownUtil.GetTownBuildData(fmanageid);
-                if (data.m_Lv != 0)
+                if (data != null && data.m_Lv != 0)
                     m_ResourceID += data.m_Lv - 1;
             }
 
@@ -820,7 +819,7 @@ namespace Star
                     UserTownData.BuildObjectData data = UserTownUtil.GetTownBuildData(m_ManageID);
                     m_ResourceID = param.m_ResourceID * 100;
                     // Level 0 adds no offset, as in SetupHandle.
-                    if (data.m_Lv != 0)
+                    if (data != null && data.m_Lv != 0)
                         m_ResourceID += data.m_Lv - 1;
                     break;
 
