@@ -229,7 +229,7 @@ namespace Star
                 col = m_Message[i].color;
                 col.a = 0.0f;
                 m_Message[i].color = col;
-                m_Message[i].enabled = false;
+                m_Message[i].enabled = true;
 
             }
             this.m_TitleImage.color = new Color(m_TitleImage.color.r, m_TitleImage.color.g, m_TitleImage.color.b,0.0f);
