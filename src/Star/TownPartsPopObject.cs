@@ -94,8 +94,9 @@ namespace Star
 				m_PopObject[findex].SetActive(true);
 				m_CountSheet.SetActive(true);
 				break;
-			// Index 2 only hides everything and shows no icon.
+			// Index 2 shows the New icon.
 			case 2:			// ニュー
+				m_PopObject[findex].SetActive(true);
 				break;
 			case 4:			// アイテム(上限)
 				m_PopObject[findex].SetActive(true);
