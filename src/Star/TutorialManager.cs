@@ -525,8 +525,7 @@ namespace Star
 		private eTownTutorialStep m_TownTutorialStep = eTownTutorialStep.None;
 		
 		/// <summary>
-		/// True when some building's build time has run out (zero or less) but it has not been
-		/// opened yet.
+		/// True when some building has not been opened yet and its build time has not run out.
 		/// </summary>
 		private bool IsBuilding()
 		{
@@ -540,7 +539,7 @@ namespace Star
 
 				long buildTime = UserTownUtil.GetBuildTimeMs( buildObjectData.m_ManageID );
 
-				if( buildTime <= 0 && !buildObjectData.m_IsOpen )
+				if( buildTime < UserTownUtil.GetBuildUpTime( buildObjectData.m_ObjID, buildObjectData.m_Lv ) && !buildObjectData.m_IsOpen )
 				{
 					return true; 
 				}
