@@ -134,11 +134,12 @@ namespace Star.UI.ADV
 						// the first entry of m_Datas, which must not be empty.
 						if ( characterParam.m_Datas[0].m_FaceReferenceImageType == 0)
 						{
+							if (m_BodyImage.sprite != null)
 							m_BodyImage.rectTransform.anchoredPosition = new Vector2(
 								-(-m_BodyImage.sprite.rect.width* 0.5f +characterParam.m_Datas[0].m_FaceX),
 								-( m_BodyImage.sprite.rect.height- characterParam.m_Datas[0].m_FaceY)* 0.5f);
 						}
-						else
+						else if (m_FaceImage.sprite != null)
 						{
 							m_BodyImage.rectTransform.anchoredPosition = new Vector2(
 								-(characterParam.m_Datas[0].m_FacePicX - m_FaceImage.sprite.rect.width* characterParam.m_Datas[0].m_FacePivotX +characterParam.m_Datas[0].m_FaceX),
