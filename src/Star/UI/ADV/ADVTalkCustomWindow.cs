@@ -54,7 +54,7 @@ namespace Star.UI.ADV
         /// <summary>
         /// 現在表示している文字列.
         /// </summary>
-        private List<string> m_NowMessageDisplayeds;
+        private List<string> m_NowMessageDisplayeds = new List<string>();
         /// <summary>
         /// 文章部分の表示成功文字数.
         /// </summary>
@@ -424,6 +424,12 @@ namespace Star.UI.ADV
                             this.AddRuby(rubyList[ii]);
                         }
 
+                        // 改ページだったら抜ける.
+                        if (m_TextState == eTextState.TapToStartOverRowProgress)
+                        {
+                            break;
+                        }
+
                         if (m_TextProgressPerSec <= 0.0f || m_StrongTextFlag)
                         {
                             // m_TextProgressPerSec=0 の時は、すべての文章を一瞬で表示する
@@ -693,10 +699,10 @@ namespace Star.UI.ADV
             m_TextState = eTextState.None;
             this.ClearRuby();
             m_NowMessageDisplayeds = new List<string>();
+            // Index 0 is set before UpdateText so the clearing writes into the first page slot,
+            // which later display calls read until the next SetText.
+            m_NowDisplayPageIndex = 0;
             this.UpdateText(string.Empty);
-            // Index -1 is set after UpdateText so the clearing writes into the old page slot; the
-            // next SetText resets it to 0.
-            m_NowDisplayPageIndex = -1;
         }
 
         /// <summary>
@@ -815,9 +821,8 @@ namespace Star.UI.ADV
                 m_NowMessageDisplayeds.Add(null);
             }
 
-            // Returns null for a page that has not been set yet, so callers that split this result
-            // depend on a page having been written first.
-            return m_NowMessageDisplayeds[m_NowDisplayPageIndex];
+            // Returns an empty string for a page that has not been set yet.
+            return m_NowMessageDisplayeds[m_NowDisplayPageIndex] ?? string.Empty;
         }
 
         private void SetNowDisplayMessage(string text)
@@ -1013,9 +1018,7 @@ namespace Star.UI.ADV
 
             if (m_TextState == eTextState.TapToStartOverRowProgress) // 改ページ待ち.
             {
-                // Tap paging needs both the tap flag and the older paging flag, so a window set to
-                // paging only through SetTalkWindowType does not page on tap.
-                if (m_IsActiveTapToNextPage && m_TapToStartOverRowProgress)
+                if (m_IsActiveTapToNextPage)
                 {
                     m_TextState = eTextState.Progress;
                     m_NowDisplayPageIndex++;
