@@ -12,7 +12,7 @@ namespace Star.UI
         //----------------------------------------------------------
         private Animation m_Animation;
         /// <summary>
-        /// -1 means not tracking; it is reset whenever the animation stops.
+        /// -1 means not tracking; it is reset whenever the animation stops or the game is not paused.
         /// </summary>
         private float m_BeforeTime = -1;
 
@@ -43,6 +43,10 @@ namespace Star.UI
                     // The first paused frame adds 0, because m_BeforeTime was just set to now.
                     clipState.time += Time.realtimeSinceStartup - m_BeforeTime;
                     m_BeforeTime = Time.realtimeSinceStartup;
+                }
+                else
+                {
+                    m_BeforeTime = -1;
                 }
             }
             else
