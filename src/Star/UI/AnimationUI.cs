@@ -80,6 +80,11 @@ namespace Star.UI
         {
             base.Hide();
 
+            if(m_Animation == null)
+            {
+                m_Animation = GetComponent<Animation>();
+            }
+
             if (m_InClip != null) {
                 m_Animation.clip = m_InClip;
                 m_Animation[m_InClip.name].normalizedTime = 0;
@@ -90,6 +95,11 @@ namespace Star.UI
         public override void Show()
         {
             base.Show();
+
+            if(m_Animation == null)
+            {
+                m_Animation = GetComponent<Animation>();
+            }
 
             if (m_InClip != null) {
                 m_Animation.clip = m_InClip;
