@@ -150,16 +150,17 @@ namespace Star.UI.BackGround
             if (m_EmptyHandlerList.Count != 0)
             {
                 handler = m_EmptyHandlerList[0];
+                m_EmptyHandlerList.RemoveAt(0);
             }
             else
             {
                 // 使用中のハンドラーを新しい背景に差し替えます.
                 handler = m_ActiveHandlerList[0];
+                m_ActiveHandlerList.RemoveAt(0);
             }
 
-            // This removes from the empty list in both branches; when the pool is empty it throws,
-            // because the reuse branch takes a handler that is not in that list.
-            m_EmptyHandlerList.RemoveAt(0);
+            // Each branch takes the handler out of the list it came from, so it is added to the
+            // active list only once.
             m_ActiveHandlerList.Add(handler);
 
             UIDefine.eSortOrderTypeID sortOrder = UIDefine.eSortOrderTypeID.BackGround_Low;
