@@ -291,7 +291,9 @@ namespace Star.UI.Battle
 		}
 		
 		public void SetCurrent(bool flg) {
-			if( m_IsPlayer){
+			if( flg ){
+				m_BaseColorGroup.ChangeColor(CURRENT_COLOR,ColorGroup.eColorBlendMode.Mul,1.0f);
+			}else if( m_IsPlayer){
 				m_BaseColorGroup.ChangeColor(PLAYER_COLOR,ColorGroup.eColorBlendMode.Mul,1.0f);
 			}else{
 				m_BaseColorGroup.ChangeColor(ENEMY_COLOR,ColorGroup.eColorBlendMode.Mul,1.0f);
