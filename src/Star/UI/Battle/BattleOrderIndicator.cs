@@ -816,6 +816,7 @@ namespace Star.UI.Battle
                 frame.CardArg = cardArg;
 
                 m_ActiveSkillFrameInsts.Add(frame);
+                m_Frames.Add(frame);
                 frame.Popup();
 
                 return frame;
