@@ -121,6 +121,7 @@ namespace Star.UI.Battle
             m_StateController.AddTransit((int)eState.TargetSelect, (int)eState.MasterCutIn, true);
             m_StateController.AddTransit((int)eState.TargetSelect, (int)eState.Wait, true);
             m_StateController.AddTransit((int)eState.TargetSelect, (int)eState.Out, true);
+            m_StateController.AddTransit((int)eState.Out, (int)eState.MasterCutIn, true);
             // The cut-in path ends in Hide directly, without going through Out, because
             // PlayOutOnCutIn already played the out animations.
             m_StateController.AddTransit((int)eState.MasterCutIn, (int)eState.Hide, true);
