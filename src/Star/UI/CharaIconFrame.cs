@@ -159,6 +159,7 @@ namespace Star.UI
 			m_CharaMngID = -1;
 
 			int charaID = supportData.CharaID;
+			eDetailType detailType = m_DetailType;
 
 			// 表示を基本データで更新
 			ApplyCharaID(charaID);
@@ -176,7 +177,7 @@ namespace Star.UI
 
 			SetLimitBreak(m_SupportData.LimitBreak);
 
-			ChangeDetailText(m_DetailType);
+			ChangeDetailText(detailType);
 
 			SetNew(false);
 		}
