@@ -765,9 +765,9 @@ namespace Star.UI
 		{
 			if (this.m_CharaViewController != null)
 			{
-				// This BustImageOnly overload requests eViewType.Illust, not Bust as the
-				// partyMember overload does.
-				this.m_CharaViewController.RequestLoadView(Edit.SelectedCharaInfoCharacterViewController.eViewType.Illust, charaId, weaponId, automaticDisplay);
+				// This BustImageOnly overload requests eViewType.Bust, as the partyMember
+				// overload does.
+				this.m_CharaViewController.RequestLoadView(Edit.SelectedCharaInfoCharacterViewController.eViewType.Bust, charaId, weaponId, automaticDisplay);
 			}
 		}
 
