@@ -445,7 +445,12 @@ namespace Star.UI {
 			if( !eventData.IsPointerMoving() )
 			{
 				if( m_CurrentButtonState == eButtonState.Press ){
-					this.ForceRelease();
+					if( !this.IsEnableInput || ( !this.Interactable && !m_EnableInputOnNotInteractable ) || ( !m_EnableInputOnInputBlock && GameSystem.Inst.InputBlock.IsBlockInput() ) ){
+						ApplyStandardColor();
+						this.ChangeButtonState( eButtonState.Release );
+					}else{
+						this.ForceRelease();
+					}
 					m_IsHold = false;
 				}
 			}
@@ -546,8 +551,7 @@ namespace Star.UI {
 
 
         private void ChangeButtonState( eButtonState state ) {
-            // The press sound plays on entering Press. With m_PlayAnim set, the switch below plays
-            // it a second time.
+            // The press sound plays once, on entering Press.
             if( m_CurrentButtonState != state && state == eButtonState.Press ){
                 if( m_PlaySEPress ){
                     GameSystem.Inst.SoundMng.PlaySE( m_PressSound );
@@ -562,10 +566,6 @@ namespace Star.UI {
                 case eButtonState.Wait:		clip = m_WaitAnim;		break;
                 case eButtonState.Press:
                     clip = m_PressAnim;
-
-                    if( m_PlaySEPress ){
-                        GameSystem.Inst.SoundMng.PlaySE( m_PressSound );
-                    }
                     break;
                 case eButtonState.Release:	clip = m_ReleaseAnim;	break;
                 case eButtonState.Decide:	clip = m_DecideAnim; break;
@@ -576,10 +576,9 @@ namespace Star.UI {
 
             if( m_GraphForButtons != null && m_GraphForButtons.Length > 0 ){
                 GraphForButton.eState state2 = GraphForButton.eState.Default;
-                // Uses the button's own flag, not the combined Interactable, so a disabled group
-                // does not change GraphForButton here; ApplyStandardColor applies the combined
-                // value.
-                if( !m_Interactable ){
+                // Uses the combined Interactable, so a button disabled by its group also shows
+                // the Disable state.
+                if( !this.Interactable ){
                     state2 = GraphForButton.eState.Disable;
                 }else if( state == eButtonState.Press ){
                     state2 = GraphForButton.eState.Press;
@@ -664,7 +663,7 @@ namespace Star.UI {
                 // Cross-fades over 0.2 s. A state with no clip instead snaps the body back to its
                 // default position.
                 m_Animation.CrossFade( clip.name, 0.2f );
-            }else{
+            }else if( m_BodyRectTransform != null ){
                 m_BodyRectTransform.localPosition = m_DefaultLocalPosition;
             }
         }
