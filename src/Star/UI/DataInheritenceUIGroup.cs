@@ -52,7 +52,7 @@ namespace Star.UI
 		/// </summary>
 		public override void Open()
 		{
-			m_DataInheritenceSelectWindow.Setup(false);
+			m_DataInheritenceSelectWindow.Setup(m_InheritenceWindowType == DataInheritenceWindowContent.eType.ConfigurationWindow);
 			m_DataInheritenceSelectWindow.SetCallback(OnClickALButtonPlatform, OnClickALButtonUseIDAndPassword, OnClickCloseButton);
 
             SetMode(eMode.Open);
