@@ -39,8 +39,8 @@ namespace Star.UI.Edit
         }
 
         /// <summary>
-        /// An item already in a slot may be added while its count is below the owned amount and not
-        /// above the cap; a new item needs a free slot.
+        /// An item already in a slot may be added while its count is below the owned amount and
+        /// below the cap; a new item needs a free slot.
         /// </summary>
         public bool CanAddUseItem(int itemID)
         {
@@ -49,9 +49,9 @@ namespace Star.UI.Edit
             {
                 if (m_UseItemInfoGetterAdapters.GetId(i) == itemID)
                 {
-                    // The second test is greater-than, so a count equal to USE_MATERIAL_MAX still
-                    // passes it.
-                    if (m_UseItemInfoGetterAdapters.GetNum(i) >= GameSystem.Inst.UserDataMng.GetItemNum(m_UseItemInfoGetterAdapters.GetId(i)) || m_UseItemInfoGetterAdapters.GetNum(i) > USE_MATERIAL_MAX)
+                    // The second test is greater-or-equal, so a count equal to USE_MATERIAL_MAX
+                    // blocks another add.
+                    if (m_UseItemInfoGetterAdapters.GetNum(i) >= GameSystem.Inst.UserDataMng.GetItemNum(m_UseItemInfoGetterAdapters.GetId(i)) || m_UseItemInfoGetterAdapters.GetNum(i) >= USE_MATERIAL_MAX)
                     {
                         return false;
                     }
