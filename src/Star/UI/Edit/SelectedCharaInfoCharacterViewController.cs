@@ -744,6 +744,13 @@ namespace Star.UI.Edit
 				m_ViewRequestFlagPairs[i].m_NextRequestFlag = flag;
 			}
 			
+			//キャラ情報を取得する
+			UserCharacterData data = GameSystem.Inst.UserDataMng.GetUserCharaData( charaMngID );
+			WeaponParam param = new WeaponParam();
+			CharacterUtility.SetupDefaultWeaponParam( param, data.Param.ClassType );
+			m_CharaID = data.Param.CharaID;
+			m_WeaponID = param.WeaponID;
+
 			//情報更新予約
 			m_AutomaticStateAdvance = automaticDisplay;
 
