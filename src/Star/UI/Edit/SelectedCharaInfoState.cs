@@ -450,7 +450,7 @@ namespace Star.UI.Edit
                 return;
             }
 
-            var param = EditUtility.CalcCharaParam(managedBattlePartyMember, appliedFriendship, appliedWeapon, true);
+            var param = EditUtility.CalcCharaParam(managedBattlePartyMember, appliedFriendship, true, appliedWeapon);
 
             ApplyState(param);
         }
