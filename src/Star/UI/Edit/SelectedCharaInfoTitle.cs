@@ -74,6 +74,20 @@ namespace Star.UI.Edit
 			// field.
 			m_ClassIcon = activeClassIcon ? m_ClassIcon : null;
 			m_ElementIcon = activeElementIcon ? m_ElementIcon : null;
+			if (activeRareStar)
+			{
+				if (m_RareStarCloner != null)
+				{
+					Vector3 pos = m_RareStarCloner.transform.localPosition;
+					pos.y = rareStarClonePositionY;
+					m_RareStarCloner.transform.localPosition = pos;
+				}
+			}
+			else
+			{
+				m_RareStarCloner = null;
+				m_RareStar = null;
+			}
 			m_NameText = activeName ? m_NameText : null;
 			m_UnderLine = activeUnderLine ? m_UnderLine : null;
 		}
