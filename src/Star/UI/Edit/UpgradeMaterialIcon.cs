@@ -144,9 +144,8 @@ namespace Star.UI.Edit
             }
 
             m_UpgradeMaterialData.UseNum++;
-            // The row is only redrawn when the value was not clamped. The change does not reach
-            // the owner panel here; it goes there through OnChangeCurrentNum when the selector's
-            // value changes.
+            // The row is only redrawn when the value was not clamped. The new count is then passed
+            // to the owner panel before the redraw.
             if (m_UpgradeMaterialData.UseNum > m_UpgradeMaterialData.HaveNum)
             {
                 m_UpgradeMaterialData.UseNum = m_UpgradeMaterialData.HaveNum;
@@ -157,6 +156,7 @@ namespace Star.UI.Edit
             }
             else
             {
+                ((UpgradeMaterialList)m_Scroll).Owner.SetSelectedItemNum(m_UpgradeMaterialData.ItemID, m_UpgradeMaterialData.UseNum);
                 ApplyData();
             }
         }
@@ -176,6 +176,7 @@ namespace Star.UI.Edit
             }
             else
             {
+                ((UpgradeMaterialList)m_Scroll).Owner.SetSelectedItemNum(m_UpgradeMaterialData.ItemID, m_UpgradeMaterialData.UseNum);
                 ApplyData();
             }
         }
