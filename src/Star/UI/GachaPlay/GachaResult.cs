@@ -149,9 +149,9 @@ namespace Star.UI.GachaPlay
 
                     // Plays every icon from the last index up to the new one, so icons skipped by
                     // a long frame still appear; befIdx is played again.
-                    if (afterIdx < m_CharaIcons.Length && afterIdx > befIdx)
+                    if (befIdx < m_CharaIcons.Length && afterIdx > befIdx)
                     {
-                        for (int i = befIdx; i <= afterIdx; i++)
+                        for (int i = befIdx; i <= afterIdx && i < m_CharaIcons.Length; i++)
                         {
                             if (m_CharaIcons[i].isActiveAndEnabled)
                             {
