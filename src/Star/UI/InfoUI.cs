@@ -307,19 +307,19 @@ namespace Star.UI
 						}
 					}
 					break;
-				// Waits until the target group is no longer reported as open before moving on, so
+				// Waits until the target group is reported as open before moving on, so
 				// the web view is reopened only after the group change has settled.
 				case eStep.ChildWindowOpen:
 					switch (m_Type)
 					{
 						case eType.Top:
-							if (!m_TopUIGroup.IsOpen())
+							if (m_TopUIGroup.IsOpen())
 							{
 								ChangeStep(eStep.WebWindowClose);
 							}
 							break;
 						case eType.Details:
-							if (!m_DetailUIGroup.IsOpen())
+							if (m_DetailUIGroup.IsOpen())
 							{
 								ChangeStep(eStep.WebWindowClose);
 							}
