@@ -41,6 +41,7 @@ namespace Star.UI {
 					m_OrbImage.sprite = null; // ロード中に表示が残るのを避ける
 
 					SingletonMonoBehaviour<GameSystem>.Inst.SpriteMng.Unload(m_OrbHandler);
+					m_OrbHandler = null;
 				}
 			}
 
@@ -128,6 +129,7 @@ namespace Star.UI {
 			if (m_OrbHandler != null) {
 				if (SingletonMonoBehaviour<GameSystem>.Inst != null && SingletonMonoBehaviour<GameSystem>.Inst.IsAvailable()) {
 					SingletonMonoBehaviour<GameSystem>.Inst.SpriteMng.Unload(m_OrbHandler);
+					m_OrbHandler = null;
 				}
 			}
 
