@@ -246,7 +246,7 @@ namespace Star.UI.Mission
         public void ListRefresh(bool factivemenu)
         {
             // Existing entries get their new state. Unseen missions are added at the end of the
-            // list and the scroll. m_CompNum and m_PreCompNum are not recomputed.
+            // list and the scroll. m_CompNum and m_PreCompNum are then recounted from the list.
             MissionUIDataPack pUacore = MissionManager.Inst.GetCategoryToMissionUIData(m_Category);
 
             for (int i = 0; i < pUacore.GetListNum(); i++)
@@ -275,6 +275,21 @@ namespace Star.UI.Mission
                     m_Scroll.AddItem(data);
                 }
             }
+
+            m_CompNum = 0;
+            m_PreCompNum = 0;
+            for (int i = 0; i < m_ListUp.Count; i++)
+            {
+                if (m_ListUp[i].m_State == eMissionState.PreComp || m_ListUp[i].m_State == eMissionState.PreView)
+                {
+                    m_PreCompNum++;
+                }
+                else if (m_ListUp[i].m_State == eMissionState.Comp)
+                {
+                    m_CompNum++;
+                }
+            }
+            m_Badge.Apply(GetPreCompNum());
 
             //フッター情報の方も上書きしておいて
             if (factivemenu)
