@@ -69,9 +69,9 @@ namespace Star.UI
         {
             this.PlayIn(successLv);
             this.m_AutoOut = true;
-            // Setting the wait here starts the countdown before the in-animation ends; Update
-            // resets it to the full interval once IsEnd is seen.
-            this.m_Wait = INTERVAL_INOUT;
+            // The wait is cleared here so no countdown runs during the in-animation; Update
+            // sets it to the full interval once IsEnd is seen.
+            this.m_Wait = 0.0f;
         }
 
         private void Update()
