@@ -58,10 +58,11 @@ namespace Star.UI
 
             RectTransform rectTransformParent = m_RectTransform.parent.GetComponent<RectTransform>();
             // MoveTo sets localPosition while the stored values are anchoredPosition, so this adds
-            // the offset of the anchor centre from the parent pivot.
+            // the offset of the anchor reference point (between the anchors, set by the pivot)
+            // from the parent pivot.
             Vector3 showPos = m_ShowPos + new Vector3(
-                                ((m_RectTransform.anchorMin.x + m_RectTransform.anchorMax.x) * 0.5f - rectTransformParent.pivot.x) * rectTransformParent.rect.width
-                                , ((m_RectTransform.anchorMin.y + m_RectTransform.anchorMax.y) * 0.5f - rectTransformParent.pivot.y) * rectTransformParent.rect.height
+                                (Mathf.Lerp(m_RectTransform.anchorMin.x, m_RectTransform.anchorMax.x, m_RectTransform.pivot.x) - rectTransformParent.pivot.x) * rectTransformParent.rect.width
+                                , (Mathf.Lerp(m_RectTransform.anchorMin.y, m_RectTransform.anchorMax.y, m_RectTransform.pivot.y) - rectTransformParent.pivot.y) * rectTransformParent.rect.height
                             );
 
             iTween.Stop(m_GameObject, "move");
@@ -98,11 +99,10 @@ namespace Star.UI
             }
 
             RectTransform rectTransformParent = m_RectTransform.parent.GetComponent<RectTransform>();
-            // This one measures from the parent centre (0.5) rather than the parent pivot, so the
-            // two only agree while the parent pivot is centred.
+            // This one measures from the parent pivot, the same as the in conversion.
             Vector3 hidePos = m_FixedEndPos + new Vector3(
-                                ((m_RectTransform.anchorMin.x + m_RectTransform.anchorMax.x) * 0.5f - 0.5f) * rectTransformParent.rect.width
-                                , ((m_RectTransform.anchorMin.y + m_RectTransform.anchorMax.y) * 0.5f - 0.5f) * rectTransformParent.rect.height
+                                (Mathf.Lerp(m_RectTransform.anchorMin.x, m_RectTransform.anchorMax.x, m_RectTransform.pivot.x) - rectTransformParent.pivot.x) * rectTransformParent.rect.width
+                                , (Mathf.Lerp(m_RectTransform.anchorMin.y, m_RectTransform.anchorMax.y, m_RectTransform.pivot.y) - rectTransformParent.pivot.y) * rectTransformParent.rect.height
                             );
 
             iTween.Stop(m_GameObject, "move");
