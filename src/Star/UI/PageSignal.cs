@@ -52,8 +52,8 @@ namespace Star.UI
 		public void SetPageMax(int max)
 		{
 			m_Max = max;
-			// Extra dots are only hidden when the list shrinks; new dots are created in Update.
-			if(m_SignalList.Count >= max)
+			// Existing dots are shown or hidden to match max; new dots are created in Update.
+			if(m_SignalList.Count > 0)
 			{
 				for(int i=0;i<m_SignalList.Count;i++)
 				{
