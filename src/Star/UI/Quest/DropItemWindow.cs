@@ -18,9 +18,9 @@ namespace Star.UI.Quest
 
         public void Open(List<int> dropItemIDs)
         {
-            // The list is kept by reference, not copied, and it is cleared when the out animation
+            // The list is copied, and the copy is cleared when the out animation
             // finishes.
-            m_ItemIDList = dropItemIDs;
+            m_ItemIDList = dropItemIDs != null ? new List<int>(dropItemIDs) : null;
             Open();
         }
 
