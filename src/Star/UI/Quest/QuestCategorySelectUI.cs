@@ -189,8 +189,8 @@ public class QuestCategorySelectUI : MenuUIBase
         {
             m_AnimUIPlayerArray[i].PlayIn();
         }
-        // Resets the event type but not m_IsSelectQuestCategory, so after a reopen
-        // IsSelectChapterQuest can be true before any new click.
+        // Resets the previous choice so a reopen reports nothing until a new click.
+        m_IsSelectQuestCategory = false;
         m_SelectEventType = -1;
     }
 
