@@ -138,9 +138,8 @@ namespace Star.UI
 			}
 			m_IsReserveOpen = false;
 
-			m_OnEndCallBack = OnEnd;
-
-			// Earlier pending entries are dropped on every accepted Open.
+			// Earlier pending entries are dropped when an accepted Open has something to show.
+			List<DisplayData> prevStack = new List<DisplayData>(m_DisplayStack);
 			FlushDisplay();
 			if(result != null)
 			{
@@ -191,9 +190,11 @@ namespace Star.UI
 			if(m_DisplayStack.Count <= 0)
 			{
 				// 表示するデータが無いので終了
-				Action_Ext.Call(m_OnEndCallBack);
+				m_DisplayStack.AddRange(prevStack);
+				Action_Ext.Call(OnEnd);
 				return;
 			}
+			m_OnEndCallBack = OnEnd;
 
 			// If already open, the new data replaces the queue of the running sequence and the new
 			// OnEnd replaces the old one.
