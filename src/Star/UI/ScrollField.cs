@@ -174,14 +174,14 @@ namespace Star.UI
             {
                 m_Bottom.anchorMin = new Vector2(0, 0);
                 m_Bottom.anchorMax = new Vector2(1, 0);
-                m_Bottom.pivot = new Vector2(0.5f, 1);
+                m_Bottom.pivot = new Vector2(0.5f, 0);
 
                 m_Bottom.anchoredPosition = new Vector2(0, 0);
                 m_Bottom.sizeDelta = new Vector2(0, rectTransform.rect.height * 0.5f + m_Body.localPosition.y - m_Body.rect.height * 0.5f);
             }
 
             // 枠のサイズが指定されている場合は、上下部枠の間に配置する
-            if (m_TopFrame != null)
+            if (m_TopFrame != null && m_BottomFrame != null)
             {
                 if (m_Left)
                 {
@@ -200,7 +200,7 @@ namespace Star.UI
                 {
                     m_Right.anchorMin = new Vector2(1, 0);
                     m_Right.anchorMax = new Vector2(1, 1);
-                    m_Right.pivot = new Vector2(0, 0.5f);
+                    m_Right.pivot = new Vector2(1, 0.5f);
 
                     m_Right.anchoredPosition = new Vector2(0, (m_BottomFrame.rect.height - m_TopFrame.rect.height) * 0.5f);
                     m_Right.sizeDelta = new Vector2(rectTransform.rect.width * 0.5f - m_Body.localPosition.x - m_Body.rect.width * 0.5f, -m_TopFrame.rect.height - m_BottomFrame.rect.height);
@@ -222,7 +222,7 @@ namespace Star.UI
                 {
                     m_Right.anchorMin = new Vector2(1, 0.5f);
                     m_Right.anchorMax = new Vector2(1, 0.5f);
-                    m_Right.pivot = new Vector2(0, 0.5f);
+                    m_Right.pivot = new Vector2(1, 0.5f);
 
                     m_Right.anchoredPosition = new Vector2(0, m_Body.localPosition.y);
                     m_Right.sizeDelta = new Vector2(rectTransform.rect.width * 0.5f - m_Body.localPosition.x - m_Body.rect.width * 0.5f, m_Body.rect.height);
