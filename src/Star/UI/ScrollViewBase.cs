@@ -437,9 +437,11 @@ namespace Star.UI
 
 			m_Content.anchoredPosition = new Vector2(0, value);
 
-			// Divides by m_ScrollMaxVertical even when it is zero, and reads m_VerticalBar without
-			// a null check.
-			m_VerticalBar.value = 1.0f - m_Content.localPosition.y / m_ScrollMaxVertical;
+			// The bar follows the content only when one is assigned and there is room to scroll.
+			if (m_VerticalBar != null && m_ScrollMaxVertical > 0)
+			{
+				m_VerticalBar.value = 1.0f - m_Content.localPosition.y / m_ScrollMaxVertical;
+			}
 			m_IsDirty = true;
 		}
 
