@@ -142,8 +142,7 @@ namespace Star.UI
 				m_Ewcdc = ewcdc;
 				m_Cdc = m_Ewcdc;
 				// Permits Wait onward, so once Out finishes the flow continues to Wait and
-				// SetState reloads the stored controller; Wait is only reached if the subclass
-				// leaves Idle for it.
+				// SetState reloads the stored controller; Wait is reached when Out finishes.
 				RegisterStateAutomaticAdvanceRange(eState.Wait, toStateAutomaticallyAdvance);
 				// Only has effect from Idle; from Prepare or In the stored controller and
 				// permissions are set but no state changes.
@@ -227,7 +226,7 @@ namespace Star.UI
 					{
 						if (!IsAnimStateOut())
 						{
-							// Despite the name, this moves to Prepared, not Wait.
+							// Moves to Wait when a reload is pending, otherwise to Prepared.
 							FinishWait();
 						}
 					}
@@ -350,7 +349,7 @@ namespace Star.UI
 			{
 				return;
 			}
-			SetState(eState.Prepared);
+			SetState(IsAllowStateAdvance(eState.Wait) ? eState.Wait : eState.Prepared);
 		}
 
 		public virtual void Recovery()
