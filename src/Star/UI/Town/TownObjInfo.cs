@@ -210,9 +210,10 @@ namespace Star.UI.Town
 				// コンテンツ
 				case eTownObjectCategory.Contents:
 				{
-					// Unlike Apply, this branch does not toggle m_EffectObj or m_BuffObj, because
-					// it relies on ApplyBaseInfo for Buf and Contents. For Area, ApplyBaseInfo
-					// takes its default branch and leaves the buff panel hidden.
+					// As in Apply, this branch shows the buff panel itself, because for Area
+					// ApplyBaseInfo takes its default branch and leaves the buff panel hidden.
+					m_EffectObj.SetActive(false);
+					m_BuffObj.SetActive(true);
 					for(int i = 0;i < m_StatusTexts.Length;i++)
 					{
 						m_StatusTexts[i].gameObject.SetActive(false);
