@@ -295,6 +295,9 @@ namespace Star.UI
 			if(m_IsDonePrepare)
 			{
 				DestroyAllIcon();
+				m_Type = eType.None;
+				m_ID = -1;
+				m_SubID = -1;
 			}
 		}
 	}
