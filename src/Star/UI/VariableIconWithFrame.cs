@@ -77,8 +77,9 @@ namespace Star.UI
 		/// </summary>
 		public void Destroy()
 		{
-			// Only hides the icons; the cached key is kept.
+			// Hides the icons and clears the cached key.
 			DestroyAllIcon();
+			ResetParam();
 		}
 		
 		/// <summary>
