@@ -295,22 +295,22 @@ namespace Star.UI
 															lv);
 				m_AtkText.text = atkValue.ToString().PadLeft(6);
 
-				int mgcValue = EditUtility.CalcParamCorrectLv(dbParam.m_InitAtk,
-															dbParam.m_MaxAtk,
+				int mgcValue = EditUtility.CalcParamCorrectLv(dbParam.m_InitMgc,
+															dbParam.m_MaxMgc,
 															1,
 															dbParam.m_LimitLv,
 															lv);
 				m_MgcText.text = mgcValue.ToString().PadLeft(6);
 
-				int defValue = EditUtility.CalcParamCorrectLv(dbParam.m_InitAtk,
-															dbParam.m_MaxAtk,
+				int defValue = EditUtility.CalcParamCorrectLv(dbParam.m_InitDef,
+															dbParam.m_MaxDef,
 															1,
 															dbParam.m_LimitLv,
 															lv);
 				m_DefText.text = defValue.ToString().PadLeft(6);
 
-				int mDefValue = EditUtility.CalcParamCorrectLv(dbParam.m_InitAtk,
-															dbParam.m_MaxAtk,
+				int mDefValue = EditUtility.CalcParamCorrectLv(dbParam.m_InitMDef,
+															dbParam.m_MaxMDef,
 															1,
 															dbParam.m_LimitLv,
 															lv);
