@@ -31,6 +31,7 @@ namespace Star.UI.WeaponList
 		/// from Main, so a second Open or early Close is logged and ignored.
 		/// </summary>
 		private eStep m_Step;
+		private bool m_IsClosing;
 
 		private WeaponListUI m_UI;		//メニューシーン.UI.
 
@@ -114,6 +115,7 @@ namespace Star.UI.WeaponList
 			GameSystem.Inst.InputBlock.SetBlockObj(this.gameObject,true) ;
 			// Listeners are cleared on every open, so callers must subscribe after calling Open.
 			OnClose = null;
+			m_IsClosing = false;
 			m_Step = eStep.LoadUI;
 		}
 
@@ -121,12 +123,13 @@ namespace Star.UI.WeaponList
 		{	
 			// Only valid after setup; this also stops a second click from removing the scene info
 			// stack or closing the background twice.
-			if( m_Step != eStep.Main ) 
+			if( m_Step != eStep.Main || m_IsClosing ) 
 			{
 				Debug.LogWarningFormat("WeaponListPlayer.Close() is failed. step:{0}" , m_Step.ToString()) ;
 				return ;
 
 			}
+			m_IsClosing = true;
 			if (m_UI != null)
 			{
 				m_UI.PlayOut();
