@@ -62,6 +62,7 @@ namespace Star.UI
 							builder = UIUtility.GetIncreaseString(builder);
 						}
 						m_AddValueText[i].text = builder.ToString();
+						m_AddValueText[i].gameObject.SetActive(true);
 					}
 				}
 			}
@@ -72,8 +73,7 @@ namespace Star.UI
 				{
 					if(m_AddValueText[i] != null)
 					{
-						// Hidden bonus texts are never reactivated here, so a later call with
-						// bonus values leaves them hidden.
+						// Hidden bonus texts are shown again by a later call with bonus values.
 						m_AddValueText[i].gameObject.SetActive(false);
 					}
 				}
