@@ -55,10 +55,10 @@ namespace Star.UI
 
 				Vector3 ap = rt.anchoredPosition;
 				Vector3 newAp = orgOffset + ap;
-				// Offset from the parent's pivot to the centre of this element's anchors, scaled
-				// by the parent's size; e.g. anchors at 0.5 under a pivot of 0 in a 200-wide
-				// parent give 100 on x.
-				Vector3 anchorOffset = new Vector3(((rt.anchorMin.x + rt.anchorMax.x) * 0.5f - parentRt.pivot.x) * parentRt.rect.width, ((rt.anchorMin.y + rt.anchorMax.y) * 0.5f - parentRt.pivot.y) * parentRt.rect.height);
+				// Offset from the parent's pivot to the point between this element's anchors set by
+				// its own pivot, scaled by the parent's size; e.g. anchors at 0.5 under a pivot of 0
+				// in a 200-wide parent give 100 on x.
+				Vector3 anchorOffset = new Vector3((Mathf.Lerp(rt.anchorMin.x, rt.anchorMax.x, rt.pivot.x) - parentRt.pivot.x) * parentRt.rect.width, (Mathf.Lerp(rt.anchorMin.y, rt.anchorMax.y, rt.pivot.y) - parentRt.pivot.y) * parentRt.rect.height);
 				// The end point is the current anchored position plus the requested offset plus
 				// the anchor offset, written back into x, y and z so the base class hands a MoveTo
 				// target to iTween.
