@@ -460,7 +460,7 @@ namespace Star
 					out_requestCueSheetIndex = -1;
 					out_requestNamedIndex = namedIndex;
 
-					this.Request( namedType, cueName, isSaveLatestUniqueID );
+					return this.Request( namedType, cueName, isSaveLatestUniqueID );
 				}
 			}
 
