@@ -177,7 +177,22 @@ namespace Galvitia
             {
                 return 0;
             }
-            return 1;
+            int c = x.CompareTo(target.m_Value.x);
+            if (c != 0)
+            {
+                return c;
+            }
+            c = y.CompareTo(target.m_Value.y);
+            if (c != 0)
+            {
+                return c;
+            }
+            c = z.CompareTo(target.m_Value.z);
+            if (c != 0)
+            {
+                return c;
+            }
+            return w.CompareTo(target.m_Value.w);
         }
         public override bool Equals(object obj)
         {
