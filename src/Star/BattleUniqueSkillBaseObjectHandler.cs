@@ -432,6 +432,8 @@ namespace Star
 		/// </summary>
 		public bool IsPlaying()
 		{
+			if (m_GalvitiaAnimCtrl == null) return false;
+
 			WrapMode wm = m_GalvitiaAnimCtrl.m_WrapMode;
 			if (wm == WrapMode.ClampForever)
 			{
