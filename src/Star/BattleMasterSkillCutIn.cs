@@ -436,9 +436,6 @@ namespace Star
             m_IsDonePrepare = false;
 
             m_BaseTransform = null;
-            // The animation controller reference is cleared, so any Update that runs after this
-            // will throw in states that use it.
-            m_GalvitiaAnimCtrl = null;
 
             m_MsbHndl = null;
             m_BodyObj = null;
