@@ -34,6 +34,23 @@ public class StoreTests
 	}
 
 	[Fact]
+	public void AStaminaShopOpenedAgainWhileItLoadsShowsOnceAndClosesAway()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+
+		// a second tap on the quest's start while the shop's scene comes in
+		StaminaShopPlayer.Inst.Open(1, null);
+		GameServerFixture.RunUntil(() => Object.FindObjectOfType<StaminaShopUI>() != null);
+		StaminaShopPlayer.Inst.Open(1, null);
+		GameServerFixture.RunUntil(() => Object.FindObjectOfType<StaminaShopUI>() != null && !GameSystem.Inst.InputBlock.IsBlockInput());
+		Assert.Single(Object.FindObjectsOfType<StaminaShopUI>());
+
+		Object.FindObjectOfType<StaminaShopUI>().OnCloseButtonCallBack();
+		GameServerFixture.RunUntil(() => !StaminaShopPlayer.Inst.IsOpen());
+		Assert.Empty(Object.FindObjectsOfType<StaminaShopUI>());
+	}
+
+	[Fact]
 	public void AGemPurchaseThatTheBillingDeclinesShowsItsErrorAndAddsNoGems()
 	{
 		GameServerFixture.SignUpAndLogIn("Alice");
