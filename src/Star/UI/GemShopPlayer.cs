@@ -57,7 +57,7 @@ namespace Star.UI {
 		public void Open(int type, System.Action OnEnd) {
 			// A second Open is ignored while the shop is running, so the first caller's end
 			// callback is kept and the scene is not loaded twice.
-			if (m_UI != null && m_Step != eStep.Hide) {
+			if (m_Step != eStep.Hide) {
 				return;
 			}
 
