@@ -31,6 +31,27 @@ public class FilterSortTests
 		Assert.Equal(ePresentType.Gold, ((Star.UI.Present.PresentScrollItemData)list.GetDataList()[0]).m_Type);
 	}
 
+	// プレゼント箱の絞り込みで「期限あり」を選ぶと, 期限のある登録記念の三つがそのまま残る.
+	[Fact]
+	public void ThePresentBoxFilteredToGiftsWithADeadlineKeepsThemAll()
+	{
+		GameServerFixture.SignUpAndLogIn("Alice");
+		bool done = false;
+		GameSystem.Inst.TutorialMng.Request_TutorialFinish(() => done = true);
+		GameServerFixture.RunUntil(() => done);
+		SceneLoader.Inst.TransitSceneAsync(SceneDefine.eSceneID.Present);
+		GameServerFixture.RunUntilShown("PresentUI/m_PresentWindow/m_NormalObj/m_FilterButton");
+		ScrollViewBase list = GameServerFixture.Find("PresentUI/m_PresentWindow/m_Scroll").GetComponent<ScrollViewBase>();
+		GameServerFixture.RunUntil(() => list.GetDataList().Count == 3);
+
+		GameServerFixture.Tap("PresentUI/m_PresentWindow/m_NormalObj/m_FilterButton");
+		GameServerFixture.RunUntilShown(FILTER_BUTTON + "#8");
+		GameServerFixture.Tap(FILTER_BUTTON + "#8");
+		GameServerFixture.Tap("FilterUI/m_DecideButton");
+		GameServerFixture.RunUntil(() => !GameServerFixture.IsReady("FilterUI"));
+		Assert.Equal(3, list.GetDataList().Count);
+	}
+
 	// サポート選択の並び替えで「大きい順」を選ぶと, HPの小さい順だった一覧がHPの大きい順になる (フレンドのサポートは Cleo).
 	[Fact]
 	public void TheFriendSelectSortedDescendingListsTheSupportsByHpDownwards()
