@@ -8,7 +8,7 @@ namespace Star
 {
 	/// <summary>
 	/// API の応答をユーザデータに写す処理と、通信エラーのダイアログ.
-	/// 街・部屋・フィールドの写しは APIUtility.2.cs.
+	/// 街・部屋・フィールドの写しは APIUtility.FieldTownRoom.cs.
 	/// </summary>
 	public static partial class APIUtility
 	{

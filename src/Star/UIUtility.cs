@@ -10,7 +10,7 @@ namespace Star
 {
 	/// <summary>
 	/// 画面の共通処理: 数値の表示形式, 期間の文字列, 属性の並び, 階層検索, 描画順, 戻るキー.
-	/// スケジュールのキャラの声は UIUtility.2.cs.
+	/// スケジュールのキャラの声は UIUtility.Voice.cs.
 	/// </summary>
 	public static partial class UIUtility
 	{

@@ -4,7 +4,7 @@ namespace Star
 {
 	/// <summary>
 	/// サーバから受け取ったプレイヤーの所持データ. APIUtility.wwwToUserData が書き、各画面が読む.
-	/// 部屋の内装とフィールドのキャラクターは UserDataManager.2.cs.
+	/// 部屋の内装とフィールドのキャラクターは UserDataManager.RoomObject.cs.
 	/// </summary>
 	public partial class UserDataManager
 	{
