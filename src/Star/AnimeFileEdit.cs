@@ -22,8 +22,8 @@ public class AnimeFileEdit
 
 		// The sub number fills any {0} placeholder in both the folder and the mask, e.g. "Anim{0}"
 		// with 3 gives "Anim3".
-		string wfilepath = string.Format (filepath, (int)fsubno);
-		string maskname = string.Format (fmaskname, (int)fsubno);
+		string wfilepath = string.Format (filepath, fsubno);
+		string maskname = string.Format (fmaskname, fsubno);
 		//保持フォルダを検索。
 		Targetfiles = new DirectoryInfo(fapppath+wfilepath);
 		fileinfo = Targetfiles.GetFiles("*.prefab");

@@ -39,7 +39,7 @@ namespace Star
 			if( pbase.GetUIHud() != null )
 			{
 				int talkno = CalcTweetText(pbase.GetHandle());
-				TweetListDB_Param param = pbase.GetHandle().CharaResource.TweetListDB.GetParam((int)talkno);
+				TweetListDB_Param param = pbase.GetHandle().CharaResource.TweetListDB.GetParam(talkno);
 
 				SingletonMonoBehaviour<GameSystem>.Inst.VoiceCtrl.StopRequest(m_VoiceReqID);
 				// A cue name of one character or fewer is treated as having no voice.

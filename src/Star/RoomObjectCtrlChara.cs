@@ -345,7 +345,7 @@ namespace Star
 
 			if (m_ShadowUp == true) {
 				// The shadow is drawn one order below the base order so it stays under the body.
-				m_ShaderRender.sortingOrder = (int)sortingOrder - 1;
+				m_ShaderRender.sortingOrder = sortingOrder - 1;
 			}
 		}
 

@@ -61,7 +61,7 @@ namespace Star
                     if(totalRecover > 0)
                     {
                         m_RecoverObj.SetActive(true);
-                        m_RecoverNumber.PlayIn((int)totalRecover, bonus);
+                        m_RecoverNumber.PlayIn(totalRecover, bonus);
                     }
                     else
                     {

@@ -1556,7 +1556,7 @@ namespace Star
 
 			// Resources are listed for the current m_TimeCategory. The debug timer is reset so the
 			// rebuild timing logs start from 0.
-			m_Preload.AddResource(TownUtility.GetModelResourcePath(TownUtility.eResCategory.Field, 0, (byte)m_TimeCategory));
+			m_Preload.AddResource(TownUtility.GetModelResourcePath(TownUtility.eResCategory.Field, 0, m_TimeCategory));
 
 			int i;
 			int num = m_ActPakage.m_BuildTrees.GetTreeNodeNum();
@@ -1570,7 +1570,7 @@ namespace Star
 					{
 						if (TownUtility.IsModelResourcePath(phdl.HandleCategory, phdl.GetResourceKey()))
 						{
-							m_Preload.AddResource(TownUtility.GetModelResourcePath(phdl.HandleCategory, phdl.GetResourceKey(), (byte)m_TimeCategory));
+							m_Preload.AddResource(TownUtility.GetModelResourcePath(phdl.HandleCategory, phdl.GetResourceKey(), m_TimeCategory));
 						}
 					}
 				}

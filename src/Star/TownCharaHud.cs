@@ -92,7 +92,7 @@ namespace Star
 					{
 						if (!GameSystem.Inst.VoiceCtrl.IsPlaying(m_VoicePlayID))
 						{
-							m_TimeUp = (float)0.0f;
+							m_TimeUp = 0.0f;
 							m_Step = 2;
 						}
 					}else
@@ -107,7 +107,7 @@ namespace Star
 					break;
 				case 2:
 					m_TimeUp += Time.deltaTime;
-					if (m_TimeUp >= (float)0.5f)
+					if (m_TimeUp >= 0.5f)
 					{
 						PlayMotion(1);
 						m_Step = 3;
