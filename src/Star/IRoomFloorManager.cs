@@ -485,15 +485,15 @@ namespace Star
 			//============================================================
 			if(m_Wall != null){
 				// Wall height is two half-block steps per unit of m_SizeZ.
-				float	floaby = upsrc.y * 2.0f * m_SizeZ;
+				float	wallh = upsrc.y * 2.0f * m_SizeZ;
 				m_HitWallLine = new Vector3[]
 				{
 					new Vector3(-upsrc.x * m_SizeY, upsrc.y * m_SizeY, 0),
 					new Vector3(upsrc.x * m_SizeX - upsrc.x * m_SizeY, upsrc.y * m_SizeX + upsrc.y * m_SizeY, 0),
 					new Vector3(upsrc.x * m_SizeX, upsrc.y * m_SizeX, 0),
-					new Vector3(upsrc.x * m_SizeX, upsrc.y * m_SizeX + floaby, 0),
-					new Vector3(upsrc.x * m_SizeX - upsrc.x * m_SizeY, upsrc.y * m_SizeX + upsrc.y * m_SizeY + floaby, 0),
-					new Vector3(-upsrc.x * m_SizeY, upsrc.y * m_SizeY + floaby, 0),
+					new Vector3(upsrc.x * m_SizeX, upsrc.y * m_SizeX + wallh, 0),
+					new Vector3(upsrc.x * m_SizeX - upsrc.x * m_SizeY, upsrc.y * m_SizeX + upsrc.y * m_SizeY + wallh, 0),
+					new Vector3(-upsrc.x * m_SizeY, upsrc.y * m_SizeY + wallh, 0),
 					new Vector3(-upsrc.x * m_SizeY, upsrc.y * m_SizeY, 0),
 				};
 				// Grid corners for each wall outline point in order; wall cells use X in [m_SizeX,

@@ -246,36 +246,36 @@ namespace Star
            
             pack = new MissionUIDataPack();
             //まずは数を数えて
-            int         nockup_flg = 0;
+            int         listup_num = 0;
             for (int i = 0; i < mission_list.Count; i++)
             {
                 if (mission_list[i].m_Type == Category)
                 {
-                    nockup_flg++;
+                    listup_num++;
                 }
             }
 
-            if (nockup_flg != 0)
+            if (listup_num != 0)
             {
-                pack.m_Table = new IMissionUIData[nockup_flg];
-                nockup_flg = 0;
+                pack.m_Table = new IMissionUIData[listup_num];
+                listup_num = 0;
                 for (int i = 0; i < mission_list.Count; i++)
                 {
                    if(mission_list[i].m_Type == Category)
                    {
-                        pack.m_Table[nockup_flg] = new IMissionUIData();
-                        pack.m_Table[nockup_flg].m_Type = mission_list[i].m_Type;
-                        pack.m_Table[nockup_flg].m_TargetMessage = mission_list[i].GetTargetMessage();
-                        pack.m_Table[nockup_flg].m_RewardType = mission_list[i].m_RewardCategory;
-                        pack.m_Table[nockup_flg].m_RewardID = mission_list[i].m_RewardNo;
-                        pack.m_Table[nockup_flg].m_RewardNum = mission_list[i].m_RewardNum;
-                        pack.m_Table[nockup_flg].m_DatabaseID = mission_list[i].m_ListUpID;
-                        pack.m_Table[nockup_flg].m_ManageID = mission_list[i].m_KeyManageID;
-                        pack.m_Table[nockup_flg].m_Rate = mission_list[i].m_Rate;
-                        pack.m_Table[nockup_flg].m_RateMax = mission_list[i].m_RateBase;
-                        pack.m_Table[nockup_flg].m_State = mission_list[i].m_State;
-                        pack.m_Table[nockup_flg].m_LimitTime = mission_list[i].m_LimitTime;
-                        nockup_flg++;
+                        pack.m_Table[listup_num] = new IMissionUIData();
+                        pack.m_Table[listup_num].m_Type = mission_list[i].m_Type;
+                        pack.m_Table[listup_num].m_TargetMessage = mission_list[i].GetTargetMessage();
+                        pack.m_Table[listup_num].m_RewardType = mission_list[i].m_RewardCategory;
+                        pack.m_Table[listup_num].m_RewardID = mission_list[i].m_RewardNo;
+                        pack.m_Table[listup_num].m_RewardNum = mission_list[i].m_RewardNum;
+                        pack.m_Table[listup_num].m_DatabaseID = mission_list[i].m_ListUpID;
+                        pack.m_Table[listup_num].m_ManageID = mission_list[i].m_KeyManageID;
+                        pack.m_Table[listup_num].m_Rate = mission_list[i].m_Rate;
+                        pack.m_Table[listup_num].m_RateMax = mission_list[i].m_RateBase;
+                        pack.m_Table[listup_num].m_State = mission_list[i].m_State;
+                        pack.m_Table[listup_num].m_LimitTime = mission_list[i].m_LimitTime;
+                        listup_num++;
                     }
                 }
             }

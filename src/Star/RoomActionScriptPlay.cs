@@ -716,11 +716,11 @@ public class RoomActionScriptPlay
                 SetTrsTargetObject(pdecotrans, pbasetrs.m_CRCKey, true);
 
                 UnityEngine.Vector3 vlpos;
-                UnityEngine.Vector3 vllot;
+                UnityEngine.Vector3 vlrot;
                 UnityEngine.Vector3 vpPos;
                 UnityEngine.Vector3 vbPos;
                 vlpos = pdecotrans.localPosition;
-                vllot = pdecotrans.localRotation.eulerAngles;
+                vlrot = pdecotrans.localRotation.eulerAngles;
                 vpPos = m_Owner.CacheTransform.position;
                 vbPos = m_Target.CacheTransform.position;
                 // Position x and z rotation are mirrored when the character stands left of the
@@ -729,13 +729,13 @@ public class RoomActionScriptPlay
                 {
                     vlpos.x = pbasetrs.m_Pos.x;
                     vlpos.y = pbasetrs.m_Pos.y;
-                    pdecotrans.localRotation = UnityEngine.Quaternion.Euler(vllot.x, vllot.y, pbasetrs.m_Rot);
+                    pdecotrans.localRotation = UnityEngine.Quaternion.Euler(vlrot.x, vlrot.y, pbasetrs.m_Rot);
                 }
                 else
                 {
                     vlpos.x = -pbasetrs.m_Pos.x;
                     vlpos.y = pbasetrs.m_Pos.y;
-                    pdecotrans.localRotation = UnityEngine.Quaternion.Euler(vllot.x, vllot.y, -pbasetrs.m_Rot);
+                    pdecotrans.localRotation = UnityEngine.Quaternion.Euler(vlrot.x, vlrot.y, -pbasetrs.m_Rot);
                 }
                 pdecotrans.localPosition = vlpos;
             }

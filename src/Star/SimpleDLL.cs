@@ -93,12 +93,12 @@ public class DebugWindowBase : MonoBehaviour
           Vector2 sac = tupos - m_TouchPos;
 
           //カレントの位置と合成
-          Vector2 tsao = m_Window.transform.localPosition;
+          Vector2 wpos = m_Window.transform.localPosition;
           // The window moves by this frame's finger delta, not to the absolute touch point, so it
           // does not jump under the finger when grabbed.
-          tsao.x += sac.x;
-          tsao.y += sac.y;
-          m_Window.transform.localPosition = tsao;
+          wpos.x += sac.x;
+          wpos.y += sac.y;
+          m_Window.transform.localPosition = wpos;
 
           //タッチ位置を更新
           m_TouchPos = tupos;

@@ -235,18 +235,18 @@ namespace Star
 			// 位置
 			if( ftime == 0 )
 			{
-				Vector3	traseportclear = m_Transform.localPosition;
-				traseportclear.x = fmovepos.x;
-				traseportclear.y = fmovepos.y;
-				m_Transform.localPosition = traseportclear;
+				Vector3	localpos = m_Transform.localPosition;
+				localpos.x = fmovepos.x;
+				localpos.y = fmovepos.y;
+				m_Transform.localPosition = localpos;
 			}
 			else
 			{
 				TownCameraMove tempaction;
-				Vector3	traseportclear = m_Transform.localPosition;
-				traseportclear.x = fmovepos.x;
-				traseportclear.y = fmovepos.y;
-				tempaction = new TownCameraMove( this, m_Transform.localPosition, traseportclear, ftime );
+				Vector3	localpos = m_Transform.localPosition;
+				localpos.x = fmovepos.x;
+				localpos.y = fmovepos.y;
+				tempaction = new TownCameraMove( this, m_Transform.localPosition, localpos, ftime );
 				m_Anime.EntryAction( tempaction, 0 );
 			}
 		}
@@ -260,8 +260,8 @@ namespace Star
 			}
 			else
 			{
-				TownCameraSize aoth = new TownCameraSize( this, m_Camera.orthographicSize, fsize, ftime );
-				m_Anime.EntryAction( aoth, 0 );
+				TownCameraSize sizeaction = new TownCameraSize( this, m_Camera.orthographicSize, fsize, ftime );
+				m_Anime.EntryAction( sizeaction, 0 );
 			}
 		}
 
@@ -314,12 +314,12 @@ namespace Star
 			float calcw = orthographicSize * m_Camera.aspect;
 			float calch = orthographicSize;
 			// 画面の左右上下にロングパスが出てはいけない
-			float caetch = calcw + calcw;
-			float macth = calch + calch;
-			float xmax = m_RangeW - caetch;
+			float vieww = calcw + calcw;
+			float viewh = calch + calch;
+			float xmax = m_RangeW - vieww;
 			if( xmax < 0 )
 				xmax = 0;
-			float ymax = m_RangeH - macth;
+			float ymax = m_RangeH - viewh;
 			if( ymax < 0 )
 				ymax = 0;
 			// The camera centre may move only as far as keeps the view inside m_RangeW x m_RangeH.

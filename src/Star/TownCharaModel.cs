@@ -127,8 +127,8 @@ namespace Star
 			}
 			ChangeFrame();
 
-			int zcoisunt = this.transform.childCount;
-			for (int i = 0; i < zcoisunt; i++)
+			int childnum = this.transform.childCount;
+			for (int i = 0; i < childnum; i++)
 			{
 				this.transform.GetChild(i).gameObject.SetActive(m_ActiveView);
 			}
@@ -163,8 +163,8 @@ namespace Star
 			// Before setup the children do not exist yet; the flag is applied later in SetUpModel.
 			if (m_SetUp)
 			{
-				int zcoisunt = this.transform.childCount;
-				for (int i = 0; i < zcoisunt; i++)
+				int childnum = this.transform.childCount;
+				for (int i = 0; i < childnum; i++)
 				{
 					this.transform.GetChild(i).gameObject.SetActive(factive);
 				}

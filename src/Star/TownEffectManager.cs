@@ -483,14 +483,14 @@ public class TownEffectManager : MonoBehaviour
     if(fentno<0)
     {
       //配列数が足りない
-      EffectResource[] tdtpadd = new EffectResource[m_ResMax+5];
+      EffectResource[] newtable = new EffectResource[m_ResMax+5];
 
       for( ii=0; ii<m_ResMax; ii++ )
       {
-        tdtpadd[ii] = m_ResTable[ii];
+        newtable[ii] = m_ResTable[ii];
       }
       m_ResTable = null;
-      m_ResTable = tdtpadd;
+      m_ResTable = newtable;
 
       //これで空き領域ができたよ
       fentno  = m_ResMax;

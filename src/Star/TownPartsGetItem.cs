@@ -36,7 +36,7 @@ namespace Star
             /// <summary>
             /// fdelay is how long the digit waits before its hop starts.
             /// </summary>
-            public void SetUpNumber(Transform parent,Sprite psrite,int fno,Vector3 fpos,float fdelay)
+            public void SetUpNumber(Transform parent,Sprite psprite,int fno,Vector3 fpos,float fdelay)
             {
                 m_Time = fdelay;
 
@@ -46,7 +46,7 @@ namespace Star
 
                 m_BasePos = fpos;
 
-                CreateRender(psrite);
+                CreateRender(psprite);
                          
             }
             /// <summary>
@@ -237,43 +237,43 @@ namespace Star
             m_BasePos = fpos;
 
             // Counts decimal digits: 305 gives 3. Zero is treated as one digit.
-            int outo;
+            int digitnum;
             int bai = fnum;
             
             //桁の探査
             if(fnum != 0)
             {
 
-                outo=0;
+                digitnum=0;
                 while(bai > 0)
                 {
                     bai /= 10;
-                    outo ++;
+                    digitnum ++;
                 }
             }
             else
             {
-                outo = 1;
+                digitnum = 1;
             }
             // Digits are laid out 18 units apart, starting from the rightmost slot.
-            Vector3 workpos = Vector3.right*18.0f*(float)outo;
+            Vector3 workpos = Vector3.right*18.0f*(float)digitnum;
 
-            m_NumberNum = outo;
+            m_NumberNum = digitnum;
 
-            m_Number = new NumberState[outo];
+            m_Number = new NumberState[digitnum];
 
             // Builds the number from the ones digit up, moving left 18 each time. Each digit
             // starts 0.09 seconds after the one before. For 305 with delay d: 5 sits at x 54
             // (delay d), 0 at 36 (d+0.09), and 3 at 18 (d+0.18).
             if(fnum != 0)
             {
-                outo = 0;
+                digitnum = 0;
                 bai = fnum;
                 while(bai > 0)
                 {
-                    m_Number[outo].SetUpNumber(m_Object.transform,bind.m_Table[(bai%10)].m_Res as  Sprite,bai%10,workpos,fdelaytime+((float)outo*0.09f));
+                    m_Number[digitnum].SetUpNumber(m_Object.transform,bind.m_Table[(bai%10)].m_Res as  Sprite,bai%10,workpos,fdelaytime+((float)digitnum*0.09f));
                     bai /= 10;
-                    outo ++;
+                    digitnum ++;
                     workpos.x -= 18.0f;
                 }
             }
