@@ -26,8 +26,7 @@ namespace Star
 		/// <returns></returns>
 		public static string ConvertKrrURL(string url)
 		{
-			string url2 = url;
-			return url2;
+			return url;
 		}
 
 		// DLLで組み込まれる可能性がある関数群には[Conditional("UNITY_EDITOR")]をつけておく
