@@ -1006,7 +1006,7 @@ namespace Star
 							{
 								if (m_BattleCamera.IsZoomed == false)
 								{
-									//ひかりんじゅめら演出は、カメラ寄り演出のリターンムーブがなく g_g_1#435 対策 g_g_1#444
+									//ひかりんじゅめら演出は、カメラ寄り演出のリターンムーブがないための対策
 									this.m_BattleCamera.ToDefault(POST_TOGETHER_ATTACK_OF_TURN_OWNER_WAIT_TIME_NOHIT);
 								}
 							}
@@ -1440,7 +1440,7 @@ namespace Star
 						}
 						this.m_TitleCutIn.Play(BattleTitleCutIn.eType.Failed);
 
-						//g_g_1#933　Player側も死んで負けた時はエネミー側がやられた時のセリフなどを流す
+						//Player側も死んで負けた時はエネミー側がやられた時のセリフなどを流す
 						if (!EnemyParty.PlayVoice("voice_419")&&m_CharaHndlForGameOver!=null)
 						{
 							m_CharaHndlForGameOver.PlayVoice(eSoundVoiceListDB.voice_419);
