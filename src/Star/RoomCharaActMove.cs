@@ -70,13 +70,13 @@ namespace Star
 			Vector2 fposbase;
 			// At most four whole steps are taken in one frame, so a long frame can catch up
 			// without an unbounded loop.
-			int lotver = 4;
+			int loopcnt = 4;
 			int	fmovecost = 0;
 			bool fcontloop = true;
 
 			m_MoveTime-=Time.deltaTime;
 
-			while( lotver > 0 )
+			while( loopcnt > 0 )
 			{
 				// Finishes once the index reaches the last node, because the last node has no step
 				// after it.
@@ -142,7 +142,7 @@ namespace Star
 
 					// Mid-step the loop ends after the facing check, so interpolation happens only
 					// once per frame.
-					lotver = 0;
+					loopcnt = 0;
 				}
 				//次に手動移動があるか
 				if( fupcheck == false )
@@ -171,7 +171,7 @@ namespace Star
 					fcontloop = false;
 					break;
 				}
-				lotver--;
+				loopcnt--;
 			}
 			return fcontloop;
 		}

@@ -54,20 +54,20 @@ namespace Star
         /// <param name="phandle"></param>
         static void CallbackWindowMake(GalvitiaResource.Handler phandle)
         {
-            GameObject onjswap;
+            GameObject objswap;
 
             // Stored before the window is made, so a second OpenCheck during setup does not load
             // the prefab again.
             ms_Handle = phandle;
 
             //assetgetしてプレハブ取得
-            onjswap = phandle.GetAsset<GameObject>();
+            objswap = phandle.GetAsset<GameObject>();
 
             //プレハブを生成して
-            onjswap = GameObject.Instantiate<GameObject>(onjswap);
+            objswap = GameObject.Instantiate<GameObject>(objswap);
 
             //コンポーネント取得
-            onjswap.AddComponent<RoomDebugCmdWindow>();
+            objswap.AddComponent<RoomDebugCmdWindow>();
         }
 
         //============================================================

@@ -197,7 +197,7 @@ namespace Star
 		//	指定箇所のグリッド状態を変更
 		public void SetGridStatus (int gridX, int gridY, int sizeX, int sizeY, int status, byte fgroupkey)
 		{
-			byte	andstatus, orsatus;
+			byte	andstatus, orstatus;
 
 			// The start is clamped into the full array, including the wall band. The end is capped
 			// below, so the counted area is the clamped area.
@@ -209,12 +209,12 @@ namespace Star
 			if (status == RoomDefine.GRID_STATUS_ANY)
 			{
 				andstatus = 0xff;
-				orsatus = fgroupkey;
+				orstatus = fgroupkey;
 			}
 			else
 			{
 				andstatus = (byte)(~fgroupkey);
-				orsatus = 0x00;
+				orstatus = 0x00;
 			}
 
 			var sx = gridX + sizeX;
@@ -234,7 +234,7 @@ namespace Star
 				for (int x = gridX; x < sx; x++)
 				{
 					m_GridStatus[x, y] = status;
-					m_GroupStatus[x, y] = (byte)((m_GroupStatus[x, y] & andstatus) | orsatus);
+					m_GroupStatus[x, y] = (byte)((m_GroupStatus[x, y] & andstatus) | orstatus);
 				}
 			}
 
@@ -270,7 +270,7 @@ namespace Star
 		{
 			// Same bit update as SetGridStatus, but m_GridStatus and the free counters are left
 			// untouched.
-			byte	andstatus, orsatus;
+			byte	andstatus, orstatus;
 
 			gridX = Mathf.Clamp (gridX, 0, m_SizeX + m_SizeZ - 1);
 			gridY = Mathf.Clamp (gridY, 0, m_SizeY + m_SizeZ - 1);
@@ -281,12 +281,12 @@ namespace Star
 			if (status == RoomDefine.GRID_STATUS_ANY)
 			{
 				andstatus = 0xff;
-				orsatus = fgroupkey;
+				orstatus = fgroupkey;
 			}
 			else
 			{
 				andstatus = (byte)(~fgroupkey);
-				orsatus = 0x00;
+				orstatus = 0x00;
 			}
 
 			if (sx > m_SizeX + m_SizeZ)
@@ -302,7 +302,7 @@ namespace Star
 			{
 				for (int x = gridX; x < sx; x++)
 				{
-					m_GroupStatus[x, y] = (byte)((m_GroupStatus[x, y] & andstatus) | orsatus);
+					m_GroupStatus[x, y] = (byte)((m_GroupStatus[x, y] & andstatus) | orstatus);
 				}
 			}
 		}
