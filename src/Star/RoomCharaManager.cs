@@ -175,12 +175,12 @@ namespace Star
 				var time = ScheduleTimeUtil.GetManageUnixTime();
 				// Greetings fire between 06:00 and 08:59 and between 21:00 and 23:59 only after
 				// IsBuild has reported every model prepared.
-				int flgs = time.Hour;
-				if (flgs >= 6 && flgs < 9)
+				int hour = time.Hour;
+				if (hour >= 6 && hour < 9)
 				{
 					CheckHourEventAction(RoomGreet.eCategory.Morning);
 				}
-				else if (flgs >= 21 && flgs < 24)
+				else if (hour >= 21 && hour < 24)
 				{
 					CheckHourEventAction(RoomGreet.eCategory.Night);
 				}

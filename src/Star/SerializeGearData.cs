@@ -677,11 +677,11 @@ namespace Star
         public int SetByte(byte fdat, int faccessid = -1)
         {
             ByteWriteData pwrite;
-            int flag;
+            int accessid;
             // 新規作成
             if (faccessid == -1)
             {
-                flag = m_FileSize;
+                accessid = m_FileSize;
                 pwrite = new ByteWriteData();
                 pwrite.m_Type = eData.Byte;
                 pwrite.m_FilePoint = m_FileSize;
@@ -692,14 +692,14 @@ namespace Star
             // 予約カ書き込みしていた場合
             else
             {
-                flag = faccessid;
+                accessid = faccessid;
                 // The offset must belong to an entry of the same type, because a different type
                 // makes the cast throw; an unknown offset is silently ignored.
-                pwrite = (ByteWriteData)FindData(flag);
+                pwrite = (ByteWriteData)FindData(accessid);
                 if (pwrite != null)
                     pwrite.m_Data = fdat;
             }
-            return flag;
+            return accessid;
         }
     
         /// <summary>
@@ -711,7 +711,7 @@ namespace Star
         {
             ShortWriteData pwrite;
             // 取っ払えるように
-            int flag = m_FileSize;
+            int accessid = m_FileSize;
             // 新規作成
             if (faccessid == -1)
             {
@@ -725,12 +725,12 @@ namespace Star
             // 予約カ書き込みしていた場合
             else
             {
-                flag = faccessid;
-                pwrite = (ShortWriteData)FindData(flag);
+                accessid = faccessid;
+                pwrite = (ShortWriteData)FindData(accessid);
                 if (pwrite != null)
                     pwrite.m_Data = fdat;
             }
-            return flag;
+            return accessid;
         }
     
         /// <summary>
@@ -742,7 +742,7 @@ namespace Star
         {
             IntWriteData pwrite;
             // 取っ払えるように
-            int flag = m_FileSize;
+            int accessid = m_FileSize;
             // An entry is created even when faccessid is not -1, but in that case it is replaced
             // by the lookup and never added.
             pwrite = new IntWriteData();
@@ -758,12 +758,12 @@ namespace Star
             // 予約カ書き込みしていた場合
             else
             {
-                flag = faccessid;
-                pwrite = (IntWriteData)FindData(flag);
+                accessid = faccessid;
+                pwrite = (IntWriteData)FindData(accessid);
                 if (pwrite != null)
                     pwrite.m_Data = fdat;
             }
-            return flag;
+            return accessid;
         }
     
         /// <summary>
@@ -775,7 +775,7 @@ namespace Star
         {
             LongWriteData pwrite;
             // 取っ払えるように
-            int flag = m_FileSize;
+            int accessid = m_FileSize;
             // 新規作成
             if (faccessid == -1)
             {
@@ -789,12 +789,12 @@ namespace Star
             // 予約カ書き込みしていた場合
             else
             {
-                flag = faccessid;
-                pwrite = (LongWriteData)FindData(flag);
+                accessid = faccessid;
+                pwrite = (LongWriteData)FindData(accessid);
                 if (pwrite != null)
                     pwrite.m_Data = fdat;
             }
-            return flag;
+            return accessid;
         }
     
         /// <summary>
@@ -806,7 +806,7 @@ namespace Star
         {
             FloatWriteData pwrite;
             // 取っ払えるように
-            int flag = m_FileSize;
+            int accessid = m_FileSize;
             // 新規作成
             if (faccessid == -1)
             {
@@ -820,12 +820,12 @@ namespace Star
             // 予約カ書き込みしていた場合
             else
             {
-                flag = faccessid;
-                pwrite = (FloatWriteData)FindData(flag);
+                accessid = faccessid;
+                pwrite = (FloatWriteData)FindData(accessid);
                 if (pwrite != null)
                     pwrite.m_Data = fdat;
             }
-            return flag;
+            return accessid;
         }
     
         /// <summary>
@@ -837,7 +837,7 @@ namespace Star
             ShortWriteData pwrite;
             TableWriteData ptable;
             // セーブ位置を退避する
-            int flag = m_FileSize;
+            int accessid = m_FileSize;
             if (fname != null)
             {
                 byte[] bary = System.Text.Encoding.UTF8.GetBytes(fname);
@@ -871,7 +871,7 @@ namespace Star
                 m_Table.Add(pwrite);
                 m_FileSize += sizeof(short);
             }
-            return flag;
+            return accessid;
         }
 
         /// <summary>
@@ -881,7 +881,7 @@ namespace Star
         public int SetByteTable(byte[] fdat, int faccessid = -1)
         {
             TableWriteData ptable;
-            int flag = m_FileSize;
+            int accessid = m_FileSize;
             if (faccessid == -1)
             {
                 ptable = new TableWriteData();
@@ -895,12 +895,12 @@ namespace Star
             }
             else
             {
-                flag = faccessid;
-                ptable = (TableWriteData)FindData(flag);
+                accessid = faccessid;
+                ptable = (TableWriteData)FindData(accessid);
                 if (ptable != null)
                     System.Buffer.BlockCopy(fdat, 0, ptable.m_Data, 0, fdat.Length);
             }
-            return flag;
+            return accessid;
         }
 
         /// <summary>
@@ -910,7 +910,7 @@ namespace Star
         public int SetShortTable(short[] fdat, int faccessid = -1)
         {
             TableWriteData ptable;
-            int flag = m_FileSize;
+            int accessid = m_FileSize;
             if (faccessid == -1)
             {
                 ptable = new TableWriteData();
@@ -925,12 +925,12 @@ namespace Star
             }
             else
             {
-                flag = faccessid;
-                ptable = (TableWriteData)FindData(flag);
+                accessid = faccessid;
+                ptable = (TableWriteData)FindData(accessid);
                 if (ptable != null)
                     System.Buffer.BlockCopy(fdat, 0, ptable.m_Data, 0, fdat.Length * sizeof(short));
             }
-            return flag;
+            return accessid;
         }
     
         /// <summary>
@@ -940,7 +940,7 @@ namespace Star
         public int SetIntTable(int[] fdat, int faccessid = -1)
         {
             TableWriteData ptable;
-            int flag = m_FileSize;
+            int accessid = m_FileSize;
             if (faccessid == -1)
             {
                 ptable = new TableWriteData();
@@ -954,12 +954,12 @@ namespace Star
             }
             else
             {
-                flag = faccessid;
-                ptable = (TableWriteData)FindData(flag);
+                accessid = faccessid;
+                ptable = (TableWriteData)FindData(accessid);
                 if (ptable != null)
                     System.Buffer.BlockCopy(fdat, 0, ptable.m_Data, 0, fdat.Length * sizeof(int));
             }
-            return flag;
+            return accessid;
         }
     
         /// <summary>
