@@ -19,7 +19,7 @@ namespace Star
 
 			uint crc;
 
-			for( uint i=0;i<256;i++ ) {
+			for( uint i=0;i<TABLE_LENGTH;i++ ) {
 				crc = i;
 
 				for( uint j=0;j<8;j++ ){

@@ -15,7 +15,7 @@ namespace Star
 		{
 			GameObject obj;
 			Camera	cobj;
-			float sizef = ( WD_KEY / 750.0f );
+			float sizef = ( WD_KEY / HI_KEY );
 			float screenasp = (float)Screen.width / (float)Screen.height;
 			float high;
 			high = sizef / screenasp * HI_KEY;
@@ -38,7 +38,7 @@ namespace Star
 		{
 			Vector3 pos, retpos;
 			float rate;
-			float sizef = ( WD_KEY / 750.0f );
+			float sizef = ( WD_KEY / HI_KEY );
 			float screenasp = (float)Screen.width / (float)Screen.height;
 			rate = sizef / screenasp * HI_KEY;
 			
@@ -58,7 +58,7 @@ namespace Star
 			Vector2 pos;
 			Vector3 retpos;
 			float rate;
-			float sizef = ( WD_KEY / 750.0f );
+			float sizef = ( WD_KEY / HI_KEY );
 			float screenasp = (float)Screen.width / (float)Screen.height;
 			rate = sizef / screenasp * HI_KEY;
 			

@@ -662,7 +662,7 @@ namespace Star
 				// The first five ids go to room 1 and the rest to room 2, with ROOM_LIVE_MAX = 5
 				// per room. LiveIdx keeps counting across rooms: the sixth id gets room 2, index
 				// 5.
-				if( i < 5 ) {
+				if( i < ROOM_LIVE_MAX ) {
 					pup[ i ].RoomID = 1;
 				}else {
 					pup[ i ].RoomID = 2;
