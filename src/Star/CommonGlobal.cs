@@ -330,7 +330,7 @@ namespace Star
 						if(build.m_BuildPointIndex != 0 &&
 							build.m_IsOpen == true)
 						{
-							if(TownUtility.GetPointToBuildType(build.m_BuildPointIndex) == 536870912)
+							if(TownUtility.GetPointToBuildType(build.m_BuildPointIndex) == TownUtility.POINT_MENU)
 							{
 								checkdb.SetBuildParam(build.m_ManageID);
 								if(TownAccessCheck.IsAccessSearchBuild(ref checkdb , pseg.m_TagNameID))
@@ -367,7 +367,7 @@ namespace Star
 						if(build.m_BuildPointIndex != 0 &&
 							build.m_IsOpen == true)
 						{
-							if(TownUtility.GetPointToBuildType(build.m_BuildPointIndex) == 1073741824)
+							if(TownUtility.GetPointToBuildType(build.m_BuildPointIndex) == TownUtility.POINT_BUF)
 							{
 								checkdb.SetBuildParam(build.m_ManageID);
 								if(TownAccessCheck.IsAccessSearchBuild(ref checkdb , pseg.m_TagNameID))
@@ -888,7 +888,7 @@ namespace Star
 			// everything.
 			switch(TownUtility.GetPointToBuildType(fbuildpoint))
 			{
-			case 1073741824:
+			case TownUtility.POINT_BUF:
 
 				if(townparam.m_Category == (int)eTownObjectCategory.SPOT ||
 					townparam.m_Category == (int)eTownObjectCategory.ACTION ||
@@ -899,14 +899,14 @@ namespace Star
 				}
 				break;
 
-			case 536870912:
+			case TownUtility.POINT_MENU:
 				if(townparam.m_Category == (int)eTownObjectCategory.BUILD_WAKU)
 				{
 					ret = true;
 				}
 				break;
 
-			case 268435456:
+			case TownUtility.POINT_CONTENT:
 				if(townparam.m_Category == (int)eTownObjectCategory.MUSIUM)
 				{
 					ret = true;

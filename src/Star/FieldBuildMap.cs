@@ -224,13 +224,13 @@ namespace Star
 			// container object and then turns the point into its content ID.
 			switch(TownUtility.GetPointToBuildType(fbuildpoint))
 			{
-				case 1073741824:
+				case TownUtility.POINT_BUF:
 
 					break;
-				case 536870912:
+				case TownUtility.POINT_MENU:
 					break;
 
-				case 268435456:
+				case TownUtility.POINT_CONTENT:
 					
 
 					break;
@@ -1008,14 +1008,14 @@ namespace Star
 			//とりあえず全探索かけてみよう
 			for(i = 0; i < num; i++)
 			{
-				// Only open buildings whose point type is 536870912 are tried. The first one that
+				// Only open buildings whose point type is POINT_MENU are tried. The first one that
 				// passes IsAccessSearchBuild is chosen.
 				if(this.m_BuildList[i].CheckBuildInChara(fchrmngid) == true)
 				{
 					//該当
 					bufOneBuild = bufdata.GetBuildObjectDataAtBuildMngID(this.m_BuildList[i].m_UserMngID);
 
-					if(bufOneBuild.m_IsOpen == true && TownUtility.GetPointToBuildType( bufOneBuild.m_BuildPointIndex) == 536870912)
+					if(bufOneBuild.m_IsOpen == true && TownUtility.GetPointToBuildType( bufOneBuild.m_BuildPointIndex) == TownUtility.POINT_MENU)
 					{
 		
 						bufBuildDataBase.SetBuildParam( bufOneBuild.m_ManageID);
