@@ -741,7 +741,7 @@ namespace Star
 			//しているされているビルドポイントを調べる
 			switch (TownUtility.GetPointToBuildType(fbuildpoint))
 			{
-			case 0x20000000:
+			case TownUtility.POINT_MENU:
 				{
 					//建物をオブジェクトに作成する
 					TownBuildUpBufParam objbuild = new TownBuildUpBufParam(fbuildpoint, fmanageid, objID, false, null );
@@ -750,7 +750,7 @@ namespace Star
 					MissionManager.UnlockAction(eXlsMissionSeg.Town, (object)eXlsMissionTownFuncType.ContentBuild);
 				}
 				break;
-			case 0x10000000:
+			case TownUtility.POINT_CONTENT:
 				//町に入るためのポイントなのでなにもしなくて良い
 				break;
 			case 0:
@@ -760,7 +760,7 @@ namespace Star
 					BuildToArea(buildPoint);
 				}
 				break;
-			case 0x40000000:
+			case TownUtility.POINT_BUF:
 				{
 					//建物をオブジェクトに作成する
 					TownBuildUpBufParam objbuild = new TownBuildUpBufParam(fbuildpoint, fmanageid, objID, false,null);
