@@ -185,7 +185,7 @@ namespace Galvitia
 
 				string key = PREFS_VERSION_KEY + m_fileName;
 				string encryptStr = m_isEncrypted ? "1" : "0";
-				string cacheVersion = ((int)Utility.AssetBundleSystemVersion).ToString();
+				string cacheVersion = Utility.AssetBundleSystemVersion.ToString();
 				// Stored as "version_encrypted_system"; for example "abc_1_2" means version abc,
 				// encrypted, cache format 2. Because of the split on '_', a version containing '_'
 				// never matches.
@@ -205,7 +205,7 @@ namespace Galvitia
 					if( strArray.Length == 3 ){
 						
 						// ファイル不整合チェック
-						bool isVerError = (strArray[2] == ((int)Utility.AssetBundleSystemVersion).ToString() ) ? false : true;
+						bool isVerError = (strArray[2] == Utility.AssetBundleSystemVersion.ToString() ) ? false : true;
 						if( !isVerError ){
 							oldVersion = strArray[0];
 							isEncrypted = strArray[1] == "1" ? true : false;

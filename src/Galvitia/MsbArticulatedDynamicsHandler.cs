@@ -277,7 +277,7 @@ namespace Galvitia
 		{
 			for ( int i = 0; i < GetJointNum(); ++i )
 			{
-				MsbADJoint msbADJoint = (MsbADJoint)GetJoint( i );
+				MsbADJoint msbADJoint = GetJoint( i );
 
 				// Only on the first frame, or after Init, are joint hierarchy caches reset and
 				// root positions taken from the scene so the first root offset is zero.
@@ -291,7 +291,7 @@ namespace Galvitia
 			{
 				for ( s32 i = 0; i < GetRootNum(); ++i )
 				{
-					MsbADJoint msbADJoint = (MsbADJoint)GetRoot( i );
+					MsbADJoint msbADJoint = GetRoot( i );
 					
 					m_OldRootPosition[i] = ((Component)msbADJoint.GetHierarchyNode()).transform.position;
 				}
@@ -323,7 +323,7 @@ namespace Galvitia
 				{
 					for ( int j = 0; j < GetJointNum(); ++j )
 					{
-						MsbADJoint msbADJoint = (MsbADJoint)GetJoint( j );
+						MsbADJoint msbADJoint = GetJoint( j );
 						
 						msbADJoint.ExternalForce( fDt );
 					}
@@ -346,7 +346,7 @@ namespace Galvitia
 			// these positions.
 			for ( int i = 0; i < GetRootNum(); ++i )
 			{
-				MsbADJoint msbADJoint = (MsbADJoint)GetRoot( i );
+				MsbADJoint msbADJoint = GetRoot( i );
 				
 				m_OldRootPosition[i] = msbADJoint.GetWorldPosition();
 			}	
@@ -357,7 +357,7 @@ namespace Galvitia
 		{
 			for ( int i = 0; i < GetRootNum(); ++i )
 			{				
-				MsbADJoint msbADJoint = (MsbADJoint)GetRoot( i );
+				MsbADJoint msbADJoint = GetRoot( i );
 				
 				Vector3 hierarchyRootOffset = Vector3.zero;
 				
@@ -365,7 +365,7 @@ namespace Galvitia
 				
 				// Offset is taken after the root's own Prepare, and only for axes flagged as
 				// discarded; other axes are zeroed.
-				hierarchyRootOffset = ((MsbADJoint)msbADJoint).GetHierarchyNode().GetTransform().position - m_OldRootPosition[i];
+				hierarchyRootOffset = msbADJoint.GetHierarchyNode().GetTransform().position - m_OldRootPosition[i];
 				
 				if (!IsDiscardTranslateX())
 					hierarchyRootOffset.x = 0.0f;
@@ -377,7 +377,7 @@ namespace Galvitia
 				/* 親子関係のあるIKグループのジョイント（rootの次から順に）に移動量を伝達する */
 				for ( int j = 1; j < msbADJoint.GetNumberOfIKGroup(); ++j )
 				{
-					MsbADJoint subJoint = (MsbADJoint)GetJoint( m_RootIndexArray[i] + j );
+					MsbADJoint subJoint = GetJoint( m_RootIndexArray[i] + j );
 					
 					subJoint.Prepare( hierarchyRootOffset, m_bStartFromScratch );
 				}
@@ -386,7 +386,7 @@ namespace Galvitia
 			
 			for ( int i = 0; i < GetLinkNum(); ++i )
 			{
-				MsbADLink msbADLink = (MsbADLink)GetLink( i );
+				MsbADLink msbADLink = GetLink( i );
 				
 				msbADLink.Prepare();
 			}
@@ -408,11 +408,11 @@ namespace Galvitia
 				
 				for ( int x = First_loop; x < GetLinkNum(); x++ )
 				{
-					MsbADLink msbADLink = (MsbADLink)GetLink( x );
+					MsbADLink msbADLink = GetLink( x );
 					
-					MsbADJoint msbADJointSrc = (MsbADJoint)msbADLink.GetSrcJoint();
+					MsbADJoint msbADJointSrc = msbADLink.GetSrcJoint();
 					
-					MsbADJoint msbADJointDst = (MsbADJoint)msbADLink.GetTgtJoint();
+					MsbADJoint msbADJointDst = msbADLink.GetTgtJoint();
 				
 					if ( msbADJointSrc.IsLock() == true && msbADJointDst.IsLock() == true )
 					{
@@ -441,11 +441,11 @@ namespace Galvitia
 				
 				for ( int x = GetLinkNum() - (First_loop + 1); x >= 0; x-- )
 				{
-					MsbADLink msbADLink = (MsbADLink)GetLink( x );
+					MsbADLink msbADLink = GetLink( x );
 					
-					MsbADJoint msbADJointSrc = (MsbADJoint)msbADLink.GetSrcJoint();
+					MsbADJoint msbADJointSrc = msbADLink.GetSrcJoint();
 					
-					MsbADJoint msbADJointDst = (MsbADJoint)msbADLink.GetTgtJoint();
+					MsbADJoint msbADJointDst = msbADLink.GetTgtJoint();
 				
 					if ( msbADJointSrc.IsLock() == true && msbADJointDst.IsLock() == true )
 					{
@@ -477,7 +477,7 @@ namespace Galvitia
 		{
 			for ( int i = 0; i < GetJointNum(); ++i )
 			{
-				MsbADJoint msbADJoint = (MsbADJoint)GetJoint( i );
+				MsbADJoint msbADJoint = GetJoint( i );
 				
 				msbADJoint.Finalyze( fDtRepci, bAfterIKSolve );
 			}
@@ -489,7 +489,7 @@ namespace Galvitia
 		{
 			for ( int i = 0; i < GetRootNum(); ++i )
 			{
-				MsbADJoint rootJoint = (MsbADJoint)GetRoot( i );
+				MsbADJoint rootJoint = GetRoot( i );
 				
 				rootJoint.GetADHieCalc().MakeMatrix();
 					
@@ -499,8 +499,8 @@ namespace Galvitia
 				{
 					// Parents come earlier in the group, so each parent matrix is already final
 					// when its child is solved.
-					MsbADJoint msbADJointChild = (MsbADJoint)GetJoint( m_RootIndexArray[i] + j );
-					MsbADJoint msbADJointParent = (MsbADJoint)GetJoint( msbADJointChild.GetParentIdxOfADHierarchy() );
+					MsbADJoint msbADJointChild = GetJoint( m_RootIndexArray[i] + j );
+					MsbADJoint msbADJointParent = GetJoint( msbADJointChild.GetParentIdxOfADHierarchy() );
 					
 					MsbADJoint.AD_HIE_CALC finalAD_HIE_CALC = msbADJointChild.GetADHieCalc();
 					
@@ -651,7 +651,7 @@ namespace Galvitia
 			
 			for ( int i = 0; i < GetJointNum(); ++i )
 			{
-				MsbADJoint msbADJoint = (MsbADJoint)GetJoint( i );
+				MsbADJoint msbADJoint = GetJoint( i );
 				
 				msbADJoint.Flush( isAnimationBlend );
 			}

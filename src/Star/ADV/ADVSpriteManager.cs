@@ -289,7 +289,7 @@ namespace Star.ADV
 				// ロード済みでADVSpriteに設定.
 				if (imageInfo.m_SpriteHandler.IsAvailable())
 				{
-					m_InstList[i].SetSprite(imageInfo.m_SpriteHandler.Obj as Sprite, RectTransform);
+					m_InstList[i].SetSprite(imageInfo.m_SpriteHandler.Obj, RectTransform);
 				}
 				else
 				{

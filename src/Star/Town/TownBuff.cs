@@ -76,7 +76,7 @@ namespace Star.Town
 				TownObjectBuffDB_Param buffParam = GameSystem.Inst.DbMng.TownObjBuffDB.GetParam(param.m_BuffParamID);
 			
 				// LvかLv-1
-				int lv = (int)bod.m_Lv;
+				int lv = bod.m_Lv;
 				// Level N reads value index N-1. For example, Lv 3 uses m_Value[2].
 				if( lv > 0 )
 				{
@@ -143,7 +143,7 @@ namespace Star.Town
 				}
 
 				// LvかLv-1
-				int cashLv = (int)bod.m_Lv;
+				int cashLv = bod.m_Lv;
 				if( cashLv > 0 )
 				{
 					// 現在のＬｖからの差分

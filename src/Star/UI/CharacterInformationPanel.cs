@@ -374,7 +374,7 @@ namespace Star.UI
 		{
 			// cdc must be non-null. Its named type is cast back to eCharaNamedType for the master
 			// lookup that supplies the profile and voice-actor text.
-			NamedListDB_Param namedParam = GameSystem.Inst.DbMng.NamedListDB.GetParam((eCharaNamedType)cdc.GetCharaNamedType());
+			NamedListDB_Param namedParam = GameSystem.Inst.DbMng.NamedListDB.GetParam(cdc.GetCharaNamedType());
 
 			//キャラ名のタイトルバー出力.
 			this.SetCharaInfoTitle(cdc.GetCharaId());

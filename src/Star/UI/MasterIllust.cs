@@ -109,7 +109,7 @@ namespace Star.UI {
 		protected void ApplyLoadedOrbSprite() {
 			if (m_OrbImage.sprite == null) {
 				if (m_OrbHandler != null && m_OrbHandler.IsAvailable()) {
-					m_OrbImage.sprite = m_OrbHandler.Obj as Sprite;
+					m_OrbImage.sprite = m_OrbHandler.Obj;
 					m_OrbImage.enabled = true;
 				}
 			}

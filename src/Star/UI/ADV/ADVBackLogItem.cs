@@ -204,7 +204,7 @@ namespace Star.UI.ADV
 					m_BodySpriteHandler = 
 						SingletonMonoBehaviour<GameSystem>.Inst.SpriteMng.LoadAsyncADVStandPic(
 						characterParam.m_ResourceBaseName,
-								(int)0);
+								0);
 				}
 				// 表情
 				if (characterParam.m_Datas[0].m_FacePattern != -1)

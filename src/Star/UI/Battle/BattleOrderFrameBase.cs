@@ -36,9 +36,9 @@ namespace Star.UI.Battle
 		/// <summary>
 		/// Components are 0 to 255 values divided by 255.
 		/// </summary>
-		protected readonly Color PLAYER_COLOR = new Color((float)(112.0f/(float)0xFF),(float)(232.0f/(float)0xFF),(float)(195.0f/(float)0xFF));
-		protected readonly Color ENEMY_COLOR = new Color((float)(255.0f/(float)0xFF),(float)(134.0f/(float)0xFF),(float)(3.0f/(float)0xFF));
-		protected readonly Color CURRENT_COLOR = new Color((float)(255.0f/(float)0xFF),(float)(106.0f/(float)0xFF),(float)(152.0f/(float)0xFF));
+		protected readonly Color PLAYER_COLOR = new Color(112.0f/(float)0xFF,232.0f/(float)0xFF,195.0f/(float)0xFF);
+		protected readonly Color ENEMY_COLOR = new Color(255.0f/(float)0xFF,134.0f/(float)0xFF,3.0f/(float)0xFF);
+		protected readonly Color CURRENT_COLOR = new Color(255.0f/(float)0xFF,106.0f/(float)0xFF,152.0f/(float)0xFF);
 		protected eMoveType		m_MoveType = eMoveType.FreeStop;
 
 		protected float		m_OrderValue = -1.0f;//自由移動の並び順

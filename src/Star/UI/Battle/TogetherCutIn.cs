@@ -150,7 +150,7 @@ namespace Star.UI.Battle {
 					// Appear sound is picked by character count: one character plays APPEAR_1, two
 					// the next entry, and so on. Assumes at least one character was passed to
 					// Play.
-					GameSystem.Inst.SoundMng.PlaySE( (eSoundSeListDB)(eSoundSeListDB.BTL_KIRARAJUMP_APPEAR_1 + (m_InCharaNum - 1)) );
+					GameSystem.Inst.SoundMng.PlaySE( eSoundSeListDB.BTL_KIRARAJUMP_APPEAR_1 + (m_InCharaNum - 1) );
 					
 					m_InCharaIdx = 0;
 					m_Timer = 0.0f;

@@ -144,7 +144,7 @@ namespace Star.UI.Edit
 		/// No selected member gives -1 for both index and id.
 		/// </summary>
 		public int SelectCharaIndex   { get{ var chara=SelectPartyChara ; return (chara == null) ? -1 :  chara.GetPartySlotIndex( ) ; } }
-		public long SelectCharaMngID { get{ var chara=SelectPartyChara ; return (chara == null) ? -1 : (long)chara.GetCharaMngId() ; } }
+		public long SelectCharaMngID { get{ var chara=SelectPartyChara ; return (chara == null) ? -1 : chara.GetCharaMngId() ; } }
 
 		public PartyPanelData	GetSelectedPartyData(){ return GetPartyData( GetScroll().SelectPartyIdx ) ; }
 		public PartyPanelData	GetPartyData(int idx){ return GetScroll().GetPartyData(idx) ; }

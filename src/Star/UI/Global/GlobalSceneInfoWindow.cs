@@ -158,7 +158,7 @@ namespace Star.UI.Global {
 			// The sprite is set only once per load, because it is applied while the title is still
 			// disabled.
 			if(this.m_SceneTitle.enabled == false && this.m_Handler != null && this.m_Handler.IsAvailable()) {
-				this.m_SceneTitle.sprite = (Sprite)this.m_Handler.Obj;
+				this.m_SceneTitle.sprite = this.m_Handler.Obj;
 				this.m_SceneTitle.enabled = true;
 			}
 		}

@@ -472,7 +472,7 @@ namespace Star.UI.Menu
                 m_SortDSC.SetActive(m_Sort);
 
                 // 所持数取得.
-                int listNum = (int)HowManyListItems(type);
+                int listNum = HowManyListItems(type);
 
                 // The view is emptied first so each redraw replaces the items rather than adding
                 // to them.

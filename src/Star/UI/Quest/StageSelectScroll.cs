@@ -172,7 +172,7 @@ namespace Star.UI.Quest
             // Only up to MAX_SHOW_PANEL instances are created; extra data reuses them.
             if (m_InstList.Count < MAX_SHOW_PANEL)
             {
-                StageSelectPanel instant = GameObject.Instantiate(m_StageSelectPanelPrefab, m_Content) as StageSelectPanel;
+                StageSelectPanel instant = GameObject.Instantiate(m_StageSelectPanelPrefab, m_Content);
                 RectTransform rect = instant.RectTransform;
                 rect.localScale = Vector3.one;
 

@@ -162,7 +162,7 @@ namespace Star.UI.Town
 		{
 			// Max stock is the amount dropped per cycle times LimitNum, using the first result
 			// entry only.
-			return UserTownUtil.GetFieldDropItems((int)param.m_ResultNo[0]).m_Num * param.m_LimitNum;
+			return UserTownUtil.GetFieldDropItems(param.m_ResultNo[0]).m_Num * param.m_LimitNum;
 		}
 
 		/// <summary>
@@ -174,7 +174,7 @@ namespace Star.UI.Town
 		{
 			// This gives an amount per minute if WakeTime is in seconds; for example, a drop of 50
 			// with a WakeTime of 300 gives 10. A WakeTime of 0 would throw a divide-by-zero.
-			return UserTownUtil.GetFieldDropItems((int)param.m_ResultNo[0]).m_Num * 60 / param.m_WakeTime;
+			return UserTownUtil.GetFieldDropItems(param.m_ResultNo[0]).m_Num * 60 / param.m_WakeTime;
 		}
 
 		/// <summary>
