@@ -171,7 +171,7 @@ namespace Star.UI
 					// there.
 					for (int i = 0; i < skillContentList.m_Datas.Length; i++)
 					{
-						if (skillContentList.m_Datas[i].m_Type == 0)
+						if (skillContentList.m_Datas[i].m_Type == (int)eSkillContentType.Attack)
 						{
 							// Each element j reads its flag from m_Args[2 + j]; the loop runs from
 							// Fire until the element value reaches 6.

@@ -33,7 +33,7 @@ namespace Star.UI
 				{
 					// Only category 0 has a sprite for each level; every other category always
 					// loads the level-1 sprite.
-					if(TownObjectListDB_Ext.GetParam(SingletonMonoBehaviour<GameSystem>.Inst.DbMng.TownObjListDB, townObjectId).m_Category == 0)
+					if(TownObjectListDB_Ext.GetParam(SingletonMonoBehaviour<GameSystem>.Inst.DbMng.TownObjListDB, townObjectId).m_Category == (int)eTownObjectCategory.Room)
 					{
 						m_SpriteHandler = SingletonMonoBehaviour<GameSystem>.Inst.SpriteMng.LoadAsyncTownObjectIcon(townObjectId, townObjectLv);
 					}

@@ -100,7 +100,7 @@ namespace Star.UI
 			{
 				// The class name text ID is 2101 plus the class type, so a class type of 3 reads
 				// entry 2104 and places it into the equip-class template.
-				m_ClassText.text = GameSystem.Inst.DbMng.GetTextCommon(eText_CommonDB.WeaponEquipClass, GameSystem.Inst.DbMng.GetTextCommon((eText_CommonDB)(2101 + dbParam.m_ClassType)));
+				m_ClassText.text = GameSystem.Inst.DbMng.GetTextCommon(eText_CommonDB.WeaponEquipClass, GameSystem.Inst.DbMng.GetTextCommon(eText_CommonDB.ClassFighter + dbParam.m_ClassType));
 			}
 			
 			// Lv

@@ -107,13 +107,13 @@ namespace Star.UI.Edit
             {
             case eStep.Hide:
                 break;
-            // The in-animation is finished only when no player is in state 1 and the main group
+            // The in-animation is finished only when no player is in STATE_IN and the main group
             // has stopped its in/out animation. Only then does input open, through Idle.
             case eStep.In:
                 bool isInEnd = true;
                 for (int i0 = 0; i0 < m_AnimUIPlayerArray.Length; i0++)
                 {
-                    if (m_AnimUIPlayerArray[i0].State == 1)
+                    if (m_AnimUIPlayerArray[i0].State == AnimUIPlayer.STATE_IN)
                     {
                         isInEnd = false;
                         break;
@@ -130,13 +130,13 @@ namespace Star.UI.Edit
                 break;
             case eStep.Idle:
                 break;
-            // This mirrors the In case, but it waits for state 3. Reaching End is what makes
+            // This mirrors the In case, but it waits for STATE_OUT. Reaching End is what makes
             // IsMenuEnd return true.
             case eStep.Out:
                 bool isOutEnd = true;
                 for (int i0 = 0; i0 < m_AnimUIPlayerArray.Length; i0++)
                 {
-                    if (m_AnimUIPlayerArray[i0].State == 3)
+                    if (m_AnimUIPlayerArray[i0].State == AnimUIPlayer.STATE_OUT)
                     {
                         isOutEnd = false;
                         break;

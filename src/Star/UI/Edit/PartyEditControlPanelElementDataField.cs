@@ -32,11 +32,11 @@ namespace Star.UI.Edit
 
             // The meanings of 0 and 1 match the edit and quest modes of the standard panel. Only
             // quest mode shows the enemy types for the selected quest.
-            if(mode == 0)
+            if(mode == BattlePartyEditStandardControlPanel.BATTLEPARTYEDIT_STANDARDCONTROLLPANEL_MODE_EDITSCENE)
             {
                 m_EnemyTypeField.gameObject.SetActive(false);
             }
-            else if (mode == 1)
+            else if (mode == BattlePartyEditStandardControlPanel.BATTLEPARTYEDIT_STANDARDCONTROLLPANEL_MODE_QUESTSCENE)
             {
                 m_EnemyTypeField.gameObject.SetActive(true);
                 m_EnemyType.ApplyNowSelectedQuest();

@@ -140,7 +140,7 @@ namespace Star.UI.Shop
             // Class name text ids are taken as 2101 plus the class type, so the text table must
             // keep them contiguous in class order.
             this.m_ClassText.text = SingletonMonoBehaviour<GameSystem>.Inst.DbMng.GetTextCommon(eText_CommonDB.WeaponEquipClass
-                , SingletonMonoBehaviour<GameSystem>.Inst.DbMng.GetTextCommon((eText_CommonDB)(2101 + wpnParam.m_ClassType)));
+                , SingletonMonoBehaviour<GameSystem>.Inst.DbMng.GetTextCommon(eText_CommonDB.ClassFighter + wpnParam.m_ClassType));
 
             this.m_BeforeLv.text = UIUtility.WeaponLvValueToString(userWpnData.Param.Lv, userWpnData.Param.MaxLv);
             // Clearing the selection before the simulation means the after values start equal to
