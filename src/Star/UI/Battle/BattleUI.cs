@@ -241,12 +241,12 @@ namespace Star.UI.Battle
             // friend select), and 1 to 2 to 0 for the master skill path. A ChangeState call
             // outside these edges returns false, and every caller below checks that result before
             // acting.
-            m_StateController.Setup(5, 0, false);
-            m_StateController.AddTransitEach(0, 1, true);
-            m_StateController.AddTransitEach(0, 3, true);
-            m_StateController.AddTransit(1, 2, true);
-            m_StateController.AddTransit(2, 0, true);
-            m_StateController.AddTransitEach(0, 4, true);
+            m_StateController.Setup((int)eUIState.Num, (int)eUIState.Wait, false);
+            m_StateController.AddTransitEach((int)eUIState.Wait, (int)eUIState.MemberChange, true);
+            m_StateController.AddTransitEach((int)eUIState.Wait, (int)eUIState.Together, true);
+            m_StateController.AddTransit((int)eUIState.MemberChange, (int)eUIState.MasterSkill, true);
+            m_StateController.AddTransit((int)eUIState.MasterSkill, (int)eUIState.Wait, true);
+            m_StateController.AddTransitEach((int)eUIState.Wait, (int)eUIState.InterruptFriendJoinSelect, true);
 
 
             // In any tutorial sequence the menu and auto buttons start disabled. StartCommandInput
@@ -507,7 +507,7 @@ namespace Star.UI.Battle
         {
             // Forces Wait even from states that have no edge back, because AUTO or other flows can
             // leave the controller elsewhere before command input resumes.
-            m_StateController.ForceChangeState(0);  // AUTOなどで変更せれた場合を鑑みて、ボタンウィンドウを開く前の初期状態に戻しておく
+            m_StateController.ForceChangeState((int)eUIState.Wait);  // AUTOなどで変更せれた場合を鑑みて、ボタンウィンドウを開く前の初期状態に戻しておく
             PlayInTopUI();
             PlayInStatus();
 
@@ -756,7 +756,7 @@ namespace Star.UI.Battle
         /// </summary>
         public void OnClickMenuButtonCallBack()
         {
-            m_StateController.ForceChangeState(0);
+            m_StateController.ForceChangeState((int)eUIState.Wait);
 
             EndCommandInput();
 
@@ -785,7 +785,7 @@ namespace Star.UI.Battle
 
             if (flag)
             {
-                m_StateController.ForceChangeState(0);
+                m_StateController.ForceChangeState((int)eUIState.Wait);
 
                 EndCommandInput();
             }
@@ -1124,7 +1124,7 @@ namespace Star.UI.Battle
         {
             // Together select opens only from Wait. A click in any other state does nothing and
             // raises no event.
-            if (m_StateController.ChangeState(3) == true)
+            if (m_StateController.ChangeState((int)eUIState.Together) == true)
             {
                 OnClickTogetherButton.Call();
             }
@@ -1392,7 +1392,7 @@ namespace Star.UI.Battle
         {
             // Entering member change only from Wait prevents a second open while member change,
             // together or interrupt select is active.
-            if (m_StateController.ChangeState(1) == true)
+            if (m_StateController.ChangeState((int)eUIState.MemberChange) == true)
             {
                 m_OwnerImage.Disappear();
                 EndCommandInput();
@@ -1406,7 +1406,7 @@ namespace Star.UI.Battle
         public void DecideMemberChange(int idx)
         {
             // Both decide and cancel succeed only from state 1, and leave the controller in Wait.
-            if (m_StateController.ChangeState(0) == true)
+            if (m_StateController.ChangeState((int)eUIState.Wait) == true)
             {
                 OnSelectMemberChange.Call(idx);
             }
@@ -1425,7 +1425,7 @@ namespace Star.UI.Battle
             // State 2 is only reachable from 1, so a master skill can only be decided while member
             // change is open. It returns straight to Wait after the event fires, which makes state
             // 2 transient within this call.
-            if (m_StateController.ChangeState(2) == true)
+            if (m_StateController.ChangeState((int)eUIState.MasterSkill) == true)
             {
                 m_SelectMasterSkillCommandIndex = commandIndex;
                 m_SelectMasterSkillTarget = target;
@@ -1439,7 +1439,7 @@ namespace Star.UI.Battle
 
         public void CancelMemberChange()
         {
-            if (m_StateController.ChangeState(0) == true)
+            if (m_StateController.ChangeState((int)eUIState.Wait) == true)
             {
                 OnCancelMemberChange.Call();
             }
@@ -1451,7 +1451,7 @@ namespace Star.UI.Battle
         {
             // Entered only from Wait. Decide and cancel below force Wait back instead of relying
             // on the transition table.
-            if (m_StateController.ChangeState(4) == true)
+            if (m_StateController.ChangeState((int)eUIState.InterruptFriendJoinSelect) == true)
             {
                 EndCommandInput();
 
@@ -1484,13 +1484,13 @@ namespace Star.UI.Battle
             OnDecideInterruptFriendJoinSelect.Call();
             // Forced rather than checked, so the controller always returns to Wait even if state 4
             // was never entered.
-            m_StateController.ForceChangeState(0);
+            m_StateController.ForceChangeState((int)eUIState.Wait);
         }
 
         public void CancelInterruptFriendJoinSelect()
         {
             OnCancelInterruptFriendJoinSelect.Call();
-            m_StateController.ForceChangeState(0);
+            m_StateController.ForceChangeState((int)eUIState.Wait);
 
             StartCommandInput();
         }
