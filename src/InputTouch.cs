@@ -272,7 +272,7 @@ public sealed class InputTouch
 			if ( touch.phase == TouchPhase.Canceled ) { continue; }	//ja	このフェーズは、端末の状態が変化して、タッチが不正確になったときに発生
 			Vector2 rawTouchPos = touch.position;
 			int idx = SearchTouchInfo( touch.fingerId );
-			TouchPhase curT0uchPhase = touch.phase;
+			TouchPhase curTouchPhase = touch.phase;
 			switch( touch.phase )
 			{
 			case TouchPhase.Began:
@@ -372,7 +372,7 @@ public sealed class InputTouch
 				//ja		有効フラグ
 				m_TouchInfo[idx].m_bAvailable = true;
 				m_TouchInfo[idx].m_RawPos = rawTouchPos;
-				m_TouchInfo[idx].m_TouchPhase = curT0uchPhase;
+				m_TouchInfo[idx].m_TouchPhase = curTouchPhase;
 				availableFlags |= (1<<idx);
 			}
 		}

@@ -547,12 +547,12 @@ namespace Star.ADV
 						// こっから <k=xxx,yyy>を解析してる.
 						string tagElem = text.Substring(firstIndex, range - firstIndex);
 						int index = tagElem.IndexOf("=") + 1;
-						int ticketIndex = tagElem.IndexOf(",");
-						string key = tagElem.Substring(index, ticketIndex - index);
+						int endIndex = tagElem.IndexOf(",");
+						string key = tagElem.Substring(index, endIndex - index);
 
-						index = ticketIndex + 1;
-						ticketIndex = tagElem.IndexOf(">");
-						string param = tagElem.Substring(index, ticketIndex - index);
+						index = endIndex + 1;
+						endIndex = tagElem.IndexOf(">");
+						string param = tagElem.Substring(index, endIndex - index);
 						//ここまで.
 					
 						if (result == m_Player.GetTagCommand(ADVParser.EventType.event_emo))

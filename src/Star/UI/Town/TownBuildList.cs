@@ -214,19 +214,19 @@ namespace Star.UI.Town
 
                     // Owned objects already placed in the town are skipped; only stored ones
                     // remain. Each check scans the placed list, so cost grows with owned × placed.
-                    bool isb = false;
+                    bool isPlaced = false;
                     //自分のいるタウンにある物件リストを読みます
                     for (int j = 0; j < userTownData.GetBuildObjectDataNum(); j++)
                     {
                         //管理IDがかぶってたら出さないのです
                         if (userTownData.GetBuildObjectDataAt(j).m_ManageID == uData.m_ManageID)
                         {
-                            isb = true;
+                            isPlaced = true;
                             break;
                         }
                     }
 
-                    if (isb)
+                    if (isPlaced)
                     {
                         continue;
                     }
