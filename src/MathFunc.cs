@@ -349,20 +349,20 @@ public static class MathFunc
     {
         // Rate 0 returns Source1 and Rate 1 returns Source2. Source0 and Source3 only shape the
         // curve between them.
-        float insideMinus = Rate; //r
-        float square = insideMinus * insideMinus; //r^2
-        float cube = square * insideMinus; //r^3
+        float linear = Rate; //r
+        float square = linear * linear; //r^2
+        float cube = square * linear; //r^3
 
         //(-r^3 + 2r^2 - r)P0
-        float vector0 = (-cube + 2f * square - insideMinus);
+        float weight0 = (-cube + 2f * square - linear);
         //(3r^3 - 5r^2 + 2)P1
-        float vector1 = (3f * cube - 5f * square + 2f);
+        float weight1 = (3f * cube - 5f * square + 2f);
         //(-3*r^3 + 4r^2 + r)P2
-        float vector2 = (-3f * cube + 4f * square + insideMinus);
+        float weight2 = (-3f * cube + 4f * square + linear);
         //(r^3 - r^2)X3
-        float vector3 = (cube - square);
+        float weight3 = (cube - square);
 
-        Result = (vector0 * Source0 + vector1 * Source1 + vector2 * Source2 + vector3 * Source3) * 0.5f;
+        Result = (weight0 * Source0 + weight1 * Source1 + weight2 * Source2 + weight3 * Source3) * 0.5f;
     }
 
     public static void CatmullRom(out Vector2 Result, Vector2[] Source, float Rate)
@@ -372,21 +372,21 @@ public static class MathFunc
 
     public static void CatmullRom(out Vector2 Result, Vector2 Source0, Vector2 Source1, Vector2 Source2, Vector2 Source3, float Rate)
     {
-        float insideMinus = Rate; //r
-        float square = insideMinus * insideMinus; //r^2
-        float cube = square * insideMinus; //r^3
+        float linear = Rate; //r
+        float square = linear * linear; //r^2
+        float cube = square * linear; //r^3
 
         //(-r^3 + 2r^2 - r)P0
-        float vector0 = (-cube + 2f * square - insideMinus);
+        float weight0 = (-cube + 2f * square - linear);
         //(3r^3 - 5r^2 + 2)P1
-        float vector1 = (3f * cube - 5f * square + 2f);
+        float weight1 = (3f * cube - 5f * square + 2f);
         //(-3*r^3 + 4r^2 + r)P2
-        float vector2 = (-3f * cube + 4f * square + insideMinus);
+        float weight2 = (-3f * cube + 4f * square + linear);
         //(r^3 - r^2)X3
-        float vector3 = (cube - square);
+        float weight3 = (cube - square);
 
-        Result.x = (vector0 * Source0.x + vector1 * Source1.x + vector2 * Source2.x + vector3 * Source3.x) * 0.5f;
-        Result.y = (vector0 * Source0.y + vector1 * Source1.y + vector2 * Source2.y + vector3 * Source3.y) * 0.5f;
+        Result.x = (weight0 * Source0.x + weight1 * Source1.x + weight2 * Source2.x + weight3 * Source3.x) * 0.5f;
+        Result.y = (weight0 * Source0.y + weight1 * Source1.y + weight2 * Source2.y + weight3 * Source3.y) * 0.5f;
     }
 
     public static void CatmullRom(out Vector3 Result, Vector3[] Source, float Rate)
@@ -396,22 +396,22 @@ public static class MathFunc
 
     public static void CatmullRom(out Vector3 Result, Vector3 Source0, Vector3 Source1, Vector3 Source2, Vector3 Source3, float Rate)
     {
-        float insideMinus = Rate; //r
-        float square = insideMinus * insideMinus; //r^2
-        float cube = square * insideMinus; //r^3
+        float linear = Rate; //r
+        float square = linear * linear; //r^2
+        float cube = square * linear; //r^3
 
         //(-r^3 + 2r^2 - r)P0
-        float vector0 = (-cube + 2f * square - insideMinus);
+        float weight0 = (-cube + 2f * square - linear);
         //(3r^3 - 5r^2 + 2)P1
-        float vector1 = (3f * cube - 5f * square + 2f);
+        float weight1 = (3f * cube - 5f * square + 2f);
         //(-3*r^3 + 4r^2 + r)P2
-        float vector2 = (-3f * cube + 4f * square + insideMinus);
+        float weight2 = (-3f * cube + 4f * square + linear);
         //(r^3 - r^2)X3
-        float vector3 = (cube - square);
+        float weight3 = (cube - square);
 
-        Result.x = (vector0 * Source0.x + vector1 * Source1.x + vector2 * Source2.x + vector3 * Source3.x) * 0.5f;
-        Result.y = (vector0 * Source0.y + vector1 * Source1.y + vector2 * Source2.y + vector3 * Source3.y) * 0.5f;
-        Result.z = (vector0 * Source0.z + vector1 * Source1.z + vector2 * Source2.z + vector3 * Source3.z) * 0.5f;
+        Result.x = (weight0 * Source0.x + weight1 * Source1.x + weight2 * Source2.x + weight3 * Source3.x) * 0.5f;
+        Result.y = (weight0 * Source0.y + weight1 * Source1.y + weight2 * Source2.y + weight3 * Source3.y) * 0.5f;
+        Result.z = (weight0 * Source0.z + weight1 * Source1.z + weight2 * Source2.z + weight3 * Source3.z) * 0.5f;
     }
 
     public static void CatmullRom(out Vector4 Result, Vector4[] Source, float Rate)
@@ -421,23 +421,23 @@ public static class MathFunc
 
     public static void CatmullRom(out Vector4 Result, Vector4 Source0, Vector4 Source1, Vector4 Source2, Vector4 Source3, float Rate)
     {
-        float insideMinus = Rate; //r
-        float square = insideMinus * insideMinus; //r^2
-        float cube = square * insideMinus; //r^3
+        float linear = Rate; //r
+        float square = linear * linear; //r^2
+        float cube = square * linear; //r^3
 
         //(-r^3 + 2r^2 - r)P0
-        float vector0 = (-cube + 2f * square - insideMinus);
+        float weight0 = (-cube + 2f * square - linear);
         //(3r^3 - 5r^2 + 2)P1
-        float vector1 = (3f * cube - 5f * square + 2f);
+        float weight1 = (3f * cube - 5f * square + 2f);
         //(-3*r^3 + 4r^2 + r)P2
-        float vector2 = (-3f * cube + 4f * square + insideMinus);
+        float weight2 = (-3f * cube + 4f * square + linear);
         //(r^3 - r^2)X3
-        float vector3 = (cube - square);
+        float weight3 = (cube - square);
 
-        Result.x = (vector0 * Source0.x + vector1 * Source1.x + vector2 * Source2.x + vector3 * Source3.x) * 0.5f;
-        Result.y = (vector0 * Source0.y + vector1 * Source1.y + vector2 * Source2.y + vector3 * Source3.y) * 0.5f;
-        Result.z = (vector0 * Source0.z + vector1 * Source1.z + vector2 * Source2.z + vector3 * Source3.z) * 0.5f;
-        Result.w = (vector0 * Source0.w + vector1 * Source1.w + vector2 * Source2.w + vector3 * Source3.w) * 0.5f;
+        Result.x = (weight0 * Source0.x + weight1 * Source1.x + weight2 * Source2.x + weight3 * Source3.x) * 0.5f;
+        Result.y = (weight0 * Source0.y + weight1 * Source1.y + weight2 * Source2.y + weight3 * Source3.y) * 0.5f;
+        Result.z = (weight0 * Source0.z + weight1 * Source1.z + weight2 * Source2.z + weight3 * Source3.z) * 0.5f;
+        Result.w = (weight0 * Source0.w + weight1 * Source1.w + weight2 * Source2.w + weight3 * Source3.w) * 0.5f;
     }
 
     //2次パス

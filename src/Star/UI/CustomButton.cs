@@ -575,29 +575,29 @@ namespace Star.UI {
 
 
             if( m_GraphForButtons != null && m_GraphForButtons.Length > 0 ){
-                GraphForButton.eState state2 = GraphForButton.eState.Default;
+                GraphForButton.eState graphState = GraphForButton.eState.Default;
                 // Uses the combined Interactable, so a button disabled by its group also shows
                 // the Disable state.
                 if( !this.Interactable ){
-                    state2 = GraphForButton.eState.Disable;
+                    graphState = GraphForButton.eState.Disable;
                 }else if( state == eButtonState.Press ){
-                    state2 = GraphForButton.eState.Press;
+                    graphState = GraphForButton.eState.Press;
                 }
 
                 for( int i=0; i<m_GraphForButtons.Length; i++ ){
-                    m_GraphForButtons[i].ChangeState( state2 );
+                    m_GraphForButtons[i].ChangeState( graphState );
                 }
             }
 
 
             if( m_PlaySwapObj ){
-                eSwapObjState state3 = eSwapObjState.Default;
+                eSwapObjState swapState = eSwapObjState.Default;
                 if( !this.Interactable ){
-                    state3 = eSwapObjState.NotInteractable;
+                    swapState = eSwapObjState.NotInteractable;
                 }else if( m_CurrentButtonState == eButtonState.Press ){
-                    state3 = eSwapObjState.Press;
+                    swapState = eSwapObjState.Press;
                 }else if( m_IsDecided ){
-                    state3 = eSwapObjState.Decide;
+                    swapState = eSwapObjState.Decide;
                 }
 
                 if( m_SwapObjs != null && m_SwapObjs.Length > 0 ){
@@ -622,9 +622,9 @@ namespace Star.UI {
 
                         // Swap objects with fewer targets than the state index fall back to index
                         // 2 for Decide. Other states that fall outside the range are skipped.
-                        if( (int)state3 < m_SwapObjs[i].GetTargetObjNum() ){
-                            m_SwapObjs[i].Swap( (int)state3 );
-                        }else if( state3 == eSwapObjState.Decide ){
+                        if( (int)swapState < m_SwapObjs[i].GetTargetObjNum() ){
+                            m_SwapObjs[i].Swap( (int)swapState );
+                        }else if( swapState == eSwapObjState.Decide ){
 							m_SwapObjs[i].Swap(2);
                         }
                     }
