@@ -163,7 +163,7 @@ namespace Galvitia
 			{
 				// The model and clip holders are parented under this transform so they move and
 				// are destroyed with the effect.
-				GameObject gameObject = GameObject.Instantiate(m_ModelDataPrefab) as GameObject;
+				GameObject gameObject = GameObject.Instantiate(m_ModelDataPrefab);
 				gameObject.transform.parent = this.transform;
 				msb = gameObject.GetComponentInChildren<MsbHandler>();
 			}
@@ -179,7 +179,7 @@ namespace Galvitia
 					// Null slots in m_AnimPrefab stay null in animes and still go to AddClip.
 					if(m_AnimPrefab[i] != null)
 					{
-						animes[i] = GameObject.Instantiate(m_AnimPrefab[i]) as GalvitiaAnimClipHolder;
+						animes[i] = GameObject.Instantiate(m_AnimPrefab[i]);
 						animes[i].transform.parent = this.transform;
 					}
 				}

@@ -109,7 +109,7 @@ namespace Star.ADV
 					}
 
 					// An instance found by ID is reused and only pointed at the new image.
-					advSprite = UnityEngine.Object.Instantiate(m_Prefab, m_RectTransform, false) as ADVSprite;
+					advSprite = UnityEngine.Object.Instantiate(m_Prefab, m_RectTransform, false);
 					m_InstList.Add(advSprite);
 				}
 

@@ -232,8 +232,8 @@ namespace Star.UI.WeaponList
 				item.m_PositionY	= 0;
 
 				// The slot object is created once and reused; later calls only reactivate it.
-				var iconPrefab = m_RemoveIconPrefab as WeaponRemoveItem;
-				var itemIcon = GameObject.Instantiate( iconPrefab, m_Content ) as WeaponRemoveItem;
+				var iconPrefab = m_RemoveIconPrefab;
+				var itemIcon = GameObject.Instantiate( iconPrefab, m_Content );
 				itemIcon.Scroll	= this;
 
 				itemIcon.RectTransform.pivot		= new Vector2( 0.0f, 1.0f );
