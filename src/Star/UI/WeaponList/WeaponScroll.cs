@@ -232,8 +232,7 @@ namespace Star.UI.WeaponList
 				item.m_PositionY	= 0;
 
 				// The slot object is created once and reused; later calls only reactivate it.
-				var iconPrefab = m_RemoveIconPrefab;
-				var itemIcon = GameObject.Instantiate( iconPrefab, m_Content );
+				var itemIcon = GameObject.Instantiate( m_RemoveIconPrefab, m_Content );
 				itemIcon.Scroll	= this;
 
 				itemIcon.RectTransform.pivot		= new Vector2( 0.0f, 1.0f );
