@@ -883,17 +883,17 @@ namespace Star.ADV
 			// Insertion sort by current x, left to right. Equal x keeps the order of m_PicList.
 			for (int i = 0; i < m_PicList.Count; i++)
 			{
-                bool b = false;
+                bool inserted = false;
                 for (int j = 0; j < sortPic.Count; j++)
                 {
                     if (sortPic[j].GetCharaPosition().x > m_PicList[i].GetCharaPosition().x)
                     {
                         sortPic.Insert(j, m_PicList[i]);
-                        b = true;
+                        inserted = true;
                         break;
                     }
                 }
-                if (!b)
+                if (!inserted)
                 {
                     sortPic.Add(m_PicList[i]);
                 }

@@ -317,16 +317,16 @@ namespace Star.UI.Battle
             {
                 case STATE_IN:
                     {
-                        bool flg = true;
+                        bool isInEnd = true;
                         for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
                         {
                             if (m_AnimUIPlayerArray[i].State == STATE_IN)
                             {
-                                flg = false;
+                                isInEnd = false;
                                 break;
                             }
                         }
-                        if (flg == true)
+                        if (isInEnd == true)
                         {
                             SetState(STATE_WAIT);
                         }
@@ -334,16 +334,16 @@ namespace Star.UI.Battle
                     break;
                 case STATE_OUT:
                     {
-                        bool flg = true;
+                        bool isOutEnd = true;
                         for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
                         {
                             if (m_AnimUIPlayerArray[i].State == STATE_OUT)
                             {
-                                flg = false;
+                                isOutEnd = false;
                                 break;
                             }
                         }
-                        if (flg == true)
+                        if (isOutEnd == true)
                         {
                             SetState(STATE_END);
                         }
@@ -1576,11 +1576,11 @@ namespace Star.UI.Battle
         /// </summary>
         public Vector2 WorldToUIPosition(Vector3 worldPoint)
         {
-            float pll = m_UICanvasScaler.referenceResolution.y * 0.5f;
+            float halfHeight = m_UICanvasScaler.referenceResolution.y * 0.5f;
             Vector3 cameraPos = m_MainCamera.transform.position;
             return new Vector2(
-                (worldPoint.x - cameraPos.x) / m_MainCamera.orthographicSize * pll,
-                (worldPoint.y - cameraPos.y) / m_MainCamera.orthographicSize * pll);
+                (worldPoint.x - cameraPos.x) / m_MainCamera.orthographicSize * halfHeight,
+                (worldPoint.y - cameraPos.y) / m_MainCamera.orthographicSize * halfHeight);
         }
 
         /// <summary>
@@ -1593,9 +1593,9 @@ namespace Star.UI.Battle
             // reference height 1080 gives 540, and UI y 270 with size 5 gives 270 / 540 * 5 = 2.5.
             // No camera position is added here, unlike GetWorldRewardPosition, so the result is
             // relative to the camera centre.
-            float pll  = m_UICanvasScaler.referenceResolution.y * 0.5f;
-            UIPosition.x = UIPosition.x / pll * m_MainCamera.orthographicSize;
-            UIPosition.y = UIPosition.y / pll * m_MainCamera.orthographicSize;
+            float halfHeight  = m_UICanvasScaler.referenceResolution.y * 0.5f;
+            UIPosition.x = UIPosition.x / halfHeight * m_MainCamera.orthographicSize;
+            UIPosition.y = UIPosition.y / halfHeight * m_MainCamera.orthographicSize;
 
             return UIPosition;
         }
