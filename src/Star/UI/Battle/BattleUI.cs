@@ -320,7 +320,7 @@ namespace Star.UI.Battle
                         bool isInEnd = true;
                         for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
                         {
-                            if (m_AnimUIPlayerArray[i].State == STATE_IN)
+                            if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_IN)
                             {
                                 isInEnd = false;
                                 break;
@@ -337,7 +337,7 @@ namespace Star.UI.Battle
                         bool isOutEnd = true;
                         for (int i = 0; i < m_AnimUIPlayerArray.Length; i++)
                         {
-                            if (m_AnimUIPlayerArray[i].State == STATE_OUT)
+                            if (m_AnimUIPlayerArray[i].State == AnimUIPlayer.STATE_OUT)
                             {
                                 isOutEnd = false;
                                 break;
