@@ -272,7 +272,7 @@ public static class Program
 					outerField = Field(holder, names[i]);
 					holder = outerField.GetValue(holder);
 				}
-				var found = (mb: holder, f: Field(holder, names[names.Length - 1]));
+				var found = (holder, f: Field(holder, names[names.Length - 1]));
 				if (found.f == null)
 				{
 					// a property of an engine component, such as an Animation's clip: a blank asset of its type named by the value
@@ -292,12 +292,12 @@ public static class Program
 					int? arg = method.EndsWith(")") ? int.Parse(method.Substring(method.IndexOf('(') + 1).TrimEnd(')')) : null;
 					method = method.Split('(')[0];
 					MonoBehaviour mb = target.GetComponents<MonoBehaviour>().First(m => m.GetType().GetMethod(method, arg == null ? System.Type.EmptyTypes : new[] { typeof(int) }) != null);
-					if (found.f.GetValue(found.mb) == null)
+					if (found.f.GetValue(found.holder) == null)
 					{
 						// an event deeper than the engine fills: the scene file's serializer makes it
-						found.f.SetValue(found.mb, Activator.CreateInstance(type));
+						found.f.SetValue(found.holder, Activator.CreateInstance(type));
 					}
-					((UnityEngine.Events.UnityEventBase)found.f.GetValue(found.mb)).AddPersistentListener(mb, method, arg);
+					((UnityEngine.Events.UnityEventBase)found.f.GetValue(found.holder)).AddPersistentListener(mb, method, arg);
 					continue;
 				}
 				if (word.Contains('=') && type.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(type.GetElementType()))
@@ -310,18 +310,18 @@ public static class Program
 					{
 						array.SetValue(blank ? Activator.CreateInstance(type.GetElementType(), true) : type.GetElementType() == typeof(GameObject) ? FindAny(paths[i]) : FindAny(paths[i]).GetComponent(type.GetElementType()), i);
 					}
-					found.f.SetValue(found.mb, array);
+					found.f.SetValue(found.holder, array);
 					continue;
 				}
 				GameObject child;
 				if (word.Contains('=') && !typeof(UnityEngine.Object).IsAssignableFrom(type))
 				{
-					found.f.SetValue(found.mb, "[{".Contains(parts[1][0]) ? JsonUtility.FromJson(parts[1], type) : type.IsEnum ? Enum.Parse(type, parts[1]) : Convert.ChangeType(parts[1], type));
+					found.f.SetValue(found.holder, "[{".Contains(parts[1][0]) ? JsonUtility.FromJson(parts[1], type) : type.IsEnum ? Enum.Parse(type, parts[1]) : Convert.ChangeType(parts[1], type));
 					continue;
 				}
 				if (word.Contains('='))
 				{
-					UnityEngine.Object old = found.f.GetValue(found.mb) as UnityEngine.Object;
+					UnityEngine.Object old = found.f.GetValue(found.holder) as UnityEngine.Object;
 					if (old != null)
 					{
 						UnityEngine.Object.DestroyImmediate(old is Component ? ((Component)old).gameObject : old);
@@ -337,7 +337,7 @@ public static class Program
 						child.AddComponent<RectTransform>();
 					}
 				}
-				found.f.SetValue(found.mb, type == typeof(GameObject) ? child : (object)(child.GetComponent(type) ?? child.AddComponent(type)));
+				found.f.SetValue(found.holder, type == typeof(GameObject) ? child : (object)(child.GetComponent(type) ?? child.AddComponent(type)));
 				if (outerField != null && outerField.FieldType.IsValueType)
 				{
 					// a reference inside a serialized struct: the struct was read as a copy, so it goes back to its holder
