@@ -81,7 +81,7 @@ namespace Star
 		{
 			int i;
 			Int64 key, time;
-			const Int64 day = 36000000000L;
+			const Int64 day = 864000000000L;
 			IMissionPakage add;
 			
 			time = ScheduleTimeUtil.GetManageUniversalTime().Ticks;
