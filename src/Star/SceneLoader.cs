@@ -240,9 +240,6 @@ namespace Star
 						{
 							opInfo.m_Op.allowSceneActivation = true;
 							StopStopwatch(SceneDefine.CHILD_SCENE_INFOS[childSceneID].m_SceneName);
-							// The operation is dropped once activation is released, so later
-							// completion checks for this id return false.
-							opInfo.m_Op = null;
 						}
 					}
 				}
