@@ -56,8 +56,7 @@ namespace Star
 			}
 
 			/// <summary>
-			/// Works only in Main. It fires the end callback right away, and the callback fires
-			/// again after unloading in Update.
+			/// Works only in Main. The end callback fires once the scene is unloaded, in Update.
 			/// </summary>
 			public void Close()
 			{
@@ -69,8 +68,6 @@ namespace Star
 				{
 					m_UI.PlayOut();
 				}
-
-				Action_Ext.Call(m_OnEndCallBack);
 			}
 
 			/// <summary>

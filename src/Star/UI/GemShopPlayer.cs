@@ -87,11 +87,6 @@ namespace Star.UI {
 			if(m_UI != null) {
 				m_UI.PlayOut();
 			}
-
-			// Close hands control back at once and sets Hide, so Update never reaches UnloadWait
-			// and the end callback is not called a second time there.
-			Action_Ext.Call(this.m_OnEndCallBack);
-			this.m_Step = eStep.Hide;
 		}
 
 		/// <summary>
