@@ -71,12 +71,12 @@ namespace Star.UI
 		//=========================================================
 		public void OpenInfoWindow( string url )
 		{
-			//	ウィンドウを開く処理
-			Open();
 			//	タブの設定
 			AddTab(new WebViewWindowTabInformation( SingletonMonoBehaviour<GameSystem>.Inst.DbMng.GetTextCommon( eText_CommonDB.InfoUpdate ), WebDataListUtil.GetIDToAdress( 1010 ) ) );
 			AddTab(new WebViewWindowTabInformation( SingletonMonoBehaviour<GameSystem>.Inst.DbMng.GetTextCommon( eText_CommonDB.InfoEvent ),  WebDataListUtil.GetIDToAdress( 1011 ) ) );
 			AddTab(new WebViewWindowTabInformation( SingletonMonoBehaviour<GameSystem>.Inst.DbMng.GetTextCommon( eText_CommonDB.InfoBug ),    WebDataListUtil.GetIDToAdress( 1012 ) ) );
+			//	ウィンドウを開く処理
+			Open();
 			//	ウィンドウのタイトル
 			SetWindowTitle( SingletonMonoBehaviour<GameSystem>.Inst.DbMng.GetTextCommon( eText_CommonDB.Info ) );
 			//	表示するタブの設定
