@@ -154,7 +154,7 @@ public class GalvitiaAnimCtrl : MonoBehaviour
 		if (clipHolder == null) { return(false); }
 
 		string [] names;
-		if (string.IsNullOrEmpty(clipHolder.m_GalvitiaAnimClip.m_Name) == true) {
+		if (clipHolder.m_GalvitiaAnimClip == null || string.IsNullOrEmpty(clipHolder.m_GalvitiaAnimClip.m_Name) == true) {
 			names				= clipHolder.m_UnityAnimClip.name.Split("@".ToCharArray());
 		} else {
 			names				= clipHolder.m_GalvitiaAnimClip.m_Name.Split("@".ToCharArray());
