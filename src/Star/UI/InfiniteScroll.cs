@@ -947,9 +947,6 @@ namespace Star.UI
 			{
 				m_IsDirty = true;
 
-				//イベント
-				OnChangedCurrent.Call();
-				
 				//条件充当
 				m_NowSelect = idx;
 				if(m_NotInfinite)
@@ -958,6 +955,9 @@ namespace Star.UI
 					// leaves 0..Count-1.
 					m_NowSelect = GetNowSelectDataIdx();
 				}
+
+				//イベント
+				OnChangedCurrent.Call();
 
 				if(m_Signal != null)
 				{
