@@ -86,9 +86,6 @@ namespace Star.UI
 		protected override void OnClickBackButtonCallBack(bool isShortCut)
 		{
 			base.OnClickBackButtonCallBack(isShortCut);
-			// The base already calls GoToMenuEnd, so this second call runs PlayOut and m_OnClose a
-			// second time.
-			GoToMenuEnd();
 		}
 	}
 }

@@ -42,8 +42,6 @@ namespace Star.UI
 		protected override void OnClickBackButtonCallBack(bool isShortCut)
 		{
 			base.OnClickBackButtonCallBack(isShortCut);
-			// The base also calls GoToMenuEnd, so the close path runs twice on a back press.
-			GoToMenuEnd();
 		}
 	}
 }

@@ -51,8 +51,6 @@ namespace Star.UI
 		protected override void OnClickBackButtonCallBack(bool isShortCut)
 		{
 			base.OnClickBackButtonCallBack(isShortCut);
-			// The base also calls GoToMenuEnd, so PlayOut and OnClose run twice on a back press.
-			GoToMenuEnd();
 		}
 	}
 }
