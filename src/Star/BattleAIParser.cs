@@ -1012,11 +1012,11 @@ namespace Star
 				// values, otherwise higher ones.
 				if (eSingleTargetPriorityWhenHateSame.ABC == singleTargetPriorityWhenHateSame)
 				{
-					hateResults.Sort(CompareHateResult_JoinABC);
+					hateResults.Sort(0, topHateCount, Comparer<BattleAIHateResult>.Create(CompareHateResult_JoinABC));
 				}
 				else
 				{
-					hateResults.Sort(CompareHateResult_JoinCBA);
+					hateResults.Sort(0, topHateCount, Comparer<BattleAIHateResult>.Create(CompareHateResult_JoinCBA));
 				}
             }
 
