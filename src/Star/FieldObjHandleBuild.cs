@@ -208,7 +208,8 @@ public class FieldObjHandleBuild{
 					plist.CheckDropItem(ftool.m_Table[fotherlv].m_Table[fitem].m_ResultNo,fnum);
 					
 					//ユーザーデータを整理
-					fbuilddata.SetActionTime(fnowtime);
+					// Moved on by the whole intervals counted, keeping the time toward the next item; at the limit, from now.
+					fbuilddata.SetActionTime(plist.m_Info.m_Max ? fnowtime : fbuilddata.m_ActionTime + fnum * plist.m_Info.m_UpTime);
 
 					fsuccess = true;
 				}
@@ -268,12 +269,12 @@ public class FieldObjHandleBuild{
 	//ドロップアイテムの送信
 	public void SendDropItemCom(IFldNetComModule.CallBack pcallback){
 		FldComBuildScript fcommand = new FldComBuildScript();
-		fcommand.SetMarkTime(ScheduleTimeUtil.GetSystemTimeMs());
 
 		FieldObjDropItem flist = new FieldObjDropItem();
 		CalcDropItemList(flist);
 
 		if(flist.m_List != null){
+			fcommand.SetMarkTime(UserTownUtil.GetTownBuildData(m_UserMngID).m_ActionTime);
 			for(int i = 0;i < flist.m_List.Length;i++){
 				fcommand.StackSendCmd(FldComBuildScript.eCmd.ItemUp,m_UserMngID,flist.m_List[i].m_ResultNo,flist.m_List[i].m_AddNum,pcallback);
 			}

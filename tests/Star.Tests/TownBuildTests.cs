@@ -135,6 +135,19 @@ public class TownBuildTests
 		}
 	}
 
+	// Gold collected halfway between two drops keeps that half: the mine's time moves on by the drops collected, not to the collect's time.
+	[Fact]
+	public void GoldCollectedBetweenTwoDropsKeepsTheTimeMadeTowardTheNext()
+	{
+		UserTownData.BuildObjectData mine = TownWithAGoldMine();
+		FieldObjDropItem.DropItemInfo info = new FieldObjDropItem.DropItemInfo();
+		UserTownUtil.CalcTownBuildToDropItemState(ref info, mine.m_ManageID);
+		long start = mine.m_ActionTime, gold = GameSystem.Inst.UserDataMng.UserData.Gold;
+		GameServerFixture.RunUntil(() => ScheduleTimeUtil.GetSystemTimeMs() - start >= info.m_UpTime * 3 / 2);
+		GameServerFixture.RunUntil(() => GameSystem.Inst.UserDataMng.UserData.Gold != gold || Touched(string.Format(MINE, "10100")));
+		Assert.Equal(start + (GameSystem.Inst.UserDataMng.UserData.Gold - gold) * info.m_UpTime, mine.m_ActionTime);
+	}
+
 	/// <summary>サインアップからチュートリアルの Tips を見た街へ: Area1 のエリアと, その2つめのポイントに建ち終わった Gold Mine.</summary>
 	private static UserTownData.BuildObjectData TownWithAGoldMine(bool party = false)
 	{
